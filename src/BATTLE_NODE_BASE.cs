@@ -1,0 +1,53 @@
+public enum BATTLE_NODE_BASE
+{
+
+		/// <summary>
+		/// Members 0 to 12 are numbered implicitly from list order.
+		/// </summary>
+		DW_NODE_GX_FINISHLOADING_REQ,
+//GX_FINISHLOADING_REQ
+
+		DW_NODE_GX_FINISHLOADING_ACK,
+//GX_FINISHLOADING_ACK
+
+		DW_NODE_GX_DANCE_START_REQ,
+		DW_NODE_GX_DANCE_START_ACK,
+		DW_NODE_GX_PLAYING_REQ,
+		DW_NODE_GX_PLAYING_ACK,
+		DW_NODE_GX_SONG_STAR_INFO_REQ,
+//GX_SONG_STAR_INFO_REQ
+
+		DW_NODE_GX_SONG_STAR_INFO_ACK,
+//GX_SONG_STAR_INFO_ACK
+
+		DW_NODE_GX_SONG_STAR_PRIZE_REQ,
+//GX_SONG_STAR_PRIZE_REQ
+
+		DW_NODE_GX_SONG_STAR_PRIZE_ACK,
+//GX_SONG_STAR_PRIZE_ACK
+
+		DW_NODE_GX_END_REQ,
+		DW_NODE_GX_END_ACK,
+		DW_NODE_GX_ALLEND_ACK,
+		/// <summary>
+		/// Set explicitly to 17, which leaves 13 to 16 unused; the members after this count on from
+		/// 17.
+		/// </summary>
+		BATTLE_GX_EXPRESSION_REQ = 17,
+//GX_EXPRESSION_REQ
+
+		BATTLE_GX_EXPRESSION_ACK,
+//GX_EXPRESSION_ACK
+
+		BATTLE_XG_SYNC_TIME_REQ,
+//GX_SYNC_TIME_REQ
+
+		BATTLE_XG_SYNC_TIME_ACK,
+		/// <summary>
+		/// Switches revert mode on or off on the server.
+		/// </summary>
+		BATTLE_RM_CHANGE_REVERTMODE_REQ,
+//客户端通知服务器开关变转盘模式
+
+		BATTLE_RM_CHANGE_REVERTMODE_ACK,
+}

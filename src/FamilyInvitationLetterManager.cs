@@ -1,0 +1,9 @@
+using Common.Log;
+using Common.Utility;
+
+/// <summary>
+/// Empty singleton with no members.
+/// </summary>
+public class FamilyInvitationLetterManager : Singleton<FamilyInvitationLetterManager>, ICollectionSingleton
+{
+}

@@ -1,0 +1,10 @@
+	/// <summary>
+	/// NONE is last, so a default-initialised field holds CreateGroup, not NONE.
+	/// </summary>
+	public enum GroupState
+	{
+		CreateGroup,
+		MyGroup,
+		GroupInfo,
+		NONE
+	}

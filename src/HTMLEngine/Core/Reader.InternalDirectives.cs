@@ -1,0 +1,7 @@
+namespace HTMLEngine.Core
+{
+	/// <summary>
+	/// Returns a bool to tell the caller whether this handler took the input.
+	/// </summary>
+	internal delegate bool ReaderDelegate( Reader reader );
+}

@@ -1,0 +1,13 @@
+namespace HTMLEngine
+{
+	public enum HtLogLevel
+	{
+		/// <summary>
+		/// The order runs from least to most severe, so a numeric comparison can filter by level.
+		/// </summary>
+		Debug,
+		Info,
+		Warning,
+		Error,
+	}
+}

@@ -1,0 +1,3 @@
+public class ItemEventControl : EventControlSingleton<ItemEventControl, int>
+{
+}

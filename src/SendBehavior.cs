@@ -1,0 +1,8 @@
+/// <summary>
+/// Constant is 0.
+/// </summary>
+public enum SendBehavior
+{
+    Constant,
+    RecordThenSend
+}

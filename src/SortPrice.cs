@@ -1,0 +1,9 @@
+/// <summary>
+/// 按照价格排序
+/// </summary>
+public enum SortPrice
+{
+    ExpensiveFirst,
+    CheapFirst,
+    None
+}

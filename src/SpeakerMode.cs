@@ -1,0 +1,8 @@
+/// <summary>
+/// Local is 0 and Remote is 1.
+/// </summary>
+public enum SpeakerMode
+{
+	Local,
+	Remote
+}

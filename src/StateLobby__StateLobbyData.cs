@@ -1,0 +1,9 @@
+public partial class StateLobby
+{
+    /// <summary>
+    /// Holds no fields.
+    /// </summary>
+    private class StateLobbyData
+    {
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// None is 0.
+/// </summary>
+public enum TipsStyle
+{
+	None,	
+    Btn,  //砸奖品的Tips
+    Avatar, 
+
+}

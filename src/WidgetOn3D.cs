@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// UIWidget subclass with no extra members.
+/// </summary>
+public class WidgetOn3D : UIWidget {
+}
