@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using MyJSON;
+using LitJson;
 
 public class BadgeSystemManager : CollectionSingleton<BadgeSystemManager, BadgeInfo, int>
 {

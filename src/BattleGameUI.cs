@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Listens to dance events to show the team start card, run the score bar while notes play, and

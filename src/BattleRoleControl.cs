@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Places battle dancers in stage slots, plays taunt and ending motions by gender, and shows win or

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Fills the end-results board. Team 0 rows take even indices when team 0 wins or ties, otherwise

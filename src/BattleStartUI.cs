@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Start card: shows team heads and names interleaved (red on even, blue on odd), then hides itself

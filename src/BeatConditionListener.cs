@@ -1,4 +1,4 @@
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Condition that checks the grade of the next judged beat against a minimum grade given by name.

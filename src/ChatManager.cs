@@ -4,7 +4,7 @@ using HTMLEngine;
 using HTMLEngine.NGUI;
 using HTMLEngine.Unity3D;
 using UnityEngine;
-using MyJSON;
+using LitJson;
 
 public class ChatManager : Singleton<ChatManager>
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MyJSON;
+using LitJson;
 
 public class DanceBattleMode : DanceMode
 {

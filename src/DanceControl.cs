@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using MyJSON;
+using LitJson;
 
 //跳舞控制类
 public class DanceControl : EventControl<DanceControl, int>

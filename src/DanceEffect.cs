@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MyJSON;
+using LitJson;
 using UnityEngine;
 
 //跳舞特效类

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using MyJSON;
+using LitJson;
 using System.Linq;
 using UnityEngine;
 

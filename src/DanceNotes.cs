@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Screen component for one dance session: builds the on-screen key row for the current move,

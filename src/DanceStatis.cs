@@ -2,7 +2,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// 统计UI。

@@ -4,7 +4,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using MyJSON;
+using LitJson;
 
 using SimpleJSON;
 

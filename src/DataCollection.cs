@@ -22,6 +22,16 @@ public interface IDataCollection
     bool FillData();
 }
 
+/// <summary>
+/// Generic form is a separate interface, not derived from the non-generic one.
+/// </summary>
+public interface IDataCollection<T>
+{
+    T GetDataValueAt(int index);
+
+    T GetLastDataValueAt(int index);
+}
+
 public abstract class DataCollection<T> : IDataCollection, IDataCollection<T>
 {
     private Action dataChanged;

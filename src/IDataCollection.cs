@@ -15,13 +15,3 @@ public interface IDataCollection
     object GetDataValueAt(int index);
     object GetLastDataValueAt(int index);
 }
-
-/// <summary>
-/// Generic form is a separate interface, not derived from the non-generic one.
-/// </summary>
-public interface IDataCollection<T>
-{
-    T GetDataValueAt(int index);
-
-    T GetLastDataValueAt(int index);
-}

@@ -1,6 +1,6 @@
 using UnityEngine;
 using GameLibrary;
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Takes the dance result and the ladder result, then hands the data to the level panel that

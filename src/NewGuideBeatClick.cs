@@ -1,5 +1,5 @@
 using System;
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Guides the player through a beat sequence by driving one NewGuideClick per note, in order.

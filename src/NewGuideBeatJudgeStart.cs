@@ -1,4 +1,4 @@
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Starts recording beat judgements, which NewGuideBeatJudgeFinish later reads through the static

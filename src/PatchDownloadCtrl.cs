@@ -6,7 +6,7 @@ using System;
 using System.IO;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
-using MyJSON;
+using LitJson;
 using SimpleJSON;
 
 public class PatchDownloadCtrl : MonoBehaviour

@@ -1,4 +1,4 @@
-using MyJSON;
+using LitJson;
 using TNetSdk;
 using System;
 using UnityEngine;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
 using System.Text;
-using MyJSON;
+using LitJson;
 
 public class RequestErrorCode : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using MyJSON;
+using LitJson;
 using System.Collections.Generic;
 
 public class RiftGameUI : MonoBehaviour

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Drives a challenge round against one computer opponent: feeds dance events, keeps the player's

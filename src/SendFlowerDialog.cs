@@ -1,5 +1,5 @@
 using UnityEngine;
-using MyJSON;
+using LitJson;
 
 /// <summary>
 /// Dialog for gifting flowers to one player. The count is kept between 1 and the count the opener

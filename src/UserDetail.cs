@@ -1,5 +1,5 @@
 using UnityEngine;
-using MyJSON;
+using LitJson;
 
 
 

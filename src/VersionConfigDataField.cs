@@ -1,4 +1,4 @@
-using MyJSON;
+using LitJson;
 using UnityEngine;
 
 public class VersionConfigDataField
