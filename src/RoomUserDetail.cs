@@ -68,7 +68,7 @@ public class RoomUserDetail
 			for (int num = m_ChangePartItemCodes.Count - 1; num >= 0; num--)
 			{
 				int key = m_ChangePartItemCodes[num];
-				ItemData itemData = Singleton<ItemInformationManager>.instance[key];
+				ItemInformationManager.ItemInformation itemData = Singleton<ItemInformationManager>.instance[key];
 				// Throws if any entry between semicolons is not an integer.
 				string[] array = itemData.directIds.Split(';');
 				for (int i = 0; i < array.Length; i++)
