@@ -788,7 +788,7 @@ public class UserDetail : BaseData
     /// </summary>
     public void submitExtendData(int roleType, int level = -1)
     {
-        Platform.instance.platform.ralvilorTrackEvent();
+        Platform.instance.platform.efunTrackEvent();
     }
 }
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the Singleton&lt;T&gt; classes.
+/// </summary>
+public interface ISingleton
+{
+}
