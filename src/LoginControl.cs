@@ -64,7 +64,7 @@ public class LoginControl : BaseViewControl<LoginView>
 				Singleton<LogManager>.instance.DebugLogError ("LoginFinish 0");
 				// Only the first LoginFinish starts the chain; later ones are ignored because the
 				// state has moved on.
-				if (m_CurState == LoginState.Idle) {
+				if (m_CurState == LoginState.Inactive) {
 						Singleton<LogManager>.instance.DebugLogError ("LoginFinish 1");
 						m_CurState = LoginState.Prepare;
 						UserMessage.XG_CHARINFO_REQ ();

@@ -49,7 +49,8 @@ public class Msg : MonoBehaviour {
              yield return 1;
         }
        
-        if(NoticeDlg.instance.result == (int)NoticeDlgState.STATE_OK)
+        // result is 0 after OK and 1 after Close: only a closed notice stays in this scene.
+        if(NoticeDlg.instance.result == 1)
         { 
             yield break;
         }
@@ -94,7 +95,7 @@ public class Msg : MonoBehaviour {
         if (!Singleton<ClientSocket>.instance.IsConnected())
         {
             State curState = Singleton<SwitchSceneManager>.instance.GetCurState();
-            if (curState != State.StateLogin && curState != State.INITIAL)
+            if (curState != State.StateLogin && curState != State.StateUpdate)
             {  
                 if(Singleton<LoginLog>.instance.log_flag)
                 {

@@ -39,12 +39,12 @@ public class NoticeDlgControl : BaseViewControl<NoticeDlgView>
 
     protected override void OnInitView(params object[] objs)
     {
-        if (view != null)
+        if (kg != null)
         {
             SetNoticeDlgContent(m_Title, m_Content);
             SetNoticeLayer(m_LayerName);
-            view.SetDlgType(m_NoticeState);
-            view.SetButtonColorShow(m_isYellow);
+            kg.SetDlgType(m_NoticeState);
+            kg.SetButtonColorShow(m_isYellow);
         }
     }
 
@@ -83,7 +83,7 @@ public class NoticeDlgControl : BaseViewControl<NoticeDlgView>
     /// </summary>
     public void ShowNoticeDlg(string title,string content,string layerName,NoticeBtnClick confirmCallBack = null,NoticeBtnClick CancelCallBack = null)
     {
-        if(view == null)
+        if(kg == null)
         {
             m_Title = title;
             m_Content = content;
@@ -115,7 +115,7 @@ public class NoticeDlgControl : BaseViewControl<NoticeDlgView>
     
     public void ShowNoticeDlg(string title,string content,string layerName,NoticeBtnClickWithParam confirmCallBack = null,NoticeBtnClickWithParam CancelCallBack = null)
     {
-        if(view == null)
+        if(kg == null)
         {
             m_Title = title;
             m_Content = content;
@@ -147,18 +147,18 @@ public class NoticeDlgControl : BaseViewControl<NoticeDlgView>
 
     void SetNoticeDlgContent(string title,string content)
     {
-        if(view != null)
+        if(kg != null)
         {
-            view.SetDlgTitle(title);
-            view.SetDlgContent(content);
+            kg.SetDlgTitle(title);
+            kg.SetDlgContent(content);
         }
     }
 
     void SetNoticeLayer(string layerName)
     {
-        if(view != null)
+        if(kg != null)
         {
-            view.SetDlgLayer(layerName);
+            kg.SetDlgLayer(layerName);
         }
     }
 
@@ -209,6 +209,6 @@ public class NoticeDlgControl : BaseViewControl<NoticeDlgView>
 
     void UnloadPanelRes()
     {
-        GameObject.DestroyImmediate(view.gameObject);
+        GameObject.DestroyImmediate(kg.gameObject);
     }
 }

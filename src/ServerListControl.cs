@@ -26,7 +26,7 @@ public class ServerListControl : BaseViewControl<ServerListView>
     protected override void OnInitView(params object[] objs)
     {
         // Only logs the problem; it does not stop the view setup.
-        if (base.m_View == null)
+        if (base.kg == null)
         {
             Singleton<LogManager>.instance.DebugLogError("ServerList View Missing!");
         }
