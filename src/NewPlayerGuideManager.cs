@@ -1,5 +1,4 @@
 using UnityEngine;
-using GraveyardOperate;
 
 /// <summary>
 /// Singleton that runs tutorial steps one at a time, fetching the next instruction row once the
