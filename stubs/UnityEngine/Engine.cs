@@ -49,6 +49,11 @@ namespace UnityEngine
             QuitRequested = false;
             FrameCount = 0;
             Time.Reset();
+            Application.Reset();
+            Resources.Reset();
+            PlayerPrefs.Reset();
+            Input.Reset();
+            ConsoleDevice.Reset();
         }
 
         public static Type FindType(string name)
@@ -126,8 +131,34 @@ namespace UnityEngine
         {
             foreach (RequireComponent rc in c.GetType().GetCustomAttributes(typeof(RequireComponent), true))
                 if (rc.m_Type0 != null && c.gameObject.GetComponent(rc.m_Type0) == null && !rc.m_Type0.IsAbstract) c.gameObject.AddComponent(rc.m_Type0);
+            InitSerialized(c);
             MonoBehaviour b = c as MonoBehaviour;
             if (b != null && c.gameObject.activeInHierarchy) Wake(b);
+        }
+        /// <summary>
+        /// As Unity's serializer does for a new component: serialized strings, arrays and lists left null
+        /// start out empty, and fields of a [Serializable] class get a new instance.
+        /// </summary>
+        static void InitSerialized(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(AnyInstance))
+                {
+                    if (!IsSerialized(f) || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    try
+                    {
+                        if (ft == typeof(string)) f.SetValue(c, "");
+                        else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                            && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
+                            f.SetValue(c, Activator.CreateInstance(ft));
+                    }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                }
+            }
         }
         static void Wake(MonoBehaviour b)
         {
@@ -368,7 +399,7 @@ namespace UnityEngine
         }
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)

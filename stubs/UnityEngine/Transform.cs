@@ -39,6 +39,7 @@ namespace UnityEngine
 
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
+        public int GetChildCount() { return m_Children.Count; }
         public Transform GetChild(int index) { return m_Children[index]; }
         public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
         public void SetAsLastSibling() { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Add(this); } }
@@ -90,7 +91,9 @@ namespace UnityEngine
         public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
         public void LookAt(Vector3 worldPosition) { localRotation = Quaternion.LookRotation(worldPosition - position); }
         public Vector3 TransformPoint(Vector3 p) { return position + p; }
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
+        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
     }
