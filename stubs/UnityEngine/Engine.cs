@@ -63,16 +63,39 @@ namespace UnityEngine
             {
                 Type t;
                 if (s_Types.TryGetValue(name, out t)) return t;
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                {
-                    Type[] types;
-                    try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
-                    t = types.FirstOrDefault(x => x.FullName == name) ?? types.FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
-                    if (t != null) break;
-                }
+                t = SearchTypes(name);
+                if (t == null && LoadReferencedAssemblies()) t = SearchTypes(name);
                 if (t != null) s_Types[name] = t;
                 return t;
             }
+        }
+        static Type SearchTypes(string name)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+                Type t = types.FirstOrDefault(x => x.FullName == name) ?? types.FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
+                if (t != null) return t;
+            }
+            return null;
+        }
+        /// <summary>Loads the not yet loaded assemblies that loaded ones reference (the game's, NGUI's); true if any.</summary>
+        static bool LoadReferencedAssemblies()
+        {
+            bool any = false;
+            HashSet<string> loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+            Queue<Assembly> todo = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            while (todo.Count > 0)
+            {
+                foreach (AssemblyName r in todo.Dequeue().GetReferencedAssemblies())
+                {
+                    if (loaded.Contains(r.Name) || r.Name.StartsWith("System") || r.Name.StartsWith("Microsoft") || r.Name == "netstandard" || r.Name == "mscorlib") continue;
+                    loaded.Add(r.Name);
+                    try { todo.Enqueue(Assembly.Load(r)); any = true; } catch (Exception) { }
+                }
+            }
+            return any;
         }
 
         /// <summary>The method Unity would call for a message: the most derived one of that name.</summary>

@@ -12,13 +12,15 @@
 //                           VALUE is the rest of the line, trimmed: text for a string, a number, true or
 //                           false, an enum's name, `x,y[,z[,w]]` for a vector or color; for a field of a
 //                           GameObject or Component type, `@PATH` refers to the object at PATH in the
-//                           file (`@.` the root), taking its component of the field's type.
+//                           file (`@.` the root), taking its component of the field's type; `null`
+//                           leaves it null.
 //                           The object's own settings: `PATH.active = false`, `PATH.tag = T`, `PATH.layer = N`.
 // The root is named after the asset. Object names can't contain '.', ':' or '/'.
 // Each serialized field (public or [SerializeField], not static) of a GameObject or Component type that
 // the file leaves unset, on a component that the file names, is filled with the child named after the
 // field (made blank when the file doesn't have it) holding that component; those children's own fields are
-// left unset (one level). Serialized strings, arrays and lists left null start out empty, as in Unity.
+// left unset (one level), and so are fields of the component's own class (such as NGUI's replacement
+// atlas or font), which would point a prefab at a blank copy of itself. Serialized strings, arrays and lists left null start out empty, as in Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -43,6 +45,7 @@ namespace UnityEngine
         {
             GameObject root = new GameObject(name, true);
             List<Component> named = new List<Component>();
+            HashSet<string> set = new HashSet<string>();
             string[] lines = text.Replace("\r\n", "\n").Split('\n');
             for (int i = 0; i < lines.Length; i++)
             {
@@ -53,7 +56,7 @@ namespace UnityEngine
                     int eq = line.IndexOf('=');
                     int colon = line.IndexOf(':');
                     if (colon >= 0 && (eq < 0 || colon < eq)) AddComponents(root, line.Substring(0, colon).Trim(), line.Substring(colon + 1), named);
-                    else if (eq > 0) SetMember(root, line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim(), named);
+                    else if (eq > 0) SetMember(root, line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim(), named, set);
                     else throw new FormatException("expected `PATH: Components` or `PATH.member = value`");
                 }
                 catch (Exception e)
@@ -61,7 +64,7 @@ namespace UnityEngine
                     Debug.LogError(source + ":" + (i + 1) + ": " + e.Message);
                 }
             }
-            foreach (Component c in named) FillFields(c);
+            foreach (Component c in named) FillFields(c, set);
             return root;
         }
 
@@ -96,7 +99,7 @@ namespace UnityEngine
             }
         }
 
-        static void SetMember(GameObject root, string target, string value, List<Component> named)
+        static void SetMember(GameObject root, string target, string value, List<Component> named, HashSet<string> set)
         {
             int slash = target.LastIndexOf('/');
             int dot = target.IndexOf('.', slash + 1);
@@ -142,6 +145,7 @@ namespace UnityEngine
                     if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
                 }
                 if (!named.Contains(c)) named.Add(c);
+                set.Add(c.GetInstanceID() + "." + member);
                 return;
             }
             throw new FormatException("no member " + member + " at " + (path.Length == 0 ? "." : path));
@@ -167,6 +171,7 @@ namespace UnityEngine
                 {
                     Array n = Array.CreateInstance(et, index + 1);
                     Array.Copy(a, n, a.Length);
+                    if (et == typeof(string)) for (int i = a.Length; i < n.Length; i++) n.SetValue("", i);
                     a = n;
                 }
                 a.SetValue(Convert(value, et, root), index);
@@ -176,7 +181,7 @@ namespace UnityEngine
             {
                 Type et = type.GetGenericArguments()[0];
                 IList l = (IList)(list ?? Activator.CreateInstance(type));
-                while (l.Count <= index) l.Add(et.IsValueType ? Activator.CreateInstance(et) : null);
+                while (l.Count <= index) l.Add(et.IsValueType ? Activator.CreateInstance(et) : et == typeof(string) ? "" : null);
                 l[index] = Convert(value, et, root);
                 return l;
             }
@@ -188,6 +193,7 @@ namespace UnityEngine
             if (type == typeof(string)) return value;
             if (typeof(Object).IsAssignableFrom(type))
             {
+                if (value == "null") return null;
                 if (!value.StartsWith("@")) throw new FormatException("a reference is written @PATH");
                 string path = value.Substring(1).Trim();
                 Transform t = path == "." || path.Length == 0 ? root.transform : root.transform.Find(path);
@@ -213,7 +219,7 @@ namespace UnityEngine
         }
 
         /// <summary>Fills the unset GameObject and Component fields of c with children named after them.</summary>
-        static void FillFields(Component c)
+        static void FillFields(Component c, HashSet<string> set)
         {
             GameObject go = c.gameObject;
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
@@ -223,7 +229,7 @@ namespace UnityEngine
                     if (!Engine.IsSerialized(f)) continue;
                     Type ft = f.FieldType;
                     if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
-                    if ((Object)f.GetValue(c) != null) continue;
+                    if ((Object)f.GetValue(c) != null || set.Contains(c.GetInstanceID() + "." + f.Name) || ft.IsAssignableFrom(c.GetType())) continue;
                     Transform existing = go.transform.Find(f.Name);
                     GameObject child;
                     if (existing != null && existing.parent == go.transform) child = existing.gameObject;
