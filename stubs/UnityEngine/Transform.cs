@@ -25,11 +25,16 @@ namespace UnityEngine
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
             else Engine.RemoveRoot(gameObject);
             m_Parent = p;
-            if (p != null) { p.m_Children.Add(this); gameObject.m_IsPrefab = p.gameObject.m_IsPrefab; }
+            if (p != null) { p.m_Children.Add(this); SetPrefab(p.gameObject.m_IsPrefab); }
             else if (!gameObject.m_IsPrefab) Engine.AddRoot(gameObject);
             if (worldPositionStays) position = world;
             bool isActive = gameObject.activeInHierarchy;
             if (wasActive != isActive) Engine.ActivationChanged(gameObject, isActive);
+        }
+        void SetPrefab(bool prefab)
+        {
+            gameObject.m_IsPrefab = prefab;
+            foreach (Transform c in m_Children) c.SetPrefab(prefab);
         }
         internal void SetParentQuiet(Transform p)
         {
