@@ -15,12 +15,18 @@
 //                           file (`@.` the root), taking its component of the field's type; `null`
 //                           leaves it null.
 //                           The object's own settings: `PATH.active = false`, `PATH.tag = T`, `PATH.layer = N`.
-// The root is named after the asset. Object names can't contain '.', ':' or '/'.
+// The root is named after the asset. Object names in a file can't contain '.', ':', '=' or '/'.
 // Each serialized field (public or [SerializeField], not static) of a GameObject or Component type that
 // the file leaves unset, on a component that the file names, is filled with the child named after the
 // field (made blank when the file doesn't have it) holding that component; those children's own fields are
 // left unset (one level), and so are fields of the component's own class (such as NGUI's replacement
-// atlas or font), which would point a prefab at a blank copy of itself. Serialized strings, arrays and lists left null start out empty, as in Unity.
+// atlas or font), which would point a prefab at a blank copy of itself. Serialized strings, arrays and
+// lists left null start out empty, as in Unity.
+// Example (data/ttxw/Data/Prefabs/PanelReward.unity3d):
+//   .: PanelRewardView
+//   Panel/Title: UILabel
+//   Panel/Title.text = Reward
+//   .m_Title = @Panel/Title
 using System;
 using System.Collections;
 using System.Collections.Generic;
