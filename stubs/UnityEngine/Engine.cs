@@ -49,6 +49,11 @@ namespace UnityEngine
             QuitRequested = false;
             FrameCount = 0;
             Time.Reset();
+            Application.Reset();
+            Resources.Reset();
+            PlayerPrefs.Reset();
+            Input.Reset();
+            ConsoleDevice.Reset();
         }
 
         public static Type FindType(string name)
@@ -58,16 +63,39 @@ namespace UnityEngine
             {
                 Type t;
                 if (s_Types.TryGetValue(name, out t)) return t;
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                {
-                    Type[] types;
-                    try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
-                    t = types.FirstOrDefault(x => x.FullName == name) ?? types.FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
-                    if (t != null) break;
-                }
+                t = SearchTypes(name);
+                if (t == null && LoadReferencedAssemblies()) t = SearchTypes(name);
                 if (t != null) s_Types[name] = t;
                 return t;
             }
+        }
+        static Type SearchTypes(string name)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+                Type t = types.FirstOrDefault(x => x.FullName == name) ?? types.FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
+                if (t != null) return t;
+            }
+            return null;
+        }
+        /// <summary>Loads the not yet loaded assemblies that loaded ones reference (the game's, NGUI's); true if any.</summary>
+        static bool LoadReferencedAssemblies()
+        {
+            bool any = false;
+            HashSet<string> loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+            Queue<Assembly> todo = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            while (todo.Count > 0)
+            {
+                foreach (AssemblyName r in todo.Dequeue().GetReferencedAssemblies())
+                {
+                    if (loaded.Contains(r.Name) || r.Name.StartsWith("System") || r.Name.StartsWith("Microsoft") || r.Name == "netstandard" || r.Name == "mscorlib") continue;
+                    loaded.Add(r.Name);
+                    try { todo.Enqueue(Assembly.Load(r)); any = true; } catch (Exception) { }
+                }
+            }
+            return any;
         }
 
         /// <summary>The method Unity would call for a message: the most derived one of that name.</summary>
@@ -126,8 +154,34 @@ namespace UnityEngine
         {
             foreach (RequireComponent rc in c.GetType().GetCustomAttributes(typeof(RequireComponent), true))
                 if (rc.m_Type0 != null && c.gameObject.GetComponent(rc.m_Type0) == null && !rc.m_Type0.IsAbstract) c.gameObject.AddComponent(rc.m_Type0);
+            InitSerialized(c);
             MonoBehaviour b = c as MonoBehaviour;
             if (b != null && c.gameObject.activeInHierarchy) Wake(b);
+        }
+        /// <summary>
+        /// As Unity's serializer does for a new component: serialized strings, arrays and lists left null
+        /// start out empty, and fields of a [Serializable] class get a new instance.
+        /// </summary>
+        static void InitSerialized(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(AnyInstance))
+                {
+                    if (!IsSerialized(f) || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    try
+                    {
+                        if (ft == typeof(string)) f.SetValue(c, "");
+                        else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                            && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
+                            f.SetValue(c, Activator.CreateInstance(ft));
+                    }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                }
+            }
         }
         static void Wake(MonoBehaviour b)
         {
@@ -368,7 +422,7 @@ namespace UnityEngine
         }
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)

@@ -25,11 +25,16 @@ namespace UnityEngine
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
             else Engine.RemoveRoot(gameObject);
             m_Parent = p;
-            if (p != null) { p.m_Children.Add(this); gameObject.m_IsPrefab = p.gameObject.m_IsPrefab; }
+            if (p != null) { p.m_Children.Add(this); SetPrefab(p.gameObject.m_IsPrefab); }
             else if (!gameObject.m_IsPrefab) Engine.AddRoot(gameObject);
             if (worldPositionStays) position = world;
             bool isActive = gameObject.activeInHierarchy;
             if (wasActive != isActive) Engine.ActivationChanged(gameObject, isActive);
+        }
+        void SetPrefab(bool prefab)
+        {
+            gameObject.m_IsPrefab = prefab;
+            foreach (Transform c in m_Children) c.SetPrefab(prefab);
         }
         internal void SetParentQuiet(Transform p)
         {
@@ -39,6 +44,7 @@ namespace UnityEngine
 
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
+        public int GetChildCount() { return m_Children.Count; }
         public Transform GetChild(int index) { return m_Children[index]; }
         public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
         public void SetAsLastSibling() { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Add(this); } }
@@ -90,7 +96,9 @@ namespace UnityEngine
         public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
         public void LookAt(Vector3 worldPosition) { localRotation = Quaternion.LookRotation(worldPosition - position); }
         public Vector3 TransformPoint(Vector3 p) { return position + p; }
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
+        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
     }
