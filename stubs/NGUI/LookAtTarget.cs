@@ -1,0 +1,12 @@
+// Stand-in for NGUI's LookAtTarget (an example script): turns its object to face a target each frame.
+using UnityEngine;
+
+public class LookAtTarget : MonoBehaviour
+{
+    public Transform target;
+
+    void LateUpdate()
+    {
+        if (target != null) transform.LookAt(target);
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for NGUI's TweenScale: tweens the local scale.
+using UnityEngine;
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+
+    Vector3 scale { get { return transform.localScale; } set { transform.localScale = value; } }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        scale = from * (1f - factor) + to * factor;
+    }
+}
