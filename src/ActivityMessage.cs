@@ -10,7 +10,7 @@ public class ActivityMessage
     /// </summary>
     public static void OnActivityGetListReq()
     {
-        Singleton<ClientSocket>.instance.SendMessage(m_Major, (int)ActivityMinor.ACTIVITY_GET_LIST, new object[] { });
+        Singleton<ClientSocket>.instance.SendMessage(m_Major, (int)ACT_BASE.ACT_GET_LIST_REQ, new object[] { });
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public class ActivityMessage
     /// </summary>
     public static void OnActivityGetRewardReq(int activityID, int activityTaskID)
     {
-        Singleton<ClientSocket>.instance.SendMessage(m_Major, (int)ActivityMinor.ACTIVITY_GET_REWARD, new object[] { activityID, activityTaskID });
+        Singleton<ClientSocket>.instance.SendMessage(m_Major, (int)ACT_BASE.ACT_GET_REWARD_REQ, new object[] { activityID, activityTaskID });
     }
 
     public static void OnActivityGetRewardAck(Message msg)
@@ -82,7 +82,7 @@ public class ActivityMessage
     /// </summary>
     public static void OnActivityHavaRewardReq()
     {
-        Singleton<ClientSocket>.instance.SendMessage(m_Major, (int)ActivityMinor.ACTIVITY_HAVA_REWARD, new object[] { });
+        Singleton<ClientSocket>.instance.SendMessage(m_Major, (int)ACT_BASE.ACIVITY_HAVA_REWARD_REQ, new object[] { });
     }
 
     public static void OnActivityHavaRewardAck(Message msg)

@@ -274,6 +274,8 @@ public class GameMainControl : SingletonBehaviour<GameMainControl> {
                         // Failures are kept as protocol plus exception text; this list only grows.
                         m_ExceptionError.Add(message.protocol + "   " + ex.ToString());
 					}
+                // Then the handlers named after the message (EventBehaviour).
+                EventBehaviour.HandleFrameMessage();
             }
         }
 

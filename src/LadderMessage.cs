@@ -1,3 +1,4 @@
+using LadderMSGLabel = LM_BASE;
 /// <summary>
 /// Sends ladder requests and decodes the server replies. Every ACK reads fields with Pop in the
 /// exact order the server wrote them, so a changed field order or type desynchronizes every later

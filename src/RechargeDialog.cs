@@ -89,7 +89,7 @@ public class RechargeDialog : EventBehaviour {
 		
 		//获取首充奖励信息
 
-		Singleton<ClientSocket>.instance.SendMessage(Protocol.PTCL_GroupLobby, 0x00);
+		Singleton<ClientSocket>.instance.SendMessage((int)Major.OTHER_BASE, 0x00);
 		GameCommonMessage.XG_GET_NOW_MB_REQ ();
 		if (PanelWaiting != null) {
 			PanelWaiting.SetActive (true);
@@ -178,7 +178,7 @@ public class RechargeDialog : EventBehaviour {
 		UserMgr.getInstance.rechargeMoney = int.Parse(Regex.Replace((string)costs.selectedItem, "[^\\d.\\d]", string.Empty));
 		// The amount goes to the server before the platform call so the order is logged even if
 		// the platform UI takes over.
-		Singleton<ClientSocket>.instance.SendMessage(Protocol.PTCL_GroupLobby, 0x42, values["money"]);
+		Singleton<ClientSocket>.instance.SendMessage((int)Major.OTHER_BASE, 0x42, values["money"]);
 		Singleton<Platform>.instance.platform.recharge(JsonMapper.ToJson(values));
 		// Clearing the selection stops a second tap from reusing the old product.
 		costs.resourceGrid.selectionIndex = -1;
@@ -187,7 +187,7 @@ public class RechargeDialog : EventBehaviour {
 		// Marks the socket as backgrounded while the platform payment UI is in front;
 		// OnApplicationPause clears it on resume.
 		Singleton<ClientSocket>.instance.background = true;
-		Singleton<ClientSocket>.instance.SendMessage(Protocol.PTCL_GroupLobby, 0x4c, (int)values["money"]);
+		Singleton<ClientSocket>.instance.SendMessage((int)Major.OTHER_BASE, 0x4c, (int)values["money"]);
 	}
 
 	void OnRechargeSuccess(string json) {
@@ -264,7 +264,7 @@ public class RechargeDialog : EventBehaviour {
 			// data before the lobby refresh.
 			message.Pop(ref currentDiamonds);
 			DataShortcut.GetMyDatail().SetDiamondCash(currentDiamonds);
-			Singleton<ClientSocket>.instance.SendMessage(Protocol.PTCL_GroupLobby, 0x00);
+			Singleton<ClientSocket>.instance.SendMessage((int)Major.OTHER_BASE, 0x00);
 		}
 	}
 

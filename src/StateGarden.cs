@@ -201,7 +201,7 @@ public class StateGarden : EventBehaviour
         // 1 marks the next flower-info reply as the first page, which rebuilds the slot lists.
         byHasMore = 1;
         //花盆查详情
-        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)MessageCS_XG.MSG_XG_GARDEN_INFO_REQ);
+        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)XG_BASE.XG_GARDEN_INFO_REQ);
         // 等待连接
         PanelWaiting.SetActive(true);
 
@@ -545,7 +545,7 @@ public class StateGarden : EventBehaviour
     private void FlowerInfoReq()
     {
         byHasMore = 1;
-        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)MessageCS_XG.MSG_XG_GARDEN_FLOWER_INFO_REQ);
+        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)XG_BASE.XG_GARDEN_FLOWER_INFO_REQ);
     }
 
     //花盆信息返回
@@ -637,7 +637,7 @@ public class StateGarden : EventBehaviour
     {
         int itemCode = (int)backpackContentsStudy[backpackGridStudy.IndexOf(go.transform)];
         // The server picks the pot; its reply gives the slot.
-        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)MessageCS_XG.MSG_XG_GARDEN_FLOWER_GET_REQ, itemCode);
+        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)XG_BASE.XG_GARDEN_FLOWER_GET_REQ, itemCode);
         PanelWaiting.SetActive(true);
         ClosePanelStudy();
     }
@@ -683,7 +683,7 @@ public class StateGarden : EventBehaviour
     //购买花盆请求
     private void SlotBuyReq()
     {
-        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)MessageCS_XG.MSG_XG_GARDEN_SLOT_BUY_REQ);
+        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)XG_BASE.XG_GARDEN_SLOT_BUY_REQ);
     }
 
     //购买花盆返回
@@ -740,7 +740,7 @@ public class StateGarden : EventBehaviour
     //某种子状态请求
     private void FlowerStateReq(int nItemcode, byte byLev)
     {
-        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)MessageCS_XG.MSG_XG_GARDEN_FLOWER_STATE_REQ, nItemcode, byLev);
+        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)XG_BASE.XG_GARDEN_FLOWER_STATE_REQ, nItemcode, byLev);
     }
 
     //服务器返回某种子状态
@@ -870,7 +870,7 @@ public class StateGarden : EventBehaviour
     //点击了自身花盆收花相关函数
     private void HarvestFlower(ushort temp)
     {
-        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)MessageCS_XG.MSG_XG_GARDEN_HARVEST_FLOWER_REQ, temp);
+        Singleton<ClientSocket>.instance.SendMessage(700, (ushort)XG_BASE.XG_GARDEN_HARVEST_FLOWER_REQ, temp);
     }
 
     //点击了自身花盆收花相关函数
