@@ -213,6 +213,8 @@ public class ProtocolConst
 	public const int RESP_BB_SHOP_RECHARGE_ACK = (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_SHOPBUY_ACK;
 	public const int RESP_MSG_BABY_AVARAR_ACK = (int)Major.BABY_BASE + (int)BABY_BASE.BB_AVATAR_INFO_ACK;
 	public const int RESP_COMPOSE_REFRESH_ACK = (int)Major.OTHER_BASE + (int)OTHER_BASE.COMPOSE_REFRESH_REWARD_ACK;
+	public const int RESP_VIP_GET_CLEAN_ACK = (int)Major.CLEAN_BASE + (int)CLEAN_BASE.CLEAN_GET_ACK;
+	public const int RESP_VIP_GET_CLEAN_INFO_ACK = (int)Major.CLEAN_BASE + (int)CLEAN_BASE.CLEAN_CAN_GET_ACK;
 	/// <summary>StateRift: "The chest ack is parsed by OnTuiTuEndAck".</summary>
 	public const int RESP_TUITU_GET_CHEST_ACK = (int)Major.TUITU_BASE + (int)TUITU_BASE.TUITU_END_ACK;
 }

@@ -34,16 +34,11 @@ public enum MailProtocol
 	MAIL_READ_NUM_REQ = (int)ML_BASE.ML_MAILSTATE_REQ,
 }
 
-/// <summary>
-/// The ACK names are the replies' names that DailyTaskDialog's handlers (OnVipGetCleanAck,
-/// OnVipGetCleanInfoAck) are called by.
-/// </summary>
+/// <summary>DailyTaskNetEvent.ClenaCanGetReq sends the INFO request: CLEAN_CAN_GET_REQ.</summary>
 public enum LottoProtocol
 {
 	LOTTO_VIP_GET_CLEAN_INFO = (int)CLEAN_BASE.CLEAN_CAN_GET_REQ,
-	LOTTO_VIP_GET_CLEAN_INFO_ACK = (int)CLEAN_BASE.CLEAN_CAN_GET_ACK,
 	LOTTO_VIP_GET_CLEAN_REQ = (int)CLEAN_BASE.CLEAN_GET_REQ,
-	LOTTO_VIP_GET_CLEAN_ACK = (int)CLEAN_BASE.CLEAN_GET_ACK,
 }
 
 public enum RoomProtocol
