@@ -1,5 +1,5 @@
 // The console device (stand-in API): the player's screen and hands, as text commands run between frames.
-//   click PATH        NGUI's click on the object: SendMessage "OnPress" true, "OnPress" false, "OnClick"
+//   click PATH        NGUI's click on the object (UICamera.Click), else SendMessage "OnPress" true, "OnPress" false, "OnClick"
 //   type PATH TEXT    sets the `text` of the object's UIInput
 //   key NAME          holds a KeyCode (e.g. Escape) for one frame, which it runs
 //   wait SECONDS      runs frames for that much game time
@@ -96,6 +96,9 @@ namespace UnityEngine
                 {
                     if (words.Count != 2) return "error: usage: click PATH";
                     GameObject go = FindActive(words[1]);
+                    // NGUI's own tap when the UI toolkit is there (it honours its raycast shields).
+                    MethodInfo tap = Engine.FindType("UICamera")?.GetMethod("Click", new[] { typeof(GameObject) });
+                    if (tap != null) return (bool)tap.Invoke(null, new object[] { go }) ? "" : "error: the click is blocked at " + words[1];
                     go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
                     go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                     go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);

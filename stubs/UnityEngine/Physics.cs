@@ -7,7 +7,11 @@ namespace UnityEngine
         /// <summary>The collider's box in the world: at its object's position, of no size.</summary>
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
-    public partial class BoxCollider : Collider { }
+    public partial class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+    }
     public partial class Rigidbody : Component { }
     public partial struct RaycastHit
     {

@@ -230,6 +230,10 @@ namespace UnityEngine
             GameObject go = c.gameObject;
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
+                // The stand-in libraries' own fields (NGUI's target, eventReceiver, radioButtonRoot...)
+                // mean "this object" or "none" when left null, so only the game's fields are filled.
+                string assembly = t.Assembly.GetName().Name;
+                if (assembly == "NGUI" || assembly == "UnityEngine") continue;
                 foreach (FieldInfo f in t.GetFields(AnyInstance | BindingFlags.DeclaredOnly))
                 {
                     if (!Engine.IsSerialized(f)) continue;

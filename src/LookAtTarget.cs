@@ -1,4 +1,4 @@
-// Stand-in for NGUI's LookAtTarget (an example script): turns its object to face a target each frame.
+// The game's LookAtTarget: turns its object to face a target each frame.
 using UnityEngine;
 
 public class LookAtTarget : MonoBehaviour
