@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using JsonData = MyJSON.JsonData;
-using JsonMapper = MyJSON.JsonMapper;
+using JsonData = LitJson.JsonData;
+using JsonMapper = LitJson.JsonMapper;
 
 public class DanceRole : MonoBehaviour
 {

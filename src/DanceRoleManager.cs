@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using JsonData = MyJSON.JsonData;
-using JsonMapper = MyJSON.JsonMapper;
+using JsonData = LitJson.JsonData;
+using JsonMapper = LitJson.JsonMapper;
 
 public class DanceRoleManager : MonoBehaviour
 {

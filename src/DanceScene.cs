@@ -1,6 +1,6 @@
 using UnityEngine;
-using JsonData = MyJSON.JsonData;
-using JsonMapper = MyJSON.JsonMapper;
+using JsonData = LitJson.JsonData;
+using JsonMapper = LitJson.JsonMapper;
 
 public class DanceScene : MonoBehaviour
 {
