@@ -10,11 +10,11 @@ public class BabyManager : CollectionSingleton<BabyManager, BabyManager.BabyInfo
 {
     public class BabyInfoData
     {
-        public int baby_type;           /**宝宝类型 **/
-        public int baby_sex;            /**宝宝 性别  0 女宝宝 1 男宝宝 **/
+        public byte baby_type;           /**宝宝类型 **/
+        public byte baby_sex;            /**宝宝 性别  0 女宝宝 1 男宝宝 **/
         public int baby_exp;            /**宝宝  经验值 **/
-        public int baby_exptimes;       /**宝宝 赠送经验次数**/  
-        public int buy_times;           /**购买经验值次数 **/
+        public byte baby_exptimes;       /**宝宝 赠送经验次数**/  
+        public byte buy_times;           /**购买经验值次数 **/
         
         public int baby_level
         { 
@@ -105,7 +105,7 @@ public class BabyManager : CollectionSingleton<BabyManager, BabyManager.BabyInfo
     public void OnBabyAvatarChangeReq(int oldItemCode, int newItemCode)
     {
         SendMessage(BABY_BASE.BB_AVATAR_CHANGE_REQ, DataShortcut.GetMyDatail().M_NickName,
-            DataShortcut.M_UserData.GetMyBabyDetail().GetType(), oldItemCode, newItemCode);
+            (byte)DataShortcut.M_UserData.GetMyBabyDetail().GetType(), oldItemCode, newItemCode);
     }
 
     /// <summary>

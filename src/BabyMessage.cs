@@ -29,7 +29,7 @@ public class BabyMessage
         msg.Clear();
         string strNickName = string.Empty;
         byte ret = 0;
-        int byType = 0;
+        byte byType = 0;
         int dwOldItemCode = 0;
         int dwNewItemCode = 0;
         // The nickname comes before the result code, unlike the other replies, which start with

@@ -45,7 +45,7 @@ public class StateBabyShop : EventBehaviour {
     private int selectId {
         // Gives -1 when nothing in the grid is selected.
         get { return IntContents.selection == null ? -1 :(int)(IntContents.selection); }
-        set { selectId = value; }
+        set { IntContents.resourceGrid.selectionIndex = IntContents.intContents.IndexOf(value); }
     }
 
     /// <summary>

@@ -1037,10 +1037,11 @@ public class StateBabyTreeView : EventBehaviour {
 
     private void OnBabyAvatarInfoAck(params object[] objs)
     {
-        // objs[0] is a result code where 0 means success, and objs[1] is the baby name. Any other
-        // result leaves the current model in place.
+        // objs[0] is a result code where 0 means success. The event carries no owner, so the baby
+        // shown is the one last asked for: the visited player's, or the own one. Any other result
+        // leaves the current model in place.
         int result = (int)objs[0];
-        string btName = (string)objs[1];
+        string btName = string.IsNullOrEmpty(m_selectNickName) ? DataShortcut.GetMyDatail().M_NickName : m_selectNickName;
         if (result == 0)
         {
             BabyDetail otherBaby = SingletonBehaviour<GameMainControl>.instance.GetGameData().GetUserData().GetBabyDetail(btName);

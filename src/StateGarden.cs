@@ -292,7 +292,7 @@ public class StateGarden : EventBehaviour
             ushort slot = ushort.Parse(str);
 
             // Only slots whose label shows the ready text can be harvested.
-            if (backpackContentsTime.stringContents[slot] == UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_76])
+            if (backpackContentsTime.stringContents[slot] == UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_79])
             {
                 HarvestFlower(slot);
             }
