@@ -131,9 +131,9 @@ public class MarryControl : BaseViewControl<MarryReqDialogView>
     private void CancelMarryRequest(params object[] objs)
     {
         string targetNickname = (string)objs[0];
-        // Cancels using the stored sender nickname; the nickname passed in the event is read but
-        // not used.
-        MarryMessage.MARRY_CANCELREQUEST_REQ(DataShortcut.M_MarryData.GetSenderNickName());
+        // Cancels the proposal sent to the stored receiver; the nickname passed in the event (this
+        // player's own) is read but not used.
+        MarryMessage.MARRY_CANCELREQUEST_REQ(DataShortcut.M_MarryData.GetReceiverNickName());
     }
 
     //拒绝结婚请求

@@ -42,7 +42,8 @@ public class UserDetail : BaseData
     public string province;
     public string city;
     public int coupelLevel;
-    public int ringLevel;
+    // The same ring level that SetCoupleData stores in m_coupleRingLevel.
+    public int ringLevel { get { return m_coupleRingLevel; } set { m_coupleRingLevel = (byte)value; } }
     private ushort wLevel;
 
     private int goldCash;

@@ -569,7 +569,7 @@ public class WeddingControl : BaseViewControl<StateWedding> {
 
     public void OnMusicButtonClicked(params object[] objs) {
 
-        if (SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() != BGMusicState.NONE && SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() != BGMusicState.Loading) {
+        if (SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() != BGMusicState.Playing && SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() != BGMusicState.Loading) {
             SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().Play();
         } else {
             SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().Pause();
@@ -578,7 +578,7 @@ public class WeddingControl : BaseViewControl<StateWedding> {
     }
 
     private void UpdateMusicStatus() {
-        string spritename = (SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.NONE || SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.Loading) ? "G_Bt_MusicOff" : "G_Bt_MusicOn";
+        string spritename = (SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.Playing || SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.Loading) ? "G_Bt_MusicOff" : "G_Bt_MusicOn";
         kg.SetMusicButtonSprite(spritename);
     }
 

@@ -21,7 +21,7 @@ public class WeddingRingControl : BaseViewControl<WeddingRingView>
 
 	protected override void OnInitView(params object[] objs)
 	{
-		if (null != m_View)
+		if (null != kg)
 		{
             OnRefreshRingInfo();
 		}
@@ -49,14 +49,14 @@ public class WeddingRingControl : BaseViewControl<WeddingRingView>
 
         // Price type "G" shows the gold icon, and any other value shows the diamond icon, so
         // exactly one icon is visible.
-        m_View.EnableGlodIcon(nextInfo.m_RingPriceType == "G");
-        m_View.EnableDiamondIcon(nextInfo.m_RingPriceType != "G");
-        m_View.RefreshRingInfo(DataShortcut.GetMyDatail().ringLevel, nextInfo.m_RingCost.ToString());
+        kg.EnableGlodIcon(nextInfo.m_RingPriceType == "G");
+        kg.EnableDiamondIcon(nextInfo.m_RingPriceType != "G");
+        kg.RefreshRingInfo(DataShortcut.GetMyDatail().ringLevel, nextInfo.m_RingCost.ToString());
 
         // The button is enabled only when the entry two levels ahead exists and the couple level
         // is at least its m_updateNeedLv. A missing entry at the top of the table disables it.
         bool enableUpgradeButton = null != temp && !(DataShortcut.GetMyDatail().GetCoupleLevel() < temp.m_updateNeedLv);
-        m_View.EnableUpgradeButton( enableUpgradeButton );
+        kg.EnableUpgradeButton( enableUpgradeButton );
     }
 
 	private void OnUpdateRingButtonClicked(params object[] objs)
@@ -67,6 +67,6 @@ public class WeddingRingControl : BaseViewControl<WeddingRingView>
 
 	void OnUpdateRingSucceed( params object[] objs )
 	{
-		m_View.PlayUpdateRingSucceedEffect();
+		kg.PlayUpdateRingSucceedEffect();
 	}
 }

@@ -83,7 +83,7 @@ public class WeddingShopControl : ShopControl<WeddingShopView>
         else
         {
             BackPackMessage.HODblClickReq(itemCode, 0);
-            DataShortcut.M_ShopData.M_AvatarInfoRole.EquipItem(itemCode);
+            DataShortcut.M_ShopData.M_AvatarInfoRole.EquipItem(itemCode, Singleton<ItemInformationManager>.instance[itemCode].quality);
             RefreshRoleAvatar(DataShortcut.M_ShopData.M_AvatarInfoRole);
         }
         RefreshShopCells();
