@@ -72,6 +72,10 @@ public abstract class BaseViewControl<T> : BaseControl
 {
     //视图
     protected T kg;
+    // The names the controls read the view under.
+    protected T m_View { get { return kg; } set { kg = value; } }
+    protected T view { get { return kg; } set { kg = value; } }
+    protected T View { get { return kg; } set { kg = value; } }
 
     //初始化，第一次
     protected abstract void OnInitView(params object[] objs);

@@ -256,7 +256,7 @@ public class ChatManager : Singleton<ChatManager>
             if (!Singleton<ChatUserInfoManager>.instance.ContainsKey(userDetail.coupleName))
             {
                 // 添加Couple角色信息
-                var chatUserInfo = new Entity.ChatUserInfo();
+                var chatUserInfo = new ChatUserInfo();
                 chatUserInfo.nickname = userDetail.coupleName;
                 Singleton<ChatUserInfoManager>.instance.Update(chatUserInfo);
 
@@ -636,7 +636,7 @@ public class ChatManager : Singleton<ChatManager>
         if (userDetail.M_NickName != DataShortcut.GetMyDatail().M_NickName) // 除了自己
         {
             // 更新最近邻房间成员列表
-            var chatPlayerNode = new Entity.ChatPlayerNode();
+            var chatPlayerNode = new ChatPlayerNode();
             chatPlayerNode.nickname = userDetail.M_NickName;
             chatPlayerNode.sex = (byte)userDetail.M_Gender;
             chatPlayerNode.level = userDetail.M_Level;
@@ -1009,7 +1009,7 @@ public class ChatManager : Singleton<ChatManager>
         message.Pop(ref nickname).Pop(ref returnCode);
         if (returnCode == 0)
         {
-            var chatUserInfo = new Entity.ChatUserInfo();
+            var chatUserInfo = new ChatUserInfo();
             chatUserInfo.nickname = nickname;
             message.Pop(ref chatUserInfo.svip).Pop(ref chatUserInfo.vip).Pop(ref chatUserInfo.photo).Pop(ref chatUserInfo.family);
             Singleton<ChatUserInfoManager>.instance.Update(chatUserInfo);
@@ -1189,7 +1189,7 @@ public class ChatManager : Singleton<ChatManager>
         // user-info replies do.
         if (userInfoUpdateImmediately)
         {
-            var chatUserInfo = new Entity.ChatUserInfo();
+            var chatUserInfo = new ChatUserInfo();
             chatUserInfo.nickname = nickname;
             chatUserInfo.svip = svip;
             chatUserInfo.vip = vip;
@@ -1312,7 +1312,7 @@ public class ChatManager : Singleton<ChatManager>
             message.Pop(ref markFlag).Pop(ref beginPage).Pop(ref returnCount);
             for (int i = 0; i != returnCount; i++)
             {
-                var chatPlayerNode = new Entity.ChatPlayerNode();
+                var chatPlayerNode = new ChatPlayerNode();
                 var roleID = 0;
                 var svip = (byte)0;
                 var vip = (byte)0;

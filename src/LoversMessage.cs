@@ -210,7 +210,7 @@ public class LoversMessage
                 // 存储记录
                 msg.Pop(ref nickname).Pop(ref sex);
                 Commemorative commemorativeData = new Commemorative();
-                commemorativeData.SetCommemorativeInfo(weddingdate, weddingscene, nickname, sex);
+                commemorativeData.SetCommemorativeInfo(nickname, weddingscene, weddingdate, sex);
 
                 // Records are appended, so this list grows with each page loaded.
                 DataShortcut.M_WeddingCommemorativeData.AddWeddingCommemorativeList(commemorativeData);

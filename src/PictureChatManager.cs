@@ -5,7 +5,6 @@ using System.Threading;
 using System.IO;
 using System.Net;
 using System.Text;
-using Msg;
 
 
 /// <summary>
@@ -50,7 +49,7 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 	}
 
 	//更改了地址指向
-	string _url = ServerManager.instance.ReadServerInfoByID(Msg.Msg.serverID).charaddress; 
+	string _url = ServerManager.instance.ReadServerInfoByID(Msg.serverID).charaddress; 
 	
 
 	
@@ -59,23 +58,23 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 	/// </summary>
 	private void initUrl()
 	{
-		if (Msg.Msg.address == "203.0.113.1")
+		if (Msg.address == "203.0.113.1")
 		{
 			_url = "http://203.0.113.2:8001";
 		}
-		else if (Msg.Msg.address == "203.0.113.3")
+		else if (Msg.address == "203.0.113.3")
 		{
 			_url = "http://203.0.113.4:8001";
 		}
-		else if (Msg.Msg.address == "203.0.113.5")
+		else if (Msg.address == "203.0.113.5")
 		{
 			_url = "http://203.0.113.6:8001";
 		}
-		else if (Msg.Msg.address == "203.0.113.7")
+		else if (Msg.address == "203.0.113.7")
 		{
 			_url = "http://203.0.113.8:8001";
 		}
-		_url = ServerManager.instance.ReadServerInfoByID(Msg.Msg.serverID).charaddress;
+		_url = ServerManager.instance.ReadServerInfoByID(Msg.serverID).charaddress;
 		PictureModel.singlen();
 		PictureModel.Init();  // 只Msg.address是初始化用的，所以不能先初始化这个类再改地址
 	}
@@ -111,7 +110,7 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 		{
 			savaName = path+"/"+filename;
 		}
-		Singleton<LogManager>.instance.DebugLog("Msg.address"+Msg.Msg.address);
+		Singleton<LogManager>.instance.DebugLog("Msg.address"+Msg.address);
 
 		initUrl();
 
@@ -189,7 +188,7 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 					if (_records[index].state == RecordState.Success)
 					{// 玩家上传头像成功回调
 						Singleton<ClientSocket>.instance.SendMessage(ClientCmd.file, 32, filename);                      // 通知服务器客户端再次设置缓存是否为0
-						File.Delete(Singleton<Config.Config>.instance.photoTempPath);//清除temp路径的头像png
+						File.Delete(Singleton<Config>.instance.photoTempPath);//清除temp路径的头像png
 						PictureModel.singlen().imageStreaming = null; //清除缓存的头像图片
 					}
 				} else {

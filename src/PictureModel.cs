@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.IO;
-using Config;
-using Msg;
 
 
 /*提交的拍照图片与面板在得到服务器确认信息后，由PictureModel直接管理。
@@ -79,7 +77,7 @@ public class PictureModel
 
 	public static void Init()
 	{
-		selfIconPathNoName = Application.persistentDataPath + "/picCut" + Msg.Msg.address.Split('.')[3] + "/";
+		selfIconPathNoName = Application.persistentDataPath + "/picCut" + Msg.address.Split('.')[3] + "/";
 		if (!Directory.Exists(selfIconPathNoName))
 		{
 			Directory.CreateDirectory(selfIconPathNoName);

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using Config;
 using System;
-using Msg;
 
 public class SendPictureButtonEven : Singleton<SendPictureButtonEven>
 {

@@ -201,7 +201,7 @@ public class ShareSDKManger
             // Both success and cancel set this flag, which makes initShareSDK a no-op afterwards.
             isSuccessOpenWechat = true;
             // The reward request is sent only on success.
-            Singleton<ClientSocket>.instance.SendMessage((ushort)CS.PROTOCOLS.HeadType.NORMAL, (ushort)CS.PROTOCOLS.CscJingLing.WCHAT_SHARE_GOT, new object[] { });
+            Singleton<ClientSocket>.instance.SendMessage((int)Major.GX_BASE, (int)GX_BASE.GX_WECHAT_SHARE_REQ, new object[] { });
         }
         else if (state == ResponseState.Fail)
         {

@@ -291,9 +291,7 @@ public class SocialMessage
 				SocialInformation information = new SocialInformation();
 				information.nickName = strMemberName;
 				information.userIndex = iMemberIndex;
-				// information.sex is filled from byMemberStaff, and byMemberSex is read but left
-				// unused.
-				information.sex = byMemberStaff;
+				information.sex = byMemberSex;
 				information.state = 1;
 				information.byNumberVip = byMemberVip;
 				information.byVip = byMemberAuthority;

@@ -129,7 +129,7 @@ public class SuperGroupControl : BaseViewControl<SuperGroupView>
 		m_LastWeekState = true;
 		kg.Reset();
 		kg.ShowLastWeekWidget(sgda.HasLastWeekGroup(), sgda.GetLastGroupName());
-		kg.RefreshGroupState(sgda.HasMyGroup() ? GroupState.FundationInfo : GroupState.CreateGroup);
+		kg.RefreshGroupState(sgda.HasMyGroup() ? GroupState.MyGroup : GroupState.CreateGroup);
 		if (objs.Length > 0)
 		{
 			OnRefreshScene(sgda.GetLastWeekSceneID());
@@ -236,8 +236,8 @@ public class SuperGroupControl : BaseViewControl<SuperGroupView>
 		kg.ShowMyGroupWidget(sgda.GetSelectSuperGroupName());
 		// Preview mode always shows the preview state; otherwise the state depends on whether the
 		// player has a group.
-		kg.RefreshGroupState(!m_OnWacthState ? GroupState.Preview : (
-			sgda.HasMyGroup() ? GroupState.FundationInfo : GroupState.CreateGroup));
+		kg.RefreshGroupState(!m_OnWacthState ? GroupState.GroupInfo : (
+			sgda.HasMyGroup() ? GroupState.MyGroup : GroupState.CreateGroup));
 		// Code 0 from the server means the apply button can be used for this group.
 		kg.OnRefreshApplyState(!m_OnWacthState, code == 0x00);
 	}

@@ -113,7 +113,7 @@ public class SuperGroupView : BaseView
 			
 			if (m_RoleGroups[i] != null)
 			{
-				if (m_RoleGroups[i].GetMainGender() == Gender.WOMAN)
+				if (m_RoleGroups[i].GetMainGender() == Gender.Female)
 				{
 					m_RoleGroups[i].transform.parent = m_TransformW[i];
 				}
@@ -161,7 +161,7 @@ public class SuperGroupView : BaseView
 			RemoveRole(slot);
 			m_RoleGroups[slot] = RoleFactory.instance.CreateRole(roleInfo, false, m_RoleShowRule);
 
-			if (m_RoleGroups[slot].GetMainGender() == Gender.WOMAN)
+			if (m_RoleGroups[slot].GetMainGender() == Gender.Female)
 			{
 				
 				m_RoleGroups[slot].transform.parent = m_TransformW[slot];

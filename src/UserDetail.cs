@@ -458,7 +458,7 @@ public class UserDetail : BaseData
             goldCash = value;
             // Unlike diamonds and R cash, this event is raised for every UserDetail, not only the
             // local player's.
-            EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)USER_PROPERTY.GOLDCASH, value });
+            EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)userProperty.GCash, value });
         }
     }
 
@@ -486,7 +486,7 @@ public class UserDetail : BaseData
             diamondCash = value;
             if (isMy)
             {
-                EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)USER_PROPERTY.DIAMONDCASH, value });
+                EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)userProperty.MCash, value });
             }
         }
     }
@@ -512,7 +512,7 @@ public class UserDetail : BaseData
             m_RCash = value;
             if (isMy)
             {
-                EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)USER_PROPERTY.RCASH, value });
+                EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)userProperty.RCash, value });
             }
         }
     }
@@ -537,7 +537,7 @@ public class UserDetail : BaseData
         {
             if (isMy)
             {
-                EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)USER_PROPERTY.WLEVEL, (int)value, (int)wLevel });
+                EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)userProperty.Level, (int)value, (int)wLevel });
             }
             wLevel = value;
         }

@@ -69,7 +69,7 @@ public class UserDetailControl : BaseControl
 					break;
 				}
 				GameUserData.USER_HAS_BABY_STATE babyState = SingletonBehaviour<GameMainControl>.instance.GetGameData().GetUserData().IsUserHasBaby(text);
-				if (babyState == GameUserData.USER_HAS_BABY_STATE.USER_NOT_KNOWN)
+				if (babyState == GameUserData.USER_HAS_BABY_STATE.UNKONW)
 				{
 					flag = false;
 					break;

@@ -1,0 +1,6 @@
+/// <summary>
+/// The flower tab's conversations, one row per user flowers went to or came from.
+/// </summary>
+public class SendFlowerListManager : ChatListManager<SendFlowerListManager>
+{
+}
