@@ -82,6 +82,7 @@ public class GameMainControl : SingletonBehaviour<GameMainControl> {
         URLConvert.ClearIPDic();
         m_GameControlGroup.Add(new UserControl());
         m_GameControlGroup.Add(new FamilyControl());
+        m_GameControlGroup.Add(new FamilyTaskControl());
         m_GameControlGroup.Add(new CasinoControl());
         m_GameControlGroup.Add(new AutoSpeakersControl());
         m_GameControlGroup.Add(new NiuDanControl());

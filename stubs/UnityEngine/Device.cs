@@ -30,6 +30,20 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        public static LocationService location { get; } = new LocationService();
+    }
+
+    public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
+    public struct LocationInfo { public float latitude { get; set; } public float longitude { get; set; } }
+
+    /// <summary>A GPS the user never enabled: it finds no position.</summary>
+    public class LocationService
+    {
+        public bool isEnabledByUser { get { return false; } }
+        public LocationServiceStatus status { get; private set; }
+        public LocationInfo lastData { get; private set; }
+        public void Start() { status = LocationServiceStatus.Failed; }
+        public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 
     public static class Screen
