@@ -16,7 +16,7 @@ public static class WebRequestUtil
             try
             {
                 MemoryStream content = new MemoryStream();
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(URLConvert.GetURLByIPType(url));
                 using (WebResponse response = request.GetResponse())
                 using (Stream stream = response.GetResponseStream())
                 {
