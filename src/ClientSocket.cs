@@ -218,7 +218,10 @@ public class ClientSocket : Singleton<ClientSocket> {
 		socketAsyncEventArgs.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(URLConvert.GetURLByIPType(address)), port);
 		socketAsyncEventArgs.Completed += new EventHandler<SocketAsyncEventArgs>(ConnectCompleted);
 		
-		return _socket.ConnectAsync(socketAsyncEventArgs);
+		// False means it completed at once and Completed is not raised.
+		bool pending = _socket.ConnectAsync(socketAsyncEventArgs);
+		if (!pending) ConnectCompleted(_socket, socketAsyncEventArgs);
+		return pending;
 	}
 
 	public bool ConnectAsyncUntilSuccess()
@@ -244,7 +247,9 @@ public class ClientSocket : Singleton<ClientSocket> {
 		socketAsyncEventArgs.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(URLConvert.GetURLByIPType(address)), port);
 		socketAsyncEventArgs.Completed += new EventHandler<SocketAsyncEventArgs>(ConnectCompletedUntilSuccess);
         Singleton<LoginLog>.instance.AppendLog("ServerIP:" + address);
-		return _socket.ConnectAsync(socketAsyncEventArgs);
+		bool pending = _socket.ConnectAsync(socketAsyncEventArgs);
+		if (!pending) ConnectCompletedUntilSuccess(_socket, socketAsyncEventArgs);
+		return pending;
     }
 	
 	private void ConnectCompleted(object sender, SocketAsyncEventArgs e) {
@@ -359,6 +364,7 @@ public class ClientSocket : Singleton<ClientSocket> {
 		if (e.SocketError != SocketError.Success) {
 			Singleton<LogManager>.instance.DebugLogError(e.SocketError);
 			
+			this.canSend = true;
 			return;
 		}
 		
@@ -467,7 +473,7 @@ public class ClientSocket : Singleton<ClientSocket> {
 
 		recieveAsyncEventArgs.SetBuffer(buffer, 0, buffer.Length);
 
-		_socket.ReceiveAsync(recieveAsyncEventArgs);
+		if (!_socket.ReceiveAsync(recieveAsyncEventArgs)) RecieveCompleted(_socket, recieveAsyncEventArgs);
 	}
 
 	private void EnsureMessageBuffer(int required) {
@@ -523,7 +529,7 @@ public class ClientSocket : Singleton<ClientSocket> {
 			}
 			preparing = false;
 			sendAsyncEventArgs.SetBuffer(message.message, 0, message.message.Length);
-			_socket.SendAsync(sendAsyncEventArgs);
+			if (!_socket.SendAsync(sendAsyncEventArgs)) SendCompleted(_socket, sendAsyncEventArgs);
 		}
 	}
 

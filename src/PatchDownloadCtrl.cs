@@ -501,7 +501,7 @@ public class PatchDownloadCtrl : MonoBehaviour
             List<int> keys = new List<int>();
             
             JsonData obj = m_versionConfigData.ResPatches;
-            foreach (KeyValuePair<string, JSONNode> item in obj)
+            foreach (KeyValuePair<string, JsonData> item in obj)
             {
                 keys.Add(int.Parse(item.Key));
             }

@@ -333,10 +333,11 @@ public class StateLogin : EventBehaviour
             {
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.NEWPLAYER_CREATE);
             }
+        }
             else if ((result >= 1) && (result <= 7))
             {
                 PromptDlg.getInstance.init(
-                    UserMgr.getInstance.languageReader["LANGUUAGE_KEY_17" + (5 + result)],
+                    UserMgr.getInstance.languageReader["LANGUUAGE_KEY_" + (175 + result)],
                     new Vector3(0f, 90f, -250f),
                     PanelNotice.transform.parent.gameObject,
                     0,
@@ -394,14 +395,11 @@ public class StateLogin : EventBehaviour
                     );
             }
 
-            // The check is only reached inside the result == 0 block, where bIsIllegalLogin is
-            // false.
             if (bIsIllegalLogin)
             {
                 Singleton<ClientSocket>.instance.Close();
             }
             EnableLoginBtnsBoxCollider();
-        }
     }
 
 	void ReLoginServer() 
