@@ -47,7 +47,7 @@ public class NoticeDlgView : BaseView
 
     public void SetDlgType(NoticeDlgState dlgState)
     {
-        if(dlgState == NoticeDlgState.STATE_CHOOSE)
+        if(dlgState == NoticeDlgState.STATE_OK_ONLY)
         {
             m_BtnCancle.gameObject.SetActive(false);
             m_BtnOK.gameObject.SetActive(true);
