@@ -134,7 +134,7 @@ public static class UserMessage
         iconSpriteInit.onlyDown(headTime, userIndex);
     }
 
-    private static UserDetail PopUserDetail(Message msg)
+    internal static UserDetail PopUserDetail(Message msg)
     {
         UserDetail detail = new UserDetail();
         string nickName = string.Empty, signature = string.Empty, constellation = string.Empty, familyName = string.Empty;
@@ -175,7 +175,7 @@ public static class UserMessage
     /// <summary>
     /// null when the player has no baby.
     /// </summary>
-    private static BabyDetail PopBabyDetail(Message msg)
+    internal static BabyDetail PopBabyDetail(Message msg)
     {
         byte hasBaby = 0;
         msg.Pop(ref hasBaby);
