@@ -247,9 +247,7 @@ public class AvatarCombine : MonoBehaviour
 
     int ParsePart(int type, int itemcode)
     {
-        // The MemberShip and VIP slots are never loaded as parts. They are driven by the
-        // memberShip and vip numbers instead.
-        if (m_Parts[type] != itemcode && type != (int)PlayerPart.MemberShip && type != (int)PlayerPart.VIP)
+        if (m_Parts[type] != itemcode)
         {
             int oldItemCode = m_Parts[type];
             // The old asset is only queued for unloading here. UnloadRemoveRes releases it after
@@ -781,10 +779,10 @@ public class AvatarCombine : MonoBehaviour
 					string[] bonenamed = AvatarUtil.GetDependBoneName(idx);
 					if (bonenamed == null)
 					{
-                        // Without dependent bones, the name label goes under the player parent and
-                        // every other part goes under the main parent. The name label is also
+                        // Without dependent bones, the foot halo goes under the player parent and
+                        // every other part goes under the main parent. The foot halo is also
                         // never flipped by the rotation flag.
-                        if (idx == (int)PlayerPart.PlayerName)
+                        if (idx == (int)PlayerPart.FootHalo)
                         {
                             trans.parent = m_PlayerParent;
                         }
@@ -794,12 +792,12 @@ public class AvatarCombine : MonoBehaviour
                         }
 						trans.localPosition = prefab.transform.localPosition;
 						trans.localScale = prefab.transform.localScale;
-                        if (idx == (int)PlayerPart.ShowLable)
+                        if (idx == (int)PlayerPart.Back)
                         {
                             trans.localScale *=  m_BackScale;
                         }
                         trans.localEulerAngles = AvatarUtil.GetPartAngle(idx);
-						if (m_bShouldRotate && idx != (int)PlayerPart.PlayerName)
+						if (m_bShouldRotate && idx != (int)PlayerPart.FootHalo)
 						{
 							trans.Rotate(new Vector3(0f, 180f, 0f));
 						}
@@ -853,7 +851,7 @@ public class AvatarCombine : MonoBehaviour
 
             // Combine parts are instantiated only long enough to copy their mesh, materials, bones
             // and effect children, and are destroyed within the same iteration.
-            if (PartProperty.GetPartType(idx) == PartType.Combine)
+            if (PartProperty.GetPartType(idx) == PartType.Bone)
             {
                 Transform trans = (GameObject.Instantiate(prefab) as GameObject).transform;
                 trans.parent = transform;

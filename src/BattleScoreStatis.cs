@@ -119,7 +119,7 @@ public class BattleScoreStatis : MonoBehaviour
 				}
 
 				GradeLevel level = (GradeLevel)roleData["grade"].ToByte();
-				if (level == GradeLevel.None)
+				if (level == GradeLevel.EMPTY)
 				{
 					m_Grades[index].alpha = 0;
 				}

@@ -227,9 +227,9 @@ public class DanceClubMode : DanceMode
         JsonData djdata = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
         JsonData sjdata = djdata["slots"];
         List<int> slots = new List<int>();
-        foreach (var item in sjdata)
+        foreach (string key in sjdata.Keys)
         {
-            slots.Add(item.Value.AsInt);
+            slots.Add(sjdata[key].ToInt());
         }
 
         //按升序排序

@@ -20,23 +20,23 @@ public class DanceMotionControl : MonoBehaviour
         if (m_Animation != null)
         {
             m_Animation.Stop();
-            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.DaiJi]) != null)
+            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.ReadyMotion]) != null)
             {
-                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.DaiJi]);
+                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.ReadyMotion]);
             }
-            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.YaoLingHuLai]) != null)
+            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.EndMotion]) != null)
             {
-                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.YaoLingHuLai]);
+                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.EndMotion]);
             }
-            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.RuJiaoWeiMian]) != null)
+            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.ShengLiMotion]) != null)
             {
-                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.RuJiaoWeiMian]);
+                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.ShengLiMotion]);
             }
         }
-        Singleton<AssetManager<AnimationClip>>.instance.Unload(_motionNames[(int)MotionFlag.DaiJi], OnDaijiLoadFinish);
-        Singleton<AssetManager<AnimationClip>>.instance.Unload(_motionNames[(int)MotionFlag.DaiJi], OnDanceMoitonLoadFinish);
-        Singleton<AssetManager<AnimationClip>>.instance.Unload(_motionNames[(int)MotionFlag.YaoLingHuLai], OnDanceMoitonLoadFinish);
-        Singleton<AssetManager<AnimationClip>>.instance.Unload(_motionNames[(int)MotionFlag.RuJiaoWeiMian], OnDanceMoitonLoadFinish);
+        Singleton<AssetManager<AnimationClip>>.instance.Unload(_motionNames[(int)MotionFlag.ReadyMotion], OnDaijiLoadFinish);
+        Singleton<AssetManager<AnimationClip>>.instance.Unload(_motionNames[(int)MotionFlag.ReadyMotion], OnDanceMoitonLoadFinish);
+        Singleton<AssetManager<AnimationClip>>.instance.Unload(_motionNames[(int)MotionFlag.EndMotion], OnDanceMoitonLoadFinish);
+        Singleton<AssetManager<AnimationClip>>.instance.Unload(_motionNames[(int)MotionFlag.ShengLiMotion], OnDanceMoitonLoadFinish);
     }
 
     /// <summary>
@@ -65,7 +65,7 @@ public class DanceMotionControl : MonoBehaviour
     {
         Singleton<AssetManager<AnimationClip>>.instance.folder = "Motion";
         Singleton<AssetManager<AnimationClip>>.instance.LoadAsset(
-            this, _motionNames[(int)MotionFlag.DaiJi], OnDaijiLoadFinish
+            this, _motionNames[(int)MotionFlag.ReadyMotion], OnDaijiLoadFinish
         );
     }
 
@@ -99,7 +99,7 @@ public class DanceMotionControl : MonoBehaviour
             m_Animation[asset.name].wrapMode = WrapMode.Loop;
             // Loads DaiJi again through the dance path, so it gets played and the load-finished
             // callback fires.
-            PlayDanceMotion("Motion", _motionNames[(int)MotionFlag.DaiJi], 0, 0);
+            PlayDanceMotion("Motion", _motionNames[(int)MotionFlag.ReadyMotion], 0, 0);
         }
     }
 
@@ -127,7 +127,7 @@ public class DanceMotionControl : MonoBehaviour
                 state.wrapMode = WrapMode.Once;
             }
             // DaiJi always loops, whatever isLoop says, so it is never unloaded after playing.
-            if (clipName == _motionNames[(int)MotionFlag.DaiJi])
+            if (clipName == _motionNames[(int)MotionFlag.ReadyMotion])
             {
                 state.wrapMode = WrapMode.Loop;
             }
@@ -154,7 +154,7 @@ public class DanceMotionControl : MonoBehaviour
             if (dt >= 0)//播放动作
             {
                 m_Animation.CrossFade(clipName, 0.2f);
-                m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.DaiJi], 0.2f, QueueMode.PlayNow);
+                m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.ReadyMotion], 0.2f, QueueMode.PlayNow);
                 if (state.wrapMode == WrapMode.Once)
                     StartCoroutine(UnloadWhenPlayFinish(clipName));
             }
@@ -175,7 +175,7 @@ public class DanceMotionControl : MonoBehaviour
     {
         yield return new WaitForSeconds(dt);
         m_Animation.CrossFade(name, 0.2f);
-        m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.DaiJi], 0.2f, QueueMode.PlayNow);
+        m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.ReadyMotion], 0.2f, QueueMode.PlayNow);
         if (!loop)
             StartCoroutine(UnloadWhenPlayFinish(name));
     }

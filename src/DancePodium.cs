@@ -79,9 +79,9 @@ public class DancePodium : MonoBehaviour
             return;
         }
 
-        foreach (KeyValuePair<string, SimpleJSON.JSONNode> item in data["slots"])
+        foreach (string key in data["slots"].Keys)
         {
-            int slot = item.Value.AsInt;
+            int slot = data["slots"][key].ToInt();
             JsonData sub_data = data["roles"][slot.ToString()];
 
             int socre = sub_data["score"].ToInt();
@@ -110,7 +110,7 @@ public class DancePodium : MonoBehaviour
                     if (index == 0)
                     {
                         string[] data_motions = (danceRoles[slot].M_Gender == Gender.Male) ? maleMotions : femaleMotions;
-                        danceRoles[slot].PlayDanceMotion("Motion", data_motions[(int)MotionFlag.WinnerMotion]);
+                        danceRoles[slot].PlayDanceMotion("Motion", data_motions[(int)MotionFlag.WinnerMotion], 0, 0);
                     }
 
                     danceRoles[slot].transform.position = positions[index];

@@ -278,7 +278,7 @@ public class DanceRole : MonoBehaviour
 
 	private string GetPasName(string name)
 	{
-		if (roleInfo.M_MainAvatar.M_Gender == Gender.Boy)
+		if (roleInfo.M_MainAvatar.M_Gender == Gender.Male)
 		{
 			return "m_" + name;
 		}

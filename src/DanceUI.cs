@@ -6,8 +6,6 @@ using UnityEngine;
 
 using LitJson;
 
-using SimpleJSON;
-
 /// <summary>
 /// 舞蹈场景UI
 /// </summary>
@@ -353,9 +351,8 @@ public class DanceUI : MonoBehaviour {
         } else {
             List<KeyValuePair<int, string>> list = new List<KeyValuePair<int, string>>();
 
-            foreach (var item in danceDataJson["slots"]) {
-                var slot = item.Value;
-                var roleData = danceDataJson["roles"][slot.Value];
+            foreach (string key in danceDataJson["slots"].Keys) {
+                var roleData = danceDataJson["roles"][danceDataJson["slots"][key].ToString()];
                 int roleScore = roleData["score"].ToInt();
                 string roleName = roleData["name"].ToString();
 

@@ -116,7 +116,7 @@ public class FashionShow : MonoBehaviour
 	{
 		// A nonzero mount part shows the rider instead of the player; the other parts are then not
 		// equipped.
-		if (playerParts[(int)PlayerPart.Mount] == 0)
+		if (playerParts[(int)PlayerPart.Rider] == 0)
 			CreatePlayer();
 		else
 			CreateRider();
@@ -148,7 +148,7 @@ public class FashionShow : MonoBehaviour
 		RoleShowHelper.Link(roleGroup, renderShow, null);
 		// A weapon part plays its own motion; otherwise the gender idle motion is played from the
 		// Motion/ folder.
-		if (playerParts[(int)PlayerPart.Weapon] != 0)
+		if (playerParts[(int)PlayerPart.RightHand] != 0)
 			roleGroup.PlaySpecialPartsMotion();
 		else
 			roleGroup.PlaySpecialMotionByName(motionName, "Motion/");
@@ -156,7 +156,7 @@ public class FashionShow : MonoBehaviour
 
 	private void CreateRider()
 	{
-		int itemCode = this.playerParts[(int)PlayerPart.Mount];
+		int itemCode = this.playerParts[(int)PlayerPart.Rider];
 		// The old roleGroup is not deleted first on this path.
 		roleGroup = SingletonBehaviour<RoleFactory>.instance.CreateHost(itemCode);
 		roleGroup.transform.parent = renderShow.transform;

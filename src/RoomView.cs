@@ -129,7 +129,7 @@ public class RoomView : BaseView
 
     void Start()
     {
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_VIEW_OPEN, this);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_VIEW_OPEN, this);
     }
     
     private Transform GetBubbleBySlot( byte slot )
@@ -152,14 +152,14 @@ public class RoomView : BaseView
             SingletonBehaviour<RoleFactory>.instance.DeleteRole(roleGroups[i]);
         }
 
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_VIEW_CLOSE, this);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_VIEW_CLOSE, this);
     }
 
     void LateUpdate()
     {
         // Runs every frame, so the waiting panel follows the socket's state with at most one frame
         // of delay.
-        ClientSocket.SingleEvent.SwitchWaiting(m_PanelWaiting);
+        Singleton<ClientSocket>.instance.SwitchWaiting(m_PanelWaiting);
     }
 
     void OpenToolDlg()
@@ -259,7 +259,7 @@ public class RoomView : BaseView
                 this.roleGroups[slot].ChangeLayer("3D");
                 // Entry music plays only when the model is first created, not on avatar updates.
                 // It assumes Awake found the VIPMusic object.
-                if (VIPManager.Single.isRoomIntoMusic[this.roleGroups[slot].GetMainRoleMemberShip()])
+                if (Singleton<VIPManager>.instance.isRoomIntoMusic[this.roleGroups[slot].GetMainRoleMemberShip()])
                 {
                     this.m_VipMusic.Play();
                 }
@@ -282,7 +282,7 @@ public class RoomView : BaseView
             UserDetail detail = data.GetUserDetailBySlot(slot);
             // The ring shows only for couple state 2 with a level from 0 to the model's maximum.
             // The sprite name is padded to two digits, so level 5 becomes "05".
-            if(detail.GetCoupleState() == 2 && detail.ringLevel >= 0 && detail.ringLevel <= RingModel.M_Single.GetMaxLevel()){
+            if(detail.GetCoupleState() == 2 && detail.ringLevel >= 0 && detail.ringLevel <= Singleton<RingModel>.instance.GetMaxLevel()){
                 this.m_RingPic[slot].gameObject.SetActive(true);
                 this.m_RingPic[slot].spriteName = detail.ringLevel.ToString().PadLeft(2, '0');
                 this.roleGroups[slot].AddRingPic(this.m_RingPic[slot].transform);
@@ -330,7 +330,7 @@ public class RoomView : BaseView
 
     void OnRoleGroupClick(RoleGroup roleGroup)
     {
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ONCLICK_PLAYER_MODEL, roleGroup);      
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ONCLICK_PLAYER_MODEL, roleGroup);      
     }
     #endregion
     #region 选择个人状态界面(帮助,设置)
@@ -376,22 +376,22 @@ public class RoomView : BaseView
     }
     void StartGame()
     {
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_START_GAME_CLICK);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_START_GAME_CLICK);
     }
 
     void ReadyCancelClick()
     {
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_READY_CLICK);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_READY_CLICK);
     }
 
     void LeaveRoomToLobby(GameObject obj)
     {
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_OUTOF, State.StateLobby);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_OUTOF, State.StateLobby);
     }
 
     void LeaveRoomToCommunityHall(GameObject obj)
     {
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_OUTOF, State.StateCommunityHall);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_OUTOF, State.StateCommunityHall);
     }
 
     public void RefreshBeBaned()
@@ -404,7 +404,7 @@ public class RoomView : BaseView
         PromptDlg.getInstance.initSimple(UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_233], -250 );
         // Shows the ban prompt for 2 seconds before going back to the previous scene.
         yield return new WaitForSeconds(2.0f);
-        SwitchSceneManager.SingleEvent.BackToPreviousScene();
+        Singleton<SwitchSceneManager>.instance.BackToPreviousScene();
     }
     #endregion    
     #region 队伍设置
@@ -441,7 +441,7 @@ public class RoomView : BaseView
         var roomData = DataShortcut.M_RoomData;
         // Sends the team the player is on now. The receiver decides which team comes next.
         int curTeam = roomData.GetTeam( roomData.GetMySlot() );
-        GameEventControl.SingleEvent.TriggerEvent( GameEvent.ROOM_CLICK_TEAM_CHANGE, curTeam );
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent( GameEvent.ROOM_CLICK_TEAM_CHANGE, curTeam );
     }
     #endregion
     #region 难度改变
@@ -486,7 +486,7 @@ public class RoomView : BaseView
 
     public void ClickReverSelect(int diff )
     {
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_REVERT_SELECT, diff);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_REVERT_SELECT, diff);
     }
     #endregion
     #region 围观玩家选择
@@ -505,7 +505,7 @@ public class RoomView : BaseView
         // Only the room master can open the settings.
         if (m_RoomData.SelfIsRoomMaster())
         {
-            GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_INIT_SETTING_VIEW);
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_INIT_SETTING_VIEW);
         }
     }
 
@@ -605,14 +605,14 @@ public class RoomView : BaseView
         // ending in "2" closes slot 1. byte.Parse throws if that suffix is not a number from 0 to
         // 255.
         int index = byte.Parse(clickObject.name.Substring(3));
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_CLICKSLOT_CLOSE, (byte)(index - 1));
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_CLICKSLOT_CLOSE, (byte)(index - 1));
     }
     
     void OpenSlot(GameObject clickObject)
     {
         // Same rule as CloseSlot, except the prefix here is two characters long.
         int index = byte.Parse(clickObject.name.Substring(2));
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ROOM_CLICKSLOT_OPEN, (byte)(index - 1));
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_CLICKSLOT_OPEN, (byte)(index - 1));
     }
 
     public void RefreshSlotPlayerState(int slot, RoomUserState state)
@@ -655,7 +655,7 @@ public class RoomView : BaseView
 
     void OnClickFriend()
     {
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.PLAYERINFO_BASE_OPEN,CommonData.ShowPanelType.Social,string.Empty);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.PLAYERINFO_BASE_OPEN,CommonData.ShowPanelType.Social,string.Empty);
         m_FriendPopup.Open();
     }
 
@@ -766,12 +766,12 @@ public class RoomView : BaseView
     private void OnOneYearAnimEndEnd()
     {
         this.HideOneYearButton();
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ONE_YEAR_REWARD);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ONE_YEAR_REWARD);
     }
 
     private void OnOneYearRewardClicked()
     {
-        GameEventControl.SingleEvent.TriggerEvent(GameEvent.ONE_YEAR_REWARD_CLICKED);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ONE_YEAR_REWARD_CLICKED);
     }
     #endregion
     #endregion

@@ -60,7 +60,7 @@ public class StateCommunityHall : EventBehaviour
         Singleton<TimeUtils>.instance.SynTime_battle();
         SongName.text = SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetMusicName();
         // The sprite shows the action the button would perform: MusicOff while music is playing.
-        MusicState.spriteName = SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.Play ? "G_Bt_MusicOff" : "G_Bt_MusicOn";
+        MusicState.spriteName = SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.Playing ? "G_Bt_MusicOff" : "G_Bt_MusicOn";
         Singleton<ClientSocket>.instance.SendMessage(700, 94);
         Calculagraph.timeSpan = TimeSpan.Zero;
         // Stays visible until the upload-path ack (request 700/94) hides it and reveals the scene.
@@ -144,7 +144,7 @@ public class StateCommunityHall : EventBehaviour
 	{
         // Loading counts as playing here, so a click during Loading pauses the music instead of
         // starting it twice.
-        if (SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() != BGMusicState.Play && SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() != BGMusicState.Loading)//开
+        if (SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() != BGMusicState.Playing && SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() != BGMusicState.Loading)//开
 		{						
 			SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().Play();
 		}
@@ -157,7 +157,7 @@ public class StateCommunityHall : EventBehaviour
 	
 	private void UpdateMusicStatus()
 	{
-        string spriteName = SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.Play || SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.Loading ?
+        string spriteName = SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.Playing || SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem().GetPlayingState() == BGMusicState.Loading ?
             "G_Bt_MusicOff" : "G_Bt_MusicOn";
 		MusicState.spriteName = spriteName;
 	}

@@ -429,12 +429,12 @@ public partial class StateLobby : EventBehaviour
 
     private void OpenPanelRoomPwd()
     {
-        SetGameObjectActive(PanelRoomPwd, value: true, string.Empty);
+        SetGameObjectActive(PanelRoomPwd, true, string.Empty);
     }
 
     private void ClosePanelRoomPwd()
     {
-        SetGameObjectActive(PanelRoomPwd, value: false, string.Empty);
+        SetGameObjectActive(PanelRoomPwd, false, string.Empty);
         EnterRoomPwd.text = string.Empty;
     }
 
@@ -1278,7 +1278,7 @@ public partial class StateLobby : EventBehaviour
             }
             this.byInviteRoomNum = byInviteRoomNum;
             this.strInviteRoomPwd = strInviteRoomPwd;
-            SetGameObjectActive(Panelinvite, value: true, string.Empty);
+            SetGameObjectActive(Panelinvite, true, string.Empty);
             invitelabel.text = pwd + UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_168] + byInviteRoomNum + UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_169];
         }
     }
@@ -1362,7 +1362,7 @@ public partial class StateLobby : EventBehaviour
 
     private void OnClickCharmkinviteResume()
     {
-        SetGameObjectActive(Panelinvite, value: false, string.Empty);
+        SetGameObjectActive(Panelinvite, false, string.Empty);
     }
 
     private void OnClickBabyBtn()
