@@ -232,6 +232,11 @@ public class AvatarInfo
         return m_CurParts;
     }
 
+    public int[] GetDefaultParts()
+    {
+        return m_DefaultParts;
+    }
+
     public string[] GetEftNames()
     {
         return m_EftPartsName;
