@@ -89,8 +89,8 @@ public class CommunityHallControl : BaseViewControl<CommunityHallView>
 	{
 		var keys = (System.Collections.Generic.List<string>)objs[0];
 		object targetTab = objs [1];
-		// All three conditions must hold to return early, so most replies trigger a refresh.
-		if (targetTab != this && keys.Count < 1 && keys [0] != DataShortcut.M_UserData.M_MyDetail.M_NickName) return;
+		// Only a reply asked for here about the player's own detail refreshes.
+		if (targetTab != this || keys.Count < 1 || keys [0] != DataShortcut.M_UserData.M_MyDetail.M_NickName) return;
 
 		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(
 			GameEvent.PLAYERINFOMAIN_REFRESH);

@@ -236,7 +236,7 @@ public class DanceClubMode : DanceMode
         slots.Sort();
 
         //未展示有效位
-        if (_showSlot == 0 || _showSlot < slots[slots.Count - 1])
+        if (_showIndex == 0 || _showSlot < slots[slots.Count - 1])
         {
             while (!slots.Contains(_showIndex)) _showIndex++;
             _showSlot = _showIndex++;

@@ -57,7 +57,7 @@ public class DanceMode : MonoBehaviour {
 
     // Inspector 可修改数据
     [SerializeField]
-    private int[] maxRoles = new int[]{4, 2, 4};
+    private int[] maxRoles = new int[]{4, 2, 4, 4};
     [SerializeField]
     private Vector2[] judageRange = new Vector2[] {
         new Vector2(0f, 0.1f),

@@ -56,12 +56,14 @@ public class LobbyControl : BaseViewControl<StateLobbyView>
 						//追人行为
 						ChaseRoomData chaseRoomData = DataShortcut.M_ChaseRoomData;
 						// A follow request made before the lobby existed is carried out here, and
-						// the state is cleared first so it runs only once.
+						// the state is cleared with the join so it runs only once.
 						if (chaseRoomData.M_iChaseRoomState == (int)ChaseRoomEnum.ChaseRoomStateEnum.LOBBY_CHASEROOM_STARTENTER) {
-								chaseRoomData.M_iChaseRoomState = (int)ChaseRoomEnum.ChaseRoomStateEnum.LOBBY_CHASEROOM_NONE;
+								// With a password the chase stays on until the password panel
+								// closes, so its join goes to the friend's room.
 								if (chaseRoomData.M_playerIsPwd) {
 										kg.ShowPasswordDlg ();
 								} else {
+										chaseRoomData.M_iChaseRoomState = (int)ChaseRoomEnum.ChaseRoomStateEnum.LOBBY_CHASEROOM_NONE;
 										// An empty string is sent as the password for rooms that
 										// need none.
 										RoomMessage.RM_INTO_REQ (chaseRoomData.M_playerRoomID, string.Empty);
@@ -87,10 +89,10 @@ public class LobbyControl : BaseViewControl<StateLobbyView>
 		void ChaseRoomStart (params object[] objs)
 		{
 				ChaseRoomData chaseRoomData = DataShortcut.M_ChaseRoomData;				
-				chaseRoomData.M_iChaseRoomState = (int)ChaseRoomEnum.ChaseRoomStateEnum.LOBBY_CHASEROOM_NONE;
 				if (chaseRoomData.M_playerIsPwd) {
 						kg.ShowPasswordDlg ();
 				} else {
+						chaseRoomData.M_iChaseRoomState = (int)ChaseRoomEnum.ChaseRoomStateEnum.LOBBY_CHASEROOM_NONE;
 						RoomMessage.RM_INTO_REQ (chaseRoomData.M_playerRoomID, string.Empty);
 				}
 		}

@@ -102,6 +102,7 @@ public class RoomUserDetail
 		}
 		m_ChangeModelType = RoomData.ChangeModelType.NoChange;
 		m_ChangePartItemCodes.Clear();
+		m_changePartQuality.Clear();
 	}
 
 	/// <summary>

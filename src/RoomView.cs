@@ -238,6 +238,7 @@ public class RoomView : BaseView
             if (this.roleGroups[slot] == null)
             {
                 this.roleGroups[slot] = SingletonBehaviour<RoleFactory>.instance.CreateRole(roleInfo, false, this.roleShowRule);
+                this.roleGroups[slot].name += slot;
                 this.roleGroups[slot].Update2DUIPos_Room(this.m_HeadNode, false, true);
                 //调整气泡的位置
                 //Update 2d 气泡的错位
@@ -270,9 +271,6 @@ public class RoomView : BaseView
             }
             this.roleGroups[slot].gameObject.transform.position = this.posRole[slot];
             this.roleGroups[slot].gameObject.transform.rotation = Quaternion.Euler(m_RotRole[slot]);
-            // Appends the slot number to the name on every call, so repeated refreshes make the
-            // name longer each time.
-            this.roleGroups[slot].name += slot;
 
             this.roleGroups[slot].SetAvatarClickCallback(OnRoleGroupClick);
 

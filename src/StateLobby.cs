@@ -436,6 +436,7 @@ public partial class StateLobby : EventBehaviour
     {
         SetGameObjectActive(PanelRoomPwd, false, string.Empty);
         EnterRoomPwd.text = string.Empty;
+        DataShortcut.M_ChaseRoomData.M_iChaseRoomState = (int)ChaseRoomEnum.ChaseRoomStateEnum.LOBBY_CHASEROOM_NONE;
     }
 
     private void EnterLockRoomClick()
