@@ -227,16 +227,16 @@ public class DanceClubMode : DanceMode
         JsonData djdata = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
         JsonData sjdata = djdata["slots"];
         List<int> slots = new List<int>();
-        foreach (var item in sjdata)
+        foreach (string key in sjdata.Keys)
         {
-            slots.Add(item.Value.AsInt);
+            slots.Add(sjdata[key].ToInt());
         }
 
         //按升序排序
         slots.Sort();
 
         //未展示有效位
-        if (_showSlot == 0 || _showSlot < slots[slots.Count - 1])
+        if (_showIndex == 0 || _showSlot < slots[slots.Count - 1])
         {
             while (!slots.Contains(_showIndex)) _showIndex++;
             _showSlot = _showIndex++;

@@ -429,13 +429,14 @@ public partial class StateLobby : EventBehaviour
 
     private void OpenPanelRoomPwd()
     {
-        SetGameObjectActive(PanelRoomPwd, value: true, string.Empty);
+        SetGameObjectActive(PanelRoomPwd, true, string.Empty);
     }
 
     private void ClosePanelRoomPwd()
     {
-        SetGameObjectActive(PanelRoomPwd, value: false, string.Empty);
+        SetGameObjectActive(PanelRoomPwd, false, string.Empty);
         EnterRoomPwd.text = string.Empty;
+        DataShortcut.M_ChaseRoomData.M_iChaseRoomState = (int)ChaseRoomEnum.ChaseRoomStateEnum.LOBBY_CHASEROOM_NONE;
     }
 
     private void EnterLockRoomClick()
@@ -1278,7 +1279,7 @@ public partial class StateLobby : EventBehaviour
             }
             this.byInviteRoomNum = byInviteRoomNum;
             this.strInviteRoomPwd = strInviteRoomPwd;
-            SetGameObjectActive(Panelinvite, value: true, string.Empty);
+            SetGameObjectActive(Panelinvite, true, string.Empty);
             invitelabel.text = pwd + UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_168] + byInviteRoomNum + UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_169];
         }
     }
@@ -1362,7 +1363,7 @@ public partial class StateLobby : EventBehaviour
 
     private void OnClickCharmkinviteResume()
     {
-        SetGameObjectActive(Panelinvite, value: false, string.Empty);
+        SetGameObjectActive(Panelinvite, false, string.Empty);
     }
 
     private void OnClickBabyBtn()
