@@ -24,10 +24,10 @@ public class ActivityRoleShowControl : BaseViewControl<ActivityRoleShowView>
 
     protected override void OnInitView(params object[] objs)
     {
-        if (m_View != null)
+        if (kg != null)
         {
             // Builds the preview from the local player's own role info, looked up by nickname.
-            m_View.CreateRole(DataShortcut.M_UserData.GetRoleInfoByNickName(DataShortcut.GetMyDetail().M_NickName), m_ItemCode);
+            kg.CreateRole(DataShortcut.M_UserData.GetRoleInfoByNickName(DataShortcut.GetMyDetail().M_NickName), m_ItemCode);
         }
         else
         {

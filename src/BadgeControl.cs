@@ -29,7 +29,7 @@ public class BadgeControl : BaseViewControl<BadgeVeiw>
 
     protected override void OnInitView(params object[] objs)
     {
-        if (null != m_ViewInterface)
+        if (null != kg)
         {
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.PLAYERINFOMAIN_REFRESH);
             Reset();
@@ -57,7 +57,7 @@ public class BadgeControl : BaseViewControl<BadgeVeiw>
         if (result == 0)
         {
             RoleInfo roleinfo = DataShortcut.M_UserData.GetMyRoleInfo(false);
-            m_ViewInterface.CreatRole(roleinfo);
+            kg.CreatRole(roleinfo);
         }
     }
 
@@ -66,7 +66,7 @@ public class BadgeControl : BaseViewControl<BadgeVeiw>
         int result = (int)objs[0];
         if (result == 0)
         {
-            m_ViewInterface.EquipBadge(Singleton<BadgeSystemManager>.instance.adornBadgeArray);
+            kg.EquipBadge(Singleton<BadgeSystemManager>.instance.adornBadgeArray);
         }
     }
     void OnBadgeUpgradeAck(params object[] objs)
@@ -75,7 +75,7 @@ public class BadgeControl : BaseViewControl<BadgeVeiw>
         // The upgrade reply refreshes equipped items only on result code 20.
         if (result == 20)
         {
-            m_ViewInterface.EquipBadge(Singleton<BadgeSystemManager>.instance.adornBadgeArray);
+            kg.EquipBadge(Singleton<BadgeSystemManager>.instance.adornBadgeArray);
         }
     }
 

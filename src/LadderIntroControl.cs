@@ -39,7 +39,7 @@ public class LadderIntroControl : BaseViewControl<LadderIntroView>
     }
     protected override void OnInitView(params object[] objs)
     {
-        if (null != view)
+        if (null != kg)
         {
             LadderMessage.LM_STARTVIEW_REQ();
         }
@@ -76,63 +76,63 @@ public class LadderIntroControl : BaseViewControl<LadderIntroView>
 
         if (curSeasonInfo.IsValide())
         {
-            if (null != view)
+            if (null != kg)
             {
-                view.SetMedalSprite(curSeasonInfo.M_levelCSVNode.level);
+                kg.SetMedalSprite(curSeasonInfo.M_levelCSVNode.level);
 
                
                 string seasonTitle = curSeasonInfo.M_seasonState.name;
 
                 if (curSeasonInfo.IsCoupleGame())
                 {
-                    view.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Couple], seasonTitle));
+                    kg.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Couple], seasonTitle));
                 }
                 else
                 {
-                    view.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Single], seasonTitle));
+                    kg.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Single], seasonTitle));
                 }
-                view.SetSeasonDuringTime(curSeasonInfo.M_seasonState.start_data_format,curSeasonInfo.M_seasonState.end_data_format);
+                kg.SetSeasonDuringTime(curSeasonInfo.M_seasonState.start_data_format,curSeasonInfo.M_seasonState.end_data_format);
 
                 LadderData ladderData = DataShortcut.M_LadderData;
-                view.ShowLevelPad(ladderData.GetMyScore(), ladderData.GetMyRank());
+                kg.ShowLevelPad(ladderData.GetMyScore(), ladderData.GetMyRank());
 
 
-                view.SetGameStateSprite(curSeasonInfo.GetSeasonType());
+                kg.SetGameStateSprite(curSeasonInfo.GetSeasonType());
 
                 // Seconds to whole days, rounded down; e.g. 100000 s gives 1 day. Under a day the
                 // end text is hidden.
                 int leftOverDay = curSeasonInfo.GetLeftOverdate() / 3600 / 24;
                 if (leftOverDay > 0)
                 {
-                    view.SetSeasonTime(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_End1], leftOverDay.ToString()));
+                    kg.SetSeasonTime(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_End1], leftOverDay.ToString()));
                 }
                 else
                 {
-                    view.HideSeasonTime();
+                    kg.HideSeasonTime();
                 }
-                view.SetBeginTimeTip(curSeasonInfo.IsGameStart(), curSeasonInfo.GetLeftStartTime().ToString());
+                kg.SetBeginTimeTip(curSeasonInfo.IsGameStart(), curSeasonInfo.GetLeftStartTime().ToString());
                 bool canGetPrize = curSeasonInfo.CanGetPrize();
-                view.SetBtnParticle(canGetPrize);
+                kg.SetBtnParticle(canGetPrize);
 
 
                 // The current-season button always starts hidden; only the next-season button
                 // depends on the notice window.
-                view.SetCurrentSonBtnState(false);
+                kg.SetCurrentSonBtnState(false);
                 if (curSeasonInfo.IsNeedToForenoticeNextSeason())
                 {
-                    view.SetCurrentSonBtnState(false);
-                    view.SetNextSeasonBtnState(true);
+                    kg.SetCurrentSonBtnState(false);
+                    kg.SetNextSeasonBtnState(true);
                 }
                 else
                 {
-                    view.SetCurrentSonBtnState(false);
-                    view.SetNextSeasonBtnState(false);
+                    kg.SetCurrentSonBtnState(false);
+                    kg.SetNextSeasonBtnState(false);
                 }
             }
 
 
             // This call is outside the null check on view above.
-            view.SetBackground(curSeasonInfo.M_seasonState.bg_main);
+            kg.SetBackground(curSeasonInfo.M_seasonState.bg_main);
         }
 
         // Set even when the season data was invalid so the loading cover still goes away.
@@ -156,32 +156,32 @@ public class LadderIntroControl : BaseViewControl<LadderIntroView>
         LadderData myLadderData = DataShortcut.M_LadderData;
         myLadderData.M_IsSwitchToNextSeason = false;
 
-        view.SetNextSeasonUI(true);
+        kg.SetNextSeasonUI(true);
 
         LadderData.SeasonInfo curSeason = myLadderData.M_CurSeasonInfo;
 
         if (myLadderData.M_CurSeasonInfo.IsCoupleGame())
         {
-            view.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Couple], curSeason.M_seasonState.name));
+            kg.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Couple], curSeason.M_seasonState.name));
         }
         else
         {
-            view.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Single], curSeason.M_seasonState.name));
+            kg.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Single], curSeason.M_seasonState.name));
         }
-        view.SetBackground(curSeason.M_seasonState.bg_main);
+        kg.SetBackground(curSeason.M_seasonState.bg_main);
 
-        view.SetSeasonDuringTime(curSeason.M_seasonState.start_data_format,curSeason.M_seasonState.end_data_format);
+        kg.SetSeasonDuringTime(curSeason.M_seasonState.start_data_format,curSeason.M_seasonState.end_data_format);
 
         LadderData.SeasonInfo curSeasonInfo = myLadderData.M_CurSeasonInfo;
         int leftOverDay = curSeasonInfo.GetLeftOverdate() / 3600 / 24;
 
         if (leftOverDay > 0)
         {
-            view.SetSeasonTime(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_End1], leftOverDay.ToString()));
+            kg.SetSeasonTime(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_End1], leftOverDay.ToString()));
         }
         else
         {
-            view.HideSeasonTime();
+            kg.HideSeasonTime();
         }
     }
 
@@ -193,32 +193,32 @@ public class LadderIntroControl : BaseViewControl<LadderIntroView>
         // the next season is shown.
         myLadderData.M_IsSwitchToNextSeason = true;
 
-        view.SetNextSeasonUI(false);
+        kg.SetNextSeasonUI(false);
 
         LadderCSVSeasonStatusNode nextSeason = myLadderData.M_nextSeasonState;
 
         // Mode 1 is titled as the couple season; every other mode gets the single title.
         if (nextSeason.mode == 1)
         {
-            view.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Couple], nextSeason.name));
+            kg.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Couple], nextSeason.name));
         }
         else
         {
-            view.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Single], nextSeason.name));
+            kg.SetSeasonTitle(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Season_Title_Single], nextSeason.name));
         }
 
-        view.SetBackground(nextSeason.bg_main);
+        kg.SetBackground(nextSeason.bg_main);
 
-        view.SetSeasonDuringTime(nextSeason.start_data_format, nextSeason.end_data_format);
+        kg.SetSeasonDuringTime(nextSeason.start_data_format, nextSeason.end_data_format);
 
         // There is no days-left text for the next season.
-        view.HideSeasonTime();
+        kg.HideSeasonTime();
 
     }
 
     private void MSGRewardSuccess(params object[] objs)
     {
-        view.SetBtnParticle(false);
+        kg.SetBtnParticle(false);
         //允许领取奖励
         m_IsGettingReward = false;
     }
@@ -237,7 +237,7 @@ public class LadderIntroControl : BaseViewControl<LadderIntroView>
 
     private void ClickRankList(params object[] objs)
     {
-        view.SetRankUI(true);
+        kg.SetRankUI(true);
     }
 
     private void ClickSeasonPrize(params object[] objs)
@@ -253,7 +253,7 @@ public class LadderIntroControl : BaseViewControl<LadderIntroView>
         }
         else
         {
-            view.SetSeasonRewardUI(true);
+            kg.SetSeasonRewardUI(true);
         }
     }
 }

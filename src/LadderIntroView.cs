@@ -184,7 +184,9 @@ public class LadderIntroView : BaseView
             else
             {
                 beginTimeTip.text = "00:00:00";
+                // Fired once: the view data it asks for starts a new countdown.
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDER_INTRO_COUNTDOWN_ZERO);
+                yield break;
 
             }
         }

@@ -371,7 +371,7 @@ public class LadderMessage
                 int itemID = 0;
                 int itemCount = 0;
                 msg.Pop(ref type).Pop(ref itemID).Pop(ref itemCount);
-                Singleton<RewardUtil>.instance.AddReward(type, itemID, itemCount);
+                Singleton<RewardUtil>.instance.AddReward(itemID, itemCount, type);
             }
             PromptDlg.getInstance.initSimple(Singleton<RewardUtil>.instance.GetRewardString(), -250f);
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDER_INTRO_MSG_REWARD_SUCCESS);
@@ -417,10 +417,11 @@ public class LadderMessage
 
         // The scene switch is requested before the team data is read; the member records fill
         // LadderData afterwards.
-        SwitchSceneManager.instance.GotoNextScene(MGUI.State.StateLadder);              //场景转到天梯
+        SwitchSceneManager.instance.GotoNextScene(State.StateLadder);              //场景转到天梯
 
         // The caller has already popped the result code, so this reads from the team ID onward.
         msg.Pop(ref teamID).Pop(ref ownerState).Pop(ref memberCount);
+        DataShortcut.M_LadderData.SetTeamID(teamID);
 
         for (int i = 0; i < memberCount; ++i)
         {

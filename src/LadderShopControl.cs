@@ -22,7 +22,7 @@ public class LadderShopControl : BaseViewControl<LadderShopView>
     /// </summary>
     protected override void OnInitView(params object[] objs)
     {
-        if (null != m_MainView)
+        if (null != kg)
         {
         }
         else

@@ -22,12 +22,12 @@ public class LadderShopView : ShopBaseView
     /// </summary>
     private void Awake()
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.LADDERSHOP_VIEW_OPEN, this);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDERSHOP_VIEW_OPEN, this);
     }
 
     private void OnDestroy()
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.LADDERSHOP_VIEW_CLOSE);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDERSHOP_VIEW_CLOSE);
     }
 
     /// <summary>

@@ -2,7 +2,7 @@ using GameLibrary;
 using UnityEngine;
 
 /// <summary>
-/// Fills in each team's ladder level and stars; server names are shown only when the user has
+/// Fills in each team's ladder level (from its score and rank); server names are shown only when the user has
 /// ladder GS state.
 /// </summary>
 public class LadderStartUI : MonoBehaviour 
@@ -30,9 +30,9 @@ public class LadderStartUI : MonoBehaviour
 	
 	private void SetLadderLevel(int team, LadderData ladderData, bool showServerName)
 	{
-		int level, star, gsCode;
-		ladderData.GetBattleMatchInfo(team, out level, out star, out gsCode);
-		m_LadderLevel[team].SetLadderLevel(level, star);
+		int score, rank, gsCode;
+		ladderData.GetBattleMatchInfo(team, out score, out rank, out gsCode);
+		m_LadderLevel[team].SetLadderLevel(score, rank);
 		
 		string serverName = string.Empty;
 		m_LadderGS[team].SetActive(showServerName);

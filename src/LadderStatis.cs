@@ -1,5 +1,6 @@
 using UnityEngine;
 using GameLibrary;
+using Ladder;
 using LitJson;
 
 /// <summary>

@@ -45,9 +45,9 @@ public class OneYearActivityPanelControl : BaseViewControl<OneYearActivityPanelV
         int realIndex = OneYearActivityPanelModel.instance.keys[index];
         OneYearActivityPanelInfo info = OneYearActivityPanelModel.instance[realIndex];
         info.isSelect = true;
-        if(view)
+        if(kg)
         {
-            view.ShowCurrentSelectInfo(info.altasIndex,info.bigImage,info.website);
+            kg.ShowCurrentSelectInfo(info.altasIndex,info.bigImage,info.website);
         }
     }
     protected void OnBigImageClicked(params object[] objs)

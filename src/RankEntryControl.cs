@@ -31,7 +31,7 @@ public class RankEntryControl : BaseViewControl<RankEntryView>
 
     protected override void OnInitView(params object[] objs)
     {
-        if (m_View != null)
+        if (kg != null)
         {
             // Signals that the scene may be shown once the view has registered.
             HideSceneLoad.ShowScene = true;
@@ -54,17 +54,17 @@ public class RankEntryControl : BaseViewControl<RankEntryView>
 
     private void OnTotalRankBtnClick(params object[] objs)
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.STATERANK_VIEW_CREATE);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.STATERANK_VIEW_CREATE);
     }
 
     private void OnWeekRankBtnClick(params object[] objs)
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.WEEKRANK_VIEW_CREATE);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.WEEKRANK_VIEW_CREATE);
     }
 
     private void OnStarRankBtnClik(params object[] objs)
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.STARRANK_VIEW_CREATE);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.STARRANK_VIEW_CREATE);
     }
 
     private void OnBackBtnClick(params object[] objs)

@@ -39,7 +39,7 @@ public class RankEntryView : BaseView
     /// </summary>
     private void Awake()
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RANKENTRY_VIEW_OPEN, this);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RANKENTRY_VIEW_OPEN, this);
 
         UIEventListener.Get(m_BtnExit).onClick = OnExitBtnClick;
 
@@ -91,23 +91,23 @@ public class RankEntryView : BaseView
         if (m_Cnt >= 5)
         {
             if (m_EntryType == RankEntryType.TotalRank)
-                Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RANKENTRY_TOTALRANK_CLICK);
+                Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RANKENTRY_TOTALRANK_CLICK);
             else if (m_EntryType == RankEntryType.WeekRank)
-                Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RANKENTRY_WEEKRANK_CLICK);
+                Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RANKENTRY_WEEKRANK_CLICK);
             else if (m_EntryType == RankEntryType.StarRank)
-                Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RANKENTRY_STARRANK_CLICK);
+                Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RANKENTRY_STARRANK_CLICK);
         }
     }
 
     private void OnExitBtnClick(GameObject btn)
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RANKENTRY_EXIST_CLICK);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RANKENTRY_EXIST_CLICK);
     }
 
     private void OnDestroy()
     {
 
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RANKENTRY_VIEW_CLOSE);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RANKENTRY_VIEW_CLOSE);
     }
 
 

@@ -54,7 +54,7 @@ public class RankMessage
             DataShortcut.M_RankData.AddWeddingRankInfo(sNickName, sNickCoupleName, blessing, weddingTime, i + nStart * nCount);
         }
 
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RK_MERRY_BLESS_ACK,nStart,nTatal);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RK_MERRY_BLESS_ACK,nStart,nTatal);
     }
 
     #endregion

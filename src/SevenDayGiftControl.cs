@@ -41,9 +41,9 @@ public class SevenDayGiftControl : BaseViewControl<SevenDayGiftView>
 
     protected override void OnInitView(params object[] objs)
     {
-        if (base.m_View != null)
+        if (base.kg != null)
         {
-            base.m_View.SetListData(DataShortcut.M_SevenGiftRewardData.GetGiftListDataCollection());
+            base.kg.SetListData(DataShortcut.M_SevenGiftRewardData.GetGiftListDataCollection());
         }
         else
         {
@@ -63,13 +63,13 @@ public class SevenDayGiftControl : BaseViewControl<SevenDayGiftView>
     }
 
     /// <summary>
-    /// The reward panel is shown whatever result code came back, and m_View must exist.
+    /// The reward panel is shown whatever result code came back, and kg must exist.
     /// </summary>
     private void OnGetRewardAck(params object[] objs)
     {
         DataShortcut.M_SevenGiftRewardData.AcceptDataChanges();
         DataShortcut.M_SevenGiftRewardData.SetPanelRewardType(SevenDayGiftData.RewardType.AllSign);
-        base.m_View.ShowPanelReward();
+        base.kg.ShowPanelReward();
         return;
     }
 
@@ -97,7 +97,7 @@ public class SevenDayGiftControl : BaseViewControl<SevenDayGiftView>
     {
         DataShortcut.M_SevenGiftRewardData.AcceptDataChanges();
         DataShortcut.M_SevenGiftRewardData.SetPanelRewardType(SevenDayGiftData.RewardType.Tomorrow);
-        base.m_View.ShowPanelReward();
+        base.kg.ShowPanelReward();
         return;
     }
 
@@ -115,7 +115,7 @@ public class SevenDayGiftControl : BaseViewControl<SevenDayGiftView>
     {
         DataShortcut.M_SevenGiftRewardData.AcceptDataChanges();
         DataShortcut.M_SevenGiftRewardData.SetPanelRewardType(SevenDayGiftData.RewardType.Today);
-        base.m_View.ShowPanelReward();
+        base.kg.ShowPanelReward();
         return;
     }
 

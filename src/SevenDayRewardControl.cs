@@ -24,15 +24,15 @@ public class SevenDayRewardControl : BaseViewControl<SevenDayRewardView>
 
     protected override void OnInitView(params object[] objs)
     {
-        if (null != m_MainView)
+        if (null != kg)
         {
             if (DataShortcut.M_SevenGiftRewardData.M_PanelRewardType == SevenDayGiftData.RewardType.AllSign)
             {
-                m_MainView.SetAllSignTitle();
+                kg.SetAllSignTitle();
             }
             else
             {
-                m_MainView.SetTodayTitle();
+                kg.SetTodayTitle();
             }
 
             SetRewardItemCodes(DataShortcut.M_SevenGiftRewardData.M_DaySent);
@@ -63,26 +63,26 @@ public class SevenDayRewardControl : BaseViewControl<SevenDayRewardView>
             if (DataShortcut.M_SevenGiftRewardData.M_DaySent < 6)
             {
                 DataShortcut.M_SevenGiftRewardData.SetPanelRewardType(SevenDayGiftData.RewardType.Tomorrow);
-                m_MainView.SetTomorrowTitle();
+                kg.SetTomorrowTitle();
                 // Tomorrow is DaySent + 1, so from DaySent 5 this shows day 6, the last index the
                 // Today branch ever requests.
                 SetRewardItemCodes(DataShortcut.M_SevenGiftRewardData.M_DaySent + 1);
             }
             else
             {
-                m_MainView.CloseRewardPanel();
+                kg.CloseRewardPanel();
                 SevenDayGiftMessage.SevenDayGetRewardReq();
             }
         }
         else
         {
-            m_MainView.CloseRewardPanel();
+            kg.CloseRewardPanel();
 
             if (DataShortcut.M_SevenGiftRewardData.M_DaySent == 0)
             {
-                m_MainView.ClosePanel();
+                kg.ClosePanel();
 
-                Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.SEVENGIFTREWARD_SHOWANI);
+                Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SEVENGIFTREWARD_SHOWANI);
             }
         }
     }
@@ -121,6 +121,6 @@ public class SevenDayRewardControl : BaseViewControl<SevenDayRewardView>
             DataShortcut.M_SevenGiftRewardData.GetGiftDesc(dayIndex, 3)
         };
 
-        m_MainView.SetReward(items, names, descs);
+        kg.SetReward(items, names, descs);
     }
 }

@@ -48,12 +48,12 @@ public class SevenDayRewardView : BaseView
         PopupMask.instance.Add(TransCache, string.Empty);
 
         // Passes this view to the controller, which binds to it through the open event.
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.SEVENGIFTREWARD_VIEW_OPEN, this);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SEVENGIFTREWARD_VIEW_OPEN, this);
     }
 
     private void OnDisable()
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.SEVENGIFTREWARD_VIEW_CLOSE);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SEVENGIFTREWARD_VIEW_CLOSE);
         PopupMask.instance.Remove(TransCache);
         m_ButtonConfirm.onClick -= OnButtonConfirmClick;
     }
@@ -114,6 +114,6 @@ public class SevenDayRewardView : BaseView
 
     private void OnButtonConfirmClick(GameObject obj)
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.SEVENGIFTREWARD_CONFIRM);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SEVENGIFTREWARD_CONFIRM);
     }
 }

@@ -52,7 +52,7 @@ public class TipsControl : BaseViewControl<TipsView>
 
     protected override void OnInitView(params object[] objs)
     {
-        if (null != m_PanelView)
+        if (null != kg)
         {
             SetContent();
         }
@@ -67,7 +67,7 @@ public class TipsControl : BaseViewControl<TipsView>
     /// </summary>
     protected override void OnUpdate()
     {
-        if (null != m_PanelView && PopupMask.selected)
+        if (null != kg && PopupMask.selected)
         {
             ResetPopupMask();
             UnloadPanelRes();
@@ -86,7 +86,7 @@ public class TipsControl : BaseViewControl<TipsView>
     /// </summary>
     public void ShowTips(string name, string content, string layerName, string btnText, TipsStyle tipsStyle, TipsBtnClick tipsCallBack, int itemCode, float depth)
     {
-        if (null == m_PanelView)
+        if (null == kg)
         {
             m_Name = name;
             m_Tips = content;
@@ -138,19 +138,19 @@ public class TipsControl : BaseViewControl<TipsView>
 
     private void SetContent()
     {
-        if (null != m_PanelView)
+        if (null != kg)
         {
-            m_PanelView.SetType(m_TipsStyle, m_BtnText);
+            kg.SetType(m_TipsStyle, m_BtnText);
             if (m_TipsStyle == TipsStyle.Avatar)
             {
-                m_PanelView.SetContent(m_ItemCode, m_Name, m_Tips);
+                kg.SetContent(m_ItemCode, m_Name, m_Tips);
             }
             else
             {
-                m_PanelView.SetContent(m_Name, m_Tips);
+                kg.SetContent(m_Name, m_Tips);
             }
 
-            m_PanelView.SetLayer(m_LayerName, m_depth);
+            kg.SetLayer(m_LayerName, m_depth);
         }
     }
 
@@ -182,7 +182,7 @@ public class TipsControl : BaseViewControl<TipsView>
 
     private void ResetPopupMask()
     {
-        m_PanelView.ResetPopupMask();
+        kg.ResetPopupMask();
     }
 
     #endregion
@@ -194,8 +194,8 @@ public class TipsControl : BaseViewControl<TipsView>
     /// </summary>
     private void UnloadPanelRes()
     {
-        if (null != m_PanelView)
-            GameObject.DestroyImmediate(m_PanelView.gameObject);
+        if (null != kg)
+            GameObject.DestroyImmediate(kg.gameObject);
     }
 
     #endregion
