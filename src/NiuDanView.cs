@@ -129,7 +129,7 @@ public class NiuDanView : BaseView {
 
     private void Start()
     {
-        m_data = DataManager.DataShortcut.M_NiuDanData;
+        m_data = DataShortcut.M_NiuDanData;
 
 		// The reward cards format their names through SelectContent, which adds the permanent,
 		// days or count suffix.
