@@ -54,8 +54,7 @@ public class StateRankMessage {
     /// </summary>
     public static void OnRKHornACK(Message message) {
         int curPage = 0;
-        // Refresh and next-page requests for this board are sent through the level request.
-        if (!SavePreDataAndCheckRefreshData(message, StateRankData.RankListType.Speak, OnRKLvReq, ref curPage)) return;
+        if (!SavePreDataAndCheckRefreshData(message, StateRankData.RankListType.Speak, OnRkHornReq, ref curPage)) return;
 
         int nRetCode = 0;
         string nPlayer = string.Empty;
@@ -77,7 +76,7 @@ public class StateRankMessage {
             DataShortcut.M_StateRankData.AddRankData(StateRankData.RankSort.Total, nVip, nMember, nHornCount, nPlayer);
         }
 
-        CheckIsContinueReq(OnRKLvReq);
+        CheckIsContinueReq(OnRkHornReq);
 
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.STATERANK_REFRESH_ACK, curPage);
     }
