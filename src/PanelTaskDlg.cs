@@ -504,9 +504,8 @@ public class PanelTaskDlg : SingletonBehaviour<PanelTaskDlg>
         int dia = int.Parse(message[2]);
 
 
-        // message[3] must be exactly "true" to count as a diamond claim; any other text is treated
-        // as a normal claim.
-        bool isDiamond = message[3].Equals("true") ? true : false;//是否砖石领取
+        // message[3] is the container's cost flag as bool.ToString() writes it ("True"/"False").
+        bool isDiamond = bool.Parse(message[3]);//是否砖石领取
         // A message[0] of 0 means success. Any other value n picks error text n-1: 1 to 4 for
         // diamond claims, 1 to 3 otherwise.
         if (isTicket == 0)

@@ -21,8 +21,8 @@ public class TaskConditionListener : IConditionListenr {
 		taskId = int.Parse(forParam[0]);
 		taskState = int.Parse(forParam[1]);
 		
-		// Message 4000 requests the task list; the result arrives in OnGetTaskList.
-		Singleton<ClientSocket>.instance.SendMessage(4000);
+		// Message 4000 (TASK_GET_LIST_REQ) requests the task list; the result arrives in OnGetTaskList.
+		Singleton<ClientSocket>.instance.SendMessage(4000, (int)TASK_BASE.TASK_GET_LIST_REQ);
 		Singleton<TaskListDataContainer>.instance.onGetTaskList += OnGetTaskList;
 	}
 	
