@@ -172,7 +172,7 @@ public class CheckmonthManger : StateManager<CheckmonthManger>, ICollectionSingl
         {
             get
             {
-                if (DataShortcut.GetMyDatail().M_Gender == (byte)Gender.FEMALE)
+                if (DataShortcut.GetMyDatail().M_Gender == Gender.Female)
                 {
                     return this.nItemCodeFeMale;
                 }

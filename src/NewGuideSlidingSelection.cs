@@ -68,7 +68,7 @@ public class NewGuideSlidingSelection : InstructionHandller
             }
             else
             {
-                cellLength = tempGrid.arrangement == UIGrid.Arrangement.Horizontal ? tempGrid.cellWidth : tempGrid.cellHeight;
+                cellLength = tempGrid.arrangement == UIResourceGrid.Arrangement.Horizontal ? tempGrid.cellWidth : tempGrid.cellHeight;
             }
             GuideDragPanel();
         }
