@@ -35,7 +35,7 @@ public class ActivityMessage
                 int dwTaskID = 0, dwTaskProcessCount = 0;
                 byte byTaskProcessState = 0, cList1 = 0;
                 msg.Pop<int>(ref dwTaskID).Pop<byte>(ref byTaskProcessState).Pop<int>(ref dwTaskProcessCount).Pop<byte>(ref cList1);
-                activityData.AddTaskData(dwActivityID, dwTaskID, dwTaskProcessCount, byTaskProcessState, cList1);
+                activityData.AddTaskData(dwActivityID, dwTaskID, dwTaskProcessCount, cList1, byTaskProcessState);
             }
             // Runs after all of this activity's tasks are added, so it sees the full list.
             activityData.SetPleaseReceive(dwActivityID);

@@ -255,7 +255,7 @@ public class BadgeCSVInfo : System.IComparable<BadgeCSVInfo> {
         }
         set
         {
-            badgestate = value;
+            Singleton<BadgeSystemManager>.instance[BadgeId].badgeState = (byte)value;
         }
     }
     /// <summary>

@@ -541,11 +541,9 @@ public class BadgeInfo : System.IComparable<BadgeInfo>
         {
             return Singleton<BadgeCSVData>.instance[BadgeId].headShowPos;
         }
-        // This setter calls itself and would never end, so assign headShowPos in the table
-        // instead.
         set
         {
-            badgeHeadOrder = value;
+            Singleton<BadgeCSVData>.instance[BadgeId].HeadShowPos = value;
         }
     }
     #region 勋章排序算法(使用IComparable)

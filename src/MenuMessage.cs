@@ -45,9 +45,9 @@ public class MenuMessage
         DataShortcut.M_MailData.SetMailReadState(mailCount - mailReadCount, mailReadCount);
         GameEventControl.instance.TriggerEvent(GameEvent.MAIL_UPDATE_STATE_ACK);
 
-        // The receiver reads these five values by position, so reordering them changes which badge
-        // shows which number.
-        GameEventControl.instance.TriggerEvent(GameEvent.MENU_STATU_REFRESH, mailReadCount, (int)endlessMaxAnni, (int)activeTaskNewCount, giftNewCount, codeNewCount);
+        // The receiver reads these five values by position (mail, new mail, gift, new gift,
+        // achievement); the second field is the unread mail count.
+        GameEventControl.instance.TriggerEvent(GameEvent.MENU_STATU_REFRESH, mailReadCount, mailReadCount, giftCount, giftNewCount, achieveCount);
 
     }
 

@@ -508,7 +508,9 @@ public class StateCasino : BaseView
             else
             {
                 activeRemideTime.text = "00:00:00";
+                // Shown once: its OK leaves the wheel.
                 ShowOutDialog();
+                yield break;
             }
         }
     }
