@@ -455,7 +455,7 @@ public class StateCasino : BaseView
 
     /// <summary>
     /// Event-end countdown, using the same arithmetic and baseline as the free-spin timer. Once it
-    /// reaches zero, the end notice is raised on every pass of the loop.
+    /// reaches zero, the end notice is raised once and the loop ends.
     /// </summary>
     private IEnumerator FormatActivityTime()
     {
