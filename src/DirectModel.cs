@@ -14,6 +14,14 @@ public class DirectInfo
 /// </summary>
 public class DirectModel:CollectionSingleton<DirectModel, DirectInfo, int>
 {
+	/// <summary>
+	/// Values of DirectInfo.directType: 2 is an avatar motion (see RoomUserDetail.GetDirectId).
+	/// </summary>
+	public static class DirectType
+	{
+		public const int Avatar = 2;
+	}
+
 	protected override int indexerFieldID
 	{
 		get { return 1;}

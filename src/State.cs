@@ -46,6 +46,7 @@ public enum State
     StateSuperGroup,// 明星团
     StateRankEntry,//UI整合
     StateStarRank,
+    StateRoomIntermediate,
 	/// <summary>
 	/// Anything added must go above _Last, or the count it gives will be wrong.
 	/// </summary>
