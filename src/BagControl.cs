@@ -40,7 +40,7 @@ public class BagControl : BaseViewControl<BagView>
 
 	protected override void OnInitView(params object[] objs)
 	{
-        if (null != view)
+        if (null != kg)
         {
             // Opening always starts on Hair; the initial filter asks for low-quality-first order,
             // later refreshes pass false.
@@ -51,7 +51,7 @@ public class BagControl : BaseViewControl<BagView>
             OnResetBagAvatarData();
             OnResetBagPropData();
             RefreshRole();
-            view.RefreshStarLabel(DataShortcut.M_UserData.M_MyDetail.GetAvatarStar());
+            kg.RefreshStarLabel(DataShortcut.M_UserData.M_MyDetail.GetAvatarStar());
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SHOPFILTER_STARTFILTER, DataShortcut.M_BagData.GetCurFilterListByDisplayType(m_CurDisplayType, true));
         }
         else
@@ -72,7 +72,7 @@ public class BagControl : BaseViewControl<BagView>
 
 	private void RefreshRole(params object[] objs)
 	{
-		view.CreatRole(DataShortcut.M_UserData.GetMyRoleInfo(false));
+		kg.CreatRole(DataShortcut.M_UserData.GetMyRoleInfo(false));
 	}
 
 	private void OnResetBagAvatarData(params object[] objs)
@@ -107,7 +107,7 @@ public class BagControl : BaseViewControl<BagView>
 	private void OnFilterFinish(params object[] objs)
 	{
 		List<int> curDataSourceList = (List<int>)objs[0];
-		view.RefreshItemList(curDataSourceList);
+		kg.RefreshItemList(curDataSourceList);
 	}
 	
 	private void OnDBLClickAck(params object[] objs)

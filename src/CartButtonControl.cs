@@ -24,9 +24,9 @@ public class CartButtonControl : BaseViewControl<CartButtonView>
 
     protected override void OnInitView(params object[] objs)
     {
-        if (null != m_MainView)
+        if (null != kg)
         {
-            m_MainView.SetCartItemCount(DataShortcut.M_ShopData.GetCartItemCount());
+            kg.SetCartItemCount(DataShortcut.M_ShopData.GetCartItemCount());
         }
         else
         {
@@ -44,7 +44,7 @@ public class CartButtonControl : BaseViewControl<CartButtonView>
 
     private void OnCartItemChange(params object[] objs)
     {
-        m_MainView.SetCartItemCount(DataShortcut.M_ShopData.GetCartItemCount());
+        kg.SetCartItemCount(DataShortcut.M_ShopData.GetCartItemCount());
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ public class CartButtonControl : BaseViewControl<CartButtonView>
         {
             DataShortcut.M_ShopData.AddToCart(itemInfo.GetDefaultProductId(DataShortcut.M_ShopData.M_ShopType));
         }
-        m_MainView.ShowAddToCartAni(trsBtn.position);
+        kg.ShowAddToCartAni(trsBtn.position);
         
     }
 
@@ -123,7 +123,7 @@ public class CartButtonControl : BaseViewControl<CartButtonView>
         if (bRet)//1、加入购物车  2、paticleAni  3、提示
         {
             GameObject btn = objs[0] as GameObject;
-            m_MainView.ShowAddToCartAni(btn.transform.position);
+            kg.ShowAddToCartAni(btn.transform.position);
 
             PopupMessage(UserMgr.getInstance.languageReader[LanguageKey.SETPURCHASE_PROMPT]);
         }

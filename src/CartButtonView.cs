@@ -25,12 +25,12 @@ public class CartButtonView : BaseView
     private void OnEnable()
     {
         m_TweenAddToPath.onFinished += OnAddToPathPlayFinish;
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.BUTTONCART_VIEW_OPEN, this);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BUTTONCART_VIEW_OPEN, this);
     }
 
     private void OnDisable()
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.BUTTONCART_VIEW_CLOSE);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BUTTONCART_VIEW_CLOSE);
         m_TweenAddToPath.onFinished -= OnAddToPathPlayFinish;
     }
 

@@ -45,7 +45,7 @@ public class DisneyShopView : ShopBaseView
         m_BtnBuyAll.onClick += OnBtnBuyAllClick;
         m_BtnExit.onClick += OnBtnExitClick;
         m_DataViewProductType.ItemClicked += OnProductTypeClick;
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.DISNEYSHOP_VIEW_OPEN, this);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.DISNEYSHOP_VIEW_OPEN, this);
     }
 
     private void OnDestroy()
@@ -53,7 +53,7 @@ public class DisneyShopView : ShopBaseView
         m_BtnBuyAll.onClick -= OnBtnBuyAllClick;
         m_BtnExit.onClick -= OnBtnExitClick;
         m_DataViewProductType.ItemClicked -= OnProductTypeClick;
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.DISNEYSHOP_VIEW_CLOSE);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.DISNEYSHOP_VIEW_CLOSE);
     }
 
     /// <summary>
@@ -62,12 +62,12 @@ public class DisneyShopView : ShopBaseView
     /// </summary>
     private void OnBtnBuyAllClick(GameObject obj)
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.SHOP_ALLADDCART_CLICK, obj);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SHOP_ALLADDCART_CLICK, obj);
     }
 
     private void OnBtnExitClick(GameObject obj)
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.SHOP_EXIT_CLICK);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SHOP_EXIT_CLICK);
     }
 
     private void OnProductTypeClick(int cellIndex, int dataIndex, string message)
@@ -76,7 +76,7 @@ public class DisneyShopView : ShopBaseView
         // the list are ignored.
         if (message.Equals("ProductType"))
         {
-            Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.DISNEYSHOP_PRODUCTTYPE_CLICK, dataIndex);
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.DISNEYSHOP_PRODUCTTYPE_CLICK, dataIndex);
         }
     }
 

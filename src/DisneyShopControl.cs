@@ -42,7 +42,7 @@ public class DisneyShopControl : ShopControl<DisneyShopView>
     /// </summary>
     protected override void OnInitShop()
     {
-        if (null != m_MainView)
+        if (null != kg)
         {
             DataShortcut.M_ShopData.SetShopType(ShopType.Disney);
             DataShortcut.M_ShopData.M_GenderShow = DataShortcut.GetMyDatail().M_Gender;
@@ -55,8 +55,8 @@ public class DisneyShopControl : ShopControl<DisneyShopView>
 
             ResetMoneyLabel();
 
-            m_MainView.SetCheckBoxGenderState(DataShortcut.M_ShopData.M_GenderShow == Gender.Male);
-            m_MainView.SetItemTypeData(DataShortcut.M_ShopData.GetDisneyProductTitle());
+            kg.SetCheckBoxGenderState(DataShortcut.M_ShopData.M_GenderShow == Gender.Male);
+            kg.SetItemTypeData(DataShortcut.M_ShopData.GetDisneyProductTitle());
 
             HideSceneLoad.ShowScene=true;
         }
@@ -82,7 +82,7 @@ public class DisneyShopControl : ShopControl<DisneyShopView>
     private void SelectProductType(params object[] objs)
     {
         titleSel = DataShortcut.M_ShopData.GetDisneyProductTitle().GetDataValueAt((int)objs[0]).title;
-        m_MainView.RefreshShopList(ShopFilter());
+        kg.RefreshShopList(ShopFilter());
     }
 
     private void ShowPanelBuy(params object[] objs)
@@ -95,11 +95,11 @@ public class DisneyShopControl : ShopControl<DisneyShopView>
 
     protected override void ResetMoneyLabel()
     {
-        m_MainView.SetGoldCount(DataShortcut.GetMyDatail().M_GoldCash);
-        m_MainView.SetDiamondCount(DataShortcut.GetMyDatail().M_DiamondCash);
+        kg.SetGoldCount(DataShortcut.GetMyDatail().M_GoldCash);
+        kg.SetDiamondCount(DataShortcut.GetMyDatail().M_DiamondCash);
         //抵扣券
-        m_MainView.SetDeductionTen(DataShortcut.M_BagData.GetSmallDeductionCount());
-        m_MainView.SetDeductionThousand(DataShortcut.M_BagData.GetBigDeductionCount());
+        kg.SetDeductionTen(DataShortcut.M_BagData.GetSmallDeductionCount());
+        kg.SetDeductionThousand(DataShortcut.M_BagData.GetBigDeductionCount());
     }
 
     #region 商店的筛选
@@ -160,32 +160,32 @@ public class DisneyShopControl : ShopControl<DisneyShopView>
 
     protected override void CreatRole(RoleInfo roleInfo)
     {
-        m_MainView.CreatRole(roleInfo);
+        kg.CreatRole(roleInfo);
     }
 
     protected override void PopUpMessage(string message)
     {
-        m_MainView.PopupMessage(message);
+        kg.PopupMessage(message);
     }
 
     protected override void PopUpNoticeDlg(string message)
     {
-        m_MainView.PopUpNoticeDlg(message);
+        kg.PopUpNoticeDlg(message);
     }
 
     protected override void RefreshRoleAvatar(AvatarInfo avatarInfo)
     {
-        m_MainView.RefreshRoleAvatar(avatarInfo);
+        kg.RefreshRoleAvatar(avatarInfo);
     }
 
     protected override void RefreshShopCells()
     {
-        m_MainView.RefreshShopCells();
+        kg.RefreshShopCells();
     }
 
     protected override void RefreshShopList(List<int> itemInList)
     {
-        m_MainView.RefreshShopList(itemInList);
+        kg.RefreshShopList(itemInList);
     }
 
     protected override List<int>ShopFilter()

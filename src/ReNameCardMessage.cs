@@ -23,7 +23,7 @@ public class ReNameCardMessage
         int _tip = 0;
         string _name = string.Empty;
 		msg.Pop(ref _tip).Pop(ref _name);
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RENAMECARD_CHECK_NAME_IS_BOOK_ACK, _tip, _name);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RENAMECARD_CHECK_NAME_IS_BOOK_ACK, _tip, _name);
     }
 
     public static void RespondChangeName(Message msg)
@@ -32,6 +32,6 @@ public class ReNameCardMessage
         int __ret = 0;
         string sOldName = string.Empty;
 		msg.Pop(ref __ret);
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RENAMECARD_RENAME_ACK, __ret);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RENAMECARD_RENAME_ACK, __ret);
     }
 }

@@ -64,8 +64,8 @@ public class RechargeMessage
             }
         }
 
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.MENU_VIP_DATA_REFRESH, nVipLevel);
-		Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.MENU_STATU_VIP_REFRESH);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.MENU_VIP_DATA_REFRESH, nVipLevel);
+		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.MENU_STATU_VIP_REFRESH);
     }
 
     #endregion

@@ -31,10 +31,10 @@ public class RenameCardControl : BaseViewControl<RenameCardView>
 
     protected override void OnInitView(params object[] objs)
     {
-        if (m_View != null)
+        if (kg != null)
         {
-            m_View.ClearData();
-            m_View.HideReNameView();
+            kg.ClearData();
+            kg.HideReNameView();
             // The view starts hidden until the server says whether a name is already booked.
             ReNameCardMessage.RequestCheckNameIsBook();
         }
@@ -57,7 +57,7 @@ public class RenameCardControl : BaseViewControl<RenameCardView>
     // 创建界面
     private void OnCreateView (params object[] objs)
     {
-        if (m_View == null)
+        if (kg == null)
             LoadAsset();
     }
 
@@ -97,7 +97,7 @@ public class RenameCardControl : BaseViewControl<RenameCardView>
         if ((int)objs[0] == 1)
         {
             PopNotice(string.Format(UserMgr.getInstance.languageReader["RENAMECARD_TIP1"], objs[1]),
-                delegate() { OpenReNameView(); }, delegate() { m_View.CloseView(); }
+                delegate() { OpenReNameView(); }, delegate() { kg.CloseView(); }
             );
         }
         else
@@ -129,9 +129,9 @@ public class RenameCardControl : BaseViewControl<RenameCardView>
         {
             if (_ret == 0)
             {
-                m_View.HideReNameView();
+                kg.HideReNameView();
                 // A valid name asks for confirmation; yes commits, no reopens the input.
-                PopNotice(string.Format(UserMgr.getInstance.languageReader["RENAMECARD_TIP7"], m_View.GetReName()), SendUpdateChangeNameMsg, OpenReNameView);
+                PopNotice(string.Format(UserMgr.getInstance.languageReader["RENAMECARD_TIP7"], kg.GetReName()), SendUpdateChangeNameMsg, OpenReNameView);
             }
             else if (_ret == 1)
             {
@@ -165,15 +165,15 @@ public class RenameCardControl : BaseViewControl<RenameCardView>
                 if (_bagInfo.GetTimes() > 1)
                 {
                     _bagInfo.AddTimes(-1);
-                    Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.BACKPACK_DBLCLICK_ACK, _ret);
+                    Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BACKPACK_DBLCLICK_ACK, _ret);
                 }
                 else
                 {
                     DataShortcut.M_BagData.RemoveItem(ItemHelper.GetRenameCardItemcode());
-                    Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.BACKPACK_MSG_HOWARDROBE_ACK);
+                    Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BACKPACK_MSG_HOWARDROBE_ACK);
                 }
                 ShowPromptDlg("RENAMECARD_TIP11");
-                m_View.CloseView();
+                kg.CloseView();
             }
             else if (_ret == 1)
             {
@@ -183,12 +183,12 @@ public class RenameCardControl : BaseViewControl<RenameCardView>
             else if (_ret == 2)
             {
                 ShowPromptDlg("RENAMECARD_TIP10");
-                m_View.CloseView();
+                kg.CloseView();
             }
             else if (_ret == 4)
             {
                 ShowPromptDlg("RENAMECARD_TIP9");
-                m_View.CloseView();
+                kg.CloseView();
             }
             
         }
@@ -196,7 +196,7 @@ public class RenameCardControl : BaseViewControl<RenameCardView>
 
     private void OpenReNameView()
     {
-        m_View.ShowReNameView();
+        kg.ShowReNameView();
     }
 
     private void ShowPromptDlg(string content)

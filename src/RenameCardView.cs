@@ -18,7 +18,7 @@ public class RenameCardView : BaseView
     /// </summary>
     private void Awake()
     {
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RENAMECARD_VIEW_OPEN, this);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RENAMECARD_VIEW_OPEN, this);
         UIEventListener.Get(m_ReNameButton).onClick = OnReNameButtonClick;
         UIEventListener.Get(m_CloseButton).onClick = OnCloseButtonClick;
         // ***************************************                                 覆盖物
@@ -34,7 +34,7 @@ public class RenameCardView : BaseView
     {
         // ***************************************                                 覆盖物
         PopupMask.instance.Remove(TransCache);
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RENAMECARD_VIEW_CLOSE);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RENAMECARD_VIEW_CLOSE);
     }
 
     public string GetReName () { return m_ReNameLabel.text; }
@@ -52,7 +52,7 @@ public class RenameCardView : BaseView
     {
         // The notice flag sent with the name: 1 when the ok box is checked.
         int isOk = m_OkCheckBox.isChecked ? 1 : 0;
-        Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.RENAMECARD_RENAME_CLICK, GetReName(), isOk);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RENAMECARD_RENAME_CLICK, GetReName(), isOk);
     }
 
     private void OnCloseButtonClick (GameObject btn) { CloseView(); }

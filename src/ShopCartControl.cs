@@ -60,9 +60,9 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
 
     protected override void OnInitView(params object[] objs)
     {
-        view = (ShopCartView)objs[0];
+        kg = (ShopCartView)objs[0];
 
-        if(view != null)
+        if(kg != null)
         {
             // The select-all handler is added here and removed in Reset, not through
             // AddSingleViewEvent, so SetCkbSelectAllState can detach it for a moment.
@@ -83,36 +83,36 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
         SetTicketMax();
         // The deduction panel only shows when at least one ticket kind can be used. This is
         // decided once per open and is not rechecked when the selection changes.
-        view.SetDeductionState(ticketTenMax!=0 || ticketHundredMax!=0);
+        kg.SetDeductionState(ticketTenMax!=0 || ticketHundredMax!=0);
         // Tickets start at their caps, so the cheapest price is the default.
         ticketTenUse = ticketTenMax;
         ticketHundredUse = ticketHundredMax;
         SetCost();
 
-        view.ticketTenUse = ticketTenUse;
-        view.ticketHundredUse = ticketHundredUse;
+        kg.ticketTenUse = ticketTenUse;
+        kg.ticketHundredUse = ticketHundredUse;
         RefreshDeductionHundredButtonState();
         RefreshDeductionTenButtonState();
-        view.goldCount = DataShortcut.GetMyDatail().M_GoldCash;
-        view.diamondCount = DataShortcut.GetMyDatail().M_DiamondCash;
-        view.ticketTenCount = DataShortcut.M_BagData.GetSmallDeductionCount();
-        view.ticketHundredCount = DataShortcut.M_BagData.GetBigDeductionCount();
+        kg.goldCount = DataShortcut.GetMyDatail().M_GoldCash;
+        kg.diamondCount = DataShortcut.GetMyDatail().M_DiamondCash;
+        kg.ticketTenCount = DataShortcut.M_BagData.GetSmallDeductionCount();
+        kg.ticketHundredCount = DataShortcut.M_BagData.GetBigDeductionCount();
 
         buyType = BuyType.Buy;
 
-        view.SetListDataCollection(DataShortcut.M_ShopData.M_CartListData);
+        kg.SetListDataCollection(DataShortcut.M_ShopData.M_CartListData);
         SetCkbSelectAllState();
 
         // Wedding purchases hide the deduction UI. This runs after SetDeductionState and overrides
         // it.
         if (DataShortcut.M_ShopData.M_ShopType == ShopType.Marry)
         {
-            view.SetNoDeduction();
+            kg.SetNoDeduction();
         }
 
         // Gift and ask-a-friend are hidden in the Vip shop or when ShieldState is 1, which leaves
         // only Buy.
-        view.SetVIPState(DataShortcut.M_ShopData.M_ShopType == ShopType.Vip || UserMgr.getInstance.ShieldState == 1);
+        kg.SetVIPState(DataShortcut.M_ShopData.M_ShopType == ShopType.Vip || UserMgr.getInstance.ShieldState == 1);
     }
 
     protected override void OnUpdate()
@@ -150,11 +150,11 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
     private void SetTicketUse()
     {
         ticketTenUse = ticketTenMax;
-        view.ticketTenUse = ticketTenUse;
+        kg.ticketTenUse = ticketTenUse;
         RefreshDeductionTenButtonState();
 
         ticketHundredUse = ticketHundredMax;
-        view.ticketHundredUse = ticketHundredUse;
+        kg.ticketHundredUse = ticketHundredUse;
         RefreshDeductionHundredButtonState();
     }
 
@@ -178,11 +178,11 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
 
         diamondUseActually = diamondUseTotal - diamondReduceTen - diamondReduceHundred;
 
-        view.goldUseTotal = goldUseTotal;
-        view.diamondTotal = diamondUseTotal;
-        view.diamondReduceTen = diamondReduceTen;
-        view.diamondReduceHundred = diamondReduceHundred;
-        view.diamondUseActually = diamondUseActually;
+        kg.goldUseTotal = goldUseTotal;
+        kg.diamondTotal = diamondUseTotal;
+        kg.diamondReduceTen = diamondReduceTen;
+        kg.diamondReduceHundred = diamondReduceHundred;
+        kg.diamondUseActually = diamondUseActually;
     }
 
     private void SetCkbSelectAllState()
@@ -191,7 +191,7 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
         // Detaching first turns it into a display-only update.
         EventControl.RemoveEventHandler(GameEvent.SHOP_BTNSELECTALL_CLICK, SelectAll);
         // An empty selection never shows as "all selected", even when the cart is empty.
-        view.SetCkbAllState(!DataShortcut.M_ShopData.IsNothingInCartSelected() && DataShortcut.M_ShopData.IsAllThingInCartSelected());
+        kg.SetCkbAllState(!DataShortcut.M_ShopData.IsNothingInCartSelected() && DataShortcut.M_ShopData.IsAllThingInCartSelected());
         EventControl.AddEventHandler(GameEvent.SHOP_BTNSELECTALL_CLICK, SelectAll);
     }
 
@@ -270,9 +270,9 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
         if(ticketTenUse < ticketTenMax)
         {
             ticketTenUse++;
-            view.ticketTenUse = ticketTenUse;
-            view.diamondReduceTen = ticketTenUse * 10;
-            view.diamondUseActually = diamondUseTotal - ticketTenUse * 10 - ticketHundredUse * 1000;
+            kg.ticketTenUse = ticketTenUse;
+            kg.diamondReduceTen = ticketTenUse * 10;
+            kg.diamondUseActually = diamondUseTotal - ticketTenUse * 10 - ticketHundredUse * 1000;
             RefreshDeductionTenButtonState();
         }
     }
@@ -282,9 +282,9 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
         if(ticketTenUse > 0)
         {
             ticketTenUse--;
-            view.ticketTenUse = ticketTenUse;
-            view.diamondReduceTen = ticketTenUse * 10;
-            view.diamondUseActually = diamondUseTotal - ticketTenUse * 10 - ticketHundredUse * 1000;
+            kg.ticketTenUse = ticketTenUse;
+            kg.diamondReduceTen = ticketTenUse * 10;
+            kg.diamondUseActually = diamondUseTotal - ticketTenUse * 10 - ticketHundredUse * 1000;
             RefreshDeductionTenButtonState();
         }
     }
@@ -294,9 +294,9 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
         if(ticketHundredUse < ticketHundredMax)
         {
             ticketHundredUse++;
-            view.ticketHundredUse = ticketHundredUse;
-            view.diamondReduceHundred = ticketHundredUse * 1000;
-            view.diamondUseActually = diamondUseTotal - ticketTenUse * 10 - ticketHundredUse * 1000;
+            kg.ticketHundredUse = ticketHundredUse;
+            kg.diamondReduceHundred = ticketHundredUse * 1000;
+            kg.diamondUseActually = diamondUseTotal - ticketTenUse * 10 - ticketHundredUse * 1000;
             RefreshDeductionHundredButtonState();
         }
     }
@@ -306,9 +306,9 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
         if(ticketHundredUse > 0)
         {
             ticketHundredUse--;
-            view.ticketHundredUse = ticketHundredUse;
-            view.diamondReduceHundred = ticketHundredUse * 1000;
-            view.diamondUseActually = diamondUseTotal - ticketTenUse * 10 - ticketHundredUse * 1000;
+            kg.ticketHundredUse = ticketHundredUse;
+            kg.diamondReduceHundred = ticketHundredUse * 1000;
+            kg.diamondUseActually = diamondUseTotal - ticketTenUse * 10 - ticketHundredUse * 1000;
             RefreshDeductionHundredButtonState();
         }
     }
@@ -369,7 +369,7 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
         // pick a friend, then send from OnFriendListConfirm.
         if (DataShortcut.M_ShopData.IsNothingInCartSelected())
         {
-            view.PopupMessage(UserMgr.getInstance.languageReader["PANEL_PURCHASE_NOITEM"]);
+            kg.PopupMessage(UserMgr.getInstance.languageReader["PANEL_PURCHASE_NOITEM"]);
         }
         else
         {
@@ -381,10 +381,10 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
                     ShopMessage.SHBatchBuyReq(DataShortcut.M_ShopData.GetCartSelectedProductIDList(), ticketTenUse, ticketHundredUse);
                     break;
                 case BuyType.Send:
-                    view.ShowPanelFriendList();
+                    kg.ShowPanelFriendList();
                     break;
                 default:
-                    view.ShowPanelFriendList();
+                    kg.ShowPanelFriendList();
                     break;
             }
         }
@@ -425,7 +425,7 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
 
     private void CloseFriendList(params object[] objs)
     {
-        view.HidePanelFriendList();
+        kg.HidePanelFriendList();
     }
 
     private void OnBatchBuyAck(params object[] objs)
@@ -443,7 +443,7 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
             // The cart closes itself once the purchase leaves it empty.
             if(DataShortcut.M_ShopData.GetCartItemCount() == 0)
             {
-                view.CloseCart();
+                kg.CloseCart();
             }
         }
     }
@@ -470,23 +470,23 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
 
     private void ResetMoneyLabel()
     {
-        view.goldCount = DataShortcut.GetMyDatail().M_GoldCash;
-        view.diamondCount = DataShortcut.GetMyDatail().M_DiamondCash;
-        view.ticketTenCount = DataShortcut.M_BagData.GetSmallDeductionCount();
-        view.ticketHundredCount = DataShortcut.M_BagData.GetBigDeductionCount();
+        kg.goldCount = DataShortcut.GetMyDatail().M_GoldCash;
+        kg.diamondCount = DataShortcut.GetMyDatail().M_DiamondCash;
+        kg.ticketTenCount = DataShortcut.M_BagData.GetSmallDeductionCount();
+        kg.ticketHundredCount = DataShortcut.M_BagData.GetBigDeductionCount();
     }
 
     private void RefreshDeductionTenButtonState()
     {
         // Add looks disabled at the max and reduce looks disabled at 0. With a max of 0 both look
         // disabled.
-        view.SetDeductionTenAddState(!(ticketTenUse == ticketTenMax));
-        view.SetDeductionTenReduceState(!(ticketTenUse == 0));
+        kg.SetDeductionTenAddState(!(ticketTenUse == ticketTenMax));
+        kg.SetDeductionTenReduceState(!(ticketTenUse == 0));
     }
 
     private void RefreshDeductionHundredButtonState()
     {
-        view.SetDeductionHundredAddState(!(ticketHundredUse == ticketHundredMax));
-        view.SetDeductionHundredReduceState(!(ticketHundredUse == 0));
+        kg.SetDeductionHundredAddState(!(ticketHundredUse == ticketHundredMax));
+        kg.SetDeductionHundredReduceState(!(ticketHundredUse == 0));
     }
 }

@@ -206,7 +206,7 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
         // Sorts in place, so the same list instance that is handed to the view is the sorted one.
         FilterSort(vs);
 
-        view.RefreshShopList(vs);
+        kg.RefreshShopList(vs);
     }
 
     private void FilterSort(List<int> data)
@@ -620,7 +620,7 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
         else
         {
             DataShortcut.M_ShopData.M_GenderShow = DataShortcut.GetMyDatail().M_Gender;
-            view.SetCheckBoxGenderState(DataShortcut.M_ShopData.M_GenderShow == Gender.Male);
+            kg.SetCheckBoxGenderState(DataShortcut.M_ShopData.M_GenderShow == Gender.Male);
         }
     }
     //详情

@@ -32,11 +32,11 @@ public class TransfigurationPurchaseControl : BaseViewControl<TransfigurationPur
 
 	protected override void OnInitView (params object[] objs)
 	{
-		if (m_View != null)
+		if (kg != null)
 		{
 			// The type list is handed to the view before the first tab is selected, so the tab
 			// refresh in OnTypeCellClick has cells to redraw.
-			m_View.SetTypeList(DataShortcut.M_TransfigurationData.GetTypeTitles());
+			kg.SetTypeList(DataShortcut.M_TransfigurationData.GetTypeTitles());
 
 			List<int> typeTitles = DataShortcut.M_TransfigurationData.GetTypeTitles();
 			// An empty type list leaves no tab selected and the item list unset.
@@ -74,8 +74,8 @@ public class TransfigurationPurchaseControl : BaseViewControl<TransfigurationPur
 		int itemType = (int)objs[0];
 		DataShortcut.M_TransfigurationData.m_TypeSelected = itemType;
 
-		m_View.RefreshTypeList();
-		m_View.SetItemList(DataShortcut.M_TransfigurationData.GetItemsByType(itemType));
+		kg.RefreshTypeList();
+		kg.SetItemList(DataShortcut.M_TransfigurationData.GetItemsByType(itemType));
 	}
 
 	private void OnItemCellClick(params object[] objs)
@@ -141,7 +141,7 @@ public class TransfigurationPurchaseControl : BaseViewControl<TransfigurationPur
 		// open.
 		if (resultcode == 0)
 		{
-			m_View.ClosePanelPurchase();
+			kg.ClosePanelPurchase();
 		}
 		else
 		{
