@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// The cart list. It keeps at most one entry per item code, and every change fires
 /// BUTTONCART_ITEMCOUNTCHANGE.
 /// </summary>
-public class ShopCartListData : IDataCollection<ShopItemInfo>
+public class ShopCartListData : IDataCollection, IDataCollection<ShopItemInfo>
 {
 	/// <summary>
 	/// 购物车队列
@@ -220,6 +220,12 @@ public class ShopCartListData : IDataCollection<ShopItemInfo>
     public bool FillData()
     {
         return false;
+    }
+
+    public void AcceptChanges()
+    {
+        if (DataChanged != null)
+            DataChanged();
     }
 
 	#endregion

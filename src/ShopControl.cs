@@ -344,7 +344,7 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
                     continue;
                 }
 
-                if (avatarTypeSel == AvatarType.Player_Avatar || avatarTypeSel == AvatarType.Baby_Avatar)
+                if (avatarTypeSel == AvatarType.Avatar || avatarTypeSel == AvatarType.Baby_Avatar)
                 {
                     for (j = 0; j < playerPartSel.Length; j++)
                     {
@@ -586,9 +586,9 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
             SingletonBehaviour<GameMainControl>.instance.GetTipsSystem().ShowItemTips(itemCode, "Notice");
         }
 
-        // Only Player_Avatar items are tried on the preview. Other categories only refresh the
+        // Only Avatar (bigType 0) items are tried on the preview. Other categories only refresh the
         // cells.
-        if (Singleton<ItemInformationManager>.instance[itemCode].bigType == (byte)AvatarType.Player_Avatar)
+        if (Singleton<ItemInformationManager>.instance[itemCode].bigType == (byte)AvatarType.Avatar)
         {
             if (DataShortcut.M_ShopData.M_AvatarInfoRole.IsEquip(itemCode))
             {
@@ -599,7 +599,7 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
                 DataShortcut.M_ShopData.M_AvatarInfoRole.UnEquipItem(itemCode, infoMy.M_Gender == DataShortcut.M_ShopData.M_AvatarInfoRole.M_Gender ? infoMy.GetEquipItemsDic() : null);
             }
             else
-                DataShortcut.M_ShopData.M_AvatarInfoRole.EquipItem(itemCode);
+                DataShortcut.M_ShopData.M_AvatarInfoRole.EquipItem(itemCode, 0);
             //刷新角色服装
             RefreshRoleAvatar(DataShortcut.M_ShopData.M_AvatarInfoRole);
         }
