@@ -168,6 +168,22 @@ public enum PacketType
 	PACKET_CS_ROOM = (int)Major.OTHER_BASE,
 }
 
+/// <summary>
+/// The model change request, and the change kinds its broadcast carries (RoomData.ChangeModelType:
+/// the skeleton sprite changes the whole model and sends all its parts at once).
+/// </summary>
+public enum CS_RoomMessage
+{
+	SUBTYPE_CHG_MODEL = (int)OTHER_BASE.CHANGE_MODEL_REQ,
+	MODEL_SPRITE_CLAW = (int)RoomData.ChangeModelType.ChangeAll,
+}
+
+/// <summary>The model change reply's result; any other value is an error code.</summary>
+public enum ChangeModelResult
+{
+	Result_Success = 0,
+}
+
 /// <summary>MarryMessage's minors under MARRY_SYS_BASE (used as int without a cast).</summary>
 public static class SUBCODE
 {

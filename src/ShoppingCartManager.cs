@@ -1100,7 +1100,7 @@ public class ShoppingCartManager : Singleton<ShoppingCartManager>, ICollectionSi
 			List<int> selectedProductIDs = this.selectedProductIDs;
 			foreach (int current in selectedProductIDs) {
 				ShopInformationManager.ShopInformation shopInformation = Singleton<ShopInformationManager>.instance [current];
-				BagManager.Bag[] bagInfoByItemcode = DataShortcut.M_BagData.GetBagInfoByItemcode (shopInformation.itemCode);
+				BagInformation bagInfoByItemcode = DataShortcut.M_BagData.GetBagInfoByItemcode (shopInformation.itemCode);
 				// An item counts as permanent when it is already in the bag and the selected
 				// product has neither a times limit nor a day limit.
 				if (bagInfoByItemcode != null && shopInformation.timesLimit == -1 && shopInformation.dayLimit == -1) {
