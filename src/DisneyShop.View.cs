@@ -140,7 +140,7 @@ public class DisneyShopView : ShopBaseView
 
     public void PopUpNoticeDlg(string message)
     {
-        SingletonBehaviour<GameMainControl>.instance.GetNoticeSystem().PopUpNoticeDlg(string.Empty, message, null, null, false);
+        SingletonBehaviour<GameMainControl>.instance.GetNoticeSystem().PopUpNoticeDlg(string.Empty, message, (NoticeDlgControl.NoticeBtnClick)null, null, false);
     }
 
 

@@ -800,7 +800,7 @@ public class StateShop : EventBehaviour
 			// Outside experience mode every item is marked as selected. In experience mode only
 			// items that allow experience are marked.
 			Singleton<ShoppingCartManager>.instance[itemCode].selected = (Singleton<ShopManager>.instance.experience == false) || 
-														Singleton<ShopInformationManager>.instance[Singleton<ItemInformationManager>.instance[itemCode].defaultProductID].canExperience;
+														Singleton<ShopInformationManager>.instance[Singleton<ItemInformationManager>.instance[itemCode].defaultProductID].canExperience != 0;
 		}
 		
 		PromptDlg.getInstance.initSimple(UserMgr.getInstance.languageReader[LanguageKey.SETPURCHASE_PROMPT], -250f);

@@ -111,14 +111,4 @@ public class WacthDataCollection : VeComponent.CollectionSingleton<WacthDataColl
             return 1;
         }
     }
-
-    /// <summary>
-    /// The numeric values are not in declaration order, so compare by name, not by ordering.
-    /// </summary>
-    public enum SLOT_STATE
-    {
-        SLOT_USER = 0,
-        SLOT_OPEN = 2,
-        SLOT_CLOSE = 1
-    }
 }
