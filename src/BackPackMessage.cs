@@ -57,7 +57,7 @@ public class BackPackMessage
             // already read, keeping the stream in step.
             try
             {
-                DataShortcut.M_BagData.AddItem(itemCode, storeTag, itemCount2, equipState, itemDueDate, expDate, itemTimes, bindState, timeCount);
+                DataShortcut.M_BagData.AddItem(itemCode, Singleton<ItemInformationManager>.instance[itemCode].smallType, itemCount2, bindState, itemDueDate, expDate, itemTimes, equipState, timeCount);
 
             }
             catch (Exception)
@@ -102,7 +102,7 @@ public class BackPackMessage
                 Pop<byte>(ref equipState).Pop<string>(ref itemDueDate).Pop<string>(ref expDate).
                 Pop<short>(ref itemTimes).Pop<byte>(ref bindState).Pop<int>(ref timeCount);
 
-            DataShortcut.M_BagData.AddItem(itemCode, storeTag, itemCount2, equipState, itemDueDate, expDate, itemTimes, bindState, timeCount);
+            DataShortcut.M_BagData.AddItem(itemCode, Singleton<ItemInformationManager>.instance[itemCode].smallType, itemCount2, bindState, itemDueDate, expDate, itemTimes, equipState, timeCount);
 
             // The due date of the last 900005 entry read wins.
             if (itemCode == 900005)
@@ -246,8 +246,8 @@ public class BackPackMessage
         message.Pop<byte>(ref storeType).Pop<int>(ref itemCode).Pop<short>(ref itemCount) //这这里之前的道具信息为换装所用
             .Pop<byte>(ref equiped).Pop<string>(ref non_surface_time).Pop<string>
             (ref table_time).Pop<short>(ref conformity).Pop<byte>(ref equipType).Pop<int>(ref times);
-        DataShortcut.M_BagData.AddItem(itemCode, storeType, itemCount, equiped, non_surface_time,
-                    table_time, conformity, equipType, times);
+        DataShortcut.M_BagData.AddItem(itemCode, Singleton<ItemInformationManager>.instance[itemCode].smallType, itemCount, equipType, non_surface_time,
+                    table_time, conformity, equiped, times);
         return itemCode;
     }
 

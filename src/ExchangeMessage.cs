@@ -10,7 +10,8 @@ public class ExchangeMessage
 
     /// <summary>
     /// The reply is read in the server's field order; the VIP requirement, item ID and count are
-    /// only present when the result is 0, and only the result and VIP requirement reach listeners.
+    /// only present when the result is 0. Listeners get the result, the item ID and the VIP
+    /// requirement.
     /// </summary>
     public static void OnUserGetPrizeAck(Message msg)
     {
@@ -18,15 +19,15 @@ public class ExchangeMessage
         int nResult = 0;
         msg.Pop(ref nResult);
         int nNeedVip = 0;
+        int nItemID = 0;
 
         if (nResult == 0)
         {
-            int nItemID = 0;
             int nNum = 0;
             msg.Pop(ref nNeedVip).Pop(ref nItemID).Pop(ref nNum);
         }
 
-        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.EXCHANGE_USER_GET_PRAISE_ACK, nResult, nNeedVip);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.EXCHANGE_USER_GET_PRAISE_ACK, nResult, nItemID, nNeedVip);
     }
 
     public static void OnGetVipInfoReq()

@@ -917,9 +917,7 @@ public class ShoppingCartManager : Singleton<ShoppingCartManager>, ICollectionSi
 		if (smallDeductionCount > 0) {
 			this._deductionCurUse.Add (smallDeductionItemCode, smallDeductionCount);
 		}
-		// Both adds test smallDeductionCount, so the big stone key is added only when small stones
-		// are present.
-		if (smallDeductionCount > 0) {
+		if (bigDeductionCount > 0) {
 			this._deductionCurUse.Add (bigDeductionItemCode, bigDeductionCount);
 		}
 	}
@@ -1218,9 +1216,9 @@ public class ShoppingCartManager : Singleton<ShoppingCartManager>, ICollectionSi
 						canDeductionValue = Singleton<ShopInformationManager>.instance [current.Value.selectedProductID].canDeductionValue;
 						if (bigDeductionCount > 0) {
 							//判断商品需要抵扣的值是否大于大黑石数量的值
-							if (bigDeductionCount > canDeductionValue / 10) {
+							if (bigDeductionCount > canDeductionValue / 1000) {
 								current.Value.deductionValue = canDeductionValue;
-								bigDeductionCount -= canDeductionValue / 10;
+								bigDeductionCount -= canDeductionValue / 1000;
 							} else {
 								current.Value.deductionValue = bigDeductionCount;
 								bigDeductionCount = 0;
