@@ -175,7 +175,8 @@ public enum PacketType
 public enum CS_RoomMessage
 {
 	SUBTYPE_CHG_MODEL = (int)OTHER_BASE.CHANGE_MODEL_REQ,
-	MODEL_SPRITE_CLAW = (int)RoomData.ChangeModelType.ChangeAll,
+	/// <summary>RoomData.ChangeModelType.ChangeAll.</summary>
+	MODEL_SPRITE_CLAW = 0,
 }
 
 /// <summary>The model change reply's result; any other value is an error code.</summary>
