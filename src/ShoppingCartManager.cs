@@ -917,9 +917,7 @@ public class ShoppingCartManager : Singleton<ShoppingCartManager>, ICollectionSi
 		if (smallDeductionCount > 0) {
 			this._deductionCurUse.Add (smallDeductionItemCode, smallDeductionCount);
 		}
-		// Both adds test smallDeductionCount, so the big stone key is added only when small stones
-		// are present.
-		if (smallDeductionCount > 0) {
+		if (bigDeductionCount > 0) {
 			this._deductionCurUse.Add (bigDeductionItemCode, bigDeductionCount);
 		}
 	}
@@ -1100,7 +1098,7 @@ public class ShoppingCartManager : Singleton<ShoppingCartManager>, ICollectionSi
 			List<int> selectedProductIDs = this.selectedProductIDs;
 			foreach (int current in selectedProductIDs) {
 				ShopInformationManager.ShopInformation shopInformation = Singleton<ShopInformationManager>.instance [current];
-				BagManager.Bag[] bagInfoByItemcode = DataShortcut.M_BagData.GetBagInfoByItemcode (shopInformation.itemCode);
+				BagInformation bagInfoByItemcode = DataShortcut.M_BagData.GetBagInfoByItemcode (shopInformation.itemCode);
 				// An item counts as permanent when it is already in the bag and the selected
 				// product has neither a times limit nor a day limit.
 				if (bagInfoByItemcode != null && shopInformation.timesLimit == -1 && shopInformation.dayLimit == -1) {
@@ -1218,9 +1216,9 @@ public class ShoppingCartManager : Singleton<ShoppingCartManager>, ICollectionSi
 						canDeductionValue = Singleton<ShopInformationManager>.instance [current.Value.selectedProductID].canDeductionValue;
 						if (bigDeductionCount > 0) {
 							//判断商品需要抵扣的值是否大于大黑石数量的值
-							if (bigDeductionCount > canDeductionValue / 10) {
+							if (bigDeductionCount > canDeductionValue / 1000) {
 								current.Value.deductionValue = canDeductionValue;
-								bigDeductionCount -= canDeductionValue / 10;
+								bigDeductionCount -= canDeductionValue / 1000;
 							} else {
 								current.Value.deductionValue = bigDeductionCount;
 								bigDeductionCount = 0;
