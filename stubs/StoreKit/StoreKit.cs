@@ -1,9 +1,10 @@
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
 /// Stand-in for the StoreKit plugin (the App Store's in-app purchase on iOS). No App Store stands
 /// behind it: payments cannot be made, the product list is empty, and every purchase is answered
-/// as not paid through PlatformListener's recharge error callback. Only a test's own call to
+/// (on a later frame) as not paid through PlatformListener's recharge error callback. Only a test's own call to
 /// SetAnswers changes these answers; nothing else does.
 /// </summary>
 public static class StoreKitBinding
@@ -52,7 +53,14 @@ public static class StoreKitBinding
         {
             return;
         }
-        if (s_PurchaseSucceeds)
+        // The App Store answers later, as its callback does, never inside the purchase call.
+        listener.StartCoroutine(Answer(listener, productIdentifier, s_PurchaseSucceeds));
+    }
+
+    static IEnumerator Answer(PlatformListener listener, string productIdentifier, bool paid)
+    {
+        yield return null;
+        if (paid)
         {
             listener.OnRechargeSuccess("{\"code\":0,\"productId\":\"" + productIdentifier + "\"}");
         }

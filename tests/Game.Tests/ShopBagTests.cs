@@ -246,4 +246,34 @@ public class ShopBagTests
         Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(Card));
         Assert.Equal(new object[] { 0, Card }, acks[1]);
     }
+
+    [Fact]
+    public void AppStoreTopUpIsAnsweredUnpaidAndChangesNoMoney()
+    {
+        if (SingletonBehaviour<AssetUpdate>.instance == null)
+            new GameObject("assets").AddComponent<AssetUpdate>();   // prompts load through it
+        if (PlatformListener.instance == null)
+            new GameObject("listener").AddComponent<PlatformListener>().rechargeTitle = new GameObject("title");
+        GameObject waiting = new GameObject("waiting");
+        RechargeAppStore.PanelWaiting = waiting;
+        RechargeAppStore shop = new GameObject("recharge").AddComponent<RechargeAppStore>();
+        shop.productIdentifiers = new[] { "p1", "p5" };
+        shop.diamondGrid = new GameObject("grid").AddComponent<UIResourceGrid>();
+        Engine.Frame();
+        StoreKitBinding.purchases.Clear();
+
+        Singleton<RechargeSwitch>.instance.SetRechargeOpenServerFlag(false);
+        shop.diamondGrid.selectionIndex = 1;
+        shop.SendMessage("OnDiamondSelect");
+        Assert.Empty(StoreKitBinding.purchases);
+
+        Singleton<RechargeSwitch>.instance.SetRechargeOpenServerFlag(true);
+        shop.SendMessage("OnDiamondSelect");
+        Assert.Equal(new[] { "p5" }, StoreKitBinding.purchases);
+        Assert.True(waiting.activeSelf);
+        Engine.Frame();
+        Assert.False(waiting.activeSelf);
+        Assert.Equal(0, DataShortcut.GetMyDatail().M_DiamondCash);
+        UnityEngine.Object.DestroyImmediate(shop.gameObject);
+    }
 }
