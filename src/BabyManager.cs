@@ -250,7 +250,8 @@ public class BabyManager : CollectionSingleton<BabyManager, BabyManager.BabyInfo
             {
                 DataShortcut.GetMyDatail().AddDiamondCash(-(int)Singleton<GlobalManager>.instance.babyChangeNamePrice);
             }
-            babyDetail.ChangeName(strOtherName, needRmb);
+            // One more rename done, so the next one is priced (BabyChangeName reads the count).
+            babyDetail.ChangeName(strOtherName, babyDetail.GetChangeNameTimes() + 1);
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BABY_REFRESH_NAME, strOtherName);
             PromptDlg.getInstance.initSimple(LanguageKey.BABYNAME_DONE, -250);
         }

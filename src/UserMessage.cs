@@ -74,7 +74,7 @@ public static class UserMessage
     }
 
     /// <summary>
-    /// The own baby. Raises MSG_BABYAVATARINFO_ACK(0).
+    /// The own baby. Raises MSG_BABYAVATARINFO_ACK(0), then BABY_MSG_BABYINFO_ACK for the baby entry.
     /// </summary>
     public static void BabyInfoAck(Message msg)
     {
@@ -86,6 +86,7 @@ public static class UserMessage
         }
         UserData.AddBabyDetails(DataShortcut.GetMyDatail().M_NickName, baby);
         TriggerEvent(GameEvent.MSG_BABYAVATARINFO_ACK, 0);
+        TriggerEvent(GameEvent.BABY_MSG_BABYINFO_ACK);
     }
 
     /// <summary>

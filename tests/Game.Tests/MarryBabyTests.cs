@@ -1,0 +1,430 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+// Marriage, wedding room, rings, commemoratives, divorce, baby, wish tree and garden: the replies
+// the server sends, fed through the handlers the game routes them to.
+public class MarryBabyTests
+{
+    static EventControlSingleton<GameEventControl, GameEvent> Hub
+    {
+        get { return Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance; }
+    }
+
+    public MarryBabyTests()
+    {
+        if (SingletonBehaviour<GameMainControl>.instance == null)
+        {
+            GameObject main = new GameObject("GameMainControl");
+            main.AddComponent<GameMainControl>();
+            main.AddComponent<AssetUpdate>();
+        }
+        Hub.Clear();
+        DataShortcut.Clear();
+        SingletonBehaviour<GameMainControl>.instance.GetGameData().Init();
+        UserDetail me = new UserDetail();
+        me.Init(1, "me");
+        DataShortcut.M_UserData.InitMyDetail(me);
+    }
+
+    // A reply as the server writes it: [int32 length][int32 protocol][fields].
+    static Message Reply(int protocol, params object[] fields)
+    {
+        List<byte> body = new List<byte>(BinaryDigit.GetBytes(protocol));
+        foreach (object field in fields)
+        {
+            body.AddRange(field is string ? Encoding.UTF8.GetBytes((string)field + "\0") : BinaryDigit.GetBytes(field));
+        }
+        return new Message(body.Count + 4, body.ToArray());
+    }
+
+    static void Route(int protocol, params object[] fields)
+    {
+        new GameMessageControl().HandleMessage(Reply(protocol, fields));
+    }
+
+    // The handlers named after the message (scene scripts), as GameMainControl.Update calls them.
+    static void RouteByName(int protocol, params object[] fields)
+    {
+        GameMainControl.message = Reply(protocol, fields);
+        EventBehaviour.HandleFrameMessage();
+        GameMainControl.message = null;
+    }
+
+    static List<object[]> Listen(GameEvent gameEvent)
+    {
+        List<object[]> seen = new List<object[]>();
+        Hub.AddEventHandler(gameEvent, args => seen.Add(args));
+        return seen;
+    }
+
+    // A config table as BytesReader reads it (the data/ tables hold no rows): row count, field
+    // definitions (5 int, 2 byte, 0 string), then the rows.
+    static byte[] Table(byte[] defs, params object[][] rows)
+    {
+        List<byte> bytes = new List<byte>(System.BitConverter.GetBytes(rows.Length));
+        bytes.AddRange(System.BitConverter.GetBytes(defs.Length));
+        bytes.AddRange(defs);
+        foreach (object[] row in rows)
+        {
+            for (int i = 0; i < defs.Length; i++)
+            {
+                object value = i < row.Length ? row[i] : null;
+                if (defs[i] == 0)
+                {
+                    byte[] text = Encoding.UTF8.GetBytes((string)value ?? string.Empty);
+                    bytes.AddRange(System.BitConverter.GetBytes(text.Length));
+                    bytes.AddRange(text);
+                }
+                else if (defs[i] == 2) bytes.Add(System.Convert.ToByte(value ?? 0));
+                else bytes.AddRange(System.BitConverter.GetBytes(System.Convert.ToInt32(value ?? 0)));
+            }
+        }
+        return bytes.ToArray();
+    }
+
+    // ---- jobs ----
+
+    [Fact]
+    public void ProposalReplyKeepsReceiverAndOutcome()
+    {
+        List<object[]> finished = Listen(GameEvent.MARRIAGE_ON_REQUEST_FINISHED);
+        Route(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 9, (byte)0, "her");
+        Assert.Equal("her", DataShortcut.M_MarryData.GetReceiverNickName());
+        Assert.Equal(MarryData.MarryInviteErrorTpye.NeedLoveBook, DataShortcut.M_MarryData.currentReqReturn);
+        // The echo of the player's own name keeps the receiver.
+        Route(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 0, (byte)0, "me");
+        Assert.Equal("her", DataShortcut.M_MarryData.GetReceiverNickName());
+        Assert.Equal(MarryData.MarryInviteErrorTpye.Succeed, DataShortcut.M_MarryData.currentReqReturn);
+        Assert.Equal(2, finished.Count);
+    }
+
+    [Fact]
+    public void ReceivedProposalOpensPanelAndOnlyAnotherPlayersCancelShows()
+    {
+        List<object[]> opened = Listen(GameEvent.MARRIAGE_OPENREQPANEL);
+        List<object[]> cancelled = Listen(GameEvent.MARRIAGE_CANCEL);
+        Route(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)0, (byte)0, "him");
+        Assert.Equal("him", DataShortcut.M_MarryData.GetSenderNickName());
+        Assert.Single(opened);
+        Route(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)1, (byte)0, "me");
+        Assert.Empty(cancelled);
+        Route(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)1, (byte)0, "him");
+        Assert.Single(cancelled);
+    }
+
+    [Fact]
+    public void CancelForbiddenReplyAllowsInvitationsAgain()
+    {
+        DataShortcut.M_MarryData.SetForbidden(true);
+        Route(ProtocolConst.RESP_MARRY_CANCEL_FORBIDDEN_ACK, (byte)0);
+        Assert.False(DataShortcut.M_MarryData.GetForbidden());
+    }
+
+    [Fact]
+    public void CoupleStationRoomCheckStoresStatusBeforeItsEvent()
+    {
+        bool createdWhenRaised = false;
+        Hub.AddEventHandler(GameEvent.LOVERS_ON_CHECKROOM_FINISHED, args => createdWhenRaised = DataShortcut.M_WeddingData.M_IsWeddingRoomCreated);
+        Route(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 0, (byte)0, (byte)1, (byte)0);
+        Assert.True(createdWhenRaised);
+        Assert.Equal(1, DataShortcut.M_WeddingData.GetFreeType());
+    }
+
+    [Fact]
+    public void WeddingStartTimeOverAndEndRunTheCeremony()
+    {
+        List<object[]> countdown = Listen(GameEvent.WEDDING_BEGIN_COUNTDOWN);
+        List<object[]> begin = Listen(GameEvent.WEDDING_BEGIN);
+        List<object[]> end = Listen(GameEvent.WEDDING_END_REFASHUI);
+        Route(ProtocolConst.RESP_MR_START_MARRY_ACK, 0, 25);
+        Assert.Equal(25, DataShortcut.M_WeddingData.M_CountDownTime);
+        Assert.Equal(25, (int)Assert.Single(countdown)[0]);
+        Route(ProtocolConst.RESP_MR_TIME_OVER_ACK, 0);
+        Assert.Single(begin);
+        Route(ProtocolConst.RESP_MR_END_ACK, 0);
+        Assert.Single(end);
+    }
+
+    [Fact]
+    public void BoughtHallCapacityRaisesLimitAndTakesDiamonds()
+    {
+        List<object[]> refreshed = Listen(GameEvent.WEDDING_REFASH_ROOM_LIMIT);
+        DataShortcut.GetMyDatail().SetDiamondCash(100);
+        Route(ProtocolConst.RESP_MR_BUY_HALLLIMIT_ACK, 0, 20, 75);
+        Assert.Equal(20, DataShortcut.M_RoomData.M_RoomLimit);
+        Assert.Equal(75, DataShortcut.GetMyDatail().M_DiamondCash);
+        Assert.Single(refreshed);
+    }
+
+    [Fact]
+    public void WishUsedInTheRoomPlaysItsEffectAndPaysFromTheBuyer()
+    {
+        List<object[]> effects = Listen(GameEvent.WEDDING_PLAYEFFECT);
+        Route(ProtocolConst.RESP_MSG_MR_USEITEM_ACK, 0, 300, 40);
+        Assert.Equal(300, DataShortcut.GetMyDatail().M_GoldCash);
+        Assert.Equal(40, DataShortcut.GetMyDatail().M_DiamondCash);
+        Route(ProtocolConst.RESP_MSG_MR_USEITEM_NTF, "guest", 810001);
+        Assert.Equal(new object[] { 810001, "guest" }, Assert.Single(effects));
+    }
+
+    [Fact]
+    public void PullIntoSlotAnnouncesWhoJoined()
+    {
+        List<object[]> tips = Listen(GameEvent.WEDDING_PLAYER_IN_OUT_TIPS);
+        Route(ProtocolConst.RESP_MR_PULLIN_ACK, 0, (byte)2, (byte)0);
+        Assert.Equal(new object[] { (byte)2, (byte)0 }, Assert.Single(tips));
+    }
+
+    [Fact]
+    public void SceneBoughtInWeddingShopBecomesTheSceneInUse()
+    {
+        List<object[]> used = Listen(GameEvent.WEDDING_USE_SCENE);
+        Route(ProtocolConst.RESP_MR_ITEM_STATUS_CHANGE_ACK, 700101);
+        Assert.Equal(700101, DataShortcut.M_WeddingData.GetCurrentUseSceneItemID());
+        Assert.Single(used);
+    }
+
+    [Fact]
+    public void RingUpgradeStoresLevelAndMoney()
+    {
+        List<object[]> upgraded = Listen(GameEvent.WERRINGRING_UPDATE_SUCCEED);
+        Route(ProtocolConst.RESP_MG_CHANGERING_ACK, 0, (byte)3, 50, 900);
+        UserDetail me = DataShortcut.GetMyDatail();
+        Assert.Equal(3, me.ringLevel);
+        Assert.Equal(3, me.GetCoupleRingLevel());
+        Assert.Equal(50, me.M_DiamondCash);
+        Assert.Equal(900, me.M_GoldCash);
+        Assert.Single(upgraded);
+    }
+
+    [Fact]
+    public void CommemorativeRecordsArriveWithTheirPage()
+    {
+        List<object[]> done = Listen(GameEvent.WEDDINGCOMMEMORATIVE_ON_GETDATA_FINISHED);
+        Route(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 3, 1, "2015-02-14", "hall", 2, "ann", 0, "bob", 1);
+        WeddingCommemorativeData data = DataShortcut.M_WeddingCommemorativeData;
+        Assert.Equal(3, data.GetMaxPage());
+        Assert.Equal(1, data.GetCurrentPage());
+        CommemorativeModel model = data.GetWeddingCommemorativeData();
+        Assert.Equal(2, model.count);
+        Assert.Equal("bob", model.GetDataValueAt(1).m_MasterName);
+        Assert.Equal(0, (int)Assert.Single(done)[0]);
+    }
+
+    [Fact]
+    public void DivorceDoneMakesThePlayerSingle()
+    {
+        List<object[]> divorced = Listen(GameEvent.LOVERS_ON_DIVORCE_SUCCEED);
+        DataShortcut.GetMyDatail().SetCoupleState(2);
+        Route(ProtocolConst.RESP_MG_MRGDIV_ACK, 0, (byte)1, (byte)0);
+        Assert.Equal(0, DataShortcut.GetMyDatail().GetCoupleState());
+        Assert.Single(divorced);
+    }
+
+    [Fact]
+    public void BabyInfoReplyReachesTheBabyEntryAndHideFlips()
+    {
+        List<object[]> info = Listen(GameEvent.BABY_MSG_BABYINFO_ACK);
+        List<object[]> hidden = Listen(GameEvent.BABY_INFO_HIDE_ACK);
+        Route(ProtocolConst.RESP_IG_BBIFNO_ACK, (byte)1, 1, "me", (byte)0, 10, "bb", 0, (byte)0, (byte)0);
+        Assert.True(DataShortcut.M_UserData.MyHasBaby());
+        Assert.Single(info);
+        Route(ProtocolConst.RESP_MSG_BB_INFO_HIDE_ACK, (byte)0, (byte)1);
+        Assert.False(DataShortcut.M_UserData.GetMyBabyDetail().M_IsShow);
+        Assert.Single(hidden);
+    }
+
+    [Fact]
+    public void BabyRenameStoresNameAndMakesTheNextRenamePaid()
+    {
+        List<object[]> renamed = Listen(GameEvent.BABY_REFRESH_NAME);
+        BabyDetail baby = new BabyDetail();
+        baby.Init(1, "me", 0, 0, string.Empty, 0, 0);
+        DataShortcut.M_UserData.SetBabyDetail(baby);
+        DataShortcut.GetMyDatail().SetDiamondCash(100);
+        int rename = (int)Major.BABY_BASE + (int)BABY_BASE.BABY_CHANGE_NAME_ACK;
+        // The first rename is free.
+        Singleton<BabyManager>.instance.MSG_Baby_ChangeName_Ack(Reply(rename, (byte)0, 0, "Bobo"));
+        Assert.Equal("Bobo", baby.M_NickName);
+        Assert.Equal(100, DataShortcut.GetMyDatail().M_DiamondCash);
+        Assert.True(baby.GetChangeNameTimes() > 0);
+        // A paid one takes the rename price.
+        Singleton<BabyManager>.instance.MSG_Baby_ChangeName_Ack(Reply(rename, (byte)0, 1, "Coco"));
+        Assert.Equal(100 - (int)Singleton<GlobalManager>.instance.babyChangeNamePrice, DataShortcut.GetMyDatail().M_DiamondCash);
+        Assert.Equal(new object[] { "Bobo", "Coco" }, renamed.ConvertAll(a => a[0]).ToArray());
+    }
+
+    [Fact]
+    public void BabyBagGroupsItemsByTheirTableTab()
+    {
+        Singleton<ItemInformationManager>.instance.Clear();
+        Singleton<ItemInformationManager>.instance.streamReader = Table(new byte[] { 5, 0, 2, 2, 2, 2, 2, 5, 0, 0, 2, 2, 2, 0, 0, 5, 0, 0, 0 },
+            new object[] { 500001, "hat", 5, 0 });
+        BabyPackageMangager bag = Singleton<BabyPackageMangager>.instance;
+        bag.Clear();
+        int itemCode = 500001;
+        int pkg = (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_PACKAGE_ACK;
+        bag.OnBabyPackageAck(Reply(pkg, 1, (byte)0, (byte)5, (byte)0, itemCode, (short)1, (byte)0, "", "hat", (short)0, (byte)1, 2));
+        bag.SetSelectedType(5, 0);
+        Assert.Equal(new List<int> { itemCode }, bag.selectedItems);
+        Assert.Equal(1, bag[itemCode].equiped);
+    }
+
+    [Fact]
+    public void ExpeditionStartRunsItsConfiguredTime()
+    {
+        Singleton<BabyCopyCsvManager>.instance.Clear();
+        Singleton<BabyCopyCsvManager>.instance.streamReader = Table(new byte[] { 5, 0, 5, 5, 5, 5, 5, 5, 0, 0 },
+            new object[] { 1, "forest", 0, 3, 600 });
+        BabyStageManager stages = Singleton<BabyStageManager>.instance;
+        stages.Clear();
+        int gk = 1;
+        int info = (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_GKINFO_ACK;
+        stages.OnBabyStageInfoAck(Reply(info, 0, 0, 1, gk, 0, 3, -1, 0, 0));
+        Assert.Equal(1, stages[gk].StButtonState);
+        stages.gk_code = gk;
+        stages.OnBabyStageExpAck(Reply((int)Major.BABY_BASE + (int)BABY_BASE.BB_GK_EXPLORE_ACK, 0), 0);
+        stages[gk].StButtonState = -1;
+        Assert.Equal(600, stages[gk].gk_lefttime);
+        Assert.Equal(2, stages[gk].StButtonState);
+        Assert.Equal(1, stages.ep_times);
+    }
+
+    [Fact]
+    public void WishTreeEnterPrayGrowsAndGainLevelsUp()
+    {
+        BabyTreeManager tree = Singleton<BabyTreeManager>.instance;
+        tree.Clear();
+        tree.ClearWishTree();
+        List<object> levelUps = new List<object>();
+        tree.eventLevelUp = args => levelUps.Add(args[0]);
+        int major = (int)Major.BABY_TREE_BASE;
+        tree.BABY_TREE_ENTER_ACK(Reply(major + (int)BABY_TREE_BASE.BABY_TREE_ENTER_ACK, 0, (short)2, 5, 0, -1, 0, 3, 500, 60));
+        Assert.False(tree.IsPray);
+        Assert.Equal(500, DataShortcut.GetMyDatail().M_GoldCash);
+        tree.BABY_TREE_PRAY_ACK(Reply(major + (int)BABY_TREE_BASE.BABY_TREE_PRAY_ACK, 0, 4001, 600, 450));
+        Assert.True(tree.IsPray);
+        Assert.Equal(BabyTreeManager.State.WATERING, tree.wishTree.waterState);
+        Assert.Equal(tree.WaterSelfPrice(600), tree.wishTree.waterSelfPrice);
+        int result = tree.BABY_TREE_GAIN_ACK(Reply(major + (int)BABY_TREE_BASE.BABY_TREE_GAIN_ACK, 0, 30, (short)3, 35));
+        Assert.Equal(0, result);
+        Assert.False(tree.IsPray);
+        Assert.Equal(new object[] { 3 }, levelUps.ToArray());
+    }
+
+    [Fact]
+    public void GardenPotsFillCountDownAndHarvestEmptiesThePot()
+    {
+        StateGarden garden = NewGarden();
+        int xg = (int)Major.XG_BASE;
+        RouteByName(xg + (int)XG_BASE.XG_GARDEN_INFO_ACK, 0, (ushort)2);
+        RouteByName(xg + (int)XG_BASE.XG_GARDEN_FLOWER_INFO_ACK, 1, (ushort)0, 810001, 1, (byte)0);
+        Assert.Equal(new List<int> { 810001, 0, 800000 }, garden.backpackContents.intContents);
+        Assert.Equal(1, garden.m_nEmptyNum);
+        Engine.Frame();
+        string ready = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_79];
+        Assert.Equal(ready, garden.backpackContentsTime.stringContents[0]);
+        RouteByName(xg + (int)XG_BASE.XG_GARDEN_HARVEST_FLOWER_ACK, 0, (ushort)0, 10);
+        Assert.Equal(0, garden.backpackContents.intContents[0]);
+        Assert.Equal(2, garden.m_nEmptyNum);
+        Assert.Equal(0, garden.m_nFlowerNum);
+    }
+
+    static StateGarden NewGarden()
+    {
+        GameObject go = new GameObject("StateGarden");
+        go.SetActive(false);
+        StateGarden garden = go.AddComponent<StateGarden>();
+        garden.PanelWaiting = new GameObject("PanelWaiting");
+        GameObject grid = new GameObject("Grid");
+        grid.AddComponent<UIResourceGrid>();
+        garden.backpackContents = grid.AddComponent<GridIntContents>();
+        garden.backpackContentsTime = new GameObject("Times").AddComponent<GridStringContents>();
+        go.SetActive(true);
+        return garden;
+    }
+
+    // ---- rules ----
+
+    [Fact]
+    public void ProposalCodesPickStateAndTip()
+    {
+        MarryData data = DataShortcut.M_MarryData;
+        data.SetCurrentReqReturn(4);
+        Assert.Equal(MarryData.MarryInviteErrorTpye.ShowTips, data.currentReqReturn);
+        Assert.Equal(LanguageKey.MARRY_OTHER_OFFLINE, data.needshowTipsInfo);
+        data.SetCurrentReqReturn(8);
+        Assert.Equal(LanguageKey.MARRY_OTHER_BLACKLIST, data.needshowTipsInfo);
+        data.SetCurrentReqReturn(10);
+        Assert.Equal(MarryData.MarryInviteErrorTpye.Cancel, data.currentReqReturn);
+        Assert.Equal(LanguageKey.MARRY_OTHER_CANCELYOURREQ, data.needshowTipsInfo);
+        data.SetCurrentReqReturn(11);
+        Assert.Equal(MarryData.MarryInviteErrorTpye.Allow, data.currentReqReturn);
+        data.SetCurrentReqReturn(13);
+        Assert.Equal(LanguageKey.MARRY_PROPOSE_LADDER02, data.needshowTipsInfo);
+    }
+
+    [Fact]
+    public void WeddingRoomFreeTypeFollowsTheCheckReply()
+    {
+        Route(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 1);
+        Assert.Equal(0, DataShortcut.M_WeddingData.GetFreeType());
+        Assert.False(DataShortcut.M_WeddingData.M_IsWeddingRoomCreated);
+        Route(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 0, (byte)0, (byte)0, (byte)1);
+        Assert.Equal(2, DataShortcut.M_WeddingData.GetFreeType());
+        Route(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 5);
+        Assert.Equal(1, DataShortcut.M_WeddingData.GetFreeType());
+    }
+
+    [Fact]
+    public void WeddingStatusAndCountdownResetAndFinish()
+    {
+        WeddingData data = DataShortcut.M_WeddingData;
+        List<object[]> begin = Listen(GameEvent.WEDDING_BEGIN);
+        Route(ProtocolConst.RESP_MR_START_MARRY_ACK, 0, 30);
+        // A failed time-over still clears the countdown but starts nothing.
+        Route(ProtocolConst.RESP_MR_TIME_OVER_ACK, 7);
+        Assert.Equal(0, data.M_CountDownTime);
+        Assert.Empty(begin);
+        data.RefreshWeddingStatus(true);
+        Assert.False(data.IsWeddingFininsh());
+        data.FinishWedding();
+        Assert.False(data.M_IsWeddingPlaying);
+        Assert.True(data.IsWeddingFininsh());
+        data.ReverseHideEffect();
+        data.SetCurrentJoinSlot(3);
+        data.Reset();
+        Assert.False(data.GetIsHideEffect());
+        Assert.Equal(-1, data.GetCurrentJoinSlot());
+    }
+
+    [Fact]
+    public void WishTreeQuickFinishPriceIsPerStartedBlockWithAFloor()
+    {
+        BabyTreeManager tree = Singleton<BabyTreeManager>.instance;
+        GlobalManager global = Singleton<GlobalManager>.instance;
+        int perBlock = (int)global.babytreeQuickfinishParam1;
+        int block = (int)global.babytreeQuickfinishParam2;
+        int floor = (int)global.babytreeQuickfinishParam3;
+        Assert.Equal(System.Math.Max(floor, 10 * perBlock), tree.WaterSelfPrice(10 * block));
+        Assert.Equal(System.Math.Max(floor, 11 * perBlock), tree.WaterSelfPrice(10 * block + 1));
+        Assert.Equal(System.Math.Max(floor, perBlock), tree.WaterSelfPrice(1));
+    }
+
+    [Fact]
+    public void WishTreeRipeOrFailedGainLeavesPrayer()
+    {
+        BabyTreeManager tree = Singleton<BabyTreeManager>.instance;
+        tree.Clear();
+        tree.ClearWishTree();
+        int major = (int)Major.BABY_TREE_BASE;
+        tree.BABY_TREE_ENTER_ACK(Reply(major + (int)BABY_TREE_BASE.BABY_TREE_ENTER_ACK, 0, (short)1, 0, 4001, 0, 0, 3, 0, 0));
+        Assert.Equal(BabyTreeManager.State.HAVEST, tree.wishTree.waterState);
+        Assert.Equal(2, tree.BABY_TREE_GAIN_ACK(Reply(major + (int)BABY_TREE_BASE.BABY_TREE_GAIN_ACK, 2)));
+        Assert.True(tree.IsPray);
+        Assert.Equal(BabyTreeManager.State.HAVEST, tree.wishTree.waterState);
+    }
+}
