@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The connection to the game server (ClientSocket) against the server stand-in in-process, with the
+// persistent objects of the first scene: GameMainControl and the "NetControl" object.
+public class NetworkTests : IDisposable
+{
+    readonly GameServer.GameServer server;
+    readonly List<GameEvent> events = new List<GameEvent>();
+
+    public NetworkTests()
+    {
+        Engine.Reset();
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.Clear();
+        new GameObject("GameMainControl").AddComponent<GameMainControl>();
+        GameObject net = new GameObject("NetControl");
+        net.tag = "NetControl";
+        net.AddComponent<NetControl>();
+        server = new GameServer.GameServer(
+            "connect => 150\n" +        // EH_ALIVE_REQ, answered by NetControl.MSG_ALIVE_REQ with 151
+            "602 => 612 int:0\n");      // login -> GW_CHANNELSEL_ACK, routed by GameMessageControl
+        server.Log = s => { };
+        server.Start(0);
+    }
+
+    public void Dispose()
+    {
+        Singleton<ClientSocket>.instance.Close();
+        server.Stop();
+    }
+
+    /// <summary>Runs frames in real time (the socket works on its own threads) until done.</summary>
+    static bool RunUntil(Func<bool> done)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!done() && watch.ElapsedMilliseconds < 5000)
+        {
+            Engine.Frame();
+            Thread.Sleep(2);
+        }
+        return done();
+    }
+
+    bool Received(int protocol)
+    {
+        lock (server.Received) return server.Received.Contains(protocol);
+    }
+
+    void Connect()
+    {
+        Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, server.Port);
+        Assert.True(RunUntil(() => Singleton<ClientSocket>.instance.IsConnected()));
+    }
+
+    [Fact]
+    public void LoginWaitsForTheHandshakeAndRepliesReachTheirHandlers()
+    {
+        Connect();
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.AddEventHandler(GameEvent.LOGIN_FINISH, args => events.Add(GameEvent.LOGIN_FINISH));
+        // Sent before the handshake: 638 goes out, the login waits for 641's canLogin.
+        Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
+        Assert.True(RunUntil(() => Received(602) && Received(151) && events.Count > 0));
+        Assert.True(Singleton<ClientSocket>.instance.IsConnected());
+    }
+
+    [Fact]
+    public void CachedUserDetailAnswersNextFrameAndAMissAsksTheServer()
+    {
+        Connect();
+        // Any request (here the handshake's own login) makes canLogin hold before the detail requests.
+        Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
+        Assert.True(RunUntil(() => Received(602)));
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.AddEventHandler(GameEvent.MSG_USERDETAIL_ACK, args => events.Add(GameEvent.MSG_USERDETAIL_ACK));
+        UserDetail cached = new UserDetail();
+        cached.Init(1, "Cached");
+        DataShortcut.M_UserData.AddUserDetail(cached);
+
+        DataShortcut.M_UserData.RequestUserDetail("Cached");
+        Assert.Empty(events);
+        Engine.Frame();
+        Assert.Single(events);
+
+        DataShortcut.M_UserData.RequestUserDetail("Stranger");
+        Assert.True(RunUntil(() => Received(709)));
+        Assert.Single(events);
+    }
+}
