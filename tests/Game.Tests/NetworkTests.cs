@@ -71,7 +71,7 @@ public class NetworkTests : IDisposable
     public void CachedUserDetailAnswersNextFrameAndAMissAsksTheServer()
     {
         Connect();
-        // Any request (here the handshake's own login) makes canLogin hold before the detail requests.
+        // A login request starts the handshake; the detail requests go out once it is done.
         Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
         Assert.True(RunUntil(() => Received(602)));
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.AddEventHandler(GameEvent.MSG_USERDETAIL_ACK, args => events.Add(GameEvent.MSG_USERDETAIL_ACK));
