@@ -20,9 +20,14 @@ public class FeaturesTests
         {
             new GameObject("GameMainControl").AddComponent<GameMainControl>();
         }
+        if (AssetUpdate.instance == null)
+        {
+            new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+        }
         Hub.Clear();
         DataShortcut.Clear();
         SingletonBehaviour<GameMainControl>.instance.GetGameData().Init();
+        DataShortcut.M_UserData.InitMyDetail(new UserDetail());
     }
 
     /// <summary>A server reply as it comes off the wire: [length][protocol][fields].</summary>
@@ -46,6 +51,14 @@ public class FeaturesTests
     static void Receive(int protocol, params object[] fields)
     {
         new GameMessageControl().HandleMessage(Reply(protocol, fields));
+    }
+
+    /// <summary>A reply handed to the named handlers of the behaviours in the scene (EventBehaviour).</summary>
+    static void Route(int protocol, params object[] fields)
+    {
+        GameMainControl.message = Reply(protocol, fields);
+        EventBehaviour.HandleFrameMessage();
+        GameMainControl.message = null;
     }
 
     /// <summary>Every firing of the event, with its arguments.</summary>
@@ -133,5 +146,146 @@ public class FeaturesTests
         Assert.Equal(0, (int)Assert.Single(drawn)[0]);
         Assert.Equal(new[] { 3001, 3002 }, niuDan.RewardItemInfoList.ConvertAll(i => i.itemcode).ToArray());
         Assert.Equal(-1, niuDan.RewardItemInfoList[1].nTimes);
+    }
+
+    [Fact]
+    public void EnteringATeamSeatsItsMembers()
+    {
+        StartGame();
+        List<object[]> refreshed = Listen(GameEvent.LADDERMSGRefreshAllPlayer);
+        // team 77, owner state, 2 members: (slot, state, name, sex, 5 default parts, part count).
+        Receive(ProtocolConst.RESP_LM_TEAM_ENTER_ACK, 0, 77, (byte)1, (byte)2,
+            0, (byte)0, "amy", (byte)0, 1, 2, 3, 4, 5, 0,
+            1, (byte)1, "bob", (byte)1, 1, 2, 3, 4, 5, 0);
+        LadderData ladder = DataShortcut.M_LadderData;
+        Assert.Equal(2, refreshed.Count);
+        Assert.True(ladder.M_CurSeasonInfo.IsHasTeam());
+        Assert.Equal(77, ladder.M_CurSeasonInfo.GetTeamID());
+        Assert.Equal("bob", ladder.M_Players[1].M_MainAvatar.M_Name);
+        Assert.Equal(1, ladder.M_MasterSlot);
+    }
+
+    [Fact]
+    public void LadderInvitationKeepsTheInvitingTeamForTheAnswer()
+    {
+        StartGame();
+        List<object[]> invited = Listen(GameEvent.LADDER_INVITE_MSG_TEAM_ADD);
+        Receive(ProtocolConst.RESP_LM_INVITE_TEAM_ADD_NTF, 55, (byte)1, "cat");
+        Assert.Equal("cat", Assert.Single(invited)[0]);
+        Assert.Equal(55, DataShortcut.M_LadderData.M_inviter.teamId);
+    }
+
+    [Fact]
+    public void BattleStartSetsTheRoomAndThePlayersOfTheMatch()
+    {
+        StartGame();
+        List<object[]> started = Listen(GameEvent.LADDER_START_ACK);
+        // side, mega server, port, song, game type, couple flag, difficulty, map, then 2 players
+        // (name, rank, score, old score, server code).
+        Receive(ProtocolConst.RESP_LM_BATTLE_START_ACK, 0, (byte)0, "bs1", 9000, 12, (byte)1, (byte)0, (byte)2, 5,
+            2, "amy", 3, 250, 240, 11, "bob", 9, 120, 130, 12);
+        int score, rank, gsCode;
+        DataShortcut.M_LadderData.GetBattleMatchInfo(1, out score, out rank, out gsCode);
+        Assert.Equal(0, (int)Assert.Single(started)[0]);
+        Assert.Equal("bs1", DataShortcut.M_RoomData.GetBSCode());
+        Assert.Equal(new[] { 120, 9, 12 }, new[] { score, rank, gsCode });
+    }
+
+    [Fact]
+    public void LadderRankListFillsTheBoardInArrivalOrder()
+    {
+        StartGame();
+        LadderTables();
+        List<object[]> changed = Listen(GameEvent.LADDER_RANK_LIST_CHANGE);
+        Receive(ProtocolConst.RESP_LM_RANKLIST_ACK, 0, (byte)0, 2, "amy", 250, "XX", "bob", 120, "YY");
+        LadderRankModel board = Singleton<LadderRankModel>.instance;
+        Assert.Single(changed);
+        Assert.Equal(2, board.count);
+        Assert.Equal("bob", board[2].nick);
+        Assert.Equal(2, board[2].level);
+        Assert.Equal(3, board[1].level);
+    }
+
+    [Fact]
+    public void MainTaskListReachesTheStoreAndTheGuideConditions()
+    {
+        StartGame();
+        Singleton<TaskListDataContainer>.instance.Clear();
+        new GameObject("TaskNetEvent").AddComponent<TaskNetEvent>();
+        EventControlSingleton<GlobleEventController, int> scene = Singleton<EventControlSingleton<GlobleEventController, int>>.instance;
+        scene.Clear();
+        List<object[]> changed = new List<object[]>();
+        scene.AddEventHandler(GlobleEvent.TaskStatusChange, args => changed.Add(args));
+        // two tasks: (id, state, progress, reward count, rewards).
+        Route((int)Major.TASK_BASE + (int)TASK_BASE.TASK_GET_LIST_ACK, 0, 2,
+            101, (byte)2, 3, (byte)1, 1, -1, 500, 102, (byte)0, 0, (byte)0);
+        TaskListDataContainer tasks = Singleton<TaskListDataContainer>.instance;
+        Assert.Equal(2, tasks.count);
+        Assert.Equal(500, tasks[101].listRewards[0].nTimes);
+        Assert.Equal(2, changed.Count);
+        Assert.Equal(new object[] { 101, (byte)2 }, changed[0]);
+    }
+
+    [Fact]
+    public void SevenDayInfoListsTheDaysAndTheBonus()
+    {
+        StartGame();
+        List<object[]> shown = Listen(GameEvent.SEVENDAY_GET_INFO_ACK);
+        // status 2, 7 days (day, state, re-sign cost, item count, items): day 1 signed, day 2 to
+        // re-sign for 20, the rest not signed; then the bonus (flag, item count, items).
+        List<object> fields = new List<object> { 2, 7 };
+        for (int day = 1; day <= 7; day++)
+        {
+            fields.AddRange(new object[] { day, day == 1 ? 1 : day == 2 ? 2 : 0, day == 2 ? 20 : 0, 1, 4000 + day, -1, 3 });
+        }
+        fields.AddRange(new object[] { 0, 1, 4009, -1, -1 });
+        Receive(ProtocolConst.RESP_SEVEN_DAY_INFO_ACK, fields.ToArray());
+        SevenDayGiftData gifts = DataShortcut.M_SevenGiftRewardData;
+        Assert.Single(shown);
+        Assert.Equal(SevenDayGiftData.SevenDayGiftState.Signed, gifts.GetGiftState(0));
+        Assert.Equal(SevenDayGiftData.SevenDayGiftState.Resign, gifts.GetGiftState(1));
+        Assert.Equal(20, gifts.GetResignCost(1));
+        Assert.Equal(4009, gifts.GetGiftItemCode(7, 0));
+        Assert.False(gifts.IsSignedToday());
+    }
+
+    [Fact]
+    public void StarForceSuccessAddsTheStars()
+    {
+        StartGame();
+        List<object[]> acked = Listen(GameEvent.HO_FORCEITEM_ACK);
+        int before = DataShortcut.GetMyDetail().GetAvatarStar();
+        Receive(ProtocolConst.RESP_MSG_HO_FORCEITEM_ACK, 0, 3, 9);
+        Receive(ProtocolConst.RESP_MSG_HO_FORCEITEM_ACK, 2);
+        Assert.Equal(before + 3, DataShortcut.GetMyDetail().GetAvatarStar());
+        Assert.Equal(new object[] { 0, 3, 9 }, acked[0]);
+        Assert.Equal(new object[] { 2 }, acked[1]);
+    }
+
+    [Fact]
+    public void TaskRedPointReachesTheMenu()
+    {
+        StartGame();
+        List<object[]> menu = Listen(GameEvent.MENU_TASK_REFRESH);
+        Receive(ProtocolConst.RESP_GOAL_REWARD_ACK, (byte)1, (byte)0);
+        Assert.Equal(new object[] { (byte)1, (byte)0 }, Assert.Single(menu));
+    }
+
+    [Fact]
+    public void RiftRefreshAndDetailsSetTheCurrentMission()
+    {
+        RiftManager rift = Singleton<RiftManager>.instance;
+        rift.Clear();
+        int resetTimes;
+        byte state;
+        // result, state, resets; chapter 1 of 2 missions, index, resurrections, cost, level.
+        Assert.Equal(0, rift.OnTuiTuRefreshAck(Reply(12009, 0, (byte)1, 2, 1, 2, 1, 3, 50, (short)12), out resetTimes, out state));
+        int total;
+        rift.OnTuiTuNPCDetailAck(Reply(12011, 0, 0, "npc0", (byte)0, "h0", 1, 100, 0, 0), out total);
+        rift.OnTuiTuNPCDetailAck(Reply(12011, 0, 1, "npc1", (byte)1, "h1", 2, 300, 40, 5), out total);
+        Assert.Equal(new[] { 2, 1, 3, 50, 12 }, new[] { resetTimes, (int)state, rift.resurrectTimes, rift.rebornCost, rift.roleLevel });
+        Assert.Equal(1, total);
+        Assert.Equal("npc1", rift.misson.nickname);
+        Assert.Equal(new[] { 300, 40, 5 }, new[] { rift.passingScore, rift.score, rift.bonus });
     }
 }
