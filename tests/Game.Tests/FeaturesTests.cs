@@ -288,4 +288,117 @@ public class FeaturesTests
         Assert.Equal("npc1", rift.misson.nickname);
         Assert.Equal(new[] { 300, 40, 5 }, new[] { rift.passingScore, rift.score, rift.bonus });
     }
+
+    [Fact]
+    public void LadderSeasonStatesFollowTheDatesAndTheMode()
+    {
+        StartGame();
+        LadderTables();
+        LadderData ladder = DataShortcut.M_LadderData;
+        LadderData.SeasonInfo info = ladder.M_CurSeasonInfo;
+        // Season 3 runs (single): the countdown is to its end, the next season is announced.
+        ladder.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 3);
+        Assert.True(info.IsGameStart());
+        Assert.InRange(info.GetLeftStartTime(), 9 * 86400 - 60, 9 * 86400);
+        Assert.True(info.IsNeedToForenoticeNextSeason());
+        Assert.False(info.CanGetPrize());
+        Assert.False(info.HasPreviewSeason());
+        Assert.Equal(LadderData.LadderState.singleGame, info.GetSeasonType());
+        // Season 4 (couple) has not begun: the countdown is to its start, the couple score counts.
+        ladder.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 4);
+        Assert.False(info.IsGameStart());
+        Assert.InRange(info.GetLeftStartTime(), 9 * 86400 - 60, 9 * 86400);
+        Assert.True(info.HasPreviewSeason());
+        Assert.Equal(LadderData.LadderState.coupleGame, info.GetSeasonType());
+        Assert.Equal(240, ladder.GetMyScore());
+        Assert.Equal(3, info.M_levelCSVNode.level);
+        // A season the table does not know is not valid.
+        ladder.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 9);
+        Assert.False(info.IsValide());
+    }
+
+    [Fact]
+    public void TenSpinsChainTheTablesAndPoolTheExtraItems()
+    {
+        StartGame();
+        List<object[]> spun = Listen(GameEvent.RECEVIE_MSG_TURN_TEN_ACK);
+        Receive(ProtocolConst.RESP_MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, 9, 0, 0);
+        // 3 results: the first turns the wheel gold, the second stays gold, the third back to
+        // common; two carry the same extra item.
+        Receive(ProtocolConst.RESP_LUCKDIAL_TURN_TEN_ACK, 0, 50, 0, 0, 3,
+            (byte)1, 11, 1, -1, 1, 2002, 1, (byte)1, 0,
+            (byte)2, 12, 1, -1, 1, 0, 0, (byte)1, 1,
+            (byte)3, 13, 1, -1, 1, 2002, 2, (byte)0, 0);
+        CasinoData casino = DataShortcut.M_CasinoData;
+        Assert.Single(spun);
+        Assert.False(casino.isTurnOneAck);
+        Assert.Equal(new[] { CasinoData.TurnTableType.Common, CasinoData.TurnTableType.Common, CasinoData.TurnTableType.Gold, CasinoData.TurnTableType.Gold },
+            casino.turnInfoList.ConvertAll(t => t.tableType).ToArray());
+        Assert.Equal(3, Assert.Single(casino.extraItemNodeDictionary).Value.itemCount);
+        // A refused spin leaves the wheel as it is and tells no one.
+        Receive(ProtocolConst.RESP_LUCKDIAL_TURN_TEN_ACK, 7);
+        Assert.Single(spun);
+        Assert.Equal(4, casino.turnInfoList.Count);
+        // Once shown, the last result is the wheel as it stands.
+        casino.RemoveTenTableInfo();
+        Assert.Equal(13, Assert.Single(casino.turnInfoList).itemCode);
+        Assert.Equal(CasinoData.TurnTableType.Common, casino.turnInfoList[0].next_tableType);
+    }
+
+    [Fact]
+    public void TaskProgressIsAnnouncedOnlyWhenAStateChanges()
+    {
+        StartGame();
+        TaskListDataContainer tasks = Singleton<TaskListDataContainer>.instance;
+        tasks.Clear();
+        EventControlSingleton<GlobleEventController, int> scene = Singleton<EventControlSingleton<GlobleEventController, int>>.instance;
+        scene.Clear();
+        List<object[]> changed = new List<object[]>();
+        scene.AddEventHandler(GlobleEvent.TaskStatusChange, args => changed.Add(args));
+        int lists = 0;
+        tasks.onGetTaskList = args => lists++;
+        tasks.GetTaskList(Reply(4001, 0, 2, 101, (byte)1, 0, (byte)0, 102, (byte)1, 0, (byte)0));
+        tasks.GetTaskList(Reply(4001, 0, 2, 101, (byte)1, 2, (byte)0, 102, (byte)2, 5, (byte)0));
+        Assert.Equal(3, changed.Count);
+        Assert.Equal(new object[] { 102, (byte)2 }, changed[2]);
+        Assert.Equal(5, tasks[102].finishId);
+        // A failed list keeps the tasks; the panel is told either way.
+        Assert.Equal(3, tasks.GetTaskList(Reply(4001, 3)));
+        Assert.Equal(2, tasks.count);
+        Assert.Equal(3, lists);
+    }
+
+    [Fact]
+    public void GuideStartsOnATaskAndWalksItsSteps()
+    {
+        StartGame();
+        Singleton<EventControlSingleton<GlobleEventController, int>>.instance.Clear();
+        if (NewPlayerGuideManager.instance == null)
+        {
+            new GameObject("NewPlayerGuideManager").AddComponent<NewPlayerGuideManager>();
+        }
+        if (NewGuideNetEvent.instance == null)
+        {
+            new GameObject("NewGuideNetEvent").AddComponent<NewGuideNetEvent>();
+        }
+        GuideCsvManager guides = Singleton<GuideCsvManager>.instance;
+        guides.Clear();
+        // Guide 2 starts when task 101 becomes claimable.
+        guides.AddInformation(1, new GuideCsv { guideId = 2, start = 2, startParam1 = 101, startParam2 = 2 });
+        StepCsvManager steps = Singleton<StepCsvManager>.instance;
+        steps.Clear();
+        steps.AddInformation(1, new StepCsv { id = 1, guideId = 2, stepId = 1, instruction = "Click", param3 = "" });
+        steps.AddInformation(2, new StepCsv { id = 2, guideId = 2, stepId = 2, instruction = "Delay", param3 = "" });
+        NewGuideData guide = new NewGuideData();
+        int started = 0;
+        guide.startCallBack = () => started++;
+        // The server: guide 1 is done.
+        guide.OnGuideGetStepIdAck(Reply(4401, (byte)0, 1, (byte)1));
+        Assert.Null(guide.GetCurrentInstruction());
+        Singleton<EventControlSingleton<GlobleEventController, int>>.instance.TriggerEvent(GlobleEvent.TaskStatusChange, 101, (byte)2);
+        Assert.Equal(2, started);
+        Assert.Equal("Click", guide.GetCurrentInstruction()[0]);
+        Assert.True(guide.StepOn());
+        Assert.Equal("Delay", guide.GetCurrentInstruction()[0]);
+    }
 }
