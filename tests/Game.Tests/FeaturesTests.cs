@@ -1,0 +1,404 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The feature screens' jobs (ladder, wheel, capsules, rift, ranks, tasks, guide, …) through the
+// replies GameMessageControl routes and the controls the views talk to, then the rules they rest on.
+public class FeaturesTests
+{
+    static EventControlSingleton<GameEventControl, GameEvent> Hub
+    {
+        get { return Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance; }
+    }
+
+    /// <summary>A running game: the main control, fresh data stores and an empty event hub.</summary>
+    static void StartGame()
+    {
+        if (SingletonBehaviour<GameMainControl>.instance == null)
+        {
+            new GameObject("GameMainControl").AddComponent<GameMainControl>();
+        }
+        if (AssetUpdate.instance == null)
+        {
+            new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+        }
+        Hub.Clear();
+        DataShortcut.Clear();
+        SingletonBehaviour<GameMainControl>.instance.GetGameData().Init();
+        DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+    }
+
+    /// <summary>A server reply as it comes off the wire: [length][protocol][fields].</summary>
+    static Message Reply(int protocol, params object[] fields)
+    {
+        List<byte> body = new List<byte>(BitConverter.GetBytes(protocol));
+        foreach (object field in fields)
+        {
+            if (field is string)
+            {
+                body.AddRange(System.Text.Encoding.UTF8.GetBytes((string)field + "\0"));
+            }
+            else
+            {
+                body.AddRange(BinaryDigit.GetBytes(field));
+            }
+        }
+        return new Message(body.Count + 4, body.ToArray());
+    }
+
+    static void Receive(int protocol, params object[] fields)
+    {
+        new GameMessageControl().HandleMessage(Reply(protocol, fields));
+    }
+
+    /// <summary>A reply handed to the named handlers of the behaviours in the scene (EventBehaviour).</summary>
+    static void Route(int protocol, params object[] fields)
+    {
+        GameMainControl.message = Reply(protocol, fields);
+        EventBehaviour.HandleFrameMessage();
+        GameMainControl.message = null;
+    }
+
+    /// <summary>Every firing of the event, with its arguments.</summary>
+    static List<object[]> Listen(GameEvent gameEvent)
+    {
+        List<object[]> seen = new List<object[]>();
+        Hub.AddEventHandler(gameEvent, args => seen.Add(args));
+        return seen;
+    }
+
+    /// <summary>
+    /// The ladder tables in data/ hold no rows: season 3 (single, running from yesterday for ten
+    /// days, season 4 announced) and levels 1-3 from 0, 100 and 200 points.
+    /// </summary>
+    static void LadderTables()
+    {
+        LadderCSVSeasonStatus seasons = Singleton<LadderCSVSeasonStatus>.instance;
+        seasons.Clear();
+        DateTimeOffset now = DateTimeOffset.Now;
+        seasons.AddInformation(3, new LadderCSVSeasonStatusNode { id = 3, mode = 0, start_date = now.AddDays(-1).ToString("o"), end_date = now.AddDays(9).ToString("o") });
+        seasons.AddInformation(4, new LadderCSVSeasonStatusNode { id = 4, mode = 1, start_date = now.AddDays(9).ToString("o"), end_date = now.AddDays(20).ToString("o"),
+            pre_notice_date = now.AddDays(-1).ToString("o"), end_notice_date = now.AddDays(9).ToString("o"), start_time = "00:00:00", end_time = "23:59:59" });
+        LadderCSVLevel levels = Singleton<LadderCSVLevel>.instance;
+        levels.Clear();
+        for (int level = 1; level <= 3; level++)
+        {
+            levels.AddInformation(level, new LadderCSVLevelNode { level = level, score = (level - 1) * 100 });
+        }
+    }
+
+    [Fact]
+    public void LadderSeasonReplyFillsTheSeasonAndTellsTheScreen()
+    {
+        StartGame();
+        LadderTables();
+        List<object[]> shown = Listen(GameEvent.LADDER_INTRO_MSG_STARTVIEW);
+        int season = 3;
+        Receive(ProtocolConst.RESP_LM_STARTVIEW_ACK, 0, (byte)1, (byte)2, 150, 7, (byte)3, 0, (byte)0,
+            40, (byte)0, (byte)1, (byte)0, (byte)0, season);
+        LadderData.SeasonInfo info = DataShortcut.M_LadderData.M_CurSeasonInfo;
+        Assert.Single(shown);
+        Assert.True(info.IsValide());
+        Assert.True(info.CanGetPrize());
+        Assert.Equal(season, (int)info.GetSeasonID());
+        Assert.Equal(info.IsCoupleGame() ? 40 : 150, DataShortcut.M_LadderData.GetMyScore());
+        Assert.Equal(7, DataShortcut.M_LadderData.GetMyRank());
+        Assert.Equal(2, info.M_levelCSVNode.level);
+        Assert.True(info.IsGameStart());
+    }
+
+    [Fact]
+    public void WheelLoginAndOneSpinFillTheWheelStore()
+    {
+        StartGame();
+        List<object[]> login = Listen(GameEvent.RECEVIE_MSG_LOGIN_ACK);
+        List<object[]> spun = Listen(GameEvent.RECEVIE_MSG_TURN_ONE_ACK);
+        Receive(ProtocolConst.RESP_MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, 4, 30, 2);
+        // diamonds left, free-spin seconds, tickets; grid 5 wins item 1001 x2 (days 7, times 0)
+        // with extra item 2002 x1, and the wheel turns gold with 0 spins counted.
+        Receive(ProtocolConst.RESP_LUCKDIAL_TURN_ONE_ACK, 0, 90, 0, 1, (byte)5, 1001, 2, 7, 0, 2002, 1, (byte)1, 0);
+        CasinoData casino = DataShortcut.M_CasinoData;
+        Assert.Single(login);
+        Assert.Single(spun);
+        Assert.True(casino.isTurnOneAck);
+        Assert.Equal(2, casino.turnInfoList.Count);
+        Assert.Equal(4, casino.turnInfoList[0].spendsTimes);
+        CasinoData.TrunTableInfo won = casino.turnInfoList[1];
+        Assert.Equal(CasinoData.TurnTableType.Common, won.tableType);
+        Assert.Equal(CasinoData.TurnTableType.Gold, won.next_tableType);
+        Assert.Equal(new[] { 5, 1001, 2, 7 }, new[] { won.winnerGrid, won.itemCode, won.itemCount, won.daysLimit });
+        Assert.Equal(1, casino.extraItemNodeDictionary[2002].itemCount);
+        Assert.Equal(90, casino.cur_Diamond_num);
+        Assert.Equal(1, casino.exchangeItemCount);
+    }
+
+    [Fact]
+    public void CapsuleDrawReplyKeepsTheItemsAndChargesTheDraw()
+    {
+        StartGame();
+        List<object[]> charged = Listen(GameEvent.NIUDAN_UPDATEMONEY);
+        List<object[]> drawn = Listen(GameEvent.NIUDAN_MSG_LOTTERY_GET_NiuDan_EGG_PRIZE_ACK);
+        Receive(ProtocolConst.RESP_MSG_LOTTERY_GET_NiuDan_EGG_PRIZE_ACK, 0, 2, 3001, 7, 0, 3002, -1, -1);
+        NiuDanData niuDan = DataShortcut.M_NiuDanData;
+        Assert.Single(charged);
+        Assert.Equal(0, (int)Assert.Single(drawn)[0]);
+        Assert.Equal(new[] { 3001, 3002 }, niuDan.RewardItemInfoList.ConvertAll(i => i.itemcode).ToArray());
+        Assert.Equal(-1, niuDan.RewardItemInfoList[1].nTimes);
+    }
+
+    [Fact]
+    public void EnteringATeamSeatsItsMembers()
+    {
+        StartGame();
+        List<object[]> refreshed = Listen(GameEvent.LADDERMSGRefreshAllPlayer);
+        // team 77, owner state, 2 members: (slot, state, name, sex, 5 default parts, part count).
+        Receive(ProtocolConst.RESP_LM_TEAM_ENTER_ACK, 0, 77, (byte)1, (byte)2,
+            0, (byte)0, "amy", (byte)0, 1, 2, 3, 4, 5, 0,
+            1, (byte)1, "bob", (byte)1, 1, 2, 3, 4, 5, 0);
+        LadderData ladder = DataShortcut.M_LadderData;
+        Assert.Equal(2, refreshed.Count);
+        Assert.True(ladder.M_CurSeasonInfo.IsHasTeam());
+        Assert.Equal(77, ladder.M_CurSeasonInfo.GetTeamID());
+        Assert.Equal("bob", ladder.M_Players[1].M_MainAvatar.M_Name);
+        Assert.Equal(1, ladder.M_MasterSlot);
+    }
+
+    [Fact]
+    public void LadderInvitationKeepsTheInvitingTeamForTheAnswer()
+    {
+        StartGame();
+        List<object[]> invited = Listen(GameEvent.LADDER_INVITE_MSG_TEAM_ADD);
+        Receive(ProtocolConst.RESP_LM_INVITE_TEAM_ADD_NTF, 55, (byte)1, "cat");
+        Assert.Equal("cat", Assert.Single(invited)[0]);
+        Assert.Equal(55, DataShortcut.M_LadderData.M_inviter.teamId);
+    }
+
+    [Fact]
+    public void BattleStartSetsTheRoomAndThePlayersOfTheMatch()
+    {
+        StartGame();
+        List<object[]> started = Listen(GameEvent.LADDER_START_ACK);
+        // side, mega server, port, song, game type, couple flag, difficulty, map, then 2 players
+        // (name, rank, score, old score, server code).
+        Receive(ProtocolConst.RESP_LM_BATTLE_START_ACK, 0, (byte)0, "bs1", 9000, 12, (byte)1, (byte)0, (byte)2, 5,
+            2, "amy", 3, 250, 240, 11, "bob", 9, 120, 130, 12);
+        int score, rank, gsCode;
+        DataShortcut.M_LadderData.GetBattleMatchInfo(1, out score, out rank, out gsCode);
+        Assert.Equal(0, (int)Assert.Single(started)[0]);
+        Assert.Equal("bs1", DataShortcut.M_RoomData.GetBSCode());
+        Assert.Equal(new[] { 120, 9, 12 }, new[] { score, rank, gsCode });
+    }
+
+    [Fact]
+    public void LadderRankListFillsTheBoardInArrivalOrder()
+    {
+        StartGame();
+        LadderTables();
+        List<object[]> changed = Listen(GameEvent.LADDER_RANK_LIST_CHANGE);
+        Receive(ProtocolConst.RESP_LM_RANKLIST_ACK, 0, (byte)0, 2, "amy", 250, "XX", "bob", 120, "YY");
+        LadderRankModel board = Singleton<LadderRankModel>.instance;
+        Assert.Single(changed);
+        Assert.Equal(2, board.count);
+        Assert.Equal("bob", board[2].nick);
+        Assert.Equal(2, board[2].level);
+        Assert.Equal(3, board[1].level);
+    }
+
+    [Fact]
+    public void MainTaskListReachesTheStoreAndTheGuideConditions()
+    {
+        StartGame();
+        Singleton<TaskListDataContainer>.instance.Clear();
+        new GameObject("TaskNetEvent").AddComponent<TaskNetEvent>();
+        EventControlSingleton<GlobleEventController, int> scene = Singleton<EventControlSingleton<GlobleEventController, int>>.instance;
+        scene.Clear();
+        List<object[]> changed = new List<object[]>();
+        scene.AddEventHandler(GlobleEvent.TaskStatusChange, args => changed.Add(args));
+        // two tasks: (id, state, progress, reward count, rewards).
+        Route((int)Major.TASK_BASE + (int)TASK_BASE.TASK_GET_LIST_ACK, 0, 2,
+            101, (byte)2, 3, (byte)1, 1, -1, 500, 102, (byte)0, 0, (byte)0);
+        TaskListDataContainer tasks = Singleton<TaskListDataContainer>.instance;
+        Assert.Equal(2, tasks.count);
+        Assert.Equal(500, tasks[101].listRewards[0].nTimes);
+        Assert.Equal(2, changed.Count);
+        Assert.Equal(new object[] { 101, (byte)2 }, changed[0]);
+    }
+
+    [Fact]
+    public void SevenDayInfoListsTheDaysAndTheBonus()
+    {
+        StartGame();
+        List<object[]> shown = Listen(GameEvent.SEVENDAY_GET_INFO_ACK);
+        // status 2, 7 days (day, state, re-sign cost, item count, items): day 1 signed, day 2 to
+        // re-sign for 20, the rest not signed; then the bonus (flag, item count, items).
+        List<object> fields = new List<object> { 2, 7 };
+        for (int day = 1; day <= 7; day++)
+        {
+            fields.AddRange(new object[] { day, day == 1 ? 1 : day == 2 ? 2 : 0, day == 2 ? 20 : 0, 1, 4000 + day, -1, 3 });
+        }
+        fields.AddRange(new object[] { 0, 1, 4009, -1, -1 });
+        Receive(ProtocolConst.RESP_SEVEN_DAY_INFO_ACK, fields.ToArray());
+        SevenDayGiftData gifts = DataShortcut.M_SevenGiftRewardData;
+        Assert.Single(shown);
+        Assert.Equal(SevenDayGiftData.SevenDayGiftState.Signed, gifts.GetGiftState(0));
+        Assert.Equal(SevenDayGiftData.SevenDayGiftState.Resign, gifts.GetGiftState(1));
+        Assert.Equal(20, gifts.GetResignCost(1));
+        Assert.Equal(4009, gifts.GetGiftItemCode(7, 0));
+        Assert.False(gifts.IsSignedToday());
+    }
+
+    [Fact]
+    public void StarForceSuccessAddsTheStars()
+    {
+        StartGame();
+        List<object[]> acked = Listen(GameEvent.HO_FORCEITEM_ACK);
+        int before = DataShortcut.GetMyDetail().GetAvatarStar();
+        Receive(ProtocolConst.RESP_MSG_HO_FORCEITEM_ACK, 0, 3, 9);
+        Receive(ProtocolConst.RESP_MSG_HO_FORCEITEM_ACK, 2);
+        Assert.Equal(before + 3, DataShortcut.GetMyDetail().GetAvatarStar());
+        Assert.Equal(new object[] { 0, 3, 9 }, acked[0]);
+        Assert.Equal(new object[] { 2 }, acked[1]);
+    }
+
+    [Fact]
+    public void TaskRedPointReachesTheMenu()
+    {
+        StartGame();
+        List<object[]> menu = Listen(GameEvent.MENU_TASK_REFRESH);
+        Receive(ProtocolConst.RESP_GOAL_REWARD_ACK, (byte)1, (byte)0);
+        Assert.Equal(new object[] { (byte)1, (byte)0 }, Assert.Single(menu));
+    }
+
+    [Fact]
+    public void RiftRefreshAndDetailsSetTheCurrentMission()
+    {
+        RiftManager rift = Singleton<RiftManager>.instance;
+        rift.Clear();
+        int resetTimes;
+        byte state;
+        // result, state, resets; chapter 1 of 2 missions, index, resurrections, cost, level.
+        Assert.Equal(0, rift.OnTuiTuRefreshAck(Reply(12009, 0, (byte)1, 2, 1, 2, 1, 3, 50, (short)12), out resetTimes, out state));
+        int total;
+        rift.OnTuiTuNPCDetailAck(Reply(12011, 0, 0, "npc0", (byte)0, "h0", 1, 100, 0, 0), out total);
+        rift.OnTuiTuNPCDetailAck(Reply(12011, 0, 1, "npc1", (byte)1, "h1", 2, 300, 40, 5), out total);
+        Assert.Equal(new[] { 2, 1, 3, 50, 12 }, new[] { resetTimes, (int)state, rift.resurrectTimes, rift.rebornCost, rift.roleLevel });
+        Assert.Equal(1, total);
+        Assert.Equal("npc1", rift.misson.nickname);
+        Assert.Equal(new[] { 300, 40, 5 }, new[] { rift.passingScore, rift.score, rift.bonus });
+    }
+
+    [Fact]
+    public void LadderSeasonStatesFollowTheDatesAndTheMode()
+    {
+        StartGame();
+        LadderTables();
+        LadderData ladder = DataShortcut.M_LadderData;
+        LadderData.SeasonInfo info = ladder.M_CurSeasonInfo;
+        // Season 3 runs (single): the countdown is to its end, the next season is announced.
+        ladder.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 3);
+        Assert.True(info.IsGameStart());
+        Assert.InRange(info.GetLeftStartTime(), 9 * 86400 - 60, 9 * 86400);
+        Assert.True(info.IsNeedToForenoticeNextSeason());
+        Assert.False(info.CanGetPrize());
+        Assert.False(info.HasPreviewSeason());
+        Assert.Equal(LadderData.LadderState.singleGame, info.GetSeasonType());
+        // Season 4 (couple) has not begun: the countdown is to its start, the couple score counts.
+        ladder.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 4);
+        Assert.False(info.IsGameStart());
+        Assert.InRange(info.GetLeftStartTime(), 9 * 86400 - 60, 9 * 86400);
+        Assert.True(info.HasPreviewSeason());
+        Assert.Equal(LadderData.LadderState.coupleGame, info.GetSeasonType());
+        Assert.Equal(240, ladder.GetMyScore());
+        Assert.Equal(3, info.M_levelCSVNode.level);
+        // A season the table does not know is not valid.
+        ladder.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 9);
+        Assert.False(info.IsValide());
+    }
+
+    [Fact]
+    public void TenSpinsChainTheTablesAndPoolTheExtraItems()
+    {
+        StartGame();
+        List<object[]> spun = Listen(GameEvent.RECEVIE_MSG_TURN_TEN_ACK);
+        Receive(ProtocolConst.RESP_MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, 9, 0, 0);
+        // 3 results: the first turns the wheel gold, the second stays gold, the third back to
+        // common; two carry the same extra item.
+        Receive(ProtocolConst.RESP_LUCKDIAL_TURN_TEN_ACK, 0, 50, 0, 0, 3,
+            (byte)1, 11, 1, -1, 1, 2002, 1, (byte)1, 0,
+            (byte)2, 12, 1, -1, 1, 0, 0, (byte)1, 1,
+            (byte)3, 13, 1, -1, 1, 2002, 2, (byte)0, 0);
+        CasinoData casino = DataShortcut.M_CasinoData;
+        Assert.Single(spun);
+        Assert.False(casino.isTurnOneAck);
+        Assert.Equal(new[] { CasinoData.TurnTableType.Common, CasinoData.TurnTableType.Common, CasinoData.TurnTableType.Gold, CasinoData.TurnTableType.Gold },
+            casino.turnInfoList.ConvertAll(t => t.tableType).ToArray());
+        Assert.Equal(3, Assert.Single(casino.extraItemNodeDictionary).Value.itemCount);
+        // A refused spin leaves the wheel as it is and tells no one.
+        Receive(ProtocolConst.RESP_LUCKDIAL_TURN_TEN_ACK, 7);
+        Assert.Single(spun);
+        Assert.Equal(4, casino.turnInfoList.Count);
+        // Once shown, the last result is the wheel as it stands.
+        casino.RemoveTenTableInfo();
+        Assert.Equal(13, Assert.Single(casino.turnInfoList).itemCode);
+        Assert.Equal(CasinoData.TurnTableType.Common, casino.turnInfoList[0].next_tableType);
+    }
+
+    [Fact]
+    public void TaskProgressIsAnnouncedOnlyWhenAStateChanges()
+    {
+        StartGame();
+        TaskListDataContainer tasks = Singleton<TaskListDataContainer>.instance;
+        tasks.Clear();
+        EventControlSingleton<GlobleEventController, int> scene = Singleton<EventControlSingleton<GlobleEventController, int>>.instance;
+        scene.Clear();
+        List<object[]> changed = new List<object[]>();
+        scene.AddEventHandler(GlobleEvent.TaskStatusChange, args => changed.Add(args));
+        int lists = 0;
+        tasks.onGetTaskList = args => lists++;
+        tasks.GetTaskList(Reply(4001, 0, 2, 101, (byte)1, 0, (byte)0, 102, (byte)1, 0, (byte)0));
+        tasks.GetTaskList(Reply(4001, 0, 2, 101, (byte)1, 2, (byte)0, 102, (byte)2, 5, (byte)0));
+        Assert.Equal(3, changed.Count);
+        Assert.Equal(new object[] { 102, (byte)2 }, changed[2]);
+        Assert.Equal(5, tasks[102].finishId);
+        // A failed list keeps the tasks; the panel is told either way.
+        Assert.Equal(3, tasks.GetTaskList(Reply(4001, 3)));
+        Assert.Equal(2, tasks.count);
+        Assert.Equal(3, lists);
+    }
+
+    [Fact]
+    public void GuideStartsOnATaskAndWalksItsSteps()
+    {
+        StartGame();
+        Singleton<EventControlSingleton<GlobleEventController, int>>.instance.Clear();
+        if (NewPlayerGuideManager.instance == null)
+        {
+            new GameObject("NewPlayerGuideManager").AddComponent<NewPlayerGuideManager>();
+        }
+        if (NewGuideNetEvent.instance == null)
+        {
+            new GameObject("NewGuideNetEvent").AddComponent<NewGuideNetEvent>();
+        }
+        GuideCsvManager guides = Singleton<GuideCsvManager>.instance;
+        guides.Clear();
+        // Guide 2 starts when task 101 becomes claimable.
+        guides.AddInformation(1, new GuideCsv { guideId = 2, start = 2, startParam1 = 101, startParam2 = 2 });
+        StepCsvManager steps = Singleton<StepCsvManager>.instance;
+        steps.Clear();
+        steps.AddInformation(1, new StepCsv { id = 1, guideId = 2, stepId = 1, instruction = "Click", param3 = "" });
+        steps.AddInformation(2, new StepCsv { id = 2, guideId = 2, stepId = 2, instruction = "Delay", param3 = "" });
+        NewGuideData guide = new NewGuideData();
+        int started = 0;
+        guide.startCallBack = () => started++;
+        // The server: guide 1 is done.
+        guide.OnGuideGetStepIdAck(Reply(4401, (byte)0, 1, (byte)1));
+        Assert.Null(guide.GetCurrentInstruction());
+        Singleton<EventControlSingleton<GlobleEventController, int>>.instance.TriggerEvent(GlobleEvent.TaskStatusChange, 101, (byte)2);
+        Assert.Equal(2, started);
+        Assert.Equal("Click", guide.GetCurrentInstruction()[0]);
+        Assert.True(guide.StepOn());
+        Assert.Equal("Delay", guide.GetCurrentInstruction()[0]);
+    }
+}
