@@ -1,3 +1,4 @@
+using static TestGame;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,13 +16,6 @@ public class CoreTests
         byte[] bytes = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Data", name));
         ConfigFileDecoder.decode(bytes);
         return bytes;
-    }
-
-    /// <summary>A reply as ClientSocket hands it on: [length][protocol][fields].</summary>
-    static Message Reply(int protocol, params object[] fields)
-    {
-        byte[] frame = GameServer.GameServer.Encode(protocol, fields.ToList());
-        return new Message(frame.Length, frame.Skip(4).ToArray());
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using static TestGame;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,41 +12,6 @@ public class FeaturesTests
     static EventControlSingleton<GameEventControl, GameEvent> Hub
     {
         get { return Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance; }
-    }
-
-    /// <summary>A running game: the main control, fresh data stores and an empty event hub.</summary>
-    static void StartGame()
-    {
-        if (SingletonBehaviour<GameMainControl>.instance == null)
-        {
-            new GameObject("GameMainControl").AddComponent<GameMainControl>();
-        }
-        if (AssetUpdate.instance == null)
-        {
-            new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
-        }
-        Hub.Clear();
-        DataShortcut.Clear();
-        SingletonBehaviour<GameMainControl>.instance.GetGameData().Init();
-        DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-    }
-
-    /// <summary>A server reply as it comes off the wire: [length][protocol][fields].</summary>
-    static Message Reply(int protocol, params object[] fields)
-    {
-        List<byte> body = new List<byte>(BitConverter.GetBytes(protocol));
-        foreach (object field in fields)
-        {
-            if (field is string)
-            {
-                body.AddRange(System.Text.Encoding.UTF8.GetBytes((string)field + "\0"));
-            }
-            else
-            {
-                body.AddRange(BinaryDigit.GetBytes(field));
-            }
-        }
-        return new Message(body.Count + 4, body.ToArray());
     }
 
     static void Receive(int protocol, params object[] fields)
@@ -92,7 +58,7 @@ public class FeaturesTests
     [Fact]
     public void LadderSeasonReplyFillsTheSeasonAndTellsTheScreen()
     {
-        StartGame();
+        Start(null);
         LadderTables();
         List<object[]> shown = Listen(GameEvent.LADDER_INTRO_MSG_STARTVIEW);
         int season = 3;
@@ -112,7 +78,7 @@ public class FeaturesTests
     [Fact]
     public void WheelLoginAndOneSpinFillTheWheelStore()
     {
-        StartGame();
+        Start(null);
         List<object[]> login = Listen(GameEvent.RECEVIE_MSG_LOGIN_ACK);
         List<object[]> spun = Listen(GameEvent.RECEVIE_MSG_TURN_ONE_ACK);
         Receive(ProtocolConst.RESP_MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, 4, 30, 2);
@@ -137,7 +103,7 @@ public class FeaturesTests
     [Fact]
     public void CapsuleDrawReplyKeepsTheItemsAndChargesTheDraw()
     {
-        StartGame();
+        Start(null);
         List<object[]> charged = Listen(GameEvent.NIUDAN_UPDATEMONEY);
         List<object[]> drawn = Listen(GameEvent.NIUDAN_MSG_LOTTERY_GET_NiuDan_EGG_PRIZE_ACK);
         Receive(ProtocolConst.RESP_MSG_LOTTERY_GET_NiuDan_EGG_PRIZE_ACK, 0, 2, 3001, 7, 0, 3002, -1, -1);
@@ -151,7 +117,7 @@ public class FeaturesTests
     [Fact]
     public void EnteringATeamSeatsItsMembers()
     {
-        StartGame();
+        Start(null);
         List<object[]> refreshed = Listen(GameEvent.LADDERMSGRefreshAllPlayer);
         // team 77, owner state, 2 members: (slot, state, name, sex, 5 default parts, part count).
         Receive(ProtocolConst.RESP_LM_TEAM_ENTER_ACK, 0, 77, (byte)1, (byte)2,
@@ -168,7 +134,7 @@ public class FeaturesTests
     [Fact]
     public void LadderInvitationKeepsTheInvitingTeamForTheAnswer()
     {
-        StartGame();
+        Start(null);
         List<object[]> invited = Listen(GameEvent.LADDER_INVITE_MSG_TEAM_ADD);
         Receive(ProtocolConst.RESP_LM_INVITE_TEAM_ADD_NTF, 55, (byte)1, "cat");
         Assert.Equal("cat", Assert.Single(invited)[0]);
@@ -178,7 +144,7 @@ public class FeaturesTests
     [Fact]
     public void BattleStartSetsTheRoomAndThePlayersOfTheMatch()
     {
-        StartGame();
+        Start(null);
         List<object[]> started = Listen(GameEvent.LADDER_START_ACK);
         // side, mega server, port, song, game type, couple flag, difficulty, map, then 2 players
         // (name, rank, score, old score, server code).
@@ -194,7 +160,7 @@ public class FeaturesTests
     [Fact]
     public void LadderRankListFillsTheBoardInArrivalOrder()
     {
-        StartGame();
+        Start(null);
         LadderTables();
         List<object[]> changed = Listen(GameEvent.LADDER_RANK_LIST_CHANGE);
         Receive(ProtocolConst.RESP_LM_RANKLIST_ACK, 0, (byte)0, 2, "amy", 250, "XX", "bob", 120, "YY");
@@ -209,7 +175,7 @@ public class FeaturesTests
     [Fact]
     public void MainTaskListReachesTheStoreAndTheGuideConditions()
     {
-        StartGame();
+        Start(null);
         Singleton<TaskListDataContainer>.instance.Clear();
         new GameObject("TaskNetEvent").AddComponent<TaskNetEvent>();
         EventControlSingleton<GlobleEventController, int> scene = Singleton<EventControlSingleton<GlobleEventController, int>>.instance;
@@ -229,7 +195,7 @@ public class FeaturesTests
     [Fact]
     public void SevenDayInfoListsTheDaysAndTheBonus()
     {
-        StartGame();
+        Start(null);
         List<object[]> shown = Listen(GameEvent.SEVENDAY_GET_INFO_ACK);
         // status 2, 7 days (day, state, re-sign cost, item count, items): day 1 signed, day 2 to
         // re-sign for 20, the rest not signed; then the bonus (flag, item count, items).
@@ -252,7 +218,7 @@ public class FeaturesTests
     [Fact]
     public void StarForceSuccessAddsTheStars()
     {
-        StartGame();
+        Start(null);
         List<object[]> acked = Listen(GameEvent.HO_FORCEITEM_ACK);
         int before = DataShortcut.GetMyDetail().GetAvatarStar();
         Receive(ProtocolConst.RESP_MSG_HO_FORCEITEM_ACK, 0, 3, 9);
@@ -265,7 +231,7 @@ public class FeaturesTests
     [Fact]
     public void TaskRedPointReachesTheMenu()
     {
-        StartGame();
+        Start(null);
         List<object[]> menu = Listen(GameEvent.MENU_TASK_REFRESH);
         Receive(ProtocolConst.RESP_GOAL_REWARD_ACK, (byte)1, (byte)0);
         Assert.Equal(new object[] { (byte)1, (byte)0 }, Assert.Single(menu));
@@ -292,7 +258,7 @@ public class FeaturesTests
     [Fact]
     public void LadderSeasonStatesFollowTheDatesAndTheMode()
     {
-        StartGame();
+        Start(null);
         LadderTables();
         LadderData ladder = DataShortcut.M_LadderData;
         LadderData.SeasonInfo info = ladder.M_CurSeasonInfo;
@@ -320,7 +286,7 @@ public class FeaturesTests
     [Fact]
     public void TenSpinsChainTheTablesAndPoolTheExtraItems()
     {
-        StartGame();
+        Start(null);
         List<object[]> spun = Listen(GameEvent.RECEVIE_MSG_TURN_TEN_ACK);
         Receive(ProtocolConst.RESP_MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, 9, 0, 0);
         // 3 results: the first turns the wheel gold, the second stays gold, the third back to
@@ -348,7 +314,7 @@ public class FeaturesTests
     [Fact]
     public void TaskProgressIsAnnouncedOnlyWhenAStateChanges()
     {
-        StartGame();
+        Start(null);
         TaskListDataContainer tasks = Singleton<TaskListDataContainer>.instance;
         tasks.Clear();
         EventControlSingleton<GlobleEventController, int> scene = Singleton<EventControlSingleton<GlobleEventController, int>>.instance;
@@ -371,7 +337,7 @@ public class FeaturesTests
     [Fact]
     public void GuideStartsOnATaskAndWalksItsSteps()
     {
-        StartGame();
+        Start(null);
         Singleton<EventControlSingleton<GlobleEventController, int>>.instance.Clear();
         if (NewPlayerGuideManager.instance == null)
         {

@@ -1,3 +1,4 @@
+using static TestGame;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -15,29 +16,7 @@ public class MarryBabyTests
 
     public MarryBabyTests()
     {
-        if (SingletonBehaviour<GameMainControl>.instance == null)
-        {
-            GameObject main = new GameObject("GameMainControl");
-            main.AddComponent<GameMainControl>();
-            main.AddComponent<AssetUpdate>();
-        }
-        Hub.Clear();
-        DataShortcut.Clear();
-        SingletonBehaviour<GameMainControl>.instance.GetGameData().Init();
-        UserDetail me = new UserDetail();
-        me.Init(1, "me");
-        DataShortcut.M_UserData.InitMyDetail(me);
-    }
-
-    // A reply as the server writes it: [int32 length][int32 protocol][fields].
-    static Message Reply(int protocol, params object[] fields)
-    {
-        List<byte> body = new List<byte>(BinaryDigit.GetBytes(protocol));
-        foreach (object field in fields)
-        {
-            body.AddRange(field is string ? Encoding.UTF8.GetBytes((string)field + "\0") : BinaryDigit.GetBytes(field));
-        }
-        return new Message(body.Count + 4, body.ToArray());
+        Start();
     }
 
     static void Route(int protocol, params object[] fields)

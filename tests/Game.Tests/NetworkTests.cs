@@ -14,15 +14,13 @@ public class NetworkTests : IDisposable
 
     public NetworkTests()
     {
-        Engine.Reset();
-        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.Clear();
-        new GameObject("GameMainControl").AddComponent<GameMainControl>();
+        TestGame.Start();
         GameObject net = new GameObject("NetControl");
         net.tag = "NetControl";
         net.AddComponent<NetControl>();
         server = new GameServer.GameServer(
-            "connect => 150\n" +        // EH_ALIVE_REQ, answered by NetControl.MSG_ALIVE_REQ with 151
-            "602 => 612 int:0\n");      // login -> GW_CHANNELSEL_ACK, routed by GameMessageControl
+            "602 => 612 int:0\n" +      // login -> GW_CHANNELSEL_ACK, routed by GameMessageControl
+            "602 => 150\n");            // EH_ALIVE_REQ once logged in (before it the answer is held back), answered by NetControl.MSG_ALIVE_REQ with 151
         server.Log = s => { };
         server.Start(0);
     }

@@ -1,3 +1,4 @@
+using static TestGame;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -16,12 +17,7 @@ public class ShopBagTests
 
     public ShopBagTests()
     {
-        if (SingletonBehaviour<GameMainControl>.instance == null)
-            new GameObject("main").AddComponent<GameMainControl>();
-        SingletonBehaviour<GameMainControl>.instance.GetGameData().Init();
-        DataShortcut.Clear();
-        DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-        hub.Clear();
+        Start(null);
         Singleton<ItemInformationManager>.instance.Clear();
         Singleton<ShopInformationManager>.instance.Clear();
         Item(Coat, 0, 2, 3); Item(Shoes, 0, 4, 1); Item(Hat, 0, 0, 5);
@@ -43,15 +39,6 @@ public class ShopBagTests
         Singleton<ShopInformationManager>.instance.AddInformation(id, new ShopInformationManager.ShopInformation
         { productID = id, itemCode = code, costType = costType, cost = cost, deductionType = deduction, canDeductionValue = deductionValue });
         Singleton<ItemInformationManager>.instance[code].ProductIDs(ShopType.Normal).Add(id);
-    }
-
-    // A server reply: [int32 length][int32 protocol][fields], strings NUL-terminated.
-    static Message Reply(int protocol, params object[] fields)
-    {
-        List<byte> body = new List<byte>(BitConverter.GetBytes(protocol));
-        foreach (object f in fields)
-            body.AddRange(f is string s ? Encoding.UTF8.GetBytes(s + "\0") : BinaryDigit.GetBytes(f));
-        return new Message(body.Count + 4, body.ToArray());
     }
 
     static void Handle(Message msg) { new GameMessageControl().HandleMessage(msg); }
