@@ -6,7 +6,9 @@
 //   temporaryCachePath = DataRoot/cache.
 // Scenes: LoadLevel / LoadLevelAsync take effect at the start of the next frame: the roots not kept by
 // DontDestroyOnLoad are destroyed and the scene named N is one new root GameObject named N holding the
-// game's MonoBehaviour class named N, when there is one. Scenes are not files.
+// game's MonoBehaviour class named N, when there is one. Scenes are not files, but a scene's view may be:
+// when DataRoot/Scenes/N.prefab exists (the prefab file format, PrefabFile.cs), the root is made from it,
+// with class N on the root, as a prefab is (unset serialized fields get blank children named after them).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -86,9 +88,17 @@ namespace UnityEngine
             loadedLevelName = name;
             loadedLevel = s_LevelNames.IndexOf(name);
             Time.LevelLoaded();
-            GameObject scene = new GameObject(name);
             Type type = Engine.FindType(name);
-            if (type != null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract) scene.AddComponent(type);
+            bool hasClass = type != null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract;
+            string view = DataRoot + "/Scenes/" + name + ".prefab";
+            if (File.Exists(view))
+            {
+                GameObject template = PrefabFile.Parse((hasClass ? ".: " + name + "\n" : "") + File.ReadAllText(view), name, view);
+                Engine.Clone(template, null).name = name;
+                return;
+            }
+            GameObject scene = new GameObject(name);
+            if (hasClass) scene.AddComponent(type);
         }
 
         internal static void Reset()

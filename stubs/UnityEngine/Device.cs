@@ -1,6 +1,7 @@
 // Plain stand-ins for the device: screen, keys, touches, mouse, microphone, system info and the Android
 // Java classes. They hold what is set on them and find nothing: no touches, no mouse buttons, a silent
-// microphone, Java calls that do nothing. Keys come from the console device (ConsoleDevice's `key`).
+// microphone, Java calls that do nothing (a static call's answer may be set in data/Settings/java.txt,
+// "class.method = value", $DATA standing for Application.DataRoot). Keys come from the console device (ConsoleDevice's `key`).
 using System;
 
 namespace UnityEngine
@@ -96,8 +97,23 @@ namespace UnityEngine
     /// <summary>An Android Java object: calls do nothing and return blanks (a Java object is a blank one).</summary>
     public partial class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
+        internal string m_ClassName;
+        public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
         protected AndroidJavaObject() { }
+        static System.Collections.Generic.Dictionary<string, string> s_Answers;
+        T Answer<T>(string methodName)
+        {
+            string file = Application.DataRoot + "/Settings/java.txt";
+            if (s_Answers == null && System.IO.File.Exists(file))
+            {
+                s_Answers = new System.Collections.Generic.Dictionary<string, string>();
+                foreach (string line in System.IO.File.ReadAllLines(file))
+                    if (!line.StartsWith("#") && line.Contains("=")) s_Answers[line.Split('=')[0].Trim()] = line.Substring(line.IndexOf('=') + 1).Trim();
+            }
+            string value;
+            if (typeof(T) != typeof(string) || s_Answers == null || !s_Answers.TryGetValue(m_ClassName + "." + methodName, out value)) return Blank<T>();
+            return (T)(object)value.Replace("$DATA", Application.DataRoot);
+        }
         static T Blank<T>()
         {
             if (typeof(T) == typeof(string)) return (T)(object)"";
@@ -107,13 +123,13 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
         public T GetStatic<T>(string fieldName) { return Blank<T>(); }
         public void SetStatic<T>(string fieldName, T value) { }
         public void Dispose() { }
     }
     public partial class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) { }
+        public AndroidJavaClass(string className) { m_ClassName = className; }
     }
 }
