@@ -7,7 +7,7 @@ namespace TNetSdk
     /// method name that answers through PlatformListener). No sign-in service stands behind it:
     /// each sign-in, switch, logoff, recharge or anti-addiction request is answered with the
     /// channel's error callback, nothing is shown, and every value it is asked for is empty or
-    /// false. hasLogin is false, so the game takes its own account and password path.
+    /// false (the push app id is 0). hasLogin is false, so the game takes its own account and password path.
     /// </summary>
     public class ChannelSdk
     {
@@ -50,6 +50,11 @@ namespace TNetSdk
             if (methodName == "getPlatformName")
             {
                 return (T)(object)PlatformName;
+            }
+            if (methodName == "getXinGeAPPID")
+            {
+                // The push service's app id is a number: 0, no push service.
+                return (T)(object)"0";
             }
             if (typeof(T) == typeof(string))
             {

@@ -139,7 +139,10 @@ namespace UnityEngine
             {
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b == null || b.m_Destroyed) continue;
-                MethodInfo m = FindMethod(b.GetType(), methodName, 1) ?? FindMethod(b.GetType(), methodName, 0);
+                MethodInfo m = FindMethod(b.GetType(), methodName, 1);
+                // As Unity: a method whose parameter can't take the value gives way to one without.
+                if (m != null && m.GetParameters().Length == 1 && value != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value)) m = null;
+                m = m ?? FindMethod(b.GetType(), methodName, 0);
                 if (m == null) continue;
                 any = true;
                 object r;
