@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The start as the program runs it: the example's Host makes the first scene, the server stand-ins
+// run in-process on free loopback ports (the update server's address through the data copy's
+// Settings/hosts.txt, the game server's port in Msg.port once the server list is read), and the
+// player acts through the console device's verbs.
+public class StartTests : IDisposable
+{
+    static readonly string Data = CopyData();
+    GameServer.GameServer m_Server;
+    GameServer.UpdateServer m_Update;
+    readonly List<string> m_UpdateLog = new List<string>();
+    readonly List<string> m_ServerLog = new List<string>();
+    readonly List<string> m_Levels = new List<string>();
+
+    /// <summary>The data folder, copied, so the run's own files (hosts, accounts) stay out of the repository.</summary>
+    static string CopyData()
+    {
+        string source = Application.DataRoot;
+        string copy = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
+        foreach (string dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
+            Directory.CreateDirectory(dir.Replace(source, copy));
+        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            File.Copy(file, file.Replace(source, copy));
+        foreach (string own in new[] { "UserInfo.txt", "MySer.txt", "PlayerPrefs.txt" })
+            File.Delete(Path.Combine(copy, own));
+        Application.DataRoot = copy;
+        return copy;
+    }
+
+    /// <summary>Starts the servers and the game, and runs until the login scene stands.</summary>
+    void StartToLogin()
+    {
+        m_Server = new GameServer.GameServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies.txt")));
+        m_Server.Log = s => { lock (m_ServerLog) m_ServerLog.Add(s); };
+        m_Server.Start(0);
+        m_Update = new GameServer.UpdateServer(Path.Combine(Data, "UpdateServer"));
+        m_Update.Log = s => { lock (m_UpdateLog) m_UpdateLog.Add(s); };
+        m_Update.Start(0);
+        File.WriteAllText(Path.Combine(Data, "Settings", "hosts.txt"),
+            "serverlist.example:8082 = 127.0.0.1:" + m_Update.Port + "\n192.168.1.190 = 127.0.0.1\n");
+        URLConvert.ClearIPDic();
+        Engine.Reset();
+        GameEventControl.instance.Clear();
+        GlobleEventController.instance.Clear();
+        Application.DataRoot = Data;
+        File.Delete(VersionConfig.GetBasePath() + "UserInfo.txt"); // no account saved by an earlier login
+        if (!Singleton<SwitchSceneManager>.instance.IsIdle()) Singleton<SwitchSceneManager>.instance.EndLoadScene();
+        Host.Start();
+        Assert.True(Until(() => Scene("StateLogin") && Singleton<SwitchSceneManager>.instance.IsIdle()), "the login scene opens");
+        Msg.port = m_Server.Port;
+    }
+
+    bool Scene(string name)
+    {
+        return Application.loadedLevelName == name && GameObject.Find(name) != null;
+    }
+
+    /// <summary>Runs frames until done, for at most 30 s of real time (the servers answer in it).</summary>
+    bool Until(Func<bool> done)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            if (clock.Elapsed.TotalSeconds > 30) return false;
+            Engine.Frame();
+            if (m_Levels.Count == 0 || m_Levels[m_Levels.Count - 1] != Application.loadedLevelName) m_Levels.Add(Application.loadedLevelName);
+            Thread.Sleep(1);
+        }
+        return true;
+    }
+
+    void Do(string command)
+    {
+        Assert.Equal("", ConsoleDevice.Execute(command));
+    }
+
+    string Prompt()
+    {
+        Until(() => GameObject.Find("StateLogin/PanelReward(Clone)/Label") != null);
+        return GameObject.Find("StateLogin/PanelReward(Clone)/Label").GetComponent<UILabel>().text;
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        m_Server?.Stop();
+        m_Update?.Stop();
+    }
+
+    [Fact]
+    public void UpdateChecksTheVersionAndLoadsEveryTable()
+    {
+        StartToLogin();
+        lock (m_UpdateLog) Assert.Contains(m_UpdateLog, s => s.StartsWith("/c/v32?platform=Android"));
+        Assert.Equal("Please enter your account and password.", UserMgr.getInstance.languageReader[LanguageKey.STATE_LOGIN_LOGIN_OK_TIP]);
+        Assert.True(new GameObject("Tables").AddComponent<ConfigTableDataMgr>().LoadConfigTableData());
+    }
+
+    [Fact]
+    public void UpdateGoesThroughTheLoadingSceneToTheLogin()
+    {
+        StartToLogin();
+        Assert.Equal(new[] { "StateUpdate", "StatePreLoad", "StateLogin" }, m_Levels.Where(l => l.Length > 0).ToArray());
+        Assert.Equal(State.StateLogin, Singleton<SwitchSceneManager>.instance.GetCurState());
+        Assert.Equal("Stand-in", GameObject.Find("StateLogin/LoginView/m_WebLabel").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void EmptyAccountIsRefused()
+    {
+        StartToLogin();
+        Do("click StateLogin/BtnChange");
+        Do("type StateLogin/PanelChange/UserNameLogin alice");
+        Do("click StateLogin/PanelChange/BtnLoginOK");
+        Assert.Equal("Please enter your account and password.", Prompt());
+        Assert.False(Singleton<ClientSocket>.instance.IsConnected());
+    }
+
+    [Fact]
+    public void AccountLogsInAndTheCommunityHallOpens()
+    {
+        StartToLogin();
+        Do("click StateLogin/BtnChange");
+        Do("type StateLogin/PanelChange/UserNameLogin alice");
+        Do("type StateLogin/PanelChange/PasswordLogin secret1");
+        Do("click StateLogin/PanelChange/BtnLoginOK");
+        Assert.True(Until(() => Scene("StateCommunityHall") && Singleton<SwitchSceneManager>.instance.IsIdle()), "the hall opens");
+        lock (m_ServerLog) Assert.Contains("auth passed", m_ServerLog);
+        lock (m_Server.Received)
+        {
+            Assert.Equal(602, m_Server.Received[0]);
+            Assert.Equal(new[] { 602, 700, 606, 608, 4506, 5064 }, m_Server.Received.Intersect(new[] { 602, 700, 606, 608, 4506, 5064 }).ToArray());
+        }
+        Assert.Equal(State.StateCommunityHall, Singleton<SwitchSceneManager>.instance.GetCurState());
+        Assert.Equal("Dancer", DataShortcut.GetMyDatail().M_NickName);
+        Assert.Equal(2, UserMgr.getInstance.ShieldState);
+    }
+
+    [Fact]
+    public void ShortRegisterNameIsRefused()
+    {
+        StartToLogin();
+        Do("click StateLogin/BtnChange");
+        Do("click StateLogin/PanelChange/BtnRegister");
+        Assert.True(Until(() => GameObject.Find("StateLogin/PanelLogin") != null && GameObject.Find("StateLogin/PanelLogin").activeInHierarchy));
+        Do("type StateLogin/PanelLogin/UserName abc");
+        Do("type StateLogin/PanelLogin/Password secret1");
+        Do("click StateLogin/PanelLogin/BtnRegisterOK");
+        Assert.Equal("The account name needs at least 4 characters.", Prompt());
+        Assert.False(Singleton<ClientSocket>.instance.IsConnected());
+    }
+}
