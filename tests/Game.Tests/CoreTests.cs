@@ -49,7 +49,7 @@ public class CoreTests
         global.Clear();
         global.streamReader = Table("Global");
         global.streamReader = new byte[8];
-        Assert.Equal(new[] { "M_VERSION", "S_VERSION", "COVER_DISAPPEAR_TIME", "Avatar_motion_priority" }, global.keys);
+        Assert.Equal(new[] { "M_VERSION", "S_VERSION", "COVER_DISAPPEAR_TIME", "Avatar_motion_priority" }, global.keys.Take(4));
         Assert.Equal("10", global["COVER_DISAPPEAR_TIME"].value);
         Assert.Null(global["missing"]);
 

@@ -13,6 +13,7 @@ using Xunit;
 // player acts through the console device's verbs.
 public class StartTests : IDisposable
 {
+    static readonly string Repository = Application.DataRoot;
     static readonly string Data = CopyData();
     GameServer.GameServer m_Server;
     GameServer.UpdateServer m_Update;
@@ -31,7 +32,6 @@ public class StartTests : IDisposable
             File.Copy(file, file.Replace(source, copy));
         foreach (string own in new[] { "UserInfo.txt", "MySer.txt", "PlayerPrefs.txt" })
             File.Delete(Path.Combine(copy, own));
-        Application.DataRoot = copy;
         return copy;
     }
 
@@ -47,9 +47,7 @@ public class StartTests : IDisposable
         File.WriteAllText(Path.Combine(Data, "Settings", "hosts.txt"),
             "serverlist.example:8082 = 127.0.0.1:" + m_Update.Port + "\n192.168.1.190 = 127.0.0.1\n");
         URLConvert.ClearIPDic();
-        Engine.Reset();
-        GameEventControl.instance.Clear();
-        GlobleEventController.instance.Clear();
+        TestGame.Reset();
         Application.DataRoot = Data;
         File.Delete(VersionConfig.GetBasePath() + "UserInfo.txt"); // no account saved by an earlier login
         if (!Singleton<SwitchSceneManager>.instance.IsIdle()) Singleton<SwitchSceneManager>.instance.EndLoadScene();
@@ -91,6 +89,8 @@ public class StartTests : IDisposable
     public void Dispose()
     {
         Engine.Reset();
+        Application.DataRoot = Repository;
+        URLConvert.ClearIPDic();
         m_Server?.Stop();
         m_Update?.Stop();
     }

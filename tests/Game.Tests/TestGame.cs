@@ -8,9 +8,7 @@ static class TestGame
 {
     public static void Start(string nick = "me")
     {
-        Engine.Reset();
-        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.Clear();
-        Singleton<EventControlSingleton<GlobleEventController, int>>.instance.Clear();
+        Reset();
         GameObject main = new GameObject("GameMainControl");
         main.AddComponent<GameMainControl>();
         main.AddComponent<AssetUpdate>();
@@ -19,6 +17,19 @@ static class TestGame
         UserDetail me = new UserDetail();
         if (nick != null) me.Init(1, nick);
         DataShortcut.M_UserData.InitMyDetail(me);
+    }
+
+    /// <summary>
+    /// A fresh scene and empty event hubs. The asset caches are emptied too: a load that a reset
+    /// stopped half way would leave its entry waiting for good.
+    /// </summary>
+    public static void Reset()
+    {
+        Engine.Reset();
+        AssetManager<GameObject>.instance.UnloadAll();
+        AssetManager<TextAsset>.instance.UnloadAll();
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.Clear();
+        Singleton<EventControlSingleton<GlobleEventController, int>>.instance.Clear();
     }
 
     /// <summary>A reply as ClientSocket hands it on: [int32 length][int32 protocol][fields]; nested
