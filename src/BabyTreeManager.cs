@@ -145,10 +145,7 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
     /// </summary>
     public void BABY_TREE_ENTER_ACK(Message msg)
     {
-        msg.Clear();
-        int result = 0;
-        msg.Pop(ref result);
-        if (result != 0)
+        if (PopResult(msg) != 0)
         {
             return;
         }
@@ -172,10 +169,7 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
     /// </summary>
     public void BABY_TREE_PRAY_ACK(Message msg)
     {
-        msg.Clear();
-        int result = 0;
-        msg.Pop(ref result);
-        if (result != 0)
+        if (PopResult(msg) != 0)
         {
             return;
         }
@@ -196,9 +190,7 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
     /// </summary>
     public int BABY_TREE_GAIN_ACK(Message msg)
     {
-        msg.Clear();
-        int result = 0;
-        msg.Pop(ref result);
+        int result = PopResult(msg);
         if (result == 0)
         {
             int addExp = 0;
@@ -225,10 +217,7 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
     /// </summary>
     public void BABY_TREE_WATERMYSELF_ACK(Message msg)
     {
-        msg.Clear();
-        int result = 0;
-        msg.Pop(ref result);
-        if (result != 0)
+        if (PopResult(msg) != 0)
         {
             return;
         }
@@ -246,18 +235,12 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
     /// </summary>
     public void BABY_TREE_VISITORLIST_ACK(Message msg)
     {
-        msg.Clear();
-        int count = 0;
-        msg.Pop(ref count);
-        m_Visitors.Clear();
-        m_VisitorNames.Clear();
-        for (int i = 0; i < count; i++)
+        int count = PopList(msg, m_Visitors, m_VisitorNames, delegate
         {
             Visitor visitor = new Visitor();
             msg.Pop(ref visitor.name).Pop(ref visitor.time);
-            m_Visitors[visitor.name] = visitor;
-            m_VisitorNames.Add(visitor.name);
-        }
+            return new KeyValuePair<string, Visitor>(visitor.name, visitor);
+        });
         Call(eventVisitoring, count);
     }
 
@@ -267,12 +250,7 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
     /// </summary>
     public void BABY_TREE_FRIENDLIST_ACK(Message msg)
     {
-        msg.Clear();
-        int count = 0;
-        msg.Pop(ref count);
-        m_Friends.Clear();
-        m_FriendNames.Clear();
-        for (int i = 0; i < count; i++)
+        int count = PopList(msg, m_Friends, m_FriendNames, delegate
         {
             Friend friend = new Friend();
             byte vipLevel = 0;
@@ -286,9 +264,8 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
             friend.level = level;
             friend.sex = sex;
             friend.isNeedWater = needWater;
-            m_Friends[friend.name] = friend;
-            m_FriendNames.Add(friend.name);
-        }
+            return new KeyValuePair<string, Friend>(friend.name, friend);
+        });
         Call(eventFriending, count);
     }
 
@@ -297,10 +274,7 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
     /// </summary>
     public void BABY_TREE_VISIT_ACK(Message msg)
     {
-        msg.Clear();
-        int result = 0;
-        msg.Pop(ref result);
-        if (result != 0)
+        if (PopResult(msg) != 0)
         {
             return;
         }
@@ -320,10 +294,7 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
     /// </summary>
     public void BABY_TREE_WATER_ACK(Message msg)
     {
-        msg.Clear();
-        int result = 0;
-        msg.Pop(ref result);
-        if (result != 0)
+        if (PopResult(msg) != 0)
         {
             return;
         }
@@ -443,6 +414,37 @@ public class BabyTreeManager : Singleton<BabyTreeManager>
     {
         DataShortcut.GetMyDatail().SetGoldCash(gold);
         DataShortcut.GetMyDatail().SetDiamondCash(diamond);
+    }
+
+    /// <summary>
+    /// Reads a reply's leading int result from the start.
+    /// </summary>
+    private static int PopResult(Message msg)
+    {
+        msg.Clear();
+        int result = 0;
+        msg.Pop(ref result);
+        return result;
+    }
+
+    /// <summary>
+    /// Reads a reply's int count from the start, then count entries with readEntry into the
+    /// emptied map and names, in the reply's order.
+    /// </summary>
+    private static int PopList<T>(Message msg, Dictionary<string, T> map, List<string> names, System.Func<KeyValuePair<string, T>> readEntry)
+    {
+        msg.Clear();
+        int count = 0;
+        msg.Pop(ref count);
+        map.Clear();
+        names.Clear();
+        for (int i = 0; i < count; i++)
+        {
+            KeyValuePair<string, T> entry = readEntry();
+            map[entry.Key] = entry.Value;
+            names.Add(entry.Key);
+        }
+        return count;
     }
 
     //刷新访问来源的列表
