@@ -47,14 +47,7 @@ public class UIGrid : MonoBehaviour
             repositionNow = true;
             return;
         }
-        Transform myTrans = transform;
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < myTrans.childCount; i++)
-        {
-            Transform t = myTrans.GetChild(i);
-            if (t != null && (!hideInactive || t.gameObject.activeSelf)) list.Add(t);
-        }
-        if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        List<Transform> list = ChildList(transform, hideInactive, sorted);
 
         int x = 0, y = 0;
         foreach (Transform t in list)
@@ -69,5 +62,18 @@ public class UIGrid : MonoBehaviour
                 ++y;
             }
         }
+    }
+
+    /// <summary>The children to lay out, in child order or by name; UITable's too.</summary>
+    internal static List<Transform> ChildList(Transform myTrans, bool hideInactive, bool sorted)
+    {
+        List<Transform> list = new List<Transform>();
+        for (int i = 0; i < myTrans.childCount; i++)
+        {
+            Transform t = myTrans.GetChild(i);
+            if (t != null && (!hideInactive || t.gameObject.activeSelf)) list.Add(t);
+        }
+        if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        return list;
     }
 }

@@ -54,14 +54,7 @@ public class UITable : MonoBehaviour
             repositionNow = true;
             return;
         }
-        Transform myTrans = transform;
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < myTrans.childCount; i++)
-        {
-            Transform t = myTrans.GetChild(i);
-            if (t != null && (!hideInactive || t.gameObject.activeSelf)) list.Add(t);
-        }
-        if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        List<Transform> list = UIGrid.ChildList(transform, hideInactive, sorted);
 
         int cols = columns > 0 ? columns : Mathf.Max(list.Count, 1);
         int rows = (list.Count + cols - 1) / cols;
