@@ -7,15 +7,7 @@ public class TweenAlpha : UITweener
     public float to = 1f;
     UIWidget mWidget;
 
-    UIWidget widget
-    {
-        get
-        {
-            if (mWidget == null) mWidget = GetComponent<UIWidget>();
-            if (mWidget == null) mWidget = GetComponentInChildren<UIWidget>();
-            return mWidget;
-        }
-    }
+    UIWidget widget { get { return FindWidget(ref mWidget); } }
 
     float alpha
     {
@@ -34,11 +26,7 @@ public class TweenAlpha : UITweener
         TweenAlpha comp = Begin<TweenAlpha>(go, duration);
         comp.from = comp.alpha;
         comp.to = alpha;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.EndIfNoDuration();
         return comp;
     }
 }

@@ -7,15 +7,7 @@ public class TweenColor : UITweener
     public Color to = Color.white;
     UIWidget mWidget;
 
-    UIWidget widget
-    {
-        get
-        {
-            if (mWidget == null) mWidget = GetComponent<UIWidget>();
-            if (mWidget == null) mWidget = GetComponentInChildren<UIWidget>();
-            return mWidget;
-        }
-    }
+    UIWidget widget { get { return FindWidget(ref mWidget); } }
 
     Color color
     {
@@ -34,11 +26,7 @@ public class TweenColor : UITweener
         TweenColor comp = Begin<TweenColor>(go, duration);
         comp.from = comp.color;
         comp.to = color;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.EndIfNoDuration();
         return comp;
     }
 }

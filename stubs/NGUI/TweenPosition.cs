@@ -19,11 +19,7 @@ public class TweenPosition : UITweener
         TweenPosition comp = Begin<TweenPosition>(go, duration);
         comp.from = comp.position;
         comp.to = pos;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.EndIfNoDuration();
         return comp;
     }
 }

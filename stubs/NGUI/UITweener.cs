@@ -100,6 +100,24 @@ public abstract class UITweener : MonoBehaviour
         OnUpdate(val, isFinished);
     }
 
+    /// <summary>With a duration of 0, puts the tween at its end at once and stops it (for Begin).</summary>
+    protected void EndIfNoDuration()
+    {
+        if (duration <= 0f)
+        {
+            Sample(1f, true);
+            enabled = false;
+        }
+    }
+
+    /// <summary>cache, or else the widget on this object, or else the first under it.</summary>
+    protected UIWidget FindWidget(ref UIWidget cache)
+    {
+        if (cache == null) cache = GetComponent<UIWidget>();
+        if (cache == null) cache = GetComponentInChildren<UIWidget>();
+        return cache;
+    }
+
     /// <summary>Moves the tweened value to factor (0 = from, 1 = to).</summary>
     protected abstract void OnUpdate(float factor, bool isFinished);
 
