@@ -132,45 +132,34 @@ public static class WebFileUtil
     /// </summary>
     public static Thread DownloadFile(string url, string dir, string fileName, Action sucess, Action<string, string> failure, OnProcessing progress)
     {
-        Thread thread = new Thread(() =>
+        return WebRequestUtil.StartBackground("DownloadFile", url, () =>
         {
-            try
+            Directory.CreateDirectory(dir);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            using (WebResponse response = request.GetResponse())
+            using (Stream input = response.GetResponseStream())
+            using (FileStream output = File.Create(Path.Combine(dir, fileName)))
             {
-                Directory.CreateDirectory(dir);
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                using (WebResponse response = request.GetResponse())
-                using (Stream input = response.GetResponseStream())
-                using (FileStream output = File.Create(Path.Combine(dir, fileName)))
+                long total = response.ContentLength;
+                long done = 0;
+                byte[] buffer = new byte[BufferSize];
+                int length;
+                while ((length = input.Read(buffer, 0, buffer.Length)) > 0)
                 {
-                    long total = response.ContentLength;
-                    long done = 0;
-                    byte[] buffer = new byte[BufferSize];
-                    int length;
-                    while ((length = input.Read(buffer, 0, buffer.Length)) > 0)
+                    output.Write(buffer, 0, length);
+                    done += length;
+                    if (progress != null && total > 0)
                     {
-                        output.Write(buffer, 0, length);
-                        done += length;
-                        if (progress != null && total > 0)
-                        {
-                            progress((float)done / total);
-                        }
+                        progress((float)done / total);
                     }
                 }
-                if (progress != null)
-                {
-                    progress(1f);
-                }
-                sucess();
             }
-            catch (Exception e)
+            if (progress != null)
             {
-                Singleton<LogManager>.instance.DebugLog("DownloadFile " + url + ": " + e.Message);
-                failure(url, e.Message);
+                progress(1f);
             }
-        });
-        thread.IsBackground = true;
-        thread.Start();
-        return thread;
+            sucess();
+        }, failure);
     }
 
     /// <summary>
@@ -214,61 +203,50 @@ public static class WebFileUtil
     /// </summary>
     public static Thread Unzip(string file, string toDir, Action sucess, Action<string, string> failure, OnProcessing progress)
     {
-        Thread thread = new Thread(() =>
+        return WebRequestUtil.StartBackground("Unzip", file, () =>
         {
-            try
+            string root = Path.GetFullPath(toDir);
+            if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                string root = Path.GetFullPath(toDir);
-                if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                root += Path.DirectorySeparatorChar;
+            }
+            using (ZipFile zip = new ZipFile(file))
+            {
+                long count = zip.Count;
+                long done = 0;
+                byte[] buffer = new byte[BufferSize];
+                foreach (ZipEntry entry in zip)
                 {
-                    root += Path.DirectorySeparatorChar;
-                }
-                using (ZipFile zip = new ZipFile(file))
-                {
-                    long count = zip.Count;
-                    long done = 0;
-                    byte[] buffer = new byte[BufferSize];
-                    foreach (ZipEntry entry in zip)
+                    string target = Path.GetFullPath(Path.Combine(root, entry.Name));
+                    if (!target.StartsWith(root, StringComparison.Ordinal))
                     {
-                        string target = Path.GetFullPath(Path.Combine(root, entry.Name));
-                        if (!target.StartsWith(root, StringComparison.Ordinal))
+                        throw new IOException("Zip entry outside the target folder: " + entry.Name);
+                    }
+                    if (entry.IsDirectory)
+                    {
+                        Directory.CreateDirectory(target);
+                    }
+                    else if (entry.IsFile)
+                    {
+                        Directory.CreateDirectory(Path.GetDirectoryName(target));
+                        using (Stream input = zip.GetInputStream(entry))
+                        using (FileStream output = File.Create(target))
                         {
-                            throw new IOException("Zip entry outside the target folder: " + entry.Name);
-                        }
-                        if (entry.IsDirectory)
-                        {
-                            Directory.CreateDirectory(target);
-                        }
-                        else if (entry.IsFile)
-                        {
-                            Directory.CreateDirectory(Path.GetDirectoryName(target));
-                            using (Stream input = zip.GetInputStream(entry))
-                            using (FileStream output = File.Create(target))
+                            int length;
+                            while ((length = input.Read(buffer, 0, buffer.Length)) > 0)
                             {
-                                int length;
-                                while ((length = input.Read(buffer, 0, buffer.Length)) > 0)
-                                {
-                                    output.Write(buffer, 0, length);
-                                }
+                                output.Write(buffer, 0, length);
                             }
                         }
-                        done++;
-                        if (progress != null)
-                        {
-                            progress((float)done / count);
-                        }
+                    }
+                    done++;
+                    if (progress != null)
+                    {
+                        progress((float)done / count);
                     }
                 }
-                sucess();
             }
-            catch (Exception e)
-            {
-                Singleton<LogManager>.instance.DebugLog("Unzip " + file + ": " + e.Message);
-                failure(file, e.Message);
-            }
-        });
-        thread.IsBackground = true;
-        thread.Start();
-        return thread;
+            sucess();
+        }, failure);
     }
 }
