@@ -9,32 +9,6 @@ using Xunit;
 // replies GameMessageControl routes and the controls the views talk to, then the rules they rest on.
 public class FeaturesTests
 {
-    static EventControlSingleton<GameEventControl, GameEvent> Hub
-    {
-        get { return Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance; }
-    }
-
-    static void Receive(int protocol, params object[] fields)
-    {
-        new GameMessageControl().HandleMessage(Reply(protocol, fields));
-    }
-
-    /// <summary>A reply handed to the named handlers of the behaviours in the scene (EventBehaviour).</summary>
-    static void Route(int protocol, params object[] fields)
-    {
-        GameMainControl.message = Reply(protocol, fields);
-        EventBehaviour.HandleFrameMessage();
-        GameMainControl.message = null;
-    }
-
-    /// <summary>Every firing of the event, with its arguments.</summary>
-    static List<object[]> Listen(GameEvent gameEvent)
-    {
-        List<object[]> seen = new List<object[]>();
-        Hub.AddEventHandler(gameEvent, args => seen.Add(args));
-        return seen;
-    }
-
     /// <summary>
     /// The ladder tables in data/ hold no rows: season 3 (single, running from yesterday for ten
     /// days, season 4 announced) and levels 1-3 from 0, 100 and 200 points.
@@ -62,7 +36,7 @@ public class FeaturesTests
         LadderTables();
         List<object[]> shown = Listen(GameEvent.LADDER_INTRO_MSG_STARTVIEW);
         int season = 3;
-        Receive(ProtocolConst.RESP_LM_STARTVIEW_ACK, 0, (byte)1, (byte)2, 150, 7, (byte)3, 0, (byte)0,
+        Handle(ProtocolConst.RESP_LM_STARTVIEW_ACK, 0, (byte)1, (byte)2, 150, 7, (byte)3, 0, (byte)0,
             40, (byte)0, (byte)1, (byte)0, (byte)0, season);
         LadderData.SeasonInfo info = DataShortcut.M_LadderData.M_CurSeasonInfo;
         Assert.Single(shown);
@@ -81,10 +55,10 @@ public class FeaturesTests
         Start(null);
         List<object[]> login = Listen(GameEvent.RECEVIE_MSG_LOGIN_ACK);
         List<object[]> spun = Listen(GameEvent.RECEVIE_MSG_TURN_ONE_ACK);
-        Receive(ProtocolConst.RESP_MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, 4, 30, 2);
+        Handle(ProtocolConst.RESP_MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, 4, 30, 2);
         // diamonds left, free-spin seconds, tickets; grid 5 wins item 1001 x2 (days 7, times 0)
         // with extra item 2002 x1, and the wheel turns gold with 0 spins counted.
-        Receive(ProtocolConst.RESP_LUCKDIAL_TURN_ONE_ACK, 0, 90, 0, 1, (byte)5, 1001, 2, 7, 0, 2002, 1, (byte)1, 0);
+        Handle(ProtocolConst.RESP_LUCKDIAL_TURN_ONE_ACK, 0, 90, 0, 1, (byte)5, 1001, 2, 7, 0, 2002, 1, (byte)1, 0);
         CasinoData casino = DataShortcut.M_CasinoData;
         Assert.Single(login);
         Assert.Single(spun);
@@ -106,7 +80,7 @@ public class FeaturesTests
         Start(null);
         List<object[]> charged = Listen(GameEvent.NIUDAN_UPDATEMONEY);
         List<object[]> drawn = Listen(GameEvent.NIUDAN_MSG_LOTTERY_GET_NiuDan_EGG_PRIZE_ACK);
-        Receive(ProtocolConst.RESP_MSG_LOTTERY_GET_NiuDan_EGG_PRIZE_ACK, 0, 2, 3001, 7, 0, 3002, -1, -1);
+        Handle(ProtocolConst.RESP_MSG_LOTTERY_GET_NiuDan_EGG_PRIZE_ACK, 0, 2, 3001, 7, 0, 3002, -1, -1);
         NiuDanData niuDan = DataShortcut.M_NiuDanData;
         Assert.Single(charged);
         Assert.Equal(0, (int)Assert.Single(drawn)[0]);
@@ -120,7 +94,7 @@ public class FeaturesTests
         Start(null);
         List<object[]> refreshed = Listen(GameEvent.LADDERMSGRefreshAllPlayer);
         // team 77, owner state, 2 members: (slot, state, name, sex, 5 default parts, part count).
-        Receive(ProtocolConst.RESP_LM_TEAM_ENTER_ACK, 0, 77, (byte)1, (byte)2,
+        Handle(ProtocolConst.RESP_LM_TEAM_ENTER_ACK, 0, 77, (byte)1, (byte)2,
             0, (byte)0, "amy", (byte)0, 1, 2, 3, 4, 5, 0,
             1, (byte)1, "bob", (byte)1, 1, 2, 3, 4, 5, 0);
         LadderData ladder = DataShortcut.M_LadderData;
@@ -136,7 +110,7 @@ public class FeaturesTests
     {
         Start(null);
         List<object[]> invited = Listen(GameEvent.LADDER_INVITE_MSG_TEAM_ADD);
-        Receive(ProtocolConst.RESP_LM_INVITE_TEAM_ADD_NTF, 55, (byte)1, "cat");
+        Handle(ProtocolConst.RESP_LM_INVITE_TEAM_ADD_NTF, 55, (byte)1, "cat");
         Assert.Equal("cat", Assert.Single(invited)[0]);
         Assert.Equal(55, DataShortcut.M_LadderData.M_inviter.teamId);
     }
@@ -148,7 +122,7 @@ public class FeaturesTests
         List<object[]> started = Listen(GameEvent.LADDER_START_ACK);
         // side, mega server, port, song, game type, couple flag, difficulty, map, then 2 players
         // (name, rank, score, old score, server code).
-        Receive(ProtocolConst.RESP_LM_BATTLE_START_ACK, 0, (byte)0, "bs1", 9000, 12, (byte)1, (byte)0, (byte)2, 5,
+        Handle(ProtocolConst.RESP_LM_BATTLE_START_ACK, 0, (byte)0, "bs1", 9000, 12, (byte)1, (byte)0, (byte)2, 5,
             2, "amy", 3, 250, 240, 11, "bob", 9, 120, 130, 12);
         int score, rank, gsCode;
         DataShortcut.M_LadderData.GetBattleMatchInfo(1, out score, out rank, out gsCode);
@@ -163,7 +137,7 @@ public class FeaturesTests
         Start(null);
         LadderTables();
         List<object[]> changed = Listen(GameEvent.LADDER_RANK_LIST_CHANGE);
-        Receive(ProtocolConst.RESP_LM_RANKLIST_ACK, 0, (byte)0, 2, "amy", 250, "XX", "bob", 120, "YY");
+        Handle(ProtocolConst.RESP_LM_RANKLIST_ACK, 0, (byte)0, 2, "amy", 250, "XX", "bob", 120, "YY");
         LadderRankModel board = Singleton<LadderRankModel>.instance;
         Assert.Single(changed);
         Assert.Equal(2, board.count);
@@ -183,7 +157,7 @@ public class FeaturesTests
         List<object[]> changed = new List<object[]>();
         scene.AddEventHandler(GlobleEvent.TaskStatusChange, args => changed.Add(args));
         // two tasks: (id, state, progress, reward count, rewards).
-        Route((int)Major.TASK_BASE + (int)TASK_BASE.TASK_GET_LIST_ACK, 0, 2,
+        HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.TASK_GET_LIST_ACK, 0, 2,
             101, (byte)2, 3, (byte)1, 1, -1, 500, 102, (byte)0, 0, (byte)0);
         TaskListDataContainer tasks = Singleton<TaskListDataContainer>.instance;
         Assert.Equal(2, tasks.count);
@@ -205,7 +179,7 @@ public class FeaturesTests
             fields.AddRange(new object[] { day, day == 1 ? 1 : day == 2 ? 2 : 0, day == 2 ? 20 : 0, 1, 4000 + day, -1, 3 });
         }
         fields.AddRange(new object[] { 0, 1, 4009, -1, -1 });
-        Receive(ProtocolConst.RESP_SEVEN_DAY_INFO_ACK, fields.ToArray());
+        Handle(ProtocolConst.RESP_SEVEN_DAY_INFO_ACK, fields.ToArray());
         SevenDayGiftData gifts = DataShortcut.M_SevenGiftRewardData;
         Assert.Single(shown);
         Assert.Equal(SevenDayGiftData.SevenDayGiftState.Signed, gifts.GetGiftState(0));
@@ -221,8 +195,8 @@ public class FeaturesTests
         Start(null);
         List<object[]> acked = Listen(GameEvent.HO_FORCEITEM_ACK);
         int before = DataShortcut.GetMyDetail().GetAvatarStar();
-        Receive(ProtocolConst.RESP_MSG_HO_FORCEITEM_ACK, 0, 3, 9);
-        Receive(ProtocolConst.RESP_MSG_HO_FORCEITEM_ACK, 2);
+        Handle(ProtocolConst.RESP_MSG_HO_FORCEITEM_ACK, 0, 3, 9);
+        Handle(ProtocolConst.RESP_MSG_HO_FORCEITEM_ACK, 2);
         Assert.Equal(before + 3, DataShortcut.GetMyDetail().GetAvatarStar());
         Assert.Equal(new object[] { 0, 3, 9 }, acked[0]);
         Assert.Equal(new object[] { 2 }, acked[1]);
@@ -233,7 +207,7 @@ public class FeaturesTests
     {
         Start(null);
         List<object[]> menu = Listen(GameEvent.MENU_TASK_REFRESH);
-        Receive(ProtocolConst.RESP_GOAL_REWARD_ACK, (byte)1, (byte)0);
+        Handle(ProtocolConst.RESP_GOAL_REWARD_ACK, (byte)1, (byte)0);
         Assert.Equal(new object[] { (byte)1, (byte)0 }, Assert.Single(menu));
     }
 
@@ -288,10 +262,10 @@ public class FeaturesTests
     {
         Start(null);
         List<object[]> spun = Listen(GameEvent.RECEVIE_MSG_TURN_TEN_ACK);
-        Receive(ProtocolConst.RESP_MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, 9, 0, 0);
+        Handle(ProtocolConst.RESP_MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, 9, 0, 0);
         // 3 results: the first turns the wheel gold, the second stays gold, the third back to
         // common; two carry the same extra item.
-        Receive(ProtocolConst.RESP_LUCKDIAL_TURN_TEN_ACK, 0, 50, 0, 0, 3,
+        Handle(ProtocolConst.RESP_LUCKDIAL_TURN_TEN_ACK, 0, 50, 0, 0, 3,
             (byte)1, 11, 1, -1, 1, 2002, 1, (byte)1, 0,
             (byte)2, 12, 1, -1, 1, 0, 0, (byte)1, 1,
             (byte)3, 13, 1, -1, 1, 2002, 2, (byte)0, 0);
@@ -302,7 +276,7 @@ public class FeaturesTests
             casino.turnInfoList.ConvertAll(t => t.tableType).ToArray());
         Assert.Equal(3, Assert.Single(casino.extraItemNodeDictionary).Value.itemCount);
         // A refused spin leaves the wheel as it is and tells no one.
-        Receive(ProtocolConst.RESP_LUCKDIAL_TURN_TEN_ACK, 7);
+        Handle(ProtocolConst.RESP_LUCKDIAL_TURN_TEN_ACK, 7);
         Assert.Single(spun);
         Assert.Equal(4, casino.turnInfoList.Count);
         // Once shown, the last result is the wheel as it stands.

@@ -9,34 +9,9 @@ using Xunit;
 // the server sends, fed through the handlers the game routes them to.
 public class MarryBabyTests
 {
-    static EventControlSingleton<GameEventControl, GameEvent> Hub
-    {
-        get { return Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance; }
-    }
-
     public MarryBabyTests()
     {
         Start();
-    }
-
-    static void Route(int protocol, params object[] fields)
-    {
-        new GameMessageControl().HandleMessage(Reply(protocol, fields));
-    }
-
-    // The handlers named after the message (scene scripts), as GameMainControl.Update calls them.
-    static void RouteByName(int protocol, params object[] fields)
-    {
-        GameMainControl.message = Reply(protocol, fields);
-        EventBehaviour.HandleFrameMessage();
-        GameMainControl.message = null;
-    }
-
-    static List<object[]> Listen(GameEvent gameEvent)
-    {
-        List<object[]> seen = new List<object[]>();
-        Hub.AddEventHandler(gameEvent, args => seen.Add(args));
-        return seen;
     }
 
     // A config table as BytesReader reads it (the data/ tables hold no rows): row count, field
@@ -70,11 +45,11 @@ public class MarryBabyTests
     public void ProposalReplyKeepsReceiverAndOutcome()
     {
         List<object[]> finished = Listen(GameEvent.MARRIAGE_ON_REQUEST_FINISHED);
-        Route(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 9, (byte)0, "her");
+        Handle(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 9, (byte)0, "her");
         Assert.Equal("her", DataShortcut.M_MarryData.GetReceiverNickName());
         Assert.Equal(MarryData.MarryInviteErrorTpye.NeedLoveBook, DataShortcut.M_MarryData.currentReqReturn);
         // The echo of the player's own name keeps the receiver.
-        Route(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 0, (byte)0, "me");
+        Handle(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 0, (byte)0, "me");
         Assert.Equal("her", DataShortcut.M_MarryData.GetReceiverNickName());
         Assert.Equal(MarryData.MarryInviteErrorTpye.Succeed, DataShortcut.M_MarryData.currentReqReturn);
         Assert.Equal(2, finished.Count);
@@ -85,12 +60,12 @@ public class MarryBabyTests
     {
         List<object[]> opened = Listen(GameEvent.MARRIAGE_OPENREQPANEL);
         List<object[]> cancelled = Listen(GameEvent.MARRIAGE_CANCEL);
-        Route(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)0, (byte)0, "him");
+        Handle(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)0, (byte)0, "him");
         Assert.Equal("him", DataShortcut.M_MarryData.GetSenderNickName());
         Assert.Single(opened);
-        Route(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)1, (byte)0, "me");
+        Handle(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)1, (byte)0, "me");
         Assert.Empty(cancelled);
-        Route(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)1, (byte)0, "him");
+        Handle(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)1, (byte)0, "him");
         Assert.Single(cancelled);
     }
 
@@ -98,7 +73,7 @@ public class MarryBabyTests
     public void CancelForbiddenReplyAllowsInvitationsAgain()
     {
         DataShortcut.M_MarryData.SetForbidden(true);
-        Route(ProtocolConst.RESP_MARRY_CANCEL_FORBIDDEN_ACK, (byte)0);
+        Handle(ProtocolConst.RESP_MARRY_CANCEL_FORBIDDEN_ACK, (byte)0);
         Assert.False(DataShortcut.M_MarryData.GetForbidden());
     }
 
@@ -107,7 +82,7 @@ public class MarryBabyTests
     {
         bool createdWhenRaised = false;
         Hub.AddEventHandler(GameEvent.LOVERS_ON_CHECKROOM_FINISHED, args => createdWhenRaised = DataShortcut.M_WeddingData.M_IsWeddingRoomCreated);
-        Route(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 0, (byte)0, (byte)1, (byte)0);
+        Handle(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 0, (byte)0, (byte)1, (byte)0);
         Assert.True(createdWhenRaised);
         Assert.Equal(1, DataShortcut.M_WeddingData.GetFreeType());
     }
@@ -118,12 +93,12 @@ public class MarryBabyTests
         List<object[]> countdown = Listen(GameEvent.WEDDING_BEGIN_COUNTDOWN);
         List<object[]> begin = Listen(GameEvent.WEDDING_BEGIN);
         List<object[]> end = Listen(GameEvent.WEDDING_END_REFASHUI);
-        Route(ProtocolConst.RESP_MR_START_MARRY_ACK, 0, 25);
+        Handle(ProtocolConst.RESP_MR_START_MARRY_ACK, 0, 25);
         Assert.Equal(25, DataShortcut.M_WeddingData.M_CountDownTime);
         Assert.Equal(25, (int)Assert.Single(countdown)[0]);
-        Route(ProtocolConst.RESP_MR_TIME_OVER_ACK, 0);
+        Handle(ProtocolConst.RESP_MR_TIME_OVER_ACK, 0);
         Assert.Single(begin);
-        Route(ProtocolConst.RESP_MR_END_ACK, 0);
+        Handle(ProtocolConst.RESP_MR_END_ACK, 0);
         Assert.Single(end);
     }
 
@@ -132,7 +107,7 @@ public class MarryBabyTests
     {
         List<object[]> refreshed = Listen(GameEvent.WEDDING_REFASH_ROOM_LIMIT);
         DataShortcut.GetMyDatail().SetDiamondCash(100);
-        Route(ProtocolConst.RESP_MR_BUY_HALLLIMIT_ACK, 0, 20, 75);
+        Handle(ProtocolConst.RESP_MR_BUY_HALLLIMIT_ACK, 0, 20, 75);
         Assert.Equal(20, DataShortcut.M_RoomData.M_RoomLimit);
         Assert.Equal(75, DataShortcut.GetMyDatail().M_DiamondCash);
         Assert.Single(refreshed);
@@ -142,10 +117,10 @@ public class MarryBabyTests
     public void WishUsedInTheRoomPlaysItsEffectAndPaysFromTheBuyer()
     {
         List<object[]> effects = Listen(GameEvent.WEDDING_PLAYEFFECT);
-        Route(ProtocolConst.RESP_MSG_MR_USEITEM_ACK, 0, 300, 40);
+        Handle(ProtocolConst.RESP_MSG_MR_USEITEM_ACK, 0, 300, 40);
         Assert.Equal(300, DataShortcut.GetMyDatail().M_GoldCash);
         Assert.Equal(40, DataShortcut.GetMyDatail().M_DiamondCash);
-        Route(ProtocolConst.RESP_MSG_MR_USEITEM_NTF, "guest", 810001);
+        Handle(ProtocolConst.RESP_MSG_MR_USEITEM_NTF, "guest", 810001);
         Assert.Equal(new object[] { 810001, "guest" }, Assert.Single(effects));
     }
 
@@ -153,7 +128,7 @@ public class MarryBabyTests
     public void PullIntoSlotAnnouncesWhoJoined()
     {
         List<object[]> tips = Listen(GameEvent.WEDDING_PLAYER_IN_OUT_TIPS);
-        Route(ProtocolConst.RESP_MR_PULLIN_ACK, 0, (byte)2, (byte)0);
+        Handle(ProtocolConst.RESP_MR_PULLIN_ACK, 0, (byte)2, (byte)0);
         Assert.Equal(new object[] { (byte)2, (byte)0 }, Assert.Single(tips));
     }
 
@@ -161,7 +136,7 @@ public class MarryBabyTests
     public void SceneBoughtInWeddingShopBecomesTheSceneInUse()
     {
         List<object[]> used = Listen(GameEvent.WEDDING_USE_SCENE);
-        Route(ProtocolConst.RESP_MR_ITEM_STATUS_CHANGE_ACK, 700101);
+        Handle(ProtocolConst.RESP_MR_ITEM_STATUS_CHANGE_ACK, 700101);
         Assert.Equal(700101, DataShortcut.M_WeddingData.GetCurrentUseSceneItemID());
         Assert.Single(used);
     }
@@ -170,7 +145,7 @@ public class MarryBabyTests
     public void RingUpgradeStoresLevelAndMoney()
     {
         List<object[]> upgraded = Listen(GameEvent.WERRINGRING_UPDATE_SUCCEED);
-        Route(ProtocolConst.RESP_MG_CHANGERING_ACK, 0, (byte)3, 50, 900);
+        Handle(ProtocolConst.RESP_MG_CHANGERING_ACK, 0, (byte)3, 50, 900);
         UserDetail me = DataShortcut.GetMyDatail();
         Assert.Equal(3, me.ringLevel);
         Assert.Equal(3, me.GetCoupleRingLevel());
@@ -183,7 +158,7 @@ public class MarryBabyTests
     public void CommemorativeRecordsArriveWithTheirPage()
     {
         List<object[]> done = Listen(GameEvent.WEDDINGCOMMEMORATIVE_ON_GETDATA_FINISHED);
-        Route(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 3, 1, "2015-02-14", "hall", 2, "ann", 0, "bob", 1);
+        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 3, 1, "2015-02-14", "hall", 2, "ann", 0, "bob", 1);
         WeddingCommemorativeData data = DataShortcut.M_WeddingCommemorativeData;
         Assert.Equal(3, data.GetMaxPage());
         Assert.Equal(1, data.GetCurrentPage());
@@ -198,7 +173,7 @@ public class MarryBabyTests
     {
         List<object[]> divorced = Listen(GameEvent.LOVERS_ON_DIVORCE_SUCCEED);
         DataShortcut.GetMyDatail().SetCoupleState(2);
-        Route(ProtocolConst.RESP_MG_MRGDIV_ACK, 0, (byte)1, (byte)0);
+        Handle(ProtocolConst.RESP_MG_MRGDIV_ACK, 0, (byte)1, (byte)0);
         Assert.Equal(0, DataShortcut.GetMyDatail().GetCoupleState());
         Assert.Single(divorced);
     }
@@ -208,10 +183,10 @@ public class MarryBabyTests
     {
         List<object[]> info = Listen(GameEvent.BABY_MSG_BABYINFO_ACK);
         List<object[]> hidden = Listen(GameEvent.BABY_INFO_HIDE_ACK);
-        Route(ProtocolConst.RESP_IG_BBIFNO_ACK, (byte)1, 1, "me", (byte)0, 10, "bb", 0, (byte)0, (byte)0);
+        Handle(ProtocolConst.RESP_IG_BBIFNO_ACK, (byte)1, 1, "me", (byte)0, 10, "bb", 0, (byte)0, (byte)0);
         Assert.True(DataShortcut.M_UserData.MyHasBaby());
         Assert.Single(info);
-        Route(ProtocolConst.RESP_MSG_BB_INFO_HIDE_ACK, (byte)0, (byte)1);
+        Handle(ProtocolConst.RESP_MSG_BB_INFO_HIDE_ACK, (byte)0, (byte)1);
         Assert.False(DataShortcut.M_UserData.GetMyBabyDetail().M_IsShow);
         Assert.Single(hidden);
     }
@@ -299,14 +274,14 @@ public class MarryBabyTests
     {
         StateGarden garden = NewGarden();
         int xg = (int)Major.XG_BASE;
-        RouteByName(xg + (int)XG_BASE.XG_GARDEN_INFO_ACK, 0, (ushort)2);
-        RouteByName(xg + (int)XG_BASE.XG_GARDEN_FLOWER_INFO_ACK, 1, (ushort)0, 810001, 1, (byte)0);
+        HandleByName(xg + (int)XG_BASE.XG_GARDEN_INFO_ACK, 0, (ushort)2);
+        HandleByName(xg + (int)XG_BASE.XG_GARDEN_FLOWER_INFO_ACK, 1, (ushort)0, 810001, 1, (byte)0);
         Assert.Equal(new List<int> { 810001, 0, 800000 }, garden.backpackContents.intContents);
         Assert.Equal(1, garden.m_nEmptyNum);
         Engine.Frame();
         string ready = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_79];
         Assert.Equal(ready, garden.backpackContentsTime.stringContents[0]);
-        RouteByName(xg + (int)XG_BASE.XG_GARDEN_HARVEST_FLOWER_ACK, 0, (ushort)0, 10);
+        HandleByName(xg + (int)XG_BASE.XG_GARDEN_HARVEST_FLOWER_ACK, 0, (ushort)0, 10);
         Assert.Equal(0, garden.backpackContents.intContents[0]);
         Assert.Equal(2, garden.m_nEmptyNum);
         Assert.Equal(0, garden.m_nFlowerNum);
@@ -349,12 +324,12 @@ public class MarryBabyTests
     [Fact]
     public void WeddingRoomFreeTypeFollowsTheCheckReply()
     {
-        Route(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 1);
+        Handle(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 1);
         Assert.Equal(0, DataShortcut.M_WeddingData.GetFreeType());
         Assert.False(DataShortcut.M_WeddingData.M_IsWeddingRoomCreated);
-        Route(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 0, (byte)0, (byte)0, (byte)1);
+        Handle(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 0, (byte)0, (byte)0, (byte)1);
         Assert.Equal(2, DataShortcut.M_WeddingData.GetFreeType());
-        Route(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 5);
+        Handle(ProtocolConst.RESP_MG_CHECK_ROOM_ACK, 5);
         Assert.Equal(1, DataShortcut.M_WeddingData.GetFreeType());
     }
 
@@ -363,9 +338,9 @@ public class MarryBabyTests
     {
         WeddingData data = DataShortcut.M_WeddingData;
         List<object[]> begin = Listen(GameEvent.WEDDING_BEGIN);
-        Route(ProtocolConst.RESP_MR_START_MARRY_ACK, 0, 30);
+        Handle(ProtocolConst.RESP_MR_START_MARRY_ACK, 0, 30);
         // A failed time-over still clears the countdown but starts nothing.
-        Route(ProtocolConst.RESP_MR_TIME_OVER_ACK, 7);
+        Handle(ProtocolConst.RESP_MR_TIME_OVER_ACK, 7);
         Assert.Equal(0, data.M_CountDownTime);
         Assert.Empty(begin);
         data.RefreshWeddingStatus(true);

@@ -13,8 +13,6 @@ public class ShopBagTests
     const int Small = 900006, Big = 900007;
     const int V = 100000000;   // productID = itemCode + variant * V
 
-    EventControlSingleton<GameEventControl, GameEvent> hub = Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance;
-
     public ShopBagTests()
     {
         Start(null);
@@ -39,15 +37,6 @@ public class ShopBagTests
         Singleton<ShopInformationManager>.instance.AddInformation(id, new ShopInformationManager.ShopInformation
         { productID = id, itemCode = code, costType = costType, cost = cost, deductionType = deduction, canDeductionValue = deductionValue });
         Singleton<ItemInformationManager>.instance[code].ProductIDs(ShopType.Normal).Add(id);
-    }
-
-    static void Handle(Message msg) { new GameMessageControl().HandleMessage(msg); }
-
-    List<object[]> Listen(GameEvent e)
-    {
-        List<object[]> seen = new List<object[]>();
-        hub.AddEventHandler(e, args => seen.Add(args));
-        return seen;
     }
 
     static void Own(int code, int times, int quality = 1, string date = "")
@@ -192,11 +181,11 @@ public class ShopBagTests
         List<object[]> result = Listen(GameEvent.SHOPFILTER_FILTERFINISH);
         List<int> source = new List<int> { Coat, Shoes, Hat, Small };
 
-        hub.TriggerEvent(GameEvent.SHOPFILTER_STARTFILTER, source);
-        hub.TriggerEvent(GameEvent.SHOPFILTERITEMTYPE_CLICK, SystemFilterType.COAT | SystemFilterType.HAIR);
-        hub.TriggerEvent(GameEvent.FILTER_CONFIRM);
-        hub.TriggerEvent(GameEvent.SHOP_PRODUCTQUALITY_CLICK, 4, true);   // quality 5
-        hub.TriggerEvent(GameEvent.FILTER_CONFIRM);
+        Hub.TriggerEvent(GameEvent.SHOPFILTER_STARTFILTER, source);
+        Hub.TriggerEvent(GameEvent.SHOPFILTERITEMTYPE_CLICK, SystemFilterType.COAT | SystemFilterType.HAIR);
+        Hub.TriggerEvent(GameEvent.FILTER_CONFIRM);
+        Hub.TriggerEvent(GameEvent.SHOP_PRODUCTQUALITY_CLICK, 4, true);   // quality 5
+        Hub.TriggerEvent(GameEvent.FILTER_CONFIRM);
         filter.ClearEvents();
 
         Assert.Equal(new List<int> { Coat, Hat }, result[0][0]);

@@ -3,7 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 // A running game for the tests: a fresh scene holding the first scene's persistent objects, fresh
-// data stores, empty event hubs and a logged-in player; and replies built as the server sends them.
+// data stores, empty event hubs and a logged-in player; replies built as the server sends them and
+// handed on as the game does; and recorders of the events raised.
 static class TestGame
 {
     public static void Start(string nick = "me")
@@ -38,6 +39,45 @@ static class TestGame
     {
         byte[] frame = GameServer.GameServer.Encode(protocol, Flatten(fields).ToList());
         return new Message(frame.Length, frame.Skip(4).ToArray());
+    }
+
+    /// <summary>The hub the game raises its events on.</summary>
+    public static EventControlSingleton<GameEventControl, GameEvent> Hub
+    {
+        get { return Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance; }
+    }
+
+    /// <summary>A reply routed by GameMessageControl, as the socket hands it on.</summary>
+    public static void Handle(Message msg)
+    {
+        new GameMessageControl().HandleMessage(msg);
+    }
+
+    public static void Handle(int protocol, params object[] fields)
+    {
+        Handle(Reply(protocol, fields));
+    }
+
+    /// <summary>A reply handed to the handlers named after the message in the scene's behaviours
+    /// (EventBehaviour), as GameMainControl.Update hands it on each frame.</summary>
+    public static void HandleByName(Message msg)
+    {
+        GameMainControl.message = msg;
+        EventBehaviour.HandleFrameMessage();
+        GameMainControl.message = null;
+    }
+
+    public static void HandleByName(int protocol, params object[] fields)
+    {
+        HandleByName(Reply(protocol, fields));
+    }
+
+    /// <summary>Every firing of the event, with its arguments.</summary>
+    public static List<object[]> Listen(GameEvent gameEvent)
+    {
+        List<object[]> seen = new List<object[]>();
+        Hub.AddEventHandler(gameEvent, args => seen.Add(args));
+        return seen;
     }
 
     static IEnumerable<object> Flatten(object[] fields)
