@@ -63,10 +63,10 @@ public class PlayerInfoMainView : BaseView
     private bool m_BDiammond = true;
     [SerializeField]
     private bool m_BVip = true;	
-	private void Awake ()
+	private void OnEnable ()
 	{
         // Raising the open event here, before the colliders are set, lets the control bind this
-        // view on first wake.
+        // view each time it is shown (OnDisable unbinds it).
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.PLAYERINFOMAIN_VIEW_OPEN, this);
 		SetBoxColliderActive();
 	}
