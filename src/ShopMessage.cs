@@ -19,8 +19,8 @@ public static class ShopMessage
 
 	/// <summary>
 	/// ten and hundred are the small and big stones to use in all; they are spread over the
-	/// products in order, each taking what its canDeductionValue allows (10 and 1000 cost units a
-	/// stone), one stone kind a product.
+	/// products in order, each taking stones of its own deductionType ("7" small, "8" big) as far
+	/// as its canDeductionValue allows (10 and 1000 cost units a stone).
 	/// </summary>
 	public static void SHBatchBuyReq(List<int> ids, int ten, int hundred)
 	{
@@ -31,15 +31,16 @@ public static class ShopMessage
 		{
 			ShopInformationManager.ShopInformation info = Singleton<ShopInformationManager>.instance[id];
 			int value = info == null ? 0 : info.canDeductionValue;
+			string kind = info == null ? "" : info.deductionType;
 			byte type = 0;
 			int stones = 0;
-			if (ten > 0 && value / 10 > 0)
+			if (kind == "7" && ten > 0 && value / 10 > 0)
 			{
 				type = 7;
 				stones = System.Math.Min(ten, value / 10);
 				ten -= stones;
 			}
-			else if (hundred > 0 && value / 1000 > 0)
+			else if (kind == "8" && hundred > 0 && value / 1000 > 0)
 			{
 				type = 8;
 				stones = System.Math.Min(hundred, value / 1000);

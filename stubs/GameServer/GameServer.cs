@@ -46,6 +46,8 @@ namespace GameServer
 		public int Port { get; private set; }
 		/// <summary>Each request protocol received, in order (after the handshake's own).</summary>
 		public List<int> Received { get; } = new List<int>();
+		/// <summary>Each request's fields (without the sequence byte), in the order of Received.</summary>
+		public List<byte[]> ReceivedFields { get; } = new List<byte[]>();
 		public Action<string> Log = s => Console.WriteLine("[GameServer] " + s);
 
 		public GameServer(string scriptText)
@@ -125,7 +127,7 @@ namespace GameServer
 					}
 					else
 					{
-						lock (Received) Received.Add(protocol);
+						lock (Received) { Received.Add(protocol); ReceivedFields.Add(fields); }
 						Log("request " + protocol);
 						SendAll(stream, protocol.ToString(CultureInfo.InvariantCulture));
 					}

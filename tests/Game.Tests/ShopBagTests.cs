@@ -7,8 +7,10 @@ using Xunit;
 
 // The shop, cart, bag and pay area: replies routed by GameMessageControl, the cart's rules, the
 // bag's filters and the unpaid billing stand-in.
-public class ShopBagTests
+public class ShopBagTests : IDisposable
 {
+    GameServer.GameServer server;
+
     const int Coat = 100201, Shoes = 100401, Hat = 100001, Chest = 210100, Card = 700001;
     const int Small = 900006, Big = 900007;
     const int V = 100000000;   // productID = itemCode + variant * V
@@ -42,6 +44,27 @@ public class ShopBagTests
     static void Own(int code, int times, int quality = 1, string date = "")
     {
         DataShortcut.M_BagData.AddItem(code, Singleton<ItemInformationManager>.instance[code].smallType, times, 0, date, "", 0, 0, quality);
+    }
+
+    public void Dispose()
+    {
+        if (server != null) Stop(server);
+    }
+
+    // The game's panels listening, with the nodes the popups hang under.
+    static void Controls()
+    {
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        new GameObject("Prompt").tag = "Prompt";
+        new GameObject("PopupNode").tag = "PopupNode";
+        SingletonBehaviour<GameMainControl>.instance.InitGameControl();
+    }
+
+    // A view as its prefab makes it (tests/Game.Tests/Prefabs); its Awake raises its open event.
+    static T View<T>(string prefab) where T : Component
+    {
+        GameObject template = Resources.LoadAssetAtPath<GameObject>("Assets/../tests/Game.Tests/Prefabs/" + prefab + ".prefab");
+        return ((GameObject)UnityEngine.Object.Instantiate(template)).GetComponent<T>();
     }
 
     static ShopData Shop { get { return DataShortcut.M_ShopData; } }
@@ -251,5 +274,155 @@ public class ShopBagTests
         Assert.False(waiting.activeSelf);
         Assert.Equal(0, DataShortcut.GetMyDatail().M_DiamondCash);
         UnityEngine.Object.DestroyImmediate(shop.gameObject);
+    }
+
+    [Fact]
+    public void EntryScreenChoosesTheShopForBothShopStacks()
+    {
+        Controls();
+        View<ShopEntryView>("ShopEntry");
+        Hub.TriggerEvent(GameEvent.SHOPENTRY_VIPSHOPCLICK);
+        Assert.Equal(ShopType.Vip, Shop.M_ShopType);
+        Assert.Equal(1, ModelLocator.getInstance.ShopType);
+        Assert.Equal(State.StateShop, Singleton<SwitchSceneManager>.instance.GetCurState());
+    }
+
+    [Fact]
+    public void BuyDialogCapsTicketsPricesTheChosenDaysAndSendsTheBuy()
+    {
+        Product(Coat + 2 * V, Coat, 1, 1500, "7", 300);
+        server = Serve();   // connecting starts a fresh session: data and panels anew
+        Controls();
+        Own(Small, 20);
+        SingletonBehaviour<GameMainControl>.instance.GetPanelBuySystem().ShowPanelBuy(Coat, ShopType.Normal);
+        PanelbuySingleView view = View<PanelbuySingleView>("PanelBuy");
+        Engine.Frame();   // the boxes start
+        UILabel price = view.transform.Find("labelPriceOrigin").GetComponent<UILabel>();
+        UILabel tickets = view.transform.Find("labelDeductionCount").GetComponent<UILabel>();
+        // Clothes open on the last variant (7 days): 1500, tickets min(300/10, 20 owned) = 20.
+        Assert.Equal(("1500", "x20"), (price.text, tickets.text));
+        Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYTICKETADD_CLICK);
+        Assert.Equal("x20", tickets.text);
+        view.SetCheckBoxProductState(0, true);   // 1 day: 500, tickets min(100/10, 20) = 10
+        Assert.Equal(("500", "x10"), (price.text, tickets.text));
+        Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYTICKETREDUCE_CLICK);
+
+        Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYCONFIRM_CLICK);
+        Message sent = Sent(server, 1500);
+        int id = 0, count = 0;
+        byte type = 0;
+        sent.Pop(ref id).Pop(ref type).Pop(ref count);
+        Assert.Equal((Coat + V, (byte)7, 9), (id, type, count));
+        Assert.True(view == null);
+    }
+
+    [Fact]
+    public void FriendPaysFromTheBuyDialogSendsTheFriendAndTheProduct()
+    {
+        server = Serve();
+        Controls();
+        SingletonBehaviour<GameMainControl>.instance.GetPanelBuySystem().ShowPanelBuy(Coat, ShopType.Normal);
+        View<PanelbuySingleView>("PanelBuy");
+        Engine.Frame();
+        Hub.TriggerEvent(GameEvent.SHOP_CHECKBOXAGENCYPAY_CLICK, true);
+        Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYCONFIRM_CLICK);
+        Hub.TriggerEvent(GameEvent.SHOP_FRIENDLISTCONFIRM_CLICK, "friend");
+
+        Message sent = Sent(server, 1504);
+        string nick = "";
+        byte n = 0;
+        int id = 0;
+        sent.Pop(ref nick).Pop(ref n).Pop(ref id);
+        Assert.Equal(("friend", (byte)1, Coat + V), (nick, n, id));
+    }
+
+    [Fact]
+    public void BatchBuySpreadsTheStonesOverTheLinesAsSent()
+    {
+        server = Serve();
+        // Coat takes small stones (up to 10), shoes big ones (up to 2), the hat none.
+        ShopMessage.SHBatchBuyReq(new List<int> { Coat + V, Shoes + V, Hat + V }, 15, 5);
+        Message sent = Sent(server, 1508);
+        int count = 0;
+        sent.Pop(ref count);
+        List<string> lines = new List<string>();
+        for (int i = 0; i < count; i++)
+        {
+            int id = 0, stones = 0;
+            byte type = 0;
+            sent.Pop(ref id).Pop(ref type).Pop(ref stones);
+            lines.Add(id + ":" + type + ":" + stones);
+        }
+        Assert.Equal(new[] { (Coat + V) + ":7:10", (Shoes + V) + ":8:2", (Hat + V) + ":0:0" }, lines);
+    }
+
+    [Fact]
+    public void BatchUseKeepsTheCountWithinOneAndTheCappedTimes()
+    {
+        Controls();
+        Own(Chest, 2500);
+        List<int> uses = new List<int>();
+        Hub.AddEventHandler(GameEvent.BAGBATCHUSE_USE_CLICK, args => uses.Add(DataShortcut.M_BagBatchUseData.M_UseCount));
+        Hub.TriggerEvent(GameEvent.BAGBATCHUSE_VIEW_CREATE, Chest);
+        BagBatchUseView view = View<BagBatchUseView>("PanelBagBatchUse");
+        Assert.Equal(1000, DataShortcut.M_BagBatchUseData.M_MaxUseCount);
+        UIEventListener max = view.transform.Find("m_BtnMax").GetComponent<UIEventListener>();
+        UIEventListener less = view.transform.Find("m_BtnSubtract").GetComponent<UIEventListener>();
+        UIEventListener ok = view.transform.Find("m_BtnOK").GetComponent<UIEventListener>();
+        less.onPress(less.gameObject, true);
+        less.onPress(less.gameObject, false);
+        Assert.Equal(1, DataShortcut.M_BagBatchUseData.M_UseCount);
+        max.onClick(max.gameObject);
+        ok.onClick(ok.gameObject);
+        // The bag (BagControl, while its view is open) sends the use with the count set then.
+        Assert.Equal(1000, Assert.Single(uses));
+    }
+
+    [Fact]
+    public void RedeemCodeGoesOutAsTyped()
+    {
+        server = Serve();
+        Controls();
+        new GameObject("exchange").AddComponent<ExchangeView>();
+        Hub.TriggerEvent(GameEvent.EXCHANGE_USER_GET_PRAISE_CLICK, " AB-12 ");
+        string code = "";
+        Sent(server, 856).Pop(ref code);
+        Assert.Equal(" AB-12 ", code);
+    }
+
+    [Fact]
+    public void FirstChargeReplyFillsPayDataAndTheFirstPayButtons()
+    {
+        Controls();
+        View<PayView>("PayView");
+        PayFirstView first = View<PayFirstView>("PayFirstView");
+        // state 0 (not charged), one reward: the card x2
+        Handle(Reply(ProtocolConst.RESP_XG_CHECK_FIRST_PAY_ACK, (byte)0, (byte)1, Card, 2, -1));
+
+        Assert.Equal(0, DataShortcut.M_PayData.GetFirstPayState());
+        List<string> names = new List<string>();
+        DataShortcut.M_PayData.ForeachItemData((i, code, name) => names.Add(code + " " + name));
+        Assert.Equal(new[] { Card + " item" + Card + "\nx2" }, names);
+        Assert.True(first.transform.Find("m_BtnPay").gameObject.activeSelf);
+        Assert.False(first.transform.Find("m_BtnGet").gameObject.activeSelf);
+
+        Handle(Reply(ProtocolConst.RESP_XG_CHECK_FIRST_PAY_ACK, (byte)1, (byte)0));
+        Assert.False(first.transform.Find("m_BtnPay").gameObject.activeSelf);
+        Assert.True(first.transform.Find("m_BtnGet").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void VipRewardReplyStoresTheRewardsAndCountsOnlyThoseUpToTheLevel()
+    {
+        List<object[]> refresh = Listen(GameEvent.MENU_VIP_DATA_REFRESH);
+        // exp 0 (level 0); rewards: 0 waiting (state 2) with one item, 1 waiting too but above the level
+        Handle(Reply(ProtocolConst.RESP_MSG_VIP_INFO_ACK, 0, 2, 0, (byte)2, 1, Card, 3, -1, 1, (byte)2, 0));
+
+        VIPNewManager vip = Singleton<VIPNewManager>.instance;
+        Assert.Equal(1, vip.nReceive);
+        Assert.Equal(Card, vip.getRewardInfo(0).itemInfos[0].nItemcode);
+        Assert.Equal(3, vip.getRewardInfo(0).itemInfos[0].nTimes);
+        Assert.Equal(2, vip.getRewardInfo(1).byState);
+        Assert.Single(refresh);
     }
 }

@@ -80,6 +80,60 @@ static class TestGame
         return seen;
     }
 
+    /// <summary>
+    /// The server stand-in in-process with the client connected and past the auth handshake (a
+    /// login request goes out first, as NetworkTests does); Stop(server) ends both.
+    /// </summary>
+    public static GameServer.GameServer Serve()
+    {
+        GameServer.GameServer server = new GameServer.GameServer("");
+        server.Log = s => { };
+        server.Start(0);
+        Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, server.Port);
+        RunFor(() => Singleton<ClientSocket>.instance.IsConnected());
+        Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
+        Sent(server, 602);
+        return server;
+    }
+
+    public static void Stop(GameServer.GameServer server)
+    {
+        Singleton<ClientSocket>.instance.Close();
+        server.Stop();
+    }
+
+    /// <summary>The latest request of this protocol the server got (running frames in real time
+    /// up to 5 s for it), as a Message to Pop its fields from; null when none came.</summary>
+    public static Message Sent(GameServer.GameServer server, int protocol)
+    {
+        byte[] fields = null;
+        RunFor(() =>
+        {
+            lock (server.Received)
+            {
+                int i = server.Received.LastIndexOf(protocol);
+                if (i >= 0) fields = server.ReceivedFields[i];
+            }
+            return fields != null;
+        });
+        if (fields == null) return null;
+        byte[] body = System.BitConverter.GetBytes(protocol).Concat(fields).ToArray();
+        Message msg = new Message(body.Length + 4, body);
+        msg.Clear();
+        return msg;
+    }
+
+    /// <summary>Runs frames in real time (the socket works on its own threads) until done, up to 5 s.</summary>
+    static void RunFor(System.Func<bool> done)
+    {
+        System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && watch.ElapsedMilliseconds < 5000)
+        {
+            Engine.Frame();
+            System.Threading.Thread.Sleep(2);
+        }
+    }
+
     static IEnumerable<object> Flatten(object[] fields)
     {
         return fields.SelectMany(f => f is object[] nested ? Flatten(nested) : new[] { f });
