@@ -2,6 +2,7 @@ using static TestGame;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -340,5 +341,289 @@ public class FeaturesTests
         Assert.Equal("Click", guide.GetCurrentInstruction()[0]);
         Assert.True(guide.StepOn());
         Assert.Equal("Delay", guide.GetCurrentInstruction()[0]);
+    }
+
+    [Fact]
+    public void LadderTeamSceneStartsAndStopsMatchingAndLeaves()
+    {
+        Start(null);
+        using (TestServer server = new TestServer())
+        {
+            // The scene's HUD opens its control (here without its widgets), then its buttons.
+            Hub.TriggerEvent(GameEvent.LADDER_HUD_OPEN, new object[] { null });
+            Hub.TriggerEvent(GameEvent.LADDER_START_MATCHING, true);
+            Hub.TriggerEvent(GameEvent.LADDER_START_MATCHING, false);
+            Hub.TriggerEvent(GameEvent.LADDER_LEAVE_TEAM);
+            int ladder = (int)Major.LM_BASE;
+            Assert.Equal(new[] { ladder + (int)LM_BASE.LM_START_MATCH_REQ, ladder + (int)LM_BASE.LM_STOP_MATCH_REQ, ladder + (int)LM_BASE.LM_TEAM_LEAVE_REQ },
+                server.Sent());
+        }
+    }
+
+    [Fact]
+    public void SeasonRewardIsClaimedOnceUntilItArrives()
+    {
+        Start(null);
+        LadderTables();
+        Singleton<ItemInformationManager>.instance.Clear();
+        Singleton<ItemInformationManager>.instance.AddInformation(1, new ItemInformationManager.ItemInformation { itemName = "gold" });
+        using (TestServer server = new TestServer())
+        {
+            // Season 3 with its prize waiting.
+            DataShortcut.M_LadderData.UpdateCurSeasonInfo(0, 1, 2, 150, 7, 3, 0, 0, 40, 0, 1, 0, 0, 3);
+            LadderIntroView view = View<LadderIntroView>(("m_seasonRewardUI", Child(typeof(GameObject))), ("m_RewardButtonEft", Child(typeof(Animation))));
+            Hub.TriggerEvent(GameEvent.LADDER_INTRO_CLICK_SEASONPRIZE);
+            Hub.TriggerEvent(GameEvent.LADDER_INTRO_CLICK_SEASONPRIZE);
+            int startView = (int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ, reward = (int)Major.LM_BASE + (int)LM_BASE.LM_REWARD_REQ;
+            // The screen asks for the season, the first click claims, the second shows the list.
+            Assert.Equal(new[] { startView, reward }, server.Sent());
+            Assert.True(view.m_seasonRewardUI.activeSelf);
+            int gold = DataShortcut.GetMyDatail().M_GoldCash;
+            // 500 gold (type 0, item 1).
+            Handle(ProtocolConst.RESP_LM_REWARD_ACK, 0, 1, 0, 1, 500);
+            Assert.Equal(gold + 500, DataShortcut.GetMyDatail().M_GoldCash);
+            Hub.TriggerEvent(GameEvent.LADDER_INTRO_CLICK_SEASONPRIZE);
+            Assert.Equal(new[] { startView, reward, reward }, server.Sent());
+        }
+    }
+
+    [Fact]
+    public void CapsuleScreenAsksForPricesAndTicketsAndChecksTheBalance()
+    {
+        Start(null);
+        using (TestServer server = new TestServer())
+        {
+            NiuDanData data = DataShortcut.M_NiuDanData;
+            View<NiuDanView>(("m_data", data), ("M_GameObj", Enumerable.Range(0, 8).Select(i => (GameObject)Child(typeof(GameObject))).ToArray()),
+                ("m_RewardBlackBgTw", Child(typeof(TweenAlpha))), ("m_RewardBlackBgBoxColl", Child(typeof(BoxCollider))));
+            int lottery = (int)Major.LOTTERY_BASE, info = lottery + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_INFO_REQ,
+                tickets = lottery + (int)LOTTERY_BASE.LOTTERY_GET_EGG_QUAN_REQ, draw = lottery + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_EGG_PRIZE_REQ;
+            Assert.Equal(new[] { info, tickets }, server.Sent());
+            // 50 gold and 30 diamonds; a coin draw costs 100, a VIP draw 30; the free draw waits.
+            DataShortcut.GetMyDatail().SetGoldCash(50);
+            DataShortcut.GetMyDatail().SetDiamondCash(30);
+            data.GCash = 100;
+            data.VipCash = 30;
+            data.CoinQuanNum = 0;
+            data.M_EndGTime = 5f;
+            Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKGONE, (byte)0, (byte)1);
+            // A ticket pays for one draw, not for ten.
+            data.CoinQuanNum = 1;
+            Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKGONE, (byte)0, (byte)1);
+            Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKGTEN, (byte)0, (byte)10);
+            Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKVIP, (byte)2, (byte)1);
+            Assert.Equal(new[] { info, tickets, draw, draw }, server.Sent());
+        }
+    }
+
+    [Fact]
+    public void SavedSettingsReplyStoresThemAndSetsTheMusicVolume()
+    {
+        Start(null);
+        BGMusicSystem music = SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem();
+        // The music object as the first track leaves it.
+        BGMusicControl control = (BGMusicControl)typeof(BaseSystem<BGMusicControl>).GetField("control", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(music);
+        typeof(BGMusicControl).GetField("m_AudioSource", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(control, Child(typeof(AudioSource)));
+        List<object[]> refreshed = Listen(GameEvent.GAMESETTING_REFRESH);
+        GameSettingData settings = DataShortcut.M_GetGameSettingData;
+        Handle(ProtocolConst.GAME_GX_SAVECONFIG_ACK, 0, (byte)80, (byte)1, (byte)0);
+        Assert.Single(refreshed);
+        Assert.Equal(80f, settings.GetBGVolume());
+        Assert.Equal(0.8f, music.GetVolume(), 3);
+        Assert.True(settings.IsForbidInvite());
+        Assert.False(settings.IsPopupTip());
+        // A refused save changes nothing.
+        Handle(ProtocolConst.GAME_GX_SAVECONFIG_ACK, 1);
+        Assert.Single(refreshed);
+        Assert.Equal(80f, settings.GetBGVolume());
+    }
+
+    [Fact]
+    public void BadgesInUseAreKeptPerPlayer()
+    {
+        Start("me");
+        BadgeTable();
+        List<object[]> acked = Listen(GameEvent.BADGE_MSG_INUSING_ACK);
+        // bob wears 21 and 11 of his three badges: (id, state, worn); kept in head-slot order.
+        Handle(ProtocolConst.RESP_BADGEINUSING_ACK, (byte)0, "bob", (byte)1, 3, 21, (byte)1, (byte)1, 12, (byte)1, (byte)0, 11, (byte)1, (byte)1);
+        // Operation 2 carries a second name before the list.
+        Handle(ProtocolConst.RESP_BADGEINUSING_ACK, (byte)0, "me", (byte)2, "other", 1, 12, (byte)1, (byte)1);
+        // A failed look-up leaves an empty detail.
+        Handle(ProtocolConst.RESP_BADGEINUSING_ACK, (byte)1, "cat");
+        GameUserData users = DataShortcut.M_UserData;
+        Assert.Equal(3, acked.Count);
+        Assert.Equal(new List<int> { 11, 21 }, users.GetBadgeDetail("bob").GetBadgesEquiped());
+        Assert.Equal(new List<int> { 12 }, users.GetMyBadgeDetail().GetBadgesEquiped());
+        Assert.Empty(users.GetBadgeDetail("cat").GetBadgesEquiped());
+    }
+
+    /// <summary>Badges 11 (upgrading to 12) and 12 shown on head slot 1, 21 on slot 2.</summary>
+    static void BadgeTable()
+    {
+        BadgeCSVData badges = Singleton<BadgeCSVData>.instance;
+        badges.Clear();
+        badges.AddInformation(11, new BadgeCSVInfo { BadgeId = 11, updateBadgeId = 12, HeadShowPos = 1 });
+        badges.AddInformation(12, new BadgeCSVInfo { BadgeId = 12, HeadShowPos = 1 });
+        badges.AddInformation(21, new BadgeCSVInfo { BadgeId = 21, HeadShowPos = 2 });
+    }
+
+    [Fact]
+    public void BadgeLoginAndCheckFillTheBadgeStore()
+    {
+        Start(null);
+        BadgeTable();
+        BadgeSystemManager manager = Singleton<BadgeSystemManager>.instance;
+        manager.Clear();
+        Handle(ProtocolConst.RESP_BADGEGETLOGIN_ACK, 2, 11, 21);
+        Assert.Equal(new Dictionary<int, int> { { 0, 11 }, { 1, 21 } }, manager.adornBadgeTable);
+        List<object[]> checkedAck = Listen(GameEvent.BADGE_CHECK_ACK);
+        // points and player values; one badge to activate (12); two owned: 11 worn, 21 not.
+        Handle(ProtocolConst.RESP_BADGECHECK_ACK, (byte)0, 40, 10, (byte)0, 1, 2, 3, 4,
+            1, 12,
+            2, 11, (byte)1, (byte)1, "", 21, (byte)0, (byte)0, "2030-01-01");
+        Assert.Single(checkedAck);
+        Assert.Equal(40, manager.badgepPoint);
+        Assert.Equal(2, manager[12].badgeState);
+        Assert.Equal("2030-01-01", manager[21].badgeTime);
+        Assert.Equal(new List<int> { 11, 21 }, manager.badgeAdornOwnList);
+    }
+
+    [Fact]
+    public void UpgradingAWornBadgeWearsItsSuccessor()
+    {
+        Start(null);
+        BadgeTable();
+        BadgeSystemManager manager = Singleton<BadgeSystemManager>.instance;
+        manager.Clear();
+        Handle(ProtocolConst.RESP_BADGEGETLOGIN_ACK, 2, 11, 21);
+        // result, points left, activated, expiry (none).
+        Assert.Equal(20, manager.badgeUpgrateAck(Reply(15005, (byte)0, 35, (byte)1, ""), 11));
+        Assert.Equal(35, manager.badgepPoint);
+        Assert.False(manager.ContainsKey(11));
+        Assert.Equal("-1", manager[12].badgeTime);
+        Assert.Equal(1, manager[12].isUsedBadge);
+        Assert.Contains(12, manager.adornBadgeArray);
+        Assert.DoesNotContain(11, manager.adornBadgeArray);
+        // A refusal passes its code back and changes nothing.
+        Assert.Equal(3, manager.badgeUpgrateAck(Reply(15005, (byte)3), 12));
+        Assert.True(manager.ContainsKey(12));
+    }
+
+    [Fact]
+    public void ActivityListRewardAndNoticeReachTheStoreAndTheMenu()
+    {
+        Start(null);
+        ActivityInfoTable activities = Singleton<ActivityInfoTable>.instance;
+        activities.Clear();
+        activities.AddInformation(1, new ActivityInformation { ID = 1, activityIds = "11;12" });
+        ActivityTaskTable tasks = Singleton<ActivityTaskTable>.instance;
+        tasks.Clear();
+        tasks.AddInformation(11, new ActivityTaskInformation { ID = 11, content = "{0}" });
+        // Task 12 is for VIP 3 and up.
+        tasks.AddInformation(12, new ActivityTaskInformation { ID = 12, content = "{0}", limitedtype = 1, limitedprep = 3 });
+        ActivityData data = DataShortcut.M_ActivityData;
+        data.InitNewFlags(string.Empty);
+        List<object[]> listed = Listen(GameEvent.ACTIVITY_GET_LIST_ACK);
+        List<object[]> rewarded = Listen(GameEvent.ACTIVITY_GET_REWARD_ACK);
+        List<object[]> notice = Listen(GameEvent.ACTIVITY_HAVE_REWARD_ACK);
+        // Activity 1 with task 11 claimable: (id, state, progress, overdue).
+        Handle(ProtocolConst.RESP_ACTIVITY_GETLIST_ACK, (byte)1, 1, (byte)1, 11, (byte)ActivityTaskState.Unreceived, 5, (byte)0);
+        Assert.Single(listed);
+        Assert.Equal(new List<int> { 11 }, data.GetTaskIDs(1));
+        Assert.True(data.GetActInfoByIndex(0).pleaseReceive);
+        // A refused claim is dropped; a granted one marks the task and the activity.
+        Handle(ProtocolConst.RESP_ACTIVITY_GETRWARD_ACK, 1, 11, (byte)2);
+        Assert.True(data.GetActTaskData(11).M_CanReceive);
+        Handle(ProtocolConst.RESP_ACTIVITY_GETRWARD_ACK, 1, 11, (byte)0);
+        Assert.Single(rewarded);
+        Assert.True(data.GetActTaskData(11).M_DoneReceive);
+        Assert.False(data.GetActInfoByIndex(0).pleaseReceive);
+        Handle(ProtocolConst.RESP_ACTIVITY_HAVEREWARD_ACK, (byte)1);
+        Assert.Equal(new object[] { (byte)1 }, Assert.Single(notice));
+    }
+
+    [Fact]
+    public void DailyTaskListKeepsKnownOpenTasksAndClaimsDropThem()
+    {
+        Start(null);
+        DailyTaskManager table = Singleton<DailyTaskManager>.instance;
+        table.Clear();
+        foreach (int id in new[] { 5, 6, 7, 8 })
+        {
+            table.AddInformation(id, new DailyTaskManager.DailyTask { ID = id, content = "{0}" });
+        }
+        DailyTaskListDataContainer list = Singleton<DailyTaskListDataContainer>.instance;
+        list.Clear();
+        new GameObject("DailyTaskNetEvent").AddComponent<DailyTaskNetEvent>();
+        // (id, progress, state): 5 in progress, 6 done, 7 claimed, 9 unknown, 8 done.
+        HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.DAILY_TASK_GET_LIST_ACK, 0, 5,
+            5, 1, (byte)1, 6, 3, (byte)2, 7, 3, (byte)3, 9, 0, (byte)1, 8, 2, (byte)2);
+        Assert.Equal(new List<int> { 6, 8, 5 }, list.keys);
+        List<string[]> claims = new List<string[]>();
+        list.onGetReward = args => claims.Add(args);
+        // Bought with diamonds: (result, id, diamonds).
+        HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.DAILY_TASK_BUY_ACK, 0, 5, 20);
+        HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.DAILY_TASK_GET_REWARD_ACK, 2);
+        Assert.Equal(new List<int> { 6, 8 }, list.keys);
+        Assert.Equal(new[] { "0", "5", "20", "True" }, claims[0]);
+        Assert.True(bool.Parse(claims[0][3]));
+        Assert.Equal(new[] { "2", "0", "0", "False" }, claims[1]);
+    }
+
+    [Fact]
+    public void EnergyIsBoughtByTierUntilTheTiersRunOut()
+    {
+        Start(null);
+        Singleton<VIPNewManager>.instance.streamReader = Table(new byte[] { 5, 5, 5 }, new object[] { 0, 0, 120 });
+        EnergyInfoManager tiers = Singleton<EnergyInfoManager>.instance;
+        tiers.Clear();
+        tiers.AddInformation(1, new EnergyInfoManager.EnergyModel { times = 1, price = 10, energy = 60 });
+        tiers.AddInformation(2, new EnergyInfoManager.EnergyModel { times = 2, price = 30, energy = 60 });
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        GameObject confirm = (GameObject)Child(typeof(GameObject));
+        confirm.SetActive(false);
+        EnergyLogic panel = View<EnergyLogic>(("ConfirmDlg", confirm), ("label1", Child(typeof(UILabel))), ("label2", Child(typeof(UILabel))),
+            ("ProgressBar", Child(typeof(UISlider))), ("LabelBar", Child(typeof(UILabel))));
+        DataShortcut.GetMyDatail().SetDiamondCash(100);
+        int vip = (int)Major.VIP_BASE;
+        // 30 energy, one tier bought today: the next costs 30.
+        HandleByName(vip + (int)VIP_BASE.VIP_GET_ENERGY_VALUE_ACK, 0, 30, 1);
+        Assert.Equal("30/120", panel.LabelBar.text);
+        panel.SendMessage("OnButtonAdd");
+        Assert.True(confirm.activeSelf);
+        Assert.EndsWith("30", panel.label1.text);
+        HandleByName(vip + (int)VIP_BASE.VIP_BUY_ENERGY_ACK, 0, 90, 30);
+        Assert.Equal(70, DataShortcut.GetMyDatail().M_DiamondCash);
+        Assert.Equal(0.75f, panel.ProgressBar.sliderValue);
+        Assert.False(confirm.activeSelf);
+        // Both tiers bought: no more offers.
+        panel.SendMessage("OnButtonAdd");
+        Assert.False(confirm.activeSelf);
+    }
+
+    [Fact]
+    public void ComposeBuysAWholeProductButNoUnpricedCondition()
+    {
+        Start(null);
+        // Product 5: condition 0 needs 3, the whole product costs 30 diamonds.
+        object[] row = new object[30];
+        row[0] = 5;
+        row[6] = 3;
+        row[29] = 30;
+        ComposeInformationManager products = Singleton<ComposeInformationManager>.instance;
+        products.Clear();
+        products.streamReader = Table(Enumerable.Repeat((byte)5, 30).ToArray(), row);
+        ComposeManager compose = Singleton<ComposeManager>.instance;
+        using (TestServer server = new TestServer())
+        {
+            // Levels 1 to 1, refresh cost and time, then product 5 in progress at 1 of 3.
+            compose.OnComposeRewardGetInfoAck(Reply(5037, 1, 1, 10, "t", 1, 5, 1, 1, 0, 0, 0, 0, 0));
+            compose.selectedProductID = 5;
+            compose.selectedConditionIndex = 0;
+            Assert.Equal(0, compose.selectedCost);
+            compose.OnComposeCompleteTaskReq();
+            compose.OnComposeCompleteAllTaskReq();
+            Assert.Equal(new[] { 5000 + (int)OTHER_BASE.COMPOSE_COMPLETE_ALL_TASK_REQ }, server.Sent());
+        }
     }
 }

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 
 // A running game for the tests: a fresh scene holding the first scene's persistent objects, fresh
@@ -83,5 +86,124 @@ static class TestGame
     static IEnumerable<object> Flatten(object[] fields)
     {
         return fields.SelectMany(f => f is object[] nested ? Flatten(nested) : new[] { f });
+    }
+
+    /// <summary>
+    /// The server stand-in in-process with the client connected and past the auth handshake (a
+    /// login request starts it), the player "me" logged in and the game's controls built; Sent()
+    /// lists the requests that reached it since. Dispose closes both.
+    /// </summary>
+    public sealed class TestServer : IDisposable
+    {
+        const int Login = 602, Marker = 99;
+        readonly GameServer.GameServer server;
+
+        public TestServer(string script = "")
+        {
+            server = new GameServer.GameServer(script);
+            server.Log = s => { };
+            server.Start(0);
+            Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, server.Port);
+            RunUntil(() => Singleton<ClientSocket>.instance.IsConnected(), true);
+            Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
+            RunUntil(() => Received().Contains(Login), true);
+            // The connect emptied the data stores: the player logs in again and, as at login, the
+            // game's controls are built.
+            UserDetail me = new UserDetail();
+            me.Init(1, "me");
+            DataShortcut.M_UserData.InitMyDetail(me);
+            SingletonBehaviour<GameMainControl>.instance.InitGameControl();
+        }
+
+        /// <summary>The requests received after the login, once a marker request sent last has
+        /// arrived (requests arrive in order).</summary>
+        public List<int> Sent()
+        {
+            Singleton<ClientSocket>.instance.SendMessage(Marker, 0);
+            RunUntil(() => Received().Contains(Marker), false);
+            List<int> sent = Received();
+            sent = sent.Skip(sent.IndexOf(Login) + 1).Where(p => p != Marker).ToList();
+            lock (server.Received) server.Received.RemoveAll(p => p == Marker);
+            return sent;
+        }
+
+        List<int> Received()
+        {
+            lock (server.Received) return server.Received.ToList();
+        }
+
+        public void Dispose()
+        {
+            Singleton<ClientSocket>.instance.Close();
+            server.Stop();
+        }
+
+        /// <summary>Waits (running frames if asked: the handshake answers on them) until done.</summary>
+        static void RunUntil(Func<bool> done, bool frames)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 5000)
+            {
+                if (frames) Engine.Frame();
+                Thread.Sleep(2);
+            }
+            Xunit.Assert.True(done());
+        }
+    }
+
+    /// <summary>
+    /// A config table as BytesReader reads it (the data/ tables hold no rows): row count, field
+    /// definitions (5 int, 2 byte, 0 string), then the rows.
+    /// </summary>
+    public static byte[] Table(byte[] defs, params object[][] rows)
+    {
+        List<byte> bytes = new List<byte>(BitConverter.GetBytes(rows.Length));
+        bytes.AddRange(BitConverter.GetBytes(defs.Length));
+        bytes.AddRange(defs);
+        foreach (object[] row in rows)
+        {
+            for (int i = 0; i < defs.Length; i++)
+            {
+                object value = i < row.Length ? row[i] : null;
+                if (defs[i] == 0)
+                {
+                    byte[] text = System.Text.Encoding.UTF8.GetBytes((string)value ?? string.Empty);
+                    bytes.AddRange(BitConverter.GetBytes(text.Length));
+                    bytes.AddRange(text);
+                }
+                else if (defs[i] == 2) bytes.Add(Convert.ToByte(value ?? 0));
+                else bytes.AddRange(BitConverter.GetBytes(Convert.ToInt32(value ?? 0)));
+            }
+        }
+        return bytes.ToArray();
+    }
+
+    /// <summary>
+    /// A view as its prefab makes it: the component on an inactive object, its serialized fields
+    /// (by name, in the class or a base class) set, then the object activated (Awake, OnEnable).
+    /// </summary>
+    public static T View<T>(params (string field, object value)[] fields) where T : Component
+    {
+        GameObject obj = new GameObject(typeof(T).Name);
+        obj.SetActive(false);
+        T view = obj.AddComponent<T>();
+        foreach ((string field, object value) in fields)
+        {
+            System.Reflection.FieldInfo info = null;
+            for (Type type = typeof(T); info == null && type != null; type = type.BaseType)
+            {
+                info = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            }
+            info.SetValue(view, value);
+        }
+        obj.SetActive(true);
+        return view;
+    }
+
+    /// <summary>A child object holding a component of the given type (a GameObject for GameObject).</summary>
+    public static object Child(Type type)
+    {
+        GameObject child = new GameObject(type.Name);
+        return type == typeof(GameObject) ? child : (object)child.AddComponent(type);
     }
 }
