@@ -626,4 +626,68 @@ public class FeaturesTests
             Assert.Equal(new[] { 5000 + (int)OTHER_BASE.COMPOSE_COMPLETE_ALL_TASK_REQ }, server.Sent());
         }
     }
+
+    /// <summary>A rank board screen as its prefab makes it: the no-rank panel and a tab (checkbox)
+    /// per board, without lists.</summary>
+    static GameObject RankView<T>() where T : StateRankBaseView
+    {
+        GameObject noRank = (GameObject)Child(typeof(GameObject));
+        List<GameObject> tabs = Enum.GetValues(typeof(StateRankData.RankListType)).Cast<object>().Select(t => ((UICheckbox)Child(typeof(UICheckbox))).gameObject).ToList();
+        View<T>(("m_NoRankPanel", noRank), ("m_CheckBox", tabs));
+        return noRank;
+    }
+
+    [Fact]
+    public void RankBoardsPageOnAndReloadWhenTheServerRefreshes()
+    {
+        Start(null);
+        using (TestServer server = new TestServer())
+        {
+            StateRankData ranks = DataShortcut.M_StateRankData;
+            int perPage = Singleton<GlobalManager>.instance.M_SuperGroupPraiseRankPerPageCount;
+            int level = (int)Major.RK_BASE + (int)RK_BASE.RK_LV_RANK_REQ, charm = level + 4;
+            GameObject noRank = RankView<StateRankView>();
+            // Page 0 of 2 (stamp 7), the player not ranked, two rows (name, member, vip, level, last).
+            object[] rows = { 2, "amy", (byte)0, (byte)1, (ushort)30, 0, "bob", (byte)0, (byte)0, (ushort)20, 0 };
+            Handle(ProtocolConst.RESP_NK_LV_ADD_ACK, 0, 2, 7, -1, rows);
+            Assert.True(noRank.activeSelf);
+            Assert.Equal("bob", ranks.GetRankInfoByIndex(StateRankData.RankSort.Total, 1).M_PlayerName);
+            // Scrolling past the middle of the page asks for the next one.
+            Hub.TriggerEvent(GameEvent.STATERANK_TOUCH_LIST_CLICK, perPage / 2);
+            Hub.TriggerEvent(GameEvent.STATERANK_TOUCH_LIST_CLICK, perPage / 2 + 1);
+            // Page 1 comes with a new stamp: the board is emptied and reloaded from page 0 up to 1.
+            Handle(ProtocolConst.RESP_NK_LV_ADD_ACK, 1, 2, 8, rows);
+            Assert.Equal(0, ranks.GetRankInfoCount(StateRankData.RankSort.Total));
+            Assert.Equal(1, ranks.TargetPage);
+            Handle(ProtocolConst.RESP_NK_LV_ADD_ACK, 0, 2, 8, -1, rows);
+            Assert.Equal(-1, ranks.TargetPage);
+            Handle(ProtocolConst.RESP_NK_LV_ADD_ACK, 1, 2, 8, rows);
+            Assert.Equal(4, ranks.GetRankInfoCount(StateRankData.RankSort.Total));
+            // A held board is drawn without asking; another board is asked for.
+            Hub.TriggerEvent(GameEvent.STATERANK_RANKTYPE_CLICK, StateRankData.RankListType.LV);
+            Hub.TriggerEvent(GameEvent.STATERANK_RANKTYPE_CLICK, StateRankData.RankListType.Charm);
+            Assert.Equal(new[] { level, level, level, level, charm }, server.Sent());
+        }
+    }
+
+    [Fact]
+    public void StarRankListsTheRowsAndThePlayersOwnRank()
+    {
+        Start(null);
+        using (TestServer server = new TestServer())
+        {
+            DataShortcut.GetMyDatail().SetAvatarStarRank(5);
+            DataShortcut.GetMyDatail().SetAvatarStar(120);
+            GameObject noRank = RankView<StarRankView>();
+            Assert.Equal(new[] { (int)Major.RK_BASE + 26 }, server.Sent());
+            // Page 0 of 0, stamp 3; rows (name, fortune, charm, stars).
+            Handle(ProtocolConst.RESP_RK_WEEK_FIRST_STAR_ACK, 0, 0, 3, 2, "amy", (byte)0, (byte)0, 300, "bob", (byte)0, (byte)0, 200);
+            StateRankData ranks = DataShortcut.M_StateRankData;
+            Assert.Equal(StateRankData.RankListType.Star, ranks.CurRankType);
+            Assert.Equal("amy", ranks.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
+            RankInfo own = ranks.GetSelfRankInfoByIndex(StateRankData.RankSort.Total, 0);
+            Assert.Equal(new[] { "5", "120" }, new[] { own.M_Top, own.M_Value });
+            Assert.False(noRank.activeSelf);
+        }
+    }
 }
