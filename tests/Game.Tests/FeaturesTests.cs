@@ -690,4 +690,73 @@ public class FeaturesTests
             Assert.False(noRank.activeSelf);
         }
     }
+
+    [Fact]
+    public void AchievementRewardPassesTheTypeToItsNextStep()
+    {
+        Start(null);
+        Singleton<ItemInformationManager>.instance.Clear();
+        Singleton<ItemInformationManager>.instance.AddInformation(1, new ItemInformationManager.ItemInformation { itemName = "gold" });
+        AchieveInformationManager table = Singleton<AchieveInformationManager>.instance;
+        table.Clear();
+        // Type 3 chains 1 (100 gold) into 2; type 4 holds 5 (50 gold).
+        table.AddInformation(1, new AchieveInformationManager.AchieveInformation { ID = 1, type = 3, rewardKey = 1, rewardValue = 100 });
+        table.AddInformation(2, new AchieveInformationManager.AchieveInformation { ID = 2, type = 3, rewardKey = 8 });
+        table.AddInformation(5, new AchieveInformationManager.AchieveInformation { ID = 5, type = 4, rewardKey = 1, rewardValue = 50 });
+        AchieveManager achievements = Singleton<AchieveManager>.instance;
+        byte completed = (byte)AchieveManager.AchieveState.Completed;
+        // (id, progress, state): both done, not claimed.
+        achievements.OnAchievementGetInfoAck(Reply(4301, 2, 1, 10, completed, 5, 3, completed));
+        Assert.Equal(1, achievements[3].unreceivedCount);
+        Assert.Equal(new List<int> { 1 }, achievements[3].achievementIDs);
+        int gold = DataShortcut.GetMyDatail().M_GoldCash;
+        // Claimed 1, next 2 in progress; claimed 5 with no next step.
+        Assert.Equal(0, achievements.OnAchievementGetRewardAck(Reply(4303, 0, 1, 2, 0, (byte)AchieveManager.AchieveState.InProgress)));
+        Assert.Equal(0, achievements.OnAchievementGetRewardAck(Reply(4303, 0, 5, 0)));
+        Assert.Equal(new List<int> { 2 }, achievements[3].achievementIDs);
+        Assert.Equal(0, achievements[3].unreceivedCount);
+        int claimed = 5;
+        Assert.True(achievements[claimed].received);
+        Assert.Equal(gold + 150, DataShortcut.GetMyDatail().M_GoldCash);
+        // A refusal changes nothing.
+        Assert.Equal(2, achievements.OnAchievementGetRewardAck(Reply(4303, 2)));
+        Assert.Equal(gold + 150, DataShortcut.GetMyDatail().M_GoldCash);
+    }
+
+    /// <summary>The tip as its prefab (Tips/Tips) makes it, under the "Prompt" root.</summary>
+    static TipsView TipView()
+    {
+        return View<TipsView>(("m_TipsName", Child(typeof(UILabel))), ("m_TipsText", Child(typeof(UILabel))), ("m_TipsBtnText", Child(typeof(UILabel))),
+            ("m_Btn", Child(typeof(UIEventListener))), ("m_Background", Child(typeof(UISlicedSprite))));
+    }
+
+    static string Text(TipsView view, string field)
+    {
+        return ((UILabel)typeof(TipsView).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view)).text;
+    }
+
+    [Fact]
+    public void ATipShowsOneAtATimeAndItsButtonCallsBack()
+    {
+        Start(null);
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        new GameObject("Prompt") { tag = "Prompt" };
+        Singleton<ItemInformationManager>.instance.Clear();
+        Singleton<ItemInformationManager>.instance.AddInformation(700, new ItemInformationManager.ItemInformation { itemName = "hat", tips = "warm", useType = 1 });
+        TipsSystem tips = SingletonBehaviour<GameMainControl>.instance.GetTipsSystem();
+        List<int> used = new List<int>();
+        tips.ShowPackageTips(700, 1, code => used.Add(code));
+        TipsView view = TipView();
+        // A second tip while one is open is dropped.
+        tips.ShowTips("other", "text");
+        Assert.Equal("hat", Text(view, "m_TipsName"));
+        Assert.Equal("warm", Text(view, "m_TipsText"));
+        Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.PANEL_NOTICE_TIP_USE_EQUIP], Text(view, "m_TipsBtnText"));
+        Hub.TriggerEvent(GameEvent.TIPS_CLICK);
+        Assert.Equal(new List<int> { 700 }, used);
+        Assert.True(view == null);
+        // Once closed, the next tip shows.
+        tips.ShowTips("other", "text");
+        Assert.Equal("other", Text(TipView(), "m_TipsName"));
+    }
 }
