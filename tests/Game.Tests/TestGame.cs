@@ -24,11 +24,14 @@ static class TestGame
     }
 
     /// <summary>
-    /// A fresh scene and empty event hubs. The asset caches are emptied too: a load that a reset
+    /// No connection, no scene load under way, a fresh scene and empty event hubs. The asset
+    /// caches are emptied too: a load that a reset
     /// stopped half way would leave its entry waiting for good.
     /// </summary>
     public static void Reset()
     {
+        Singleton<ClientSocket>.instance.Close();
+        if (!Singleton<SwitchSceneManager>.instance.IsIdle()) Singleton<SwitchSceneManager>.instance.EndLoadScene();
         Engine.Reset();
         AssetManager<GameObject>.instance.UnloadAll();
         AssetManager<TextAsset>.instance.UnloadAll();
