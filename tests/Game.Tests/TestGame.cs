@@ -80,6 +80,40 @@ static class TestGame
         return seen;
     }
 
+    /// <summary>
+    /// The server stand-in in-process (replying by script) with ClientSocket connected to it and
+    /// logged in, so that requests go out; the caller closes the socket and stops the server.
+    /// </summary>
+    public static GameServer.GameServer ConnectServer(string script = "")
+    {
+        GameServer.GameServer server = new GameServer.GameServer(script);
+        server.Log = s => { };
+        server.Start(0);
+        Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, server.Port);
+        RunUntil(() => Singleton<ClientSocket>.instance.IsConnected());
+        Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
+        RunUntil(() => Received(server, 602));
+        return server;
+    }
+
+    /// <summary>Whether the server has received a request of this protocol.</summary>
+    public static bool Received(GameServer.GameServer server, int protocol)
+    {
+        lock (server.Received) return server.Received.Contains(protocol);
+    }
+
+    /// <summary>Runs frames in real time (the socket works on its own threads) until done, at most 5 s.</summary>
+    public static bool RunUntil(System.Func<bool> done)
+    {
+        System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && watch.ElapsedMilliseconds < 5000)
+        {
+            Engine.Frame();
+            System.Threading.Thread.Sleep(2);
+        }
+        return done();
+    }
+
     static IEnumerable<object> Flatten(object[] fields)
     {
         return fields.SelectMany(f => f is object[] nested ? Flatten(nested) : new[] { f });
