@@ -37,6 +37,7 @@ public class MarryControl : BaseViewControl<MarryReqDialogView>
         AddCustomerEvent(GameEvent.MARRIAGE_SHOWINVITE, ShowMarryInvite);
         AddCustomerEvent(GameEvent.MARRIAGE_GETINVITE_JOINROOM, JoinToInviteRoom);
         AddCustomerEvent(GameEvent.MARRIAGE_CANCEL, CancelMarry);
+        AddCustomerEvent(GameEvent.MARRIAGE_BUYLOVELETTER, objs => MarryMessage.MARRY_BUYLOVELETTER());
     }
 
     // 初始化View

@@ -46,6 +46,8 @@ namespace GameServer
 		public int Port { get; private set; }
 		/// <summary>Each request protocol received, in order (after the handshake's own).</summary>
 		public List<int> Received { get; } = new List<int>();
+		/// <summary>Each request received, in order, with its fields (locked with Received).</summary>
+		public List<KeyValuePair<int, byte[]>> Requests { get; } = new List<KeyValuePair<int, byte[]>>();
 		public Action<string> Log = s => Console.WriteLine("[GameServer] " + s);
 
 		public GameServer(string scriptText)
@@ -125,7 +127,7 @@ namespace GameServer
 					}
 					else
 					{
-						lock (Received) Received.Add(protocol);
+						lock (Received) { Received.Add(protocol); Requests.Add(new KeyValuePair<int, byte[]>(protocol, fields)); }
 						Log("request " + protocol);
 						SendAll(stream, protocol.ToString(CultureInfo.InvariantCulture));
 					}

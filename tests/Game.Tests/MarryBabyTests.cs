@@ -7,11 +7,16 @@ using Xunit;
 
 // Marriage, wedding room, rings, commemoratives, divorce, baby, wish tree and garden: the replies
 // the server sends, fed through the handlers the game routes them to.
-public class MarryBabyTests
+public class MarryBabyTests : System.IDisposable
 {
     public MarryBabyTests()
     {
         Start();
+    }
+
+    public void Dispose()
+    {
+        Offline();
     }
 
     // A config table as BytesReader reads it (the data/ tables hold no rows): row count, field
@@ -299,6 +304,57 @@ public class MarryBabyTests
         garden.backpackContentsTime = new GameObject("Times").AddComponent<GridStringContents>();
         go.SetActive(true);
         return garden;
+    }
+
+    // ---- what the jobs send (the server stand-in in-process) ----
+
+    static void Single(List<KeyValuePair<int, byte[]>> sent, int protocol, byte[] fields)
+    {
+        KeyValuePair<int, byte[]> request = Assert.Single(sent);
+        Assert.Equal(protocol, request.Key);
+        Assert.Equal(fields, request.Value);
+    }
+
+    [Fact]
+    public void ProposeAndCancelSendTheReceiversName()
+    {
+        Online();
+        const int propose = 57000 + SUBCODE._0_MARRY_ALLOWMARRY_REQ;
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_ON_MARRYBUTTONCLICK, "her")), propose, Fields((byte)0, (byte)0, "her"));
+        // The proposer's waiting panel cancels with its own name; the request names the receiver.
+        Handle(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 0, (byte)0, "her");
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_CANELREQUEST, "me")), propose, Fields((byte)1, (byte)0, "her"));
+    }
+
+    [Fact]
+    public void ReceivedProposalIsAcceptedOrRefusedWithTheShield()
+    {
+        const int propose = 57000 + SUBCODE._0_MARRY_ALLOWMARRY_REQ;
+        Online();
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        new GameObject("CourtShipDialogTrigger").AddComponent<MarryReqDialogView>();
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_ALLOWREQUEST, "him")), propose, Fields((byte)2, (byte)0, "him"));
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_CANCELREQUEST, "him", 1)), propose, Fields((byte)3, (byte)1, "him"));
+    }
+
+    [Fact]
+    public void LoveBookIsBoughtAndTheProposalSentAgain()
+    {
+        Online();
+        DataShortcut.GetMyDatail().SetDiamondCash(100);
+        Handle(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 9, (byte)0, "her");
+        GameObject spend = new GameObject("PanelSpendItem");
+        spend.AddComponent<MarrySpendItemView>().lblInfo = spend.AddComponent<UILabel>();
+        Single(Sent(() => spend.SendMessage("Spend")), 57000 + SUBCODE._2_MARRY_BUYLOVELETTER, Fields());
+        Single(Sent(() => Handle(ProtocolConst.RESP_MARRY_BUYLOVELETTER_ACK, 0)), 57000 + SUBCODE._0_MARRY_ALLOWMARRY_REQ, Fields((byte)0, (byte)0, "her"));
+    }
+
+    [Fact]
+    public void InvitationJoinsTheWeddingRoom()
+    {
+        Online();
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_GETINVITE_JOINROOM, 1203, "pw")),
+            (int)Major.RM_BASE + (int)RM_BASE.RM_INTO_REQ, Fields(1203, "pw"));
     }
 
     // ---- rules ----

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 
 // A running game for the tests: a fresh scene holding the first scene's persistent objects, fresh
@@ -26,6 +29,7 @@ static class TestGame
     /// </summary>
     public static void Reset()
     {
+        Offline();
         Engine.Reset();
         AssetManager<GameObject>.instance.UnloadAll();
         AssetManager<TextAsset>.instance.UnloadAll();
@@ -78,6 +82,70 @@ static class TestGame
         List<object[]> seen = new List<object[]>();
         Hub.AddEventHandler(gameEvent, args => seen.Add(args));
         return seen;
+    }
+
+    /// <summary>Runs frames in real time (the socket works on its own threads) until done, for up to
+    /// five seconds.</summary>
+    public static bool RunUntil(Func<bool> done)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!done() && watch.ElapsedMilliseconds < 5000)
+        {
+            Engine.Frame();
+            Thread.Sleep(2);
+        }
+        return done();
+    }
+
+    static GameServer.GameServer s_Server;
+
+    /// <summary>
+    /// Online with the server stand-in in-process: the client connects (which, as in the game, clears
+    /// the data stores and the in-game controls) and sends a login request (which completes the auth
+    /// handshake); then the in-game controls are made as after login and the player logged in again.
+    /// </summary>
+    public static void Online(string nick = "me")
+    {
+        Offline();
+        s_Server = new GameServer.GameServer(string.Empty);
+        s_Server.Log = s => { };
+        s_Server.Start(0);
+        Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, s_Server.Port);
+        RunUntil(() => Singleton<ClientSocket>.instance.IsConnected());
+        Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
+        RunUntil(() => { lock (s_Server.Received) return s_Server.Received.Contains(602); });
+        SingletonBehaviour<GameMainControl>.instance.InitGameControl();
+        UserDetail me = new UserDetail();
+        me.Init(1, nick);
+        DataShortcut.M_UserData.InitMyDetail(me);
+    }
+
+    public static void Offline()
+    {
+        if (s_Server == null) return;
+        Singleton<ClientSocket>.instance.Close();
+        s_Server.Stop();
+        s_Server = null;
+    }
+
+    /// <summary>
+    /// What a job sends once Online: the requests (protocol, fields) that reached the server stand-in
+    /// before a closing marker request (protocol 1) sent after the job.
+    /// </summary>
+    public static List<KeyValuePair<int, byte[]>> Sent(Action job)
+    {
+        int before;
+        lock (s_Server.Received) before = s_Server.Requests.Count;
+        job();
+        Singleton<ClientSocket>.instance.SendMessage(1, 0);
+        RunUntil(() => { lock (s_Server.Received) return s_Server.Requests.Skip(before).Any(r => r.Key == 1); });
+        lock (s_Server.Received) return s_Server.Requests.Skip(before).TakeWhile(r => r.Key != 1).ToList();
+    }
+
+    /// <summary>Request fields as the client writes them, to compare with what Sent gives.</summary>
+    public static byte[] Fields(params object[] fields)
+    {
+        return GameServer.GameServer.Encode(0, fields.ToList()).Skip(8).ToArray();
     }
 
     static IEnumerable<object> Flatten(object[] fields)
