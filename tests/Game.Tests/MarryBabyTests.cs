@@ -357,6 +357,62 @@ public class MarryBabyTests : System.IDisposable
             (int)Major.RM_BASE + (int)RM_BASE.RM_INTO_REQ, Fields(1203, "pw"));
     }
 
+    /// <summary>A view loaded from its prefab file under tests/Game.Tests/Prefabs and put in the scene
+    /// (its Start runs on the next frame).</summary>
+    static T View<T>(string prefab) where T : Component
+    {
+        string path = Path.GetRelativePath(Application.DataRoot, Path.Combine(Application.DataRoot, "..", "tests", "Game.Tests", "Prefabs", prefab + ".prefab"));
+        return ((GameObject)Object.Instantiate(Resources.LoadAssetAtPath<GameObject>(path))).GetComponent<T>();
+    }
+
+    /// <summary>The wedding room view open on a four-slot wedding room with this player in slot 0.</summary>
+    static StateWedding WeddingRoom()
+    {
+        RoomData room = DataShortcut.M_RoomData;
+        room.SetRoomBaseInfo((byte)ROOM_TYPE.WEDDING, 7, "wedding", 0);
+        room.SetRoomLimit(4);
+        StateWedding view = View<StateWedding>("StateWedding");
+        Engine.Frame();
+        return view;
+    }
+
+    [Fact]
+    public void WeddingRoomSendsStartWishSlotAndInviteRequests()
+    {
+        Online();
+        WeddingRoom();
+        List<KeyValuePair<int, byte[]>> sent = Sent(() =>
+        {
+            Hub.TriggerEvent(GameEvent.WEDDING_MASTER_START);
+            Hub.TriggerEvent(GameEvent.WEDDING_BUYITEM, 4321);
+            Hub.TriggerEvent(GameEvent.WEDDING_PULLIN, 2, "guest");
+            Hub.TriggerEvent(GameEvent.WEDDING_PULLOUT, 99, "guest");
+            Hub.TriggerEvent(GameEvent.WEDDING_SEND_INVTE, "friend");
+        });
+        Assert.Equal(new[] { 57000 + (int)MARRY_SYS_BASE.MR_START_MARRY_REQ, 57000 + (int)MARRY_SYS_BASE.MR_USEITEM_REQ,
+            57000 + (int)MARRY_SYS_BASE.MR_PULLIN_REQ, 57000 + (int)MARRY_SYS_BASE.MR_PULLIN_REQ, (int)Major.XG_BASE + (int)XG_BASE.XG_INVITE_REQ },
+            sent.ConvertAll(r => r.Key).ToArray());
+        Assert.Equal(Fields(4321), sent[1].Value);
+        Assert.Equal(Fields((byte)2, "guest"), sent[2].Value);
+        Assert.Equal(Fields((byte)99, "guest"), sent[3].Value);
+        Assert.Equal(Fields("friend"), sent[4].Value);
+    }
+
+    [Fact]
+    public void WeddingCountdownShowsTheSecondsLeftAndAsksToEndIt()
+    {
+        Online();
+        StateWedding view = WeddingRoom();
+        Hub.TriggerEvent(GameEvent.WEDDING_BEGIN_COUNTDOWN, 3);
+        Engine.Frame();
+        Assert.True(view.transform.Find("m_CountDownNode").gameObject.activeSelf);
+        Assert.Equal("2", view.transform.Find("m_LabelCountDown").GetComponent<UILabel>().text);
+        // Under a second left the room asks the server to end the countdown, once.
+        List<KeyValuePair<int, byte[]>> sent = Sent(() => { for (int i = 0; i < 150; i++) Engine.Frame(); });
+        Assert.Equal(57000 + (int)MARRY_SYS_BASE.MR_TIME_OVER_REQ, Assert.Single(sent).Key);
+        Assert.Equal("0", view.transform.Find("m_LabelCountDown").GetComponent<UILabel>().text);
+    }
+
     // ---- rules ----
 
     [Fact]
