@@ -413,6 +413,33 @@ public class MarryBabyTests : System.IDisposable
         Assert.Equal("0", view.transform.Find("m_LabelCountDown").GetComponent<UILabel>().text);
     }
 
+    [Fact]
+    public void CommemorativesAskForTheFirstPageAndTheNextPastHalfway()
+    {
+        Online();
+        const int record = 57000 + 20;
+        WeddingCommemorativeView view = null;
+        Single(Sent(() => view = View<WeddingCommemorativeView>("WeddingCommemorativeView")), record, Fields(0));
+        Engine.Frame();
+        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 2, 1, "2015-02-14", "hall", 4, "a", 0, "b", 1, "c", 0, "d", 1);
+        UIDataView rows = view.transform.Find("m_dataview").GetComponent<UIDataView>();
+        // Page 1 of 2, 4 a page: rows past 1*4/2 ask for page 2; the last page asks for none.
+        Assert.Empty(Sent(() => rows.ItemTouched(0, 2, string.Empty)));
+        Single(Sent(() => rows.ItemTouched(0, 3, string.Empty)), record, Fields(2));
+        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 2, 2, "2015-02-14", "hall", 0);
+        Assert.Empty(Sent(() => rows.ItemTouched(0, 7, string.Empty)));
+    }
+
+    [Fact]
+    public void BabyShopExchangeSendsTheProductAndItsCount()
+    {
+        Online();
+        Singleton<BabyShopMangager>.instance.Clear();
+        Singleton<BabyShopMangager>.instance.AddInformation(6001, new BabyShopMangager.BabyShopGoodInfo { ProductID = 6001, ItemCount = 2 });
+        Single(Sent(() => Singleton<BabyShopMangager>.instance.OnClickCharge(6001)),
+            (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_SHOPBUY_REQ, Fields(6001, 2));
+    }
+
     // ---- rules ----
 
     [Fact]
