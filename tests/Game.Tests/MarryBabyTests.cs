@@ -371,8 +371,10 @@ public class MarryBabyTests : System.IDisposable
         RoomData room = DataShortcut.M_RoomData;
         room.SetRoomBaseInfo((byte)ROOM_TYPE.WEDDING, 7, "wedding", 0);
         room.SetRoomLimit(4);
-        StateWedding view = View<StateWedding>("StateWedding");
-        Engine.Frame();
+        StateWedding view = null;
+        // Opened, the room asks for its talk path.
+        Assert.Single(Sent(() => { view = View<StateWedding>("StateWedding"); Engine.Frame(); }),
+            r => r.Key == (int)Major.RM_BASE + (int)RM_BASE.RM_TALK_PATH_REQ);
         return view;
     }
 
@@ -407,9 +409,10 @@ public class MarryBabyTests : System.IDisposable
         Engine.Frame();
         Assert.True(view.transform.Find("m_CountDownNode").gameObject.activeSelf);
         Assert.Equal("2", view.transform.Find("m_LabelCountDown").GetComponent<UILabel>().text);
-        // Under a second left the room asks the server to end the countdown, once.
+        // Under a second left the room asks the server to end the countdown, once (the game's own
+        // timed requests may go out in these frames too).
         List<KeyValuePair<int, byte[]>> sent = Sent(() => { for (int i = 0; i < 150; i++) Engine.Frame(); });
-        Assert.Equal(57000 + (int)MARRY_SYS_BASE.MR_TIME_OVER_REQ, Assert.Single(sent).Key);
+        Assert.Single(sent, r => r.Key == 57000 + (int)MARRY_SYS_BASE.MR_TIME_OVER_REQ);
         Assert.Equal("0", view.transform.Find("m_LabelCountDown").GetComponent<UILabel>().text);
     }
 

@@ -118,6 +118,8 @@ static class TestGame
         UserDetail me = new UserDetail();
         me.Init(1, nick);
         DataShortcut.M_UserData.InitMyDetail(me);
+        // What the game sent on its own so far has arrived before Sent counts.
+        Sent(() => { });
     }
 
     public static void Offline()
@@ -126,6 +128,9 @@ static class TestGame
         Singleton<ClientSocket>.instance.Close();
         s_Server.Stop();
         s_Server = null;
+        // The closed socket's pending receive ends on a pool thread and calls Close on whatever
+        // socket the client then holds: let it end before the next connection is made.
+        Thread.Sleep(50);
     }
 
     /// <summary>
