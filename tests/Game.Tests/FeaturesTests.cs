@@ -8,8 +8,19 @@ using Xunit;
 
 // The feature screens' jobs (ladder, wheel, capsules, rift, ranks, tasks, guide, …) through the
 // replies GameMessageControl routes and the controls the views talk to, then the rules they rest on.
-public class FeaturesTests
+public class FeaturesTests : IDisposable
 {
+    public void Dispose()
+    {
+        Offline();
+    }
+
+    /// <summary>The protocols of the requests a job sends once Online, in order.</summary>
+    static int[] Protocols(Action job)
+    {
+        return Sent(job).Select(r => r.Key).ToArray();
+    }
+
     /// <summary>
     /// The ladder tables in data/ hold no rows: season 3 (single, running from yesterday for ten
     /// days, season 4 announced) and levels 1-3 from 0, 100 and 200 points.
@@ -347,17 +358,18 @@ public class FeaturesTests
     public void LadderTeamSceneStartsAndStopsMatchingAndLeaves()
     {
         Start(null);
-        using (TestServer server = new TestServer())
+        Online();
+        int[] sent = Protocols(() =>
         {
             // The scene's HUD opens its control (here without its widgets), then its buttons.
             Hub.TriggerEvent(GameEvent.LADDER_HUD_OPEN, new object[] { null });
             Hub.TriggerEvent(GameEvent.LADDER_START_MATCHING, true);
             Hub.TriggerEvent(GameEvent.LADDER_START_MATCHING, false);
             Hub.TriggerEvent(GameEvent.LADDER_LEAVE_TEAM);
-            int ladder = (int)Major.LM_BASE;
-            Assert.Equal(new[] { ladder + (int)LM_BASE.LM_START_MATCH_REQ, ladder + (int)LM_BASE.LM_STOP_MATCH_REQ, ladder + (int)LM_BASE.LM_TEAM_LEAVE_REQ },
-                server.Sent());
-        }
+        });
+        int ladder = (int)Major.LM_BASE;
+        Assert.Equal(new[] { ladder + (int)LM_BASE.LM_START_MATCH_REQ, ladder + (int)LM_BASE.LM_STOP_MATCH_REQ, ladder + (int)LM_BASE.LM_TEAM_LEAVE_REQ },
+            sent);
     }
 
     [Fact]
@@ -367,38 +379,45 @@ public class FeaturesTests
         LadderTables();
         Singleton<ItemInformationManager>.instance.Clear();
         Singleton<ItemInformationManager>.instance.AddInformation(1, new ItemInformationManager.ItemInformation { itemName = "gold" });
-        using (TestServer server = new TestServer())
+        Online();
+        LadderIntroView view = null;
+        int[] sent = Protocols(() =>
         {
             // Season 3 with its prize waiting.
             DataShortcut.M_LadderData.UpdateCurSeasonInfo(0, 1, 2, 150, 7, 3, 0, 0, 40, 0, 1, 0, 0, 3);
-            LadderIntroView view = View<LadderIntroView>(("m_seasonRewardUI", Child(typeof(GameObject))), ("m_RewardButtonEft", Child(typeof(Animation))));
+            view = View<LadderIntroView>(("m_seasonRewardUI", Child(typeof(GameObject))), ("m_RewardButtonEft", Child(typeof(Animation))));
             Hub.TriggerEvent(GameEvent.LADDER_INTRO_CLICK_SEASONPRIZE);
             Hub.TriggerEvent(GameEvent.LADDER_INTRO_CLICK_SEASONPRIZE);
-            int startView = (int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ, reward = (int)Major.LM_BASE + (int)LM_BASE.LM_REWARD_REQ;
-            // The screen asks for the season, the first click claims, the second shows the list.
-            Assert.Equal(new[] { startView, reward }, server.Sent());
-            Assert.True(view.m_seasonRewardUI.activeSelf);
+        });
+        int startView = (int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ, reward = (int)Major.LM_BASE + (int)LM_BASE.LM_REWARD_REQ;
+        // The screen asks for the season, the first click claims, the second shows the list.
+        Assert.Equal(new[] { startView, reward }, sent);
+        Assert.True(view.m_seasonRewardUI.activeSelf);
+        sent = Protocols(() =>
+        {
             int gold = DataShortcut.GetMyDatail().M_GoldCash;
             // 500 gold (type 0, item 1).
             Handle(ProtocolConst.RESP_LM_REWARD_ACK, 0, 1, 0, 1, 500);
             Assert.Equal(gold + 500, DataShortcut.GetMyDatail().M_GoldCash);
             Hub.TriggerEvent(GameEvent.LADDER_INTRO_CLICK_SEASONPRIZE);
-            Assert.Equal(new[] { startView, reward, reward }, server.Sent());
-        }
+        });
+        // Once the prize has come, the next click claims again.
+        Assert.Equal(new[] { reward }, sent);
     }
 
     [Fact]
     public void CapsuleScreenAsksForPricesAndTicketsAndChecksTheBalance()
     {
         Start(null);
-        using (TestServer server = new TestServer())
-        {
-            NiuDanData data = DataShortcut.M_NiuDanData;
+        Online();
+        NiuDanData data = DataShortcut.M_NiuDanData;
+        int lottery = (int)Major.LOTTERY_BASE, info = lottery + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_INFO_REQ,
+            tickets = lottery + (int)LOTTERY_BASE.LOTTERY_GET_EGG_QUAN_REQ, draw = lottery + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_EGG_PRIZE_REQ;
+        Assert.Equal(new[] { info, tickets }, Protocols(() =>
             View<NiuDanView>(("m_data", data), ("M_GameObj", Enumerable.Range(0, 8).Select(i => (GameObject)Child(typeof(GameObject))).ToArray()),
-                ("m_RewardBlackBgTw", Child(typeof(TweenAlpha))), ("m_RewardBlackBgBoxColl", Child(typeof(BoxCollider))));
-            int lottery = (int)Major.LOTTERY_BASE, info = lottery + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_INFO_REQ,
-                tickets = lottery + (int)LOTTERY_BASE.LOTTERY_GET_EGG_QUAN_REQ, draw = lottery + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_EGG_PRIZE_REQ;
-            Assert.Equal(new[] { info, tickets }, server.Sent());
+                ("m_RewardBlackBgTw", Child(typeof(TweenAlpha))), ("m_RewardBlackBgBoxColl", Child(typeof(BoxCollider))))));
+        int[] sent = Protocols(() =>
+        {
             // 50 gold and 30 diamonds; a coin draw costs 100, a VIP draw 30; the free draw waits.
             DataShortcut.GetMyDatail().SetGoldCash(50);
             DataShortcut.GetMyDatail().SetDiamondCash(30);
@@ -412,8 +431,8 @@ public class FeaturesTests
             Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKGONE, (byte)0, (byte)1);
             Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKGTEN, (byte)0, (byte)10);
             Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKVIP, (byte)2, (byte)1);
-            Assert.Equal(new[] { info, tickets, draw, draw }, server.Sent());
-        }
+        });
+        Assert.Equal(new[] { draw, draw }, sent);
     }
 
     [Fact]
@@ -614,7 +633,8 @@ public class FeaturesTests
         products.Clear();
         products.streamReader = Table(Enumerable.Repeat((byte)5, 30).ToArray(), row);
         ComposeManager compose = Singleton<ComposeManager>.instance;
-        using (TestServer server = new TestServer())
+        Online();
+        int[] sent = Protocols(() =>
         {
             // Levels 1 to 1, refresh cost and time, then product 5 in progress at 1 of 3.
             compose.OnComposeRewardGetInfoAck(Reply(5037, 1, 1, 10, "t", 1, 5, 1, 1, 0, 0, 0, 0, 0));
@@ -623,8 +643,8 @@ public class FeaturesTests
             Assert.Equal(0, compose.selectedCost);
             compose.OnComposeCompleteTaskReq();
             compose.OnComposeCompleteAllTaskReq();
-            Assert.Equal(new[] { 5000 + (int)OTHER_BASE.COMPOSE_COMPLETE_ALL_TASK_REQ }, server.Sent());
-        }
+        });
+        Assert.Equal(new[] { 5000 + (int)OTHER_BASE.COMPOSE_COMPLETE_ALL_TASK_REQ }, sent);
     }
 
     /// <summary>A rank board screen as its prefab makes it: the no-rank panel and a tab (checkbox)
@@ -641,11 +661,12 @@ public class FeaturesTests
     public void RankBoardsPageOnAndReloadWhenTheServerRefreshes()
     {
         Start(null);
-        using (TestServer server = new TestServer())
+        Online();
+        StateRankData ranks = DataShortcut.M_StateRankData;
+        int perPage = Singleton<GlobalManager>.instance.M_SuperGroupPraiseRankPerPageCount;
+        int level = (int)Major.RK_BASE + (int)RK_BASE.RK_LV_RANK_REQ, charm = level + 4;
+        int[] sent = Protocols(() =>
         {
-            StateRankData ranks = DataShortcut.M_StateRankData;
-            int perPage = Singleton<GlobalManager>.instance.M_SuperGroupPraiseRankPerPageCount;
-            int level = (int)Major.RK_BASE + (int)RK_BASE.RK_LV_RANK_REQ, charm = level + 4;
             GameObject noRank = RankView<StateRankView>();
             // Page 0 of 2 (stamp 7), the player not ranked, two rows (name, member, vip, level, last).
             object[] rows = { 2, "amy", (byte)0, (byte)1, (ushort)30, 0, "bob", (byte)0, (byte)0, (ushort)20, 0 };
@@ -666,29 +687,30 @@ public class FeaturesTests
             // A held board is drawn without asking; another board is asked for.
             Hub.TriggerEvent(GameEvent.STATERANK_RANKTYPE_CLICK, StateRankData.RankListType.LV);
             Hub.TriggerEvent(GameEvent.STATERANK_RANKTYPE_CLICK, StateRankData.RankListType.Charm);
-            Assert.Equal(new[] { level, level, level, level, charm }, server.Sent());
-        }
+        });
+        Assert.Equal(new[] { level, level, level, level, charm }, sent);
     }
 
     [Fact]
     public void StarRankListsTheRowsAndThePlayersOwnRank()
     {
         Start(null);
-        using (TestServer server = new TestServer())
+        Online();
+        GameObject noRank = null;
+        Assert.Equal(new[] { (int)Major.RK_BASE + 26 }, Protocols(() =>
         {
             DataShortcut.GetMyDatail().SetAvatarStarRank(5);
             DataShortcut.GetMyDatail().SetAvatarStar(120);
-            GameObject noRank = RankView<StarRankView>();
-            Assert.Equal(new[] { (int)Major.RK_BASE + 26 }, server.Sent());
-            // Page 0 of 0, stamp 3; rows (name, fortune, charm, stars).
-            Handle(ProtocolConst.RESP_RK_WEEK_FIRST_STAR_ACK, 0, 0, 3, 2, "amy", (byte)0, (byte)0, 300, "bob", (byte)0, (byte)0, 200);
-            StateRankData ranks = DataShortcut.M_StateRankData;
-            Assert.Equal(StateRankData.RankListType.Star, ranks.CurRankType);
-            Assert.Equal("amy", ranks.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
-            RankInfo own = ranks.GetSelfRankInfoByIndex(StateRankData.RankSort.Total, 0);
-            Assert.Equal(new[] { "5", "120" }, new[] { own.M_Top, own.M_Value });
-            Assert.False(noRank.activeSelf);
-        }
+            noRank = RankView<StarRankView>();
+        }));
+        // Page 0 of 0, stamp 3; rows (name, fortune, charm, stars).
+        Handle(ProtocolConst.RESP_RK_WEEK_FIRST_STAR_ACK, 0, 0, 3, 2, "amy", (byte)0, (byte)0, 300, "bob", (byte)0, (byte)0, 200);
+        StateRankData ranks = DataShortcut.M_StateRankData;
+        Assert.Equal(StateRankData.RankListType.Star, ranks.CurRankType);
+        Assert.Equal("amy", ranks.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
+        RankInfo own = ranks.GetSelfRankInfoByIndex(StateRankData.RankSort.Total, 0);
+        Assert.Equal(new[] { "5", "120" }, new[] { own.M_Top, own.M_Value });
+        Assert.False(noRank.activeSelf);
     }
 
     [Fact]

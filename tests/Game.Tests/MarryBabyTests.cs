@@ -7,11 +7,16 @@ using Xunit;
 
 // Marriage, wedding room, rings, commemoratives, divorce, baby, wish tree and garden: the replies
 // the server sends, fed through the handlers the game routes them to.
-public class MarryBabyTests
+public class MarryBabyTests : System.IDisposable
 {
     public MarryBabyTests()
     {
         Start();
+    }
+
+    public void Dispose()
+    {
+        Offline();
     }
 
     // A config table as BytesReader reads it (the data/ tables hold no rows): row count, field
@@ -299,6 +304,143 @@ public class MarryBabyTests
         garden.backpackContentsTime = new GameObject("Times").AddComponent<GridStringContents>();
         go.SetActive(true);
         return garden;
+    }
+
+    // ---- what the jobs send (the server stand-in in-process) ----
+
+    static void Single(List<KeyValuePair<int, byte[]>> sent, int protocol, byte[] fields)
+    {
+        KeyValuePair<int, byte[]> request = Assert.Single(sent);
+        Assert.Equal(protocol, request.Key);
+        Assert.Equal(fields, request.Value);
+    }
+
+    [Fact]
+    public void ProposeAndCancelSendTheReceiversName()
+    {
+        Online();
+        const int propose = 57000 + SUBCODE._0_MARRY_ALLOWMARRY_REQ;
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_ON_MARRYBUTTONCLICK, "her")), propose, Fields((byte)0, (byte)0, "her"));
+        // The proposer's waiting panel cancels with its own name; the request names the receiver.
+        Handle(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 0, (byte)0, "her");
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_CANELREQUEST, "me")), propose, Fields((byte)1, (byte)0, "her"));
+    }
+
+    [Fact]
+    public void ReceivedProposalIsAcceptedOrRefusedWithTheShield()
+    {
+        const int propose = 57000 + SUBCODE._0_MARRY_ALLOWMARRY_REQ;
+        Online();
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        new GameObject("CourtShipDialogTrigger").AddComponent<MarryReqDialogView>();
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_ALLOWREQUEST, "him")), propose, Fields((byte)2, (byte)0, "him"));
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_CANCELREQUEST, "him", 1)), propose, Fields((byte)3, (byte)1, "him"));
+    }
+
+    [Fact]
+    public void LoveBookIsBoughtAndTheProposalSentAgain()
+    {
+        Online();
+        DataShortcut.GetMyDatail().SetDiamondCash(100);
+        Handle(ProtocolConst.RESP_MARRY_GETINVITE_ACK, 9, (byte)0, "her");
+        GameObject spend = new GameObject("PanelSpendItem");
+        spend.AddComponent<MarrySpendItemView>().lblInfo = spend.AddComponent<UILabel>();
+        Single(Sent(() => spend.SendMessage("Spend")), 57000 + SUBCODE._2_MARRY_BUYLOVELETTER, Fields());
+        Single(Sent(() => Handle(ProtocolConst.RESP_MARRY_BUYLOVELETTER_ACK, 0)), 57000 + SUBCODE._0_MARRY_ALLOWMARRY_REQ, Fields((byte)0, (byte)0, "her"));
+    }
+
+    [Fact]
+    public void InvitationJoinsTheWeddingRoom()
+    {
+        Online();
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_GETINVITE_JOINROOM, 1203, "pw")),
+            (int)Major.RM_BASE + (int)RM_BASE.RM_INTO_REQ, Fields(1203, "pw"));
+    }
+
+    /// <summary>A view loaded from its prefab file under tests/Game.Tests/Prefabs and put in the scene
+    /// (its Start runs on the next frame).</summary>
+    static T View<T>(string prefab) where T : Component
+    {
+        string path = Path.GetRelativePath(Application.DataRoot, Path.Combine(Application.DataRoot, "..", "tests", "Game.Tests", "Prefabs", prefab + ".prefab"));
+        return ((GameObject)Object.Instantiate(Resources.LoadAssetAtPath<GameObject>(path))).GetComponent<T>();
+    }
+
+    /// <summary>The wedding room view open on a four-slot wedding room with this player in slot 0.</summary>
+    static StateWedding WeddingRoom()
+    {
+        RoomData room = DataShortcut.M_RoomData;
+        room.SetRoomBaseInfo((byte)ROOM_TYPE.WEDDING, 7, "wedding", 0);
+        room.SetRoomLimit(4);
+        StateWedding view = null;
+        // Opened, the room asks for its talk path.
+        Assert.Single(Sent(() => { view = View<StateWedding>("StateWedding"); Engine.Frame(); }),
+            r => r.Key == (int)Major.RM_BASE + (int)RM_BASE.RM_TALK_PATH_REQ);
+        return view;
+    }
+
+    [Fact]
+    public void WeddingRoomSendsStartWishSlotAndInviteRequests()
+    {
+        Online();
+        WeddingRoom();
+        List<KeyValuePair<int, byte[]>> sent = Sent(() =>
+        {
+            Hub.TriggerEvent(GameEvent.WEDDING_MASTER_START);
+            Hub.TriggerEvent(GameEvent.WEDDING_BUYITEM, 4321);
+            Hub.TriggerEvent(GameEvent.WEDDING_PULLIN, 2, "guest");
+            Hub.TriggerEvent(GameEvent.WEDDING_PULLOUT, 99, "guest");
+            Hub.TriggerEvent(GameEvent.WEDDING_SEND_INVTE, "friend");
+        });
+        Assert.Equal(new[] { 57000 + (int)MARRY_SYS_BASE.MR_START_MARRY_REQ, 57000 + (int)MARRY_SYS_BASE.MR_USEITEM_REQ,
+            57000 + (int)MARRY_SYS_BASE.MR_PULLIN_REQ, 57000 + (int)MARRY_SYS_BASE.MR_PULLIN_REQ, (int)Major.XG_BASE + (int)XG_BASE.XG_INVITE_REQ },
+            sent.ConvertAll(r => r.Key).ToArray());
+        Assert.Equal(Fields(4321), sent[1].Value);
+        Assert.Equal(Fields((byte)2, "guest"), sent[2].Value);
+        Assert.Equal(Fields((byte)99, "guest"), sent[3].Value);
+        Assert.Equal(Fields("friend"), sent[4].Value);
+    }
+
+    [Fact]
+    public void WeddingCountdownShowsTheSecondsLeftAndAsksToEndIt()
+    {
+        Online();
+        StateWedding view = WeddingRoom();
+        Hub.TriggerEvent(GameEvent.WEDDING_BEGIN_COUNTDOWN, 3);
+        Engine.Frame();
+        Assert.True(view.transform.Find("m_CountDownNode").gameObject.activeSelf);
+        Assert.Equal("2", view.transform.Find("m_LabelCountDown").GetComponent<UILabel>().text);
+        // Under a second left the room asks the server to end the countdown, once (the game's own
+        // timed requests may go out in these frames too).
+        List<KeyValuePair<int, byte[]>> sent = Sent(() => { for (int i = 0; i < 150; i++) Engine.Frame(); });
+        Assert.Single(sent, r => r.Key == 57000 + (int)MARRY_SYS_BASE.MR_TIME_OVER_REQ);
+        Assert.Equal("0", view.transform.Find("m_LabelCountDown").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void CommemorativesAskForTheFirstPageAndTheNextPastHalfway()
+    {
+        Online();
+        const int record = 57000 + 20;
+        WeddingCommemorativeView view = null;
+        Single(Sent(() => view = View<WeddingCommemorativeView>("WeddingCommemorativeView")), record, Fields(0));
+        Engine.Frame();
+        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 2, 1, "2015-02-14", "hall", 4, "a", 0, "b", 1, "c", 0, "d", 1);
+        UIDataView rows = view.transform.Find("m_dataview").GetComponent<UIDataView>();
+        // Page 1 of 2, 4 a page: rows past 1*4/2 ask for page 2; the last page asks for none.
+        Assert.Empty(Sent(() => rows.ItemTouched(0, 2, string.Empty)));
+        Single(Sent(() => rows.ItemTouched(0, 3, string.Empty)), record, Fields(2));
+        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 2, 2, "2015-02-14", "hall", 0);
+        Assert.Empty(Sent(() => rows.ItemTouched(0, 7, string.Empty)));
+    }
+
+    [Fact]
+    public void BabyShopExchangeSendsTheProductAndItsCount()
+    {
+        Online();
+        Singleton<BabyShopMangager>.instance.Clear();
+        Singleton<BabyShopMangager>.instance.AddInformation(6001, new BabyShopMangager.BabyShopGoodInfo { ProductID = 6001, ItemCount = 2 });
+        Single(Sent(() => Singleton<BabyShopMangager>.instance.OnClickCharge(6001)),
+            (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_SHOPBUY_REQ, Fields(6001, 2));
     }
 
     // ---- rules ----

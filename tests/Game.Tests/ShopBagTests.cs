@@ -9,8 +9,6 @@ using Xunit;
 // bag's filters and the unpaid billing stand-in.
 public class ShopBagTests : IDisposable
 {
-    GameServer.GameServer server;
-
     const int Coat = 100201, Shoes = 100401, Hat = 100001, Chest = 210100, Card = 700001;
     const int Small = 900006, Big = 900007;
     const int V = 100000000;   // productID = itemCode + variant * V
@@ -48,7 +46,7 @@ public class ShopBagTests : IDisposable
 
     public void Dispose()
     {
-        if (server != null) Stop(server);
+        Offline();
     }
 
     // The game's panels listening, with the nodes the popups hang under.
@@ -291,7 +289,7 @@ public class ShopBagTests : IDisposable
     public void BuyDialogCapsTicketsPricesTheChosenDaysAndSendsTheBuy()
     {
         Product(Coat + 2 * V, Coat, 1, 1500, "7", 300);
-        server = Serve();   // connecting starts a fresh session: data and panels anew
+        Online();   // connecting starts a fresh session: data and panels anew
         Controls();
         Own(Small, 20);
         SingletonBehaviour<GameMainControl>.instance.GetPanelBuySystem().ShowPanelBuy(Coat, ShopType.Normal);
@@ -307,53 +305,38 @@ public class ShopBagTests : IDisposable
         Assert.Equal(("500", "x10"), (price.text, tickets.text));
         Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYTICKETREDUCE_CLICK);
 
-        Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYCONFIRM_CLICK);
-        Message sent = Sent(server, 1500);
-        int id = 0, count = 0;
-        byte type = 0;
-        sent.Pop(ref id).Pop(ref type).Pop(ref count);
-        Assert.Equal((Coat + V, (byte)7, 9), (id, type, count));
+        KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYCONFIRM_CLICK)), r => r.Key == 1500);
+        Assert.Equal(Fields(Coat + V, (byte)7, 9), sent.Value);
         Assert.True(view == null);
     }
 
     [Fact]
     public void FriendPaysFromTheBuyDialogSendsTheFriendAndTheProduct()
     {
-        server = Serve();
+        Online();
         Controls();
         SingletonBehaviour<GameMainControl>.instance.GetPanelBuySystem().ShowPanelBuy(Coat, ShopType.Normal);
         View<PanelbuySingleView>("PanelBuy");
         Engine.Frame();
-        Hub.TriggerEvent(GameEvent.SHOP_CHECKBOXAGENCYPAY_CLICK, true);
-        Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYCONFIRM_CLICK);
-        Hub.TriggerEvent(GameEvent.SHOP_FRIENDLISTCONFIRM_CLICK, "friend");
+        List<KeyValuePair<int, byte[]>> sent = Sent(() =>
+        {
+            Hub.TriggerEvent(GameEvent.SHOP_CHECKBOXAGENCYPAY_CLICK, true);
+            Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYCONFIRM_CLICK);
+            Hub.TriggerEvent(GameEvent.SHOP_FRIENDLISTCONFIRM_CLICK, "friend");
+        });
 
-        Message sent = Sent(server, 1504);
-        string nick = "";
-        byte n = 0;
-        int id = 0;
-        sent.Pop(ref nick).Pop(ref n).Pop(ref id);
-        Assert.Equal(("friend", (byte)1, Coat + V), (nick, n, id));
+        Assert.Equal(Fields("friend", (byte)1, Coat + V), Assert.Single(sent, r => r.Key == 1504).Value);
     }
 
     [Fact]
     public void BatchBuySpreadsTheStonesOverTheLinesAsSent()
     {
-        server = Serve();
-        // Coat takes small stones (up to 10), shoes big ones (up to 2), the hat none.
-        ShopMessage.SHBatchBuyReq(new List<int> { Coat + V, Shoes + V, Hat + V }, 15, 5);
-        Message sent = Sent(server, 1508);
-        int count = 0;
-        sent.Pop(ref count);
-        List<string> lines = new List<string>();
-        for (int i = 0; i < count; i++)
-        {
-            int id = 0, stones = 0;
-            byte type = 0;
-            sent.Pop(ref id).Pop(ref type).Pop(ref stones);
-            lines.Add(id + ":" + type + ":" + stones);
-        }
-        Assert.Equal(new[] { (Coat + V) + ":7:10", (Shoes + V) + ":8:2", (Hat + V) + ":0:0" }, lines);
+        Online();
+        // Coat takes small stones (up to 10), shoes big ones (up to 2), the hat none: the count of
+        // lines, then each line's product, stone type and stones.
+        KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => ShopMessage.SHBatchBuyReq(new List<int> { Coat + V, Shoes + V, Hat + V }, 15, 5)));
+        Assert.Equal(1508, sent.Key);
+        Assert.Equal(Fields(3, Coat + V, (byte)7, 10, Shoes + V, (byte)8, 2, Hat + V, (byte)0, 0), sent.Value);
     }
 
     [Fact]
@@ -381,13 +364,11 @@ public class ShopBagTests : IDisposable
     [Fact]
     public void RedeemCodeGoesOutAsTyped()
     {
-        server = Serve();
+        Online();
         Controls();
         new GameObject("exchange").AddComponent<ExchangeView>();
-        Hub.TriggerEvent(GameEvent.EXCHANGE_USER_GET_PRAISE_CLICK, " AB-12 ");
-        string code = "";
-        Sent(server, 856).Pop(ref code);
-        Assert.Equal(" AB-12 ", code);
+        List<KeyValuePair<int, byte[]>> sent = Sent(() => Hub.TriggerEvent(GameEvent.EXCHANGE_USER_GET_PRAISE_CLICK, " AB-12 "));
+        Assert.Equal(Fields(" AB-12 "), Assert.Single(sent, r => r.Key == 856).Value);
     }
 
     [Fact]

@@ -32,6 +32,7 @@ static class TestGame
     {
         Singleton<ClientSocket>.instance.Close();
         if (!Singleton<SwitchSceneManager>.instance.IsIdle()) Singleton<SwitchSceneManager>.instance.EndLoadScene();
+        Offline();
         Engine.Reset();
         AssetManager<GameObject>.instance.UnloadAll();
         AssetManager<TextAsset>.instance.UnloadAll();
@@ -86,126 +87,78 @@ static class TestGame
         return seen;
     }
 
-    /// <summary>
-    /// The server stand-in in-process with the client connected and past the auth handshake (a
-    /// login request goes out first, as NetworkTests does); Stop(server) ends both.
-    /// </summary>
-    public static GameServer.GameServer Serve()
+    /// <summary>Runs frames in real time (the socket works on its own threads) until done, for up to
+    /// five seconds.</summary>
+    public static bool RunUntil(Func<bool> done)
     {
-        GameServer.GameServer server = new GameServer.GameServer("");
-        server.Log = s => { };
-        server.Start(0);
-        Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, server.Port);
-        RunFor(() => Singleton<ClientSocket>.instance.IsConnected());
-        Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
-        Sent(server, 602);
-        return server;
-    }
-
-    public static void Stop(GameServer.GameServer server)
-    {
-        Singleton<ClientSocket>.instance.Close();
-        server.Stop();
-    }
-
-    /// <summary>The latest request of this protocol the server got (running frames in real time
-    /// up to 5 s for it), as a Message to Pop its fields from; null when none came.</summary>
-    public static Message Sent(GameServer.GameServer server, int protocol)
-    {
-        byte[] fields = null;
-        RunFor(() =>
-        {
-            lock (server.Received)
-            {
-                int i = server.Received.LastIndexOf(protocol);
-                if (i >= 0) fields = server.ReceivedFields[i];
-            }
-            return fields != null;
-        });
-        if (fields == null) return null;
-        byte[] body = System.BitConverter.GetBytes(protocol).Concat(fields).ToArray();
-        Message msg = new Message(body.Length + 4, body);
-        msg.Clear();
-        return msg;
-    }
-
-    /// <summary>Runs frames in real time (the socket works on its own threads) until done, up to 5 s.</summary>
-    static void RunFor(System.Func<bool> done)
-    {
-        System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+        Stopwatch watch = Stopwatch.StartNew();
         while (!done() && watch.ElapsedMilliseconds < 5000)
         {
             Engine.Frame();
-            System.Threading.Thread.Sleep(2);
+            Thread.Sleep(2);
         }
+        return done();
+    }
+
+    static GameServer.GameServer s_Server;
+
+    /// <summary>
+    /// Online with the server stand-in in-process: the client connects (which, as in the game, clears
+    /// the data stores and the in-game controls) and sends a login request (which completes the auth
+    /// handshake); then the in-game controls are made as after login and the player logged in again.
+    /// </summary>
+    public static void Online(string nick = "me")
+    {
+        Offline();
+        s_Server = new GameServer.GameServer(string.Empty);
+        s_Server.Log = s => { };
+        s_Server.Start(0);
+        Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, s_Server.Port);
+        RunUntil(() => Singleton<ClientSocket>.instance.IsConnected());
+        Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
+        RunUntil(() => { lock (s_Server.Received) return s_Server.Received.Contains(602); });
+        SingletonBehaviour<GameMainControl>.instance.InitGameControl();
+        UserDetail me = new UserDetail();
+        me.Init(1, nick);
+        DataShortcut.M_UserData.InitMyDetail(me);
+        // What the game sent on its own so far has arrived before Sent counts.
+        Sent(() => { });
+    }
+
+    public static void Offline()
+    {
+        if (s_Server == null) return;
+        Singleton<ClientSocket>.instance.Close();
+        s_Server.Stop();
+        s_Server = null;
+        // The closed socket's pending receive ends on a pool thread and calls Close on whatever
+        // socket the client then holds: let it end before the next connection is made.
+        Thread.Sleep(50);
+    }
+
+    /// <summary>
+    /// What a job sends once Online: the requests (protocol, fields) that reached the server stand-in
+    /// before a closing marker request (protocol 1) sent after the job.
+    /// </summary>
+    public static List<KeyValuePair<int, byte[]>> Sent(Action job)
+    {
+        int before;
+        lock (s_Server.Received) before = s_Server.Requests.Count;
+        job();
+        Singleton<ClientSocket>.instance.SendMessage(1, 0);
+        RunUntil(() => { lock (s_Server.Received) return s_Server.Requests.Skip(before).Any(r => r.Key == 1); });
+        lock (s_Server.Received) return s_Server.Requests.Skip(before).TakeWhile(r => r.Key != 1).ToList();
+    }
+
+    /// <summary>Request fields as the client writes them, to compare with what Sent gives.</summary>
+    public static byte[] Fields(params object[] fields)
+    {
+        return GameServer.GameServer.Encode(0, fields.ToList()).Skip(8).ToArray();
     }
 
     static IEnumerable<object> Flatten(object[] fields)
     {
         return fields.SelectMany(f => f is object[] nested ? Flatten(nested) : new[] { f });
-    }
-
-    /// <summary>
-    /// The server stand-in in-process with the client connected and past the auth handshake (a
-    /// login request starts it), the player "me" logged in and the game's controls built; Sent()
-    /// lists the requests that reached it since. Dispose closes both.
-    /// </summary>
-    public sealed class TestServer : IDisposable
-    {
-        const int Login = 602, Marker = 99;
-        readonly GameServer.GameServer server;
-
-        public TestServer(string script = "")
-        {
-            server = new GameServer.GameServer(script);
-            server.Log = s => { };
-            server.Start(0);
-            Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, server.Port);
-            RunUntil(() => Singleton<ClientSocket>.instance.IsConnected(), true);
-            Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
-            RunUntil(() => Received().Contains(Login), true);
-            // The connect emptied the data stores: the player logs in again and, as at login, the
-            // game's controls are built.
-            UserDetail me = new UserDetail();
-            me.Init(1, "me");
-            DataShortcut.M_UserData.InitMyDetail(me);
-            SingletonBehaviour<GameMainControl>.instance.InitGameControl();
-        }
-
-        /// <summary>The requests received after the login, once a marker request sent last has
-        /// arrived (requests arrive in order).</summary>
-        public List<int> Sent()
-        {
-            Singleton<ClientSocket>.instance.SendMessage(Marker, 0);
-            RunUntil(() => Received().Contains(Marker), false);
-            List<int> sent = Received();
-            sent = sent.Skip(sent.IndexOf(Login) + 1).Where(p => p != Marker).ToList();
-            lock (server.Received) server.Received.RemoveAll(p => p == Marker);
-            return sent;
-        }
-
-        List<int> Received()
-        {
-            lock (server.Received) return server.Received.ToList();
-        }
-
-        public void Dispose()
-        {
-            Singleton<ClientSocket>.instance.Close();
-            server.Stop();
-        }
-
-        /// <summary>Waits (running frames if asked: the handshake answers on them) until done.</summary>
-        static void RunUntil(Func<bool> done, bool frames)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < 5000)
-            {
-                if (frames) Engine.Frame();
-                Thread.Sleep(2);
-            }
-            Xunit.Assert.True(done());
-        }
     }
 
     /// <summary>
