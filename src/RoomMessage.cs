@@ -158,7 +158,8 @@ public static class RoomMessage
         {
             int channel = 0, planet = 0, room = 0;
             msg.Pop(ref channel).Pop(ref planet).Pop(ref room);
-            TriggerEvent(GameEvent.WEDDING_ROOM_HAS_CREATED, channel, planet, room);
+            // LoversControl reads planet, channel, room.
+            TriggerEvent(GameEvent.WEDDING_ROOM_HAS_CREATED, planet, channel, room);
         }
     }
 
