@@ -81,6 +81,8 @@ public class PanelVIP : EventBehaviour
             checkbox.SendMessage("OnClick");
         }
         Singleton<ClientSocket>.instance.SendMessage(4800, 0);
+        PlatformListener.OnRechargeSuccessHandler += purchaseSuccessful;
+        PlatformListener.OnRechargeErrorHandler += purchaseFailed;
 
         LabelName.text = DataShortcut.GetMyDatail().M_NickName;
 		LabelNameUC.text = DataShortcut.GetMyDatail().M_NickName;
@@ -158,6 +160,8 @@ public class PanelVIP : EventBehaviour
 
     void OnDestroy()
     {
+        PlatformListener.OnRechargeSuccessHandler -= purchaseSuccessful;
+        PlatformListener.OnRechargeErrorHandler -= purchaseFailed;
     }
 
     private void GET_VIP_INFO_ACK(Message msg)

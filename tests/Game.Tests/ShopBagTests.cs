@@ -406,4 +406,92 @@ public class ShopBagTests : IDisposable
         Assert.Equal(2, vip.getRewardInfo(1).byState);
         Assert.Single(refresh);
     }
+
+    [Fact]
+    public void RenameCardChecksTheNameThenChangesItAfterTheConfirm()
+    {
+        Item(ItemHelper.GetRenameCardItemcode(), 1, 0, 1);
+        Online();
+        Controls();
+        Own(ItemHelper.GetRenameCardItemcode(), 2);
+        RenameCardView view = null;
+        UILabel name = (UILabel)Child(typeof(UILabel));
+        UIEventListener button = (UIEventListener)Child(typeof(UIEventListener));
+        Assert.Single(Sent(() => view = TestGame.View<RenameCardView>(("m_ReNameLabel", name), ("m_OkCheckBox", Child(typeof(UICheckbox))),
+            ("m_NoCheckBox", Child(typeof(UICheckbox))), ("m_ReNameButton", button.gameObject), ("m_CloseButton", Child(typeof(GameObject))))), r => r.Key == 5086);
+        Assert.False(view.gameObject.activeSelf);
+        Handle(ProtocolConst.RESP_NM_CHECKNAMEISBOOK_ACK, 0, "");   // nothing booked: the input shows
+        Assert.True(view.gameObject.activeSelf);
+
+        name.text = "   ";   // spaces only: nothing is sent
+        Assert.Empty(Sent(() => button.onClick(button.gameObject)));
+        name.text = "newname";
+        Assert.Equal(Fields("newname", 0, 0), Assert.Single(Sent(() => button.onClick(button.gameObject)), r => r.Key == 5080).Value);
+        Handle(ProtocolConst.RESP_NM_CHANGENAME_ACK, 0);   // the name is free: the notice asks to confirm
+        Assert.False(view.gameObject.activeSelf);
+        TestGame.View<NoticeDlgView>(("m_BtnOK", Child(typeof(UIEventListener))), ("m_BtnCancle", Child(typeof(UIEventListener))),
+            ("m_LabelContent", Child(typeof(UILabel))), ("m_PinkButton", Child(typeof(GameObject))), ("m_YellowButton", Child(typeof(GameObject))));
+        Assert.Equal(Fields("newname", 0, 1), Assert.Single(Sent(() => Hub.TriggerEvent(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK)), r => r.Key == 5080).Value);
+        Handle(ProtocolConst.RESP_NM_CHANGENAME_ACK, 0);   // changed: one card spent, the view closes
+        Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(ItemHelper.GetRenameCardItemcode()));
+        Assert.True(view == null);
+    }
+
+    [Fact]
+    public void RiftShopListsItsTableAndBuysTheSelectedItemsProduct()
+    {
+        const int Rift = Coat + 3 * V;
+        Singleton<ShopInformationManager>.instance.AddInformation(Rift, new ShopInformationManager.ShopInformation { productID = Rift, itemCode = Coat });
+        Singleton<ShopInformationManager>.instance.RiftStreamReader = Table(new byte[] { 5 }, new object[] { Rift }, new object[] { Hat + 9 * V });
+        Assert.Equal(new List<int> { Coat }, Singleton<ShopInformationManager>.instance.GetShopItemCodes(ShopType.Rift));   // no product row: not listed
+        Assert.Equal(new List<int> { Rift }, Singleton<ItemInformationManager>.instance[Coat].ProductIDs(ShopType.Rift));
+
+        Online();
+        GameObject state = new GameObject("StateShop");
+        state.SetActive(false);   // the shop screen itself is not built: its button's job only
+        Singleton<ShopManager>.instance.selectedItemCode = Coat;
+        KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => state.AddComponent<StateShop>().OnBuyRiftClick()));
+        Assert.Equal(12012, sent.Key);
+        Assert.Equal(Fields(Rift), sent.Value);
+    }
+
+    [Fact]
+    public void VipTopUpBuysTheChosenTierAndTheStoresAnswerClosesTheWait()
+    {
+        if (PlatformListener.instance == null)
+            new GameObject("listener").AddComponent<PlatformListener>().rechargeTitle = new GameObject("title");
+        // The tiers' description counts the VIP text store reads (the data/ language table has none).
+        UserMgr.getInstance.DSLanguageStream = Table(new byte[] { 0, 0 }, new object[] { "VIP_DES_NUM_1", "1" }, new object[] { "VIP_DES_NUM_2", "1" },
+            new object[] { "VIP_DES_NUM_3", "1" }, new object[] { "VIP_DES_NUM_4", "1" }, new object[] { "VIP_DES_NUM_UC", "1" });
+        Online();
+        Controls();
+        StoreKitBinding.purchases.Clear();
+        Singleton<RechargeSwitch>.instance.SetRechargeOpenServerFlag(true);
+        GameObject button = new GameObject("TopUp");
+        button.AddComponent<BoxCollider>();
+        new GameObject("Label").AddComponent<UILabel>().transform.parent = button.transform;
+        GameObject waiting = new GameObject("waiting");
+        waiting.SetActive(false);
+        PanelVIP vip = null;
+        List<KeyValuePair<int, byte[]>> sent = Sent(() =>
+        {
+            vip = TestGame.View<PanelVIP>(("LabelName", Child(typeof(UILabel))), ("LabelNameUC", Child(typeof(UILabel))), ("LabelGlod", Child(typeof(UILabel))),
+                ("LabelCoin", Child(typeof(UILabel))), ("LabelPrice", Child(typeof(UILabel))), ("VIPAnimation", Child(typeof(UISpriteAnimation))),
+                ("CheckboxUC", Child(typeof(GameObject))), ("ToPupbutton", button.transform), ("DraggablePanel", Child(typeof(UIDraggablePanel))),
+                ("PanelReward", new[] { new GameObject(), new GameObject(), new GameObject(), new GameObject() }), ("PanelWaiting", waiting));
+            Engine.Frame();   // Start asks for the VIP info and opens the charge page
+        });
+        Assert.Equal(new[] { 4800, 5074 }, sent.ConvertAll(r => r.Key));
+
+        vip.SendMessage("OnActivate4", true);   // the top tier is not sold here
+        vip.SendMessage("TopUp");
+        Assert.Empty(StoreKitBinding.purchases);
+        vip.SendMessage("OnActivate2", true);
+        vip.SendMessage("TopUp");
+        Assert.Equal(new[] { "se.melbetra.20usd.mc" }, StoreKitBinding.purchases);
+        Assert.True(waiting.activeSelf);
+        Engine.Frame();   // the App Store answers (unpaid)
+        Assert.False(waiting.activeSelf);
+        UnityEngine.Object.DestroyImmediate(vip.gameObject);
+    }
 }
