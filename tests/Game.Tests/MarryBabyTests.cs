@@ -1,6 +1,7 @@
 using static TestGame;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -441,6 +442,67 @@ public class MarryBabyTests : System.IDisposable
         Singleton<BabyShopMangager>.instance.AddInformation(6001, new BabyShopMangager.BabyShopGoodInfo { ProductID = 6001, ItemCount = 2 });
         Single(Sent(() => Singleton<BabyShopMangager>.instance.OnClickCharge(6001)),
             (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_SHOPBUY_REQ, Fields(6001, 2));
+    }
+
+    [Fact]
+    public void WeddingFriendListAsksForFriendsAndInvitesTheChosenOne()
+    {
+        Online();
+        WeddingFriendListView view = null;
+        Single(Sent(() => view = View<WeddingFriendListView>("WeddingFriendListView")), (int)Major.XG_BASE + (int)XG_BASE.XG_FRIENDLIST_REQ, Fields(1));
+        Handle(ProtocolConst.RESP_XG_FRIENDLIST_ACK, (byte)0, (byte)0, 1, 1,
+            11, "Ann", (byte)1, (ushort)20, (byte)1, (byte)0, (byte)0, "", "", "Town", "Leo", (byte)0);
+        UIDataView rows = view.transform.Find("dataViewFriendList").GetComponent<UIDataView>();
+        Assert.Same(Singleton<SocialDataCollection>.instance, rows.DataCollection);
+        List<object[]> invites = Listen(GameEvent.WEDDING_SEND_INVTE);
+        UIEventListener confirm = view.transform.Find("m_BtnConfirm").GetComponent<UIEventListener>();
+        // Confirm with no friend chosen invites no one.
+        confirm.onClick(confirm.gameObject);
+        Assert.Empty(invites);
+        rows.ItemClicked(0, 0, string.Empty);
+        confirm.onClick(confirm.gameObject);
+        Assert.Equal(new object[] { "Ann" }, Assert.Single(invites));
+    }
+
+    [Fact]
+    public void GardenSeedChosenGoesToTheServerAndItsReplyFillsAnEmptyPot()
+    {
+        Online();
+        StateGarden garden = null;
+        int xg = (int)Major.XG_BASE;
+        // Opened, the garden asks for its pots (and the bag for the props).
+        Assert.Single(Sent(() => { garden = NewGarden(); Engine.Frame(); }), r => r.Key == xg + (int)XG_BASE.XG_GARDEN_INFO_REQ);
+        HandleByName(xg + (int)XG_BASE.XG_GARDEN_INFO_ACK, 0, (ushort)2);
+        HandleByName(xg + (int)XG_BASE.XG_GARDEN_FLOWER_INFO_ACK, 0, (byte)0);
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        garden.PanelStudy = new GameObject("PanelStudy");
+        GameObject study = new GameObject("Study");
+        study.AddComponent<UIResourceGrid>();
+        garden.backpackContentsStudy = study.AddComponent<GridIntContents>();
+        garden.backpackContentsStudy.intContents = new List<int> { 810001 };
+        GameObject cell = new GameObject("Cell");
+        cell.transform.parent = study.transform;
+        Single(Sent(() => garden.SendMessage("FlowerPlantReq", cell)), xg + (int)XG_BASE.XG_GARDEN_FLOWER_GET_REQ, Fields(810001));
+        Assert.False(garden.PanelStudy.activeSelf);
+        HandleByName(xg + (int)XG_BASE.XG_GARDEN_FLOWER_GET_ACK, 0, (ushort)1, 810001, 60);
+        Assert.Equal(new List<int> { 0, 810001, 800000 }, garden.backpackContents.intContents);
+        Assert.Equal(1, garden.m_nFlowerNum);
+        Assert.Equal(1, garden.m_nEmptyNum);
+    }
+
+    [Fact]
+    public void WeddingRankAsksForTheBoardThenEachFollowingPageUntilTheLast()
+    {
+        Online();
+        const int bless = (int)Major.RK_BASE + (int)RK_BASE.RK_MERRY_BLESS_REQ;
+        const int ack = (int)Major.RK_BASE + (int)RK_BASE.RK_MERRY_BLESS_ACK;
+        WeddingRankControl rank = ((List<BaseControl>)typeof(GameMainControl).GetField("m_GameControlGroup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .GetValue(SingletonBehaviour<GameMainControl>.instance)).OfType<WeddingRankControl>().Single();
+        Single(Sent(() => Hub.TriggerEvent(GameEvent.WEDDINGRANK_VIEW_OPEN, new GameObject("WeddingRank").AddComponent<BaseView>())), bless, Fields(0));
+        RankMessage.OnRKMerryBlessAck(Reply(ack, 0, 2, 1, "ann", "bob", 99, "2015-02-14"));
+        Single(Sent(() => rank.RequestNextPage()), bless, Fields(1));
+        RankMessage.OnRKMerryBlessAck(Reply(ack, 1, 2, 1, "cat", "dan", 50, "2015-02-15"));
+        Assert.Empty(Sent(() => rank.RequestNextPage()));
     }
 
     // ---- rules ----
