@@ -455,7 +455,7 @@ public class SaoDangLogic : EventBehaviour
         //设置免疫数据
         Singleton<ClientSocket>.instance.SendMessage((int)MSGID.MSID_PVE_DUNGEON, (int)PDMSGID.PDMSG_SETIMMUNISE_REQ);
         // The immunity request is sent before the start request.
-        Singleton<ClientSocket>.instance.SendMessage((int)MSGID.MSID_DEMO_DUNGEON, (int)SDPROTOCOL.SDMSG_CLEAN_START_REQ, isGold);
+        Singleton<ClientSocket>.instance.SendMessage((int)MSGID.MSID_DEMO_DUNGEON, (int)SDPROTOCOL.SDMSG_CLEAN_START_REQ, isGold[0]);
     }
 
 

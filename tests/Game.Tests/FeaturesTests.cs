@@ -13,6 +13,9 @@ public class FeaturesTests : IDisposable
     public void Dispose()
     {
         Offline();
+        // The settings table loads only while empty: the sweep's rows go with its test.
+        Singleton<GlobalManager>.instance.Remove("sweep_cost");
+        Singleton<GlobalManager>.instance.Remove("sweep_max");
     }
 
     /// <summary>The protocols of the requests a job sends once Online, in order.</summary>
@@ -405,6 +408,13 @@ public class FeaturesTests : IDisposable
         Assert.Equal(new[] { reward }, sent);
     }
 
+    /// <summary>The capsule screen as its prefab makes it (its buttons, reward backdrop), without lists.</summary>
+    static NiuDanView NiuDanScreen(NiuDanData data)
+    {
+        return View<NiuDanView>(("m_data", data), ("M_GameObj", Enumerable.Range(0, 8).Select(i => (GameObject)Child(typeof(GameObject))).ToArray()),
+            ("m_RewardBlackBgTw", Child(typeof(TweenAlpha))), ("m_RewardBlackBgBoxColl", Child(typeof(BoxCollider))));
+    }
+
     [Fact]
     public void CapsuleScreenAsksForPricesAndTicketsAndChecksTheBalance()
     {
@@ -413,9 +423,7 @@ public class FeaturesTests : IDisposable
         NiuDanData data = DataShortcut.M_NiuDanData;
         int lottery = (int)Major.LOTTERY_BASE, info = lottery + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_INFO_REQ,
             tickets = lottery + (int)LOTTERY_BASE.LOTTERY_GET_EGG_QUAN_REQ, draw = lottery + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_EGG_PRIZE_REQ;
-        Assert.Equal(new[] { info, tickets }, Protocols(() =>
-            View<NiuDanView>(("m_data", data), ("M_GameObj", Enumerable.Range(0, 8).Select(i => (GameObject)Child(typeof(GameObject))).ToArray()),
-                ("m_RewardBlackBgTw", Child(typeof(TweenAlpha))), ("m_RewardBlackBgBoxColl", Child(typeof(BoxCollider))))));
+        Assert.Equal(new[] { info, tickets }, Protocols(() => NiuDanScreen(data)));
         int[] sent = Protocols(() =>
         {
             // 50 gold and 30 diamonds; a coin draw costs 100, a VIP draw 30; the free draw waits.
@@ -780,5 +788,184 @@ public class FeaturesTests : IDisposable
         // Once closed, the next tip shows.
         tips.ShowTips("other", "text");
         Assert.Equal("other", Text(TipView(), "m_TipsName"));
+    }
+
+    /// <summary>The sweep dialog as its prefab makes it, without its record template; sweeps cost
+    /// 5 diamonds a clear and at most 3 clears.</summary>
+    static SaoDangLogic SweepDialog()
+    {
+        GlobalManager global = Singleton<GlobalManager>.instance;
+        global.AddInformation("sweep_cost", new GlobalManager.GlobalData { key = "sweep_cost", value = "5" });
+        global.AddInformation("sweep_max", new GlobalManager.GlobalData { key = "sweep_max", value = "3" });
+        (string, object)[] objects = new[] { "Panel_SaoDangBan", "vipButton", "xunwenneirong", "ZuanshiIcon", "QuanSprite", "saoDangButton", "Panel_Sure", "slc_inner" }
+            .Select(name => (name, Child(typeof(GameObject)))).ToArray();
+        return View<SaoDangLogic>(objects.Concat(new (string, object)[] { ("m_ButtonSkip", Child(typeof(UIEventListener))), ("m_LabelSkip", Child(typeof(UILabel))),
+            ("SaoDang_label1", Child(typeof(UILabel))), ("SaoDang_label2", Child(typeof(UILabel))) }).ToArray());
+    }
+
+    static GameObject Field(SaoDangLogic dialog, string name)
+    {
+        return (GameObject)typeof(SaoDangLogic).GetField(name).GetValue(dialog);
+    }
+
+    [Fact]
+    public void SweepCountsTheTicketsSweepsAndTakesTheRewards()
+    {
+        Start(null);
+        Online();
+        SaoDangLogic dialog = null;
+        int clean = (int)Major.CLEAN_BASE;
+        // The dialog asks for the tickets on its first frame.
+        Assert.Equal(new[] { clean + (int)CLEAN_BASE.CLEAN_NUMBER_REQ }, Protocols(() =>
+        {
+            dialog = SweepDialog();
+            Engine.Frame();
+        }));
+        // 7 tickets and 40 energy: 4 clears, capped at 3.
+        UserMgr.getInstance.byEnergy = 40;
+        HandleByName(clean + (int)CLEAN_BASE.CLEAN_NUMBER_ACK, 7);
+        Assert.Equal(string.Format(UserMgr.getInstance.languageReader[LanguageKey.SAO_DANG_LOGIC_CLEAN_NUMBER_ACK_TIP1], 3), dialog.SaoDang_label1.text);
+        Assert.True(Field(dialog, "saoDangButton").activeSelf);
+        List<KeyValuePair<int, byte[]>> sent = Sent(() => dialog.SendMessage("StartSaoDang"));
+        // The immunity first, then the sweep paid in tickets.
+        Assert.Equal(new[] { (int)Major.TUITU_BASE + (int)TUITU_BASE.TUITU_BUY_ACK + 1, clean + (int)CLEAN_BASE.CLEAN_START_REQ }, sent.Select(r => r.Key).ToArray());
+        Assert.Equal(Fields((byte)0), sent[1].Value);
+        UserDetail me = DataShortcut.GetMyDatail();
+        int gold = me.M_GoldCash;
+        // 2 clears: (coin, exp) each, then the items of each clear.
+        HandleByName(clean + (int)CLEAN_BASE.CLEAN_START_ACK, 0, 2, 100, 5, 50, 5, 1, 3001, 1, -1, 0);
+        Assert.Equal(gold + 150, me.M_GoldCash);
+        Assert.Equal(20, UserMgr.getInstance.byEnergy);
+        Assert.True(Field(dialog, "Panel_SaoDangBan").activeSelf);
+    }
+
+    [Fact]
+    public void SweepWithoutTicketsIsPaidInDiamondsWhenTheyCoverIt()
+    {
+        Start(null);
+        Online();
+        SaoDangLogic dialog = null;
+        int clean = (int)Major.CLEAN_BASE;
+        Protocols(() =>
+        {
+            dialog = SweepDialog();
+            Engine.Frame();
+        });
+        // No tickets, 35 energy: 3 clears at 5 diamonds, the sweep cap not counted.
+        UserMgr.getInstance.byEnergy = 35;
+        HandleByName(clean + (int)CLEAN_BASE.CLEAN_NUMBER_ACK, 0);
+        Assert.Equal(string.Format(UserMgr.getInstance.languageReader[LanguageKey.SAO_DANG_LOGIC_CLEAN_NUMBER_ACK_TIP3], 15), dialog.SaoDang_label1.text);
+        Assert.True(Field(dialog, "ZuanshiIcon").activeSelf);
+        UserDetail me = DataShortcut.GetMyDatail();
+        me.SetDiamondCash(14);
+        Assert.Empty(Sent(() => dialog.SendMessage("StartSaoDang")));
+        Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.SAO_DANG_LOGIC_START_TIP], PromptDlg.getInstance.text);
+        me.SetDiamondCash(20);
+        List<KeyValuePair<int, byte[]>> sent = Sent(() => dialog.SendMessage("StartSaoDang"));
+        Assert.Equal(Fields((byte)1), sent.Last().Value);
+        Assert.Equal(5, me.M_DiamondCash);
+        // A refused sweep (no challenges left) says so and shows no records.
+        HandleByName(clean + (int)CLEAN_BASE.CLEAN_START_ACK, 3);
+        Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.SAO_DANG_LOGIC_CLEAN_START_ACK_TIP2], PromptDlg.getInstance.text);
+        Assert.False(Field(dialog, "Panel_SaoDangBan").activeSelf);
+    }
+
+    [Fact]
+    public void OneYearPanelShowsTheClickedTabOpensItsPageAndTellsTheHallOnClose()
+    {
+        Start(null);
+        // The in-game controls, as after login.
+        SingletonBehaviour<GameMainControl>.instance.InitGameControl();
+        OneYearActivityPanelModel model = OneYearActivityPanelModel.instance;
+        model.Clear();
+        // Record 0 is the home page; tabs 1 and 2 show their images in atlas slots 0 and 1.
+        model.AddInformation(0, new OneYearActivityPanelInfo { ID = 0, bigImage = "home", website = "https://home" });
+        model.AddInformation(1, new OneYearActivityPanelInfo { ID = 1, bigImage = "one", website = "https://one", altasIndex = 0 });
+        model.AddInformation(2, new OneYearActivityPanelInfo { ID = 2, bigImage = "two", website = "https://two", altasIndex = 1 });
+        UISprite[] big = { (UISprite)Child(typeof(UISprite)), (UISprite)Child(typeof(UISprite)) };
+        big[1].gameObject.SetActive(false);
+        OneYearActivityPanelView view = View<OneYearActivityPanelView>(("m_dataview", Child(typeof(UIDataView))), ("m_defaultURLSP", Child(typeof(UISprite))), ("m_bigGroup", big));
+        Engine.Frame();
+        List<object[]> hallClosed = Listen(GameEvent.COMMUNITYHALL_CLOSE_ACTIVITY);
+        // The second tab (record 2) is clicked: its image shows in its slot.
+        Hub.TriggerEvent(GameEvent.ONE_YEAR_ACTIVITY_PANEL_VIEW_TAB_CLICKED, 1);
+        Assert.True(model[2].isSelect);
+        Assert.True(big[1].gameObject.activeSelf);
+        Assert.Equal("two", big[1].spriteName);
+        // The big image and the home page open their pages through the native popup.
+        Hub.TriggerEvent(GameEvent.ONE_YEAR_ACTIVITY_PANEL_VIEW_BIGIMAGE_CLICKED);
+        Hub.TriggerEvent(GameEvent.ONE_YEAR_ACTIVITY_PANEL_VIEW_HOMEPAGE_CLICKED);
+        UnityEngine.Object.Destroy(view.gameObject);
+        Engine.Frame();
+        Assert.Single(hallClosed);
+        // Once closed, the tabs no longer reach the control.
+        model[1].isSelect = false;
+        Hub.TriggerEvent(GameEvent.ONE_YEAR_ACTIVITY_PANEL_VIEW_TAB_CLICKED, 0);
+        Assert.False(model[1].isSelect);
+    }
+
+    [Fact]
+    public void MusicPlaysPausesResumesAndStops()
+    {
+        Start(null);
+        BGMusicSystem music = SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem();
+        // The music object as the first track leaves it.
+        BGMusicControl control = (BGMusicControl)typeof(BaseSystem<BGMusicControl>).GetField("control", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(music);
+        AudioSource source = (AudioSource)Child(typeof(AudioSource));
+        AudioListener listener = source.gameObject.AddComponent<AudioListener>();
+        listener.enabled = false;
+        typeof(BGMusicControl).GetField("m_AudioSource", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(control, source);
+        typeof(BGMusicControl).GetField("m_AudioListener", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(control, listener);
+        Assert.Equal(BGMusicState.Stop, music.GetPlayingState());
+        // Paused or stopped, nothing to pause.
+        music.Pause();
+        Assert.Equal(BGMusicState.Stop, music.GetPlayingState());
+        music.Play();
+        Assert.Equal(BGMusicState.Loading, music.GetPlayingState());
+        Assert.True(RunUntil(() => music.GetPlayingState() == BGMusicState.Playing));
+        Assert.True(listener.enabled);
+        music.Pause();
+        Assert.Equal(BGMusicState.Pause, music.GetPlayingState());
+        music.Play();
+        Assert.Equal(BGMusicState.Playing, music.GetPlayingState());
+        music.Stop();
+        Assert.Equal(BGMusicState.Stop, music.GetPlayingState());
+        Assert.False(listener.enabled);
+        // A stop while the track loads leaves the music stopped.
+        music.Play();
+        music.Stop();
+        Assert.False(RunUntil(() => music.GetPlayingState() != BGMusicState.Stop));
+        // The volume is held between 0 and 100.
+        music.SetVolume(-3f);
+        Assert.Equal(0f, music.GetVolume());
+    }
+
+    [Fact]
+    public void CapsuleAgainButtonsDrawTheLastKindWhenItIsPaidFor()
+    {
+        Start(null);
+        Online();
+        NiuDanData data = DataShortcut.M_NiuDanData;
+        int draw = (int)Major.LOTTERY_BASE + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_EGG_PRIZE_REQ;
+        Protocols(() => NiuDanScreen(data));
+        List<KeyValuePair<int, byte[]>> sent = Sent(() =>
+        {
+            // 50 gold, 20 diamonds; a coin draw costs 10, a VIP draw 30; no tickets.
+            DataShortcut.GetMyDatail().SetGoldCash(50);
+            DataShortcut.GetMyDatail().SetDiamondCash(20);
+            data.GCash = 10;
+            data.VipCash = 30;
+            data.CoinQuanNum = 0;
+            data.M_EndGTime = 5f;
+            Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKGONE, (byte)0, (byte)1);
+            // Once more is paid for, ten more (90 gold) is not.
+            Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKONEAGAIN);
+            Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKTENAGAIN);
+            // A VIP draw once more is short of diamonds.
+            data.niuDanType = NiuDanData.NiuDanType.Vip;
+            Hub.TriggerEvent(GameEvent.NIUDAN_ONCLICKONEAGAIN);
+        });
+        Assert.Equal(new[] { draw, draw }, sent.Select(r => r.Key).ToArray());
+        Assert.Equal(Fields((byte)0, (byte)1), sent[1].Value);
     }
 }
