@@ -380,7 +380,8 @@ public class ClientSocket : Singleton<ClientSocket> {
                 }
 				Singleton<LogManager>.instance.DebugLogError(e.SocketError);
 				
-				this.Close();
+				// A socket closed for a new connection ends its receive here: only the current one closes.
+				if (sender == _socket) this.Close();
 
                 Singleton<LogManager>.instance.DebugLog("disconnected");
 

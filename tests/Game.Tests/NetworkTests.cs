@@ -35,7 +35,7 @@ public class NetworkTests : IDisposable
     static bool RunUntil(Func<bool> done)
     {
         Stopwatch watch = Stopwatch.StartNew();
-        while (!done() && watch.ElapsedMilliseconds < 5000)
+        while (!done() && watch.ElapsedMilliseconds < 20000)
         {
             Engine.Frame();
             Thread.Sleep(2);

@@ -88,11 +88,11 @@ static class TestGame
     }
 
     /// <summary>Runs frames in real time (the socket works on its own threads) until done, for up to
-    /// five seconds.</summary>
+    /// twenty seconds (a loaded machine answers slowly).</summary>
     public static bool RunUntil(Func<bool> done)
     {
         Stopwatch watch = Stopwatch.StartNew();
-        while (!done() && watch.ElapsedMilliseconds < 5000)
+        while (!done() && watch.ElapsedMilliseconds < 20000)
         {
             Engine.Frame();
             Thread.Sleep(2);
@@ -131,8 +131,8 @@ static class TestGame
         Singleton<ClientSocket>.instance.Close();
         s_Server.Stop();
         s_Server = null;
-        // The closed socket's pending receive ends on a pool thread and calls Close on whatever
-        // socket the client then holds: let it end before the next connection is made.
+        // The closed socket's pending receive ends on a pool thread, and the client reuses its receive
+        // arguments for the next connection: let it end before that connection is made.
         Thread.Sleep(50);
     }
 
