@@ -194,12 +194,11 @@ public class ClientSocket : Singleton<ClientSocket> {
 	{
 		get
 		{
-			if (_messageQueue.Count == 0)
+			// The socket's thread fills the queue while the game's empties it.
+			lock (_messageQueue)
 			{
-				return null;
+				return _messageQueue.Count == 0 ? null : _messageQueue.Dequeue();
 			}
-			
-			return _messageQueue.Dequeue();
 		}
 	}
 	
@@ -212,15 +211,17 @@ public class ClientSocket : Singleton<ClientSocket> {
 		
 		this.Close();
 		
-		_socket = new Socket(URLConvert.GetAddressFamily(string.Empty), SocketType.Stream, ProtocolType.Tcp);
+		// Each socket gets its own receive arguments; a pool thread may close _socket meanwhile.
+		Socket socket = _socket = new Socket(URLConvert.GetAddressFamily(string.Empty), SocketType.Stream, ProtocolType.Tcp);
+		_recieveAsyncEventArgs = null;
 		
 		SocketAsyncEventArgs socketAsyncEventArgs = new SocketAsyncEventArgs();
 		socketAsyncEventArgs.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(URLConvert.GetURLByIPType(address)), port);
 		socketAsyncEventArgs.Completed += new EventHandler<SocketAsyncEventArgs>(ConnectCompleted);
 		
 		// False means it completed at once and Completed is not raised.
-		bool pending = _socket.ConnectAsync(socketAsyncEventArgs);
-		if (!pending) ConnectCompleted(_socket, socketAsyncEventArgs);
+		bool pending = socket.ConnectAsync(socketAsyncEventArgs);
+		if (!pending) ConnectCompleted(socket, socketAsyncEventArgs);
 		return pending;
 	}
 
@@ -241,19 +242,24 @@ public class ClientSocket : Singleton<ClientSocket> {
 		
 		this.Close();
 		
-		_socket = new Socket(URLConvert.GetAddressFamily(string.Empty), SocketType.Stream, ProtocolType.Tcp);
+		Socket socket = _socket = new Socket(URLConvert.GetAddressFamily(string.Empty), SocketType.Stream, ProtocolType.Tcp);
+		_recieveAsyncEventArgs = null;
 		
 		SocketAsyncEventArgs socketAsyncEventArgs = new SocketAsyncEventArgs();
 		socketAsyncEventArgs.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(URLConvert.GetURLByIPType(address)), port);
 		socketAsyncEventArgs.Completed += new EventHandler<SocketAsyncEventArgs>(ConnectCompletedUntilSuccess);
         Singleton<LoginLog>.instance.AppendLog("ServerIP:" + address);
-		bool pending = _socket.ConnectAsync(socketAsyncEventArgs);
-		if (!pending) ConnectCompletedUntilSuccess(_socket, socketAsyncEventArgs);
+		bool pending = socket.ConnectAsync(socketAsyncEventArgs);
+		if (!pending) ConnectCompletedUntilSuccess(socket, socketAsyncEventArgs);
 		return pending;
     }
 	
 	private void ConnectCompleted(object sender, SocketAsyncEventArgs e) {
-		
+		// A socket replaced by a newer connection before it connected is only closed.
+		if (sender != _socket) {
+			((Socket)sender).Close();
+			return;
+		}
 
 		try {
 			this.debug = e.SocketError.ToString();
@@ -266,7 +272,7 @@ public class ClientSocket : Singleton<ClientSocket> {
 				return;
 			}
 			
-			RecieveMessage();
+			if (!RecieveMessage()) RecieveCompleted(sender, recieveAsyncEventArgs);
 		}
 		catch(Exception exception) {
 			this.Close();
@@ -330,6 +336,10 @@ public class ClientSocket : Singleton<ClientSocket> {
     }
 
 	private void ConnectCompletedUntilSuccess(object sender, SocketAsyncEventArgs e) {
+		if (sender != _socket) {
+			((Socket)sender).Close();
+			return;
+		}
 		try {
 			this.debug = e.SocketError.ToString();
 			
@@ -347,7 +357,7 @@ public class ClientSocket : Singleton<ClientSocket> {
 				return;
 			}
 			
-			RecieveMessage();
+			if (!RecieveMessage()) RecieveCompleted(sender, recieveAsyncEventArgs);
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SOCKET_CONNECT_SUCESS);
             Singleton<LoginLog>.instance.AppendLog("Login Server Success!");
 		}
@@ -371,7 +381,19 @@ public class ClientSocket : Singleton<ClientSocket> {
 		this.canSend = true;
 	}
 		
+	/// <summary>
+	/// Handles completed receives in a loop: a receive that completes at once is handled here in
+	/// turn rather than by recursion, so a burst of messages cannot overflow the stack.
+	/// </summary>
 	private void RecieveCompleted(object sender, SocketAsyncEventArgs e) {
+		while (Recieved(sender, e) && sender == _socket && !RecieveMessage()) {
+		}
+	}
+
+	/// <summary>
+	/// Takes in one completed receive; false when the connection ended or failed.
+	/// </summary>
+	private bool Recieved(object sender, SocketAsyncEventArgs e) {
 		try {
 			if (e.SocketError != SocketError.Success || e.BytesTransferred == 0) {
                 if (e.BytesTransferred == 0)
@@ -385,7 +407,7 @@ public class ClientSocket : Singleton<ClientSocket> {
 
                 Singleton<LogManager>.instance.DebugLog("disconnected");
 
-				return;
+				return false;
 			}
 			
 			EnsureMessageBuffer(this.bytesTransferred + e.BytesTransferred);
@@ -404,7 +426,7 @@ public class ClientSocket : Singleton<ClientSocket> {
 						this.bytesTransferred = 0;
 						this.Close();
 
-						return;
+						return false;
 					}
 					this._recieveType = RecieveType.Message;
 					this.bytesTransferred = 0;
@@ -433,14 +455,14 @@ public class ClientSocket : Singleton<ClientSocket> {
                     }
                     else
                     {
-                        _messageQueue.Enqueue(new Message(_messageLength, msgBuffer));
+                        lock (_messageQueue) _messageQueue.Enqueue(new Message(_messageLength, msgBuffer));
                     }
 					this._recieveType = RecieveType.Length;
 					this.bytesTransferred = 0;
 				}
 			}
 			
-			RecieveMessage();
+			return true;
 		}
 		catch(Exception exception) {
 			this.Close();
@@ -448,12 +470,17 @@ public class ClientSocket : Singleton<ClientSocket> {
 			Singleton<LogManager>.instance.DebugLogException(exception);
 
             ModelLocator.getInstance.DebugString = "end2";
+			return false;
 		}
 	}
 
-	private void RecieveMessage() {
-		if(!_socket.Connected) {
-			return;
+	/// <summary>
+	/// Starts the next receive; false when it completed at once, for the caller to handle.
+	/// </summary>
+	private bool RecieveMessage() {
+		Socket socket = _socket;
+		if(socket == null || !socket.Connected) {
+			return true;
 		}
 
 		if (this._messageLength < 0)
@@ -474,7 +501,7 @@ public class ClientSocket : Singleton<ClientSocket> {
 
 		recieveAsyncEventArgs.SetBuffer(buffer, 0, buffer.Length);
 
-		if (!_socket.ReceiveAsync(recieveAsyncEventArgs)) RecieveCompleted(_socket, recieveAsyncEventArgs);
+		return socket.ReceiveAsync(recieveAsyncEventArgs);
 	}
 
 	private void EnsureMessageBuffer(int required) {
@@ -489,11 +516,14 @@ public class ClientSocket : Singleton<ClientSocket> {
 	public void SendMessage(Message message) {
 
 		if(_socket.Connected) {
-			while(!this.canSend) {
-				System.Threading.Thread.Sleep(1);;
-			}
+			// The socket's thread (the handshake's 640) and the game's both send: one at a time.
+			lock (sendAsyncEventArgs) {
+				while(!this.canSend) {
+					System.Threading.Thread.Sleep(1);;
+				}
 				
-			this.canSend = false;
+				this.canSend = false;
+			}
 
 			message.PushEnd();
 
@@ -609,15 +639,17 @@ public class ClientSocket : Singleton<ClientSocket> {
 	}
 
 	public void Close() {
-		if(_socket != null && _socket.Connected) {
+		// A local copy: another thread may close and null _socket meanwhile.
+		Socket socket = _socket;
+		if(socket != null && socket.Connected) {
 			try {
-				_socket.Shutdown(SocketShutdown.Both);
+				socket.Shutdown(SocketShutdown.Both);
 			}
 			catch(Exception exception) {
 				Singleton<LogManager>.instance.DebugLogException(exception);
 			}finally{
-				_socket.Close();
-				_socket = null;
+				socket.Close();
+				System.Threading.Interlocked.CompareExchange(ref _socket, null, socket);
 			}
 
 			canLogin = false;

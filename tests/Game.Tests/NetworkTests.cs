@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -63,6 +64,31 @@ public class NetworkTests : IDisposable
         Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
         Assert.True(RunUntil(() => Received(602) && Received(151) && events.Count > 0));
         Assert.True(Singleton<ClientSocket>.instance.IsConnected());
+    }
+
+    [Fact]
+    public void QuickReconnectsAndABurstOfRepliesLeaveTheClientConnectedAndWorking()
+    {
+        GameServer.GameServer burst = new GameServer.GameServer(
+            string.Concat(Enumerable.Repeat("602 => 9 int:1\n", 3000)) + "602 => 150\n");
+        burst.Log = s => { };
+        burst.Start(0);
+        try
+        {
+            // Connections replaced before they connect must not close the one that follows.
+            for (int i = 0; i < 30; i++) Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, burst.Port);
+            Assert.True(RunUntil(() => Singleton<ClientSocket>.instance.IsConnected()));
+            Singleton<ClientSocket>.instance.SendMessage(600, 2, "user", "password");
+            // 3,000 replies arrive at once, then 150, which the game answers with 151 once it reaches it.
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!burst.Received.Contains(151) && watch.ElapsedMilliseconds < 30000) Engine.Frame();
+            lock (burst.Received) Assert.Contains(151, burst.Received);
+            Assert.True(Singleton<ClientSocket>.instance.IsConnected());
+        }
+        finally
+        {
+            burst.Stop();
+        }
     }
 
     [Fact]

@@ -131,9 +131,6 @@ static class TestGame
         Singleton<ClientSocket>.instance.Close();
         s_Server.Stop();
         s_Server = null;
-        // The closed socket's pending receive ends on a pool thread, and the client reuses its receive
-        // arguments for the next connection: let it end before that connection is made.
-        Thread.Sleep(50);
     }
 
     /// <summary>
