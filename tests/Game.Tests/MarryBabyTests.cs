@@ -472,7 +472,8 @@ public class MarryBabyTests : System.IDisposable
         int xg = (int)Major.XG_BASE;
         // Opened, the garden asks for its pots (and the bag for the props).
         Assert.Single(Sent(() => { garden = NewGarden(); Engine.Frame(); }), r => r.Key == xg + (int)XG_BASE.XG_GARDEN_INFO_REQ);
-        HandleByName(xg + (int)XG_BASE.XG_GARDEN_INFO_ACK, 0, (ushort)2);
+        // Its answer asks for the flowers (747), which must arrive before the next request is counted.
+        Sent(() => HandleByName(xg + (int)XG_BASE.XG_GARDEN_INFO_ACK, 0, (ushort)2));
         HandleByName(xg + (int)XG_BASE.XG_GARDEN_FLOWER_INFO_ACK, 0, (byte)0);
         new GameObject("PopupMask").AddComponent<PopupMask>();
         garden.PanelStudy = new GameObject("PanelStudy");
