@@ -199,18 +199,14 @@ public class SuperGroupControl : BaseViewControl<SuperGroupView>
 
 	private void OnCreateGroupAck(params object[] objs)
 	{
-		byte groupID = (byte)objs[0];
+		byte slot = (byte)objs[0];
 		string groupName = (string)objs[1];
-		int currentCash = (int)objs[2];
-		// The server returns the diamond balance after the creation fee, so it replaces the local
-		// value.
-		DataShortcut.GetMyDetail().SetDiamondCash(currentCash);
 		SuperGroupData sgda = DataShortcut.M_SuperGroupData;
 		UserDetail user = DataShortcut.GetMyDetail();
 		// The player's own entry is reset before being added to the new group with zeroed
 		// defaults.
 		sgda.OnInitMyUserInfo(sgda.GetMyGroupID());
-		sgda.AddMyGroupInfo(groupID, user.M_NickName, user.userIndex, 0x00, string.Empty, (byte)0x00, (short)0x00);
+		sgda.AddMyGroupInfo(slot, user.M_NickName, user.userIndex, 0x00, string.Empty, (byte)0x00, (short)0x00);
 		kg.ShowMyGroupWidget(groupName);
 		kg.RefreshGroupState(GroupState.GroupInfo);
 	}

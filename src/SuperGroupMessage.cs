@@ -294,11 +294,9 @@ public class SuperGroupMessage
             // 清除活动排行榜数据
             DataShortcut.M_StateRankData.ClearSuperTeamData();
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SUPERGROUP_RESET_VIEW);
+            tmpData.OnInitMyGroupName(groupId, groupName);
             // 创建成功
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SUPERGROUPCREATE_CREATE_ACK, slot, groupName, masterIndex);
-            // The local group name is set after the create event fires, so listeners of that event
-            // still see the previous local data.
-            tmpData.OnInitMyGroupName(groupId, groupName);
         }
         else
         {
@@ -743,7 +741,7 @@ public class SuperGroupMessage
 
             // Runs even when the user was not found, which resets free praise to 0 in that case.
             DataShortcut.M_UserData.SetSuperGroupFreePraise(freePraise);
-            DataShortcut.M_SuperGroupData.SetSelectUserInfo(userIndex, slot, powerValue1, powerValue2, masterIndex,
+            DataShortcut.M_SuperGroupData.SetSelectUserInfo(slot, userIndex, powerValue1, powerValue2, masterIndex,
                 superTeamPowerValue, praisedValue, title, groupRank);
 
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SUPERGROUPINFO_USERDETAIL_ACK, userIndex, nickName, praisedValue);
