@@ -116,11 +116,6 @@ public class StateBaby : EventBehaviour
     #endregion
 
     #region 消息
-    void BB_BABY_INFO_ACK(Message msg)
-    {
-        Singleton<BabyManager>.instance.OnBB_BABY_INFO_ACK(msg);
-    }
-
     void BB_BABY_ADOPT_ACK(Message msg)
     {
         int errcode;

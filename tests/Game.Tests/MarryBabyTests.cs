@@ -198,6 +198,19 @@ public class MarryBabyTests : System.IDisposable
     }
 
     [Fact]
+    public void BabyInfoInTheBabySceneIsReadOnceAsTheRouteReadsIt()
+    {
+        Singleton<BabyManager>.instance.Clear();
+        new GameObject("StateBaby").AddComponent<StateBaby>();
+        // Each frame hands a reply to the routed handlers, then to those named after it.
+        Message reply = Reply(ProtocolConst.RESP_IG_BBIFNO_ACK, (byte)1, 1, "me", (byte)1, 200, "bb", 0, (byte)0, (byte)0);
+        Handle(reply);
+        HandleByName(reply);
+        Assert.Equal(200, DataShortcut.M_UserData.GetMyBabyDetail().M_nExp);
+        Assert.Equal(0, Singleton<BabyManager>.instance.count);
+    }
+
+    [Fact]
     public void BabyRenameStoresNameAndMakesTheNextRenamePaid()
     {
         List<object[]> renamed = Listen(GameEvent.BABY_REFRESH_NAME);
