@@ -506,7 +506,9 @@ public static class RoomMessage
     }
 
     /// <summary>
-    /// The answer to an invitation sent from here: int result.
+    /// An invitation: int result, then on 0 (as the lobby reads it) cstring inviter, byte room,
+    /// byte roomType, cstring pwd, byte mode. A wedding room's invitation fills MarryData and shows
+    /// the marriage invitation.
     /// </summary>
     public static void XG_INVITE_ACK(Message msg)
     {
@@ -514,6 +516,17 @@ public static class RoomMessage
         int result = 0;
         msg.Pop(ref result);
         TriggerEvent(GameEvent.ROOM_CLICKINVITE_MSG_INVITE, result);
+        if (result == 0)
+        {
+            string inviter = string.Empty, pwd = string.Empty;
+            byte room = 0, roomType = 0;
+            msg.Pop(ref inviter).Pop(ref room).Pop(ref roomType).Pop(ref pwd);
+            if (roomType == (byte)ROOM_TYPE.WEDDING)
+            {
+                DataShortcut.M_MarryData.SetInvitationInfo(inviter, room, string.IsNullOrEmpty(pwd) ? 0 : 1, pwd);
+                TriggerEvent(GameEvent.MARRIAGE_SHOWINVITE);
+            }
+        }
     }
     #endregion
 

@@ -364,11 +364,19 @@ public class MarryBabyTests : System.IDisposable
     }
 
     [Fact]
-    public void InvitationJoinsTheWeddingRoom()
+    public void WeddingInvitationShowsTheInvitationWhichJoinsTheWeddingRoom()
     {
         Online();
-        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_GETINVITE_JOINROOM, 1203, "pw")),
-            (int)Major.RM_BASE + (int)RM_BASE.RM_INTO_REQ, Fields(1203, "pw"));
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        new GameObject("Prompt").tag = "Prompt";
+        GameObject panel = new GameObject("InvitePanel");
+        panel.SetActive(false);
+        panel.AddComponent<MarryInvitation>().lblInfo = panel.AddComponent<UILabel>();
+        TestGame.View<MarryReqDialogView>(("InvitePanel", panel));
+        // An invitation: result, inviter, room, room type, password, mode.
+        Handle(ProtocolConst.GAME_INVITE_ACK, 0, "ann", (byte)9, (byte)ROOM_TYPE.WEDDING, "pw", (byte)0);
+        Assert.True(panel.activeSelf);
+        Single(Sent(() => panel.SendMessage("JoinRoom")), (int)Major.RM_BASE + (int)RM_BASE.RM_INTO_REQ, Fields(9, "pw"));
     }
 
     /// <summary>A view loaded from its prefab file under tests/Game.Tests/Prefabs and put in the scene
