@@ -70,12 +70,17 @@ public class CasinoMessage
         Trigger(GameEvent.RECEVIE_MSG_LOGIN_ACK);
     }
 
-    /// <summary>Seconds to the end of the event.</summary>
+    /// <summary>status (0 = the wheel is open, as the hall reads it); on 0: seconds to the end of the event.</summary>
     public static void GET_MID_ACK(Message msg)
     {
         msg.Clear();
-        msg.Pop(ref DataShortcut.M_CasinoData.activeRemindTime);
-        Trigger(GameEvent.RECEVIE_MSG_MID_ACK);
+        int status = 0;
+        msg.Pop(ref status);
+        if (status == 0)
+        {
+            msg.Pop(ref DataShortcut.M_CasinoData.activeRemindTime);
+            Trigger(GameEvent.RECEVIE_MSG_MID_ACK);
+        }
     }
 
     /// <summary>Own place, nickname and diamonds spent.</summary>

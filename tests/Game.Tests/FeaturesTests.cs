@@ -90,6 +90,18 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void WheelMidReplyGivesTheEventsSecondsLeftWhenTheWheelIsOpen()
+    {
+        Start(null);
+        List<object[]> mid = Listen(GameEvent.RECEVIE_MSG_MID_ACK);
+        // status 0 (open, as the hall reads it), then the seconds left; a closed wheel tells no one.
+        Handle(ProtocolConst.RESP_LUCKDIAL_GET_MID_ACK, 0, 3600);
+        Handle(ProtocolConst.RESP_LUCKDIAL_GET_MID_ACK, 1);
+        Assert.Single(mid);
+        Assert.Equal(3600, DataShortcut.M_CasinoData.activeRemindTime);
+    }
+
+    [Fact]
     public void CapsuleDrawReplyKeepsTheItemsAndChargesTheDraw()
     {
         Start(null);
