@@ -1,6 +1,7 @@
 using UnityEngine;
 
-public class NewPlayerView : BaseView
+// An EventBehaviour, so the new-role scene (StateNewPlayer) takes the server's replies by name.
+public class NewPlayerView : EventBehaviour
 {
     private void Awake()
     {

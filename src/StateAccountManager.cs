@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// The roles of one login, for the account panel of the login scene (PanelStateAccount). The
 /// multi-user reply lists the roles' ids and brings their brief info (600/GW_BRIEF_USERINFO_REQ);
-/// choosing one sends 600/GW_SELECT_USER_REQ, and once the server agrees the login scene is loaded
-/// again, so the next login enters the chosen role.
+/// the panel's children (buttons with a label) name them in that order, and tapping one sends
+/// 600/GW_SELECT_USER_REQ. Once the server agrees the panel closes and the server carries the login
+/// on as for one role (GW_CHANNELSEL_ACK); if it refuses, the login scene is loaded again.
 ///
 /// GW_MULTI_USER_ACK: int count, then count times cstring userId.
 /// GW_BRIEF_USERINFO_ACK: int count, then count times (cstring userId, cstring nickname,
@@ -60,6 +62,26 @@ public class StateAccountManager : Singleton<StateAccountManager>
                 account.level = brief.level;
             }
         }
+        ShowAccounts();
+    }
+
+    /// <summary>
+    /// Child i of the account panel shows role i; children without a role are hidden.
+    /// </summary>
+    private void ShowAccounts()
+    {
+        Transform panel = StateLogin.instance.PanelStateAccount.transform;
+        for (int i = 0; i < panel.childCount; i++)
+        {
+            int index = i;
+            GameObject role = panel.GetChild(i).gameObject;
+            role.SetActive(i < accounts.Count);
+            if (i < accounts.Count)
+            {
+                role.GetComponentInChildren<UILabel>().text = accounts[i].nickname;
+                UIEventListener.Get(role).onClick = go => SelectUser(index);
+            }
+        }
     }
 
     /// <summary>
@@ -76,6 +98,10 @@ public class StateAccountManager : Singleton<StateAccountManager>
         int result = 0;
         msg.Pop(ref result);
         if (result == 0)
+        {
+            StateLogin.instance.PanelStateAccount.SetActive(false);
+        }
+        else
         {
             StateLogin.instance.AccountToLogin();
         }

@@ -36,9 +36,10 @@ public class StartTests : IDisposable
     }
 
     /// <summary>Starts the servers and the game, and runs until the login scene stands.</summary>
-    void StartToLogin()
+    void StartToLogin(Func<string, string> script = null)
     {
-        m_Server = new GameServer.GameServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies.txt")));
+        string replies = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies.txt"));
+        m_Server = new GameServer.GameServer(script == null ? replies : script(replies));
         m_Server.Log = s => { lock (m_ServerLog) m_ServerLog.Add(s); };
         m_Server.Start(0);
         m_Update = new GameServer.UpdateServer(Path.Combine(Data, "UpdateServer"));
@@ -50,6 +51,7 @@ public class StartTests : IDisposable
         TestGame.Reset();
         Application.DataRoot = Data;
         File.Delete(VersionConfig.GetBasePath() + "UserInfo.txt"); // no account saved by an earlier login
+        File.Delete(VersionConfig.GetBasePath() + "MySer.txt"); // nor the server it picked
         if (!Singleton<SwitchSceneManager>.instance.IsIdle()) Singleton<SwitchSceneManager>.instance.EndLoadScene();
         Host.Start();
         Assert.True(Until(() => Scene("StateLogin") && Singleton<SwitchSceneManager>.instance.IsIdle()), "the login scene opens");
@@ -156,5 +158,77 @@ public class StartTests : IDisposable
         Do("click StateLogin/PanelLogin/BtnRegisterOK");
         Assert.Equal("The account name needs at least 4 characters.", Prompt());
         Assert.False(Singleton<ClientSocket>.instance.IsConnected());
+    }
+
+    /// <summary>The login reply with this role count and new-role flag, and no 612 with it.</summary>
+    static Func<string, string> Login(int roleCount, int isNewRole, string instead)
+    {
+        return replies => replies.Replace("int:0 int:1 byte:0 string:127.0.0.1", "int:0 int:" + roleCount + " byte:" + isNewRole + " string:127.0.0.1")
+            .Replace("602 => 612 int:0", instead);
+    }
+
+    void LogIn()
+    {
+        Do("click StateLogin/BtnChange");
+        Do("type StateLogin/PanelChange/UserNameLogin alice");
+        Do("type StateLogin/PanelChange/PasswordLogin secret1");
+        Do("click StateLogin/PanelChange/BtnLoginOK");
+    }
+
+    bool InHall()
+    {
+        return Until(() => Scene("StateCommunityHall") && Singleton<SwitchSceneManager>.instance.IsIdle());
+    }
+
+    [Fact]
+    public void NewRoleIsCreatedAndTheHallOpens()
+    {
+        StartToLogin(Login(0, 1, ""));
+        LogIn();
+        Assert.True(Until(() => Scene("StateNewPlayer") && Singleton<SwitchSceneManager>.instance.IsIdle()), "the new-role scene opens");
+        Do("type StateNewPlayer/NickName Dancer");
+        Do("click StateNewPlayer/BtnOK");
+        Assert.True(InHall(), "the hall opens");
+        lock (m_Server.Requests) Assert.Contains(m_Server.Requests, r => r.Key == 604 && r.Value.SequenceEqual(TestGame.Fields("Dancer", 0)));
+        Assert.Equal("Dancer", DataShortcut.GetMyDatail().M_NickName);
+    }
+
+    [Fact]
+    public void RolePickedFromTwoGoesOnToTheHall()
+    {
+        StartToLogin(Login(2, 0, "602 => 631 int:2 string:stand-in-user string:stand-in-user2"));
+        LogIn();
+        Assert.True(Until(() => GameObject.Find("StateLogin/PanelStateAccount/Role1/Label")?.GetComponent<UILabel>().text == "Dancer2"), "the roles are listed");
+        Assert.False(GameObject.Find("StateLogin/PanelStateAccount").transform.Find("Role2").gameObject.activeSelf);
+        Do("click StateLogin/PanelStateAccount/Role1");
+        Assert.True(InHall(), "the hall opens");
+        lock (m_Server.Requests) Assert.Contains(m_Server.Requests, r => r.Key == 632 && r.Value.SequenceEqual(TestGame.Fields("stand-in-user2")));
+    }
+
+    [Fact]
+    public void ServerPickedFromTwoIsShownAndConnected()
+    {
+        GameServer.GameServer second = new GameServer.GameServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies.txt")));
+        second.Log = s => { };
+        second.Start(0);
+        try
+        {
+            string patchlist = Path.Combine(Data, "Data", "patchlist");
+            File.WriteAllText(patchlist, File.ReadAllText(patchlist).Replace(";16011;", ";" + second.Port + ";"));
+            StartToLogin();
+            Do("click StateLogin/BtnWeb");
+            Assert.True(Until(() => GameObject.Find("StateLogin/PanelPatchList/List/ServerItem:1/Server1/Name")?.GetComponent<UILabel>().text == "Stand-in 2"), "the servers are listed");
+            Do("click StateLogin/PanelPatchList/List/ServerItem:1/Server1");
+            Do("click StateLogin/PanelPatchList/BtnClose");
+            Assert.Equal("Stand-in 2", GameObject.Find("StateLogin/LoginView/m_WebLabel").GetComponent<UILabel>().text);
+            LogIn();
+            Assert.True(InHall(), "the hall opens");
+            lock (second.Received) Assert.Contains(602, second.Received);
+            lock (m_Server.Received) Assert.DoesNotContain(602, m_Server.Received);
+        }
+        finally
+        {
+            second.Stop();
+        }
     }
 }
