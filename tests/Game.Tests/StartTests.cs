@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -50,12 +51,20 @@ public class StartTests : IDisposable
         URLConvert.ClearIPDic();
         TestGame.Reset();
         Application.DataRoot = Data;
+        ForgetPaths();
         File.Delete(VersionConfig.GetBasePath() + "UserInfo.txt"); // no account saved by an earlier login
         File.Delete(VersionConfig.GetBasePath() + "MySer.txt"); // nor the server it picked
         if (!Singleton<SwitchSceneManager>.instance.IsIdle()) Singleton<SwitchSceneManager>.instance.EndLoadScene();
         Host.Start();
         Assert.True(Until(() => Scene("StateLogin") && Singleton<SwitchSceneManager>.instance.IsIdle()), "the login scene opens");
         Msg.port = m_Server.Port;
+    }
+
+    /// <summary>VersionConfig keeps the data paths of its first call: dropped, the data root's are taken.</summary>
+    static void ForgetPaths()
+    {
+        foreach (string path in new[] { "_basePath", "_assetRoot" })
+            typeof(VersionConfig).GetField(path, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     bool Scene(string name)
@@ -92,6 +101,7 @@ public class StartTests : IDisposable
     {
         Engine.Reset();
         Application.DataRoot = Repository;
+        ForgetPaths();
         URLConvert.ClearIPDic();
         m_Server?.Stop();
         m_Update?.Stop();
