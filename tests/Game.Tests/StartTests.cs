@@ -241,4 +241,18 @@ public class StartTests : IDisposable
             second.Stop();
         }
     }
+
+    [Fact]
+    public void UnreachableServerNoticeClosesAndShowsAgain()
+    {
+        StartToLogin();
+        m_Server.Stop();
+        for (int i = 0; i < 2; i++)
+        {
+            LogIn();
+            Assert.True(Until(() => GameObject.Find("StateLogin/PanelNotice") != null), "the notice shows");
+            Do("click StateLogin/PanelNotice/ButtonOK");
+            Assert.Null(GameObject.Find("StateLogin/PanelNotice"));
+        }
+    }
 }
