@@ -380,8 +380,7 @@ public class FeaturesTests : IDisposable
     {
         Start(null);
         LadderTables();
-        Singleton<ItemInformationManager>.instance.Clear();
-        Singleton<ItemInformationManager>.instance.AddInformation(1, new ItemInformationManager.ItemInformation { itemName = "gold" });
+        ShopTables();   // item 1 is gold
         Online();
         LadderIntroView view = null;
         int[] sent = Protocols(() =>
@@ -601,11 +600,11 @@ public class FeaturesTests : IDisposable
     public void EnergyIsBoughtByTierUntilTheTiersRunOut()
     {
         Start(null);
-        Singleton<VIPNewManager>.instance.streamReader = Table(new byte[] { 5, 5, 5 }, new object[] { 0, 0, 120 });
+        // Shipped: 120 energy at most without membership; two tiers a day, 10 and 30 diamonds.
+        Singleton<VIPNewManager>.instance.streamReader = Shipped("VIP2");
         EnergyInfoManager tiers = Singleton<EnergyInfoManager>.instance;
         tiers.Clear();
-        tiers.AddInformation(1, new EnergyInfoManager.EnergyModel { times = 1, price = 10, energy = 60 });
-        tiers.AddInformation(2, new EnergyInfoManager.EnergyModel { times = 2, price = 30, energy = 60 });
+        tiers.streamReader = Shipped("Energy");
         new GameObject("PopupMask").AddComponent<PopupMask>();
         GameObject confirm = (GameObject)Child(typeof(GameObject));
         confirm.SetActive(false);
@@ -632,21 +631,17 @@ public class FeaturesTests : IDisposable
     public void ComposeBuysAWholeProductButNoUnpricedCondition()
     {
         Start(null);
-        // Product 5: condition 0 needs 3, the whole product costs 30 diamonds.
-        object[] row = new object[30];
-        row[0] = 5;
-        row[6] = 3;
-        row[29] = 30;
+        // Shipped product 101: condition 0 needs 3, the whole product costs 30 diamonds.
         ComposeInformationManager products = Singleton<ComposeInformationManager>.instance;
         products.Clear();
-        products.streamReader = Table(Enumerable.Repeat((byte)5, 30).ToArray(), row);
+        products.streamReader = Shipped("Compose");
         ComposeManager compose = Singleton<ComposeManager>.instance;
         Online();
         int[] sent = Protocols(() =>
         {
-            // Levels 1 to 1, refresh cost and time, then product 5 in progress at 1 of 3.
-            compose.OnComposeRewardGetInfoAck(Reply(5037, 1, 1, 10, "t", 1, 5, 1, 1, 0, 0, 0, 0, 0));
-            compose.selectedProductID = 5;
+            // Levels 1 to 1, refresh cost and time, then product 101 in progress at 1 of 3.
+            compose.OnComposeRewardGetInfoAck(Reply(5037, 1, 1, 10, "t", 1, 101, 1, 1, 0, 0, 0, 0, 0));
+            compose.selectedProductID = 101;
             compose.selectedConditionIndex = 0;
             Assert.Equal(0, compose.selectedCost);
             compose.OnComposeCompleteTaskReq();
@@ -725,8 +720,7 @@ public class FeaturesTests : IDisposable
     public void AchievementRewardPassesTheTypeToItsNextStep()
     {
         Start(null);
-        Singleton<ItemInformationManager>.instance.Clear();
-        Singleton<ItemInformationManager>.instance.AddInformation(1, new ItemInformationManager.ItemInformation { itemName = "gold" });
+        ShopTables();   // item 1 is gold
         AchieveInformationManager table = Singleton<AchieveInformationManager>.instance;
         table.Clear();
         // Type 3 chains 1 (100 gold) into 2; type 4 holds 5 (50 gold).
@@ -771,19 +765,18 @@ public class FeaturesTests : IDisposable
         Start(null);
         new GameObject("PopupMask").AddComponent<PopupMask>();
         new GameObject("Prompt") { tag = "Prompt" };
-        Singleton<ItemInformationManager>.instance.Clear();
-        Singleton<ItemInformationManager>.instance.AddInformation(700, new ItemInformationManager.ItemInformation { itemName = "hat", tips = "warm", useType = 1 });
+        ShopTables();   // the chest (210100) is used, not worn
         TipsSystem tips = SingletonBehaviour<GameMainControl>.instance.GetTipsSystem();
         List<int> used = new List<int>();
-        tips.ShowPackageTips(700, 1, code => used.Add(code));
+        tips.ShowPackageTips(210100, 1, code => used.Add(code));
         TipsView view = TipView();
         // A second tip while one is open is dropped.
         tips.ShowTips("other", "text");
-        Assert.Equal("hat", Text(view, "m_TipsName"));
-        Assert.Equal("warm", Text(view, "m_TipsText"));
+        Assert.Equal("Chest", Text(view, "m_TipsName"));
+        Assert.Equal("Opens into a reward", Text(view, "m_TipsText"));
         Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.PANEL_NOTICE_TIP_USE_EQUIP], Text(view, "m_TipsBtnText"));
         Hub.TriggerEvent(GameEvent.TIPS_CLICK);
-        Assert.Equal(new List<int> { 700 }, used);
+        Assert.Equal(new List<int> { 210100 }, used);
         Assert.True(view == null);
         // Once closed, the next tip shows.
         tips.ShowTips("other", "text");

@@ -220,9 +220,7 @@ public class MarryBabyTests : System.IDisposable
     [Fact]
     public void BabyBagGroupsItemsByTheirTableTab()
     {
-        Singleton<ItemInformationManager>.instance.Clear();
-        Singleton<ItemInformationManager>.instance.streamReader = Table(new byte[] { 5, 0, 2, 2, 2, 2, 2, 5, 0, 0, 2, 2, 2, 0, 0, 5, 0, 0, 0 },
-            new object[] { 500001, "hat", 5, 0 });
+        ShopTables();   // the baby hat, 500001, is baby clothes (bigType 5) of tab 0
         BabyPackageMangager bag = Singleton<BabyPackageMangager>.instance;
         bag.Clear();
         int itemCode = 500001;
@@ -438,10 +436,14 @@ public class MarryBabyTests : System.IDisposable
     public void BabyShopExchangeSendsTheProductAndItsCount()
     {
         Online();
+        ShopTables();
         Singleton<BabyShopMangager>.instance.Clear();
-        Singleton<BabyShopMangager>.instance.AddInformation(6001, new BabyShopMangager.BabyShopGoodInfo { ProductID = 6001, ItemCount = 2 });
-        Single(Sent(() => Singleton<BabyShopMangager>.instance.OnClickCharge(6001)),
-            (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_SHOPBUY_REQ, Fields(6001, 2));
+        Singleton<BabyShopMangager>.instance.streamReader = Shipped("BabyShop");
+        // The baby coat's product: made of 3 cloths and a thread, one at a time.
+        const int coat = 500002 + 100000000;
+        Assert.Equal(new Dictionary<int, int> { { 600001, 3 }, { 600002, 1 } }, Singleton<BabyShopMangager>.instance[coat].ItemInfos);
+        Single(Sent(() => Singleton<BabyShopMangager>.instance.OnClickCharge(coat)),
+            (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_SHOPBUY_REQ, Fields(coat, 1));
     }
 
     [Fact]

@@ -9,34 +9,19 @@ using Xunit;
 // bag's filters and the unpaid billing stand-in.
 public class ShopBagTests : IDisposable
 {
+    // Shipped items (data/Data/Item): a male coat (quality 3), shoes and hair (quality 5), a chest,
+    // a shape-change card and the stones.
     const int Coat = 100201, Shoes = 100401, Hat = 100001, Chest = 210100, Card = 700001;
     const int Small = 900006, Big = 900007;
-    const int V = 100000000;   // productID = itemCode + variant * V
+    // productID = itemCode + variant * V. Shipped: the coat 500 diamonds for 7 days (small stones
+    // for up to 100), shoes 3000 (big stones for up to 2500), the hat 800 gold; variant 2 is
+    // permanent at three times that.
+    const int V = 100000000;
 
     public ShopBagTests()
     {
         Start(null);
-        Singleton<ItemInformationManager>.instance.Clear();
-        Singleton<ShopInformationManager>.instance.Clear();
-        Item(Coat, 0, 2, 3); Item(Shoes, 0, 4, 1); Item(Hat, 0, 0, 5);
-        Item(Small, 1, 0, 1); Item(Big, 1, 0, 1); Item(Chest, 1, 0, 1, 1); Item(Card, 1, 0, 1);
-        Product(Coat + V, Coat, 1, 500, "7", 100);
-        Product(Shoes + V, Shoes, 1, 3000, "8", 2500);
-        Product(Hat + V, Hat, 0, 800, "", 0);
-    }
-
-    static void Item(int code, byte big, byte small, byte quality, byte useType = 0)
-    {
-        ItemInformationManager.ItemInformation item = new ItemInformationManager.ItemInformation
-        { itemCode = code, itemName = "item" + code, bigType = big, smallType = small, quality = quality, useType = useType };
-        Singleton<ItemInformationManager>.instance.AddInformation(code, item);
-    }
-
-    static void Product(int id, int code, byte costType, int cost, string deduction, int deductionValue)
-    {
-        Singleton<ShopInformationManager>.instance.AddInformation(id, new ShopInformationManager.ShopInformation
-        { productID = id, itemCode = code, costType = costType, cost = cost, deductionType = deduction, canDeductionValue = deductionValue });
-        Singleton<ItemInformationManager>.instance[code].ProductIDs(ShopType.Normal).Add(id);
+        ShopTables();
     }
 
     static void Own(int code, int times, int quality = 1, string date = "")
@@ -171,8 +156,7 @@ public class ShopBagTests : IDisposable
         Assert.True(bag.GetBagInfoByItemcode(Coat).GetEquipedState());
         Assert.Equal(new List<int> { Coat }, bag.GetCurFilterListByDisplayType(DisplayType.Coat, true));
         Assert.Equal(new List<int> { Small }, bag.GetCurFilterListByDisplayType(DisplayType.Prop, true));
-        Item(Coat + 1, 0, 2, 1);
-        Own(Coat + 1, -1, 1);
+        Own(Coat + 1, -1, 1);   // the jacket
         Assert.Equal(new List<int> { Coat + 1, Coat }, bag.GetCurFilterListByDisplayType(DisplayType.Coat, true));
         Assert.Equal(new List<int> { Coat, Coat + 1 }, bag.GetCurFilterListByDisplayType(DisplayType.Coat, false));
     }
@@ -212,6 +196,21 @@ public class ShopBagTests : IDisposable
         Assert.Equal(new List<int> { Coat, Hat }, result[0][0]);
         Assert.Equal(new List<int> { Hat }, result[1][0]);
         Assert.Equal(4, source.Count);
+    }
+
+    [Fact]
+    public void NormalShopListsTheShippedClothesOfTheShownGenderAndTheProps()
+    {
+        ItemFilterControl filter = new ItemFilterControl();
+        filter.Init();
+        List<object[]> result = Listen(GameEvent.SHOPFILTER_FILTERFINISH);
+
+        Hub.TriggerEvent(GameEvent.SHOPFILTER_STARTFILTER, Singleton<ShopInformationManager>.instance.GetShopItemCodes(ShopType.Normal));
+        Hub.TriggerEvent(GameEvent.SHOPFILTERGENDER_CLICK, false);   // women's
+        Hub.TriggerEvent(GameEvent.FILTER_CONFIRM);
+        filter.ClearEvents();
+
+        Assert.Equal(new List<int> { 110001, 110002, 110201, 110301, 110302, 110401, 110402, 900001, 900301 }, result[0][0]);
     }
 
     [Fact]
@@ -288,7 +287,6 @@ public class ShopBagTests : IDisposable
     [Fact]
     public void BuyDialogCapsTicketsPricesTheChosenDaysAndSendsTheBuy()
     {
-        Product(Coat + 2 * V, Coat, 1, 1500, "7", 300);
         Online();   // connecting starts a fresh session: data and panels anew
         Controls();
         Own(Small, 20);
@@ -297,11 +295,11 @@ public class ShopBagTests : IDisposable
         Engine.Frame();   // the boxes start
         UILabel price = view.transform.Find("labelPriceOrigin").GetComponent<UILabel>();
         UILabel tickets = view.transform.Find("labelDeductionCount").GetComponent<UILabel>();
-        // Clothes open on the last variant (7 days): 1500, tickets min(300/10, 20 owned) = 20.
+        // Clothes open on the last variant (permanent): 1500, tickets min(300/10, 20 owned) = 20.
         Assert.Equal(("1500", "x20"), (price.text, tickets.text));
         Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYTICKETADD_CLICK);
         Assert.Equal("x20", tickets.text);
-        view.SetCheckBoxProductState(0, true);   // 1 day: 500, tickets min(100/10, 20) = 10
+        view.SetCheckBoxProductState(0, true);   // 7 days: 500, tickets min(100/10, 20) = 10
         Assert.Equal(("500", "x10"), (price.text, tickets.text));
         Hub.TriggerEvent(GameEvent.SHOP_SINGLEBUYTICKETREDUCE_CLICK);
 
@@ -325,7 +323,8 @@ public class ShopBagTests : IDisposable
             Hub.TriggerEvent(GameEvent.SHOP_FRIENDLISTCONFIRM_CLICK, "friend");
         });
 
-        Assert.Equal(Fields("friend", (byte)1, Coat + V), Assert.Single(sent, r => r.Key == 1504).Value);
+        // The dialog opens on the coat's last variant, the permanent one.
+        Assert.Equal(Fields("friend", (byte)1, Coat + 2 * V), Assert.Single(sent, r => r.Key == 1504).Value);
     }
 
     [Fact]
@@ -383,7 +382,7 @@ public class ShopBagTests : IDisposable
         Assert.Equal(0, DataShortcut.M_PayData.GetFirstPayState());
         List<string> names = new List<string>();
         DataShortcut.M_PayData.ForeachItemData((i, code, name) => names.Add(code + " " + name));
-        Assert.Equal(new[] { Card + " item" + Card + "\nx2" }, names);
+        Assert.Equal(new[] { Card + " Cat card\nx2" }, names);
         Assert.True(first.transform.Find("m_BtnPay").gameObject.activeSelf);
         Assert.False(first.transform.Find("m_BtnGet").gameObject.activeSelf);
 
@@ -410,7 +409,6 @@ public class ShopBagTests : IDisposable
     [Fact]
     public void RenameCardChecksTheNameThenChangesItAfterTheConfirm()
     {
-        Item(ItemHelper.GetRenameCardItemcode(), 1, 0, 1);
         Online();
         Controls();
         Own(ItemHelper.GetRenameCardItemcode(), 2);
@@ -440,16 +438,16 @@ public class ShopBagTests : IDisposable
     [Fact]
     public void RiftShopListsItsTableAndBuysTheSelectedItemsProduct()
     {
-        const int Rift = Coat + 3 * V;
-        Singleton<ShopInformationManager>.instance.AddInformation(Rift, new ShopInformationManager.ShopInformation { productID = Rift, itemCode = Coat });
+        const int Shorts = 100302, Rift = Shorts + 3 * V;
+        Assert.Equal(new List<int> { Shorts, 110302, 900015 }, Singleton<ShopInformationManager>.instance.GetShopItemCodes(ShopType.Rift));
+        Assert.Equal(new List<int> { Rift }, Singleton<ItemInformationManager>.instance[Shorts].ProductIDs(ShopType.Rift));
         Singleton<ShopInformationManager>.instance.RiftStreamReader = Table(new byte[] { 5 }, new object[] { Rift }, new object[] { Hat + 9 * V });
-        Assert.Equal(new List<int> { Coat }, Singleton<ShopInformationManager>.instance.GetShopItemCodes(ShopType.Rift));   // no product row: not listed
-        Assert.Equal(new List<int> { Rift }, Singleton<ItemInformationManager>.instance[Coat].ProductIDs(ShopType.Rift));
+        Assert.Equal(new List<int> { Shorts }, Singleton<ShopInformationManager>.instance.GetShopItemCodes(ShopType.Rift));   // no product row: not listed
 
         Online();
         GameObject state = new GameObject("StateShop");
         state.SetActive(false);   // the shop screen itself is not built: its button's job only
-        Singleton<ShopManager>.instance.selectedItemCode = Coat;
+        Singleton<ShopManager>.instance.selectedItemCode = Shorts;
         KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => state.AddComponent<StateShop>().OnBuyRiftClick()));
         Assert.Equal(12012, sent.Key);
         Assert.Equal(Fields(Rift), sent.Value);
