@@ -117,6 +117,12 @@ public class ItemInformationManager : CollectionSingleton<ItemInformationManager
         return quality >= 1 && quality <= efts.Length ? efts[quality - 1] : string.Empty;
     }
 
+    public override void Clear()
+    {
+        _typeItems.Clear();
+        base.Clear();
+    }
+
     protected override bool OnInformationHanlder(ItemInformation information)
     {
         int key = (information.bigType << 8) | information.smallType;

@@ -131,6 +131,18 @@ public class MarryBabyTests : System.IDisposable
     }
 
     [Fact]
+    public void WishTabsListTheMarryShopsWishesWithTheirPrices()
+    {
+        ShopTables();
+        WeddingData wedding = DataShortcut.M_WeddingData;
+        wedding.InitAllMarryShopData();
+        Assert.Equal(new List<int> { 810001, 810004 }, wedding.GetDicItemCodeListByType(1));
+        Assert.Equal(2, wedding.GetDicItemCodeListCountByType(3));
+        WeddingData.MarryShopItemInfo bouquet = wedding.GetMarryShopItemInfo(2, 810002);
+        Assert.Equal(("Bouquet", 20, 1, 810002 + 100000000), (bouquet.itemname, bouquet.price, bouquet.costType, bouquet.productID));
+    }
+
+    [Fact]
     public void PullIntoSlotAnnouncesWhoJoined()
     {
         List<object[]> tips = Listen(GameEvent.WEDDING_PLAYER_IN_OUT_TIPS);
