@@ -210,7 +210,7 @@ public class ShopBagTests : IDisposable
         Hub.TriggerEvent(GameEvent.FILTER_CONFIRM);
         filter.ClearEvents();
 
-        Assert.Equal(new List<int> { 110001, 110002, 110201, 110301, 110302, 110401, 110402, 900001, 900301 }, result[0][0]);
+        Assert.Equal(new List<int> { 110001, 110002, 110201, 110301, 110302, 110401, 110402, 900001, 900301, 901002 }, result[0][0]);
     }
 
     [Fact]
