@@ -131,6 +131,18 @@ public class MarryBabyTests : System.IDisposable
     }
 
     [Fact]
+    public void WishTabsListTheMarryShopsWishesWithTheirPrices()
+    {
+        ShopTables();
+        WeddingData wedding = DataShortcut.M_WeddingData;
+        wedding.InitAllMarryShopData();
+        Assert.Equal(new List<int> { 810001, 810004 }, wedding.GetDicItemCodeListByType(1));
+        Assert.Equal(2, wedding.GetDicItemCodeListCountByType(3));
+        WeddingData.MarryShopItemInfo bouquet = wedding.GetMarryShopItemInfo(2, 810002);
+        Assert.Equal(("Bouquet", 20, 1, 810002 + 100000000), (bouquet.itemname, bouquet.price, bouquet.costType, bouquet.productID));
+    }
+
+    [Fact]
     public void PullIntoSlotAnnouncesWhoJoined()
     {
         List<object[]> tips = Listen(GameEvent.WEDDING_PLAYER_IN_OUT_TIPS);
@@ -233,9 +245,7 @@ public class MarryBabyTests : System.IDisposable
     [Fact]
     public void BabyBagGroupsItemsByTheirTableTab()
     {
-        Singleton<ItemInformationManager>.instance.Clear();
-        Singleton<ItemInformationManager>.instance.streamReader = Table(new byte[] { 5, 0, 2, 2, 2, 2, 2, 5, 0, 0, 2, 2, 2, 0, 0, 5, 0, 0, 0 },
-            new object[] { 500001, "hat", 5, 0 });
+        ShopTables();   // the baby hat, 500001, is baby clothes (bigType 5) of tab 0
         BabyPackageMangager bag = Singleton<BabyPackageMangager>.instance;
         bag.Clear();
         int itemCode = 500001;
@@ -459,10 +469,14 @@ public class MarryBabyTests : System.IDisposable
     public void BabyShopExchangeSendsTheProductAndItsCount()
     {
         Online();
+        ShopTables();
         Singleton<BabyShopMangager>.instance.Clear();
-        Singleton<BabyShopMangager>.instance.AddInformation(6001, new BabyShopMangager.BabyShopGoodInfo { ProductID = 6001, ItemCount = 2 });
-        Single(Sent(() => Singleton<BabyShopMangager>.instance.OnClickCharge(6001)),
-            (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_SHOPBUY_REQ, Fields(6001, 2));
+        Singleton<BabyShopMangager>.instance.streamReader = Shipped("BabyShop");
+        // The baby coat's product: made of 3 cloths and a thread, one at a time.
+        const int coat = 500002 + 100000000;
+        Assert.Equal(new Dictionary<int, int> { { 600001, 3 }, { 600002, 1 } }, Singleton<BabyShopMangager>.instance[coat].ItemInfos);
+        Single(Sent(() => Singleton<BabyShopMangager>.instance.OnClickCharge(coat)),
+            (int)Major.BABY_BASE + (int)BABY_BASE.BB_BABY_SHOPBUY_REQ, Fields(coat, 1));
     }
 
     [Fact]
