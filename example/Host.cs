@@ -1,7 +1,8 @@
 // The host's part of the start, as Unity's player does it: the engine points at data/ (Application.DataRoot
 // finds it), the first scene StateUpdate is loaded and its persistent objects are made: GameMainControl,
-// AssetUpdate, PatchDownloadCtrl, PlatformListener, and the object named and tagged "NetControl" holding
-// NetControl and Msg. An object whose view has a file, data/Scenes/<name>.prefab, is made from it.
+// AssetUpdate, PatchDownloadCtrl, PlatformListener, the object named and tagged "NetControl" holding
+// NetControl and Msg, RoleFactory (the roles the views show) and ChatControl (the chat replies, by name).
+// An object whose view has a file, data/Scenes/<name>.prefab, is made from it.
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -17,6 +18,8 @@ public static class Host
         Make("PatchDownloadCtrl", typeof(PatchDownloadCtrl));
         Make("PlatformListener", typeof(PlatformListener));
         Make("NetControl", typeof(NetControl), typeof(Msg)).tag = "NetControl";
+        Make("RoleFactory", typeof(RoleFactory));
+        Make("ChatControl", typeof(ChatControl));
     }
 
     static GameObject Make(string name, params Type[] components)

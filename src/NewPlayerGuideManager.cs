@@ -42,9 +42,9 @@ public class NewPlayerGuideManager : SingletonBehaviour<NewPlayerGuideManager> {
 	public void StartGuide () {
 		Singleton<LogManager>.instance.DebugLog("NewPlayerGuide: start guide");
 		
-		// The guide starts once per login; with ShieldState 1 it only asks the server for the step
-		// id and waits for the start callback instead.
-		if ((!isGuide) || isStarted || UserMgr.getInstance.ShieldState == 1) {
+		// The guide starts once per login of a new role; with ShieldState 1 it only asks the server
+		// for the step id and waits for the start callback instead.
+		if ((!isGuide) || (!ModelLocator.getInstance.isFirstInit) || isStarted || UserMgr.getInstance.ShieldState == 1) {
 			if ( UserMgr.getInstance.ShieldState == 1 )
 				SingletonBehaviour<NewGuideNetEvent>.instance.GuideGetStepIdReq();
 			return;
