@@ -35,10 +35,12 @@ public class StartTests : IDisposable
         return copy;
     }
 
-    /// <summary>Starts the servers and the game, and runs until the login scene stands.</summary>
-    void StartToLogin()
+    /// <summary>Starts the servers (the reply script changed by script, when given) and the game, and runs
+    /// until the login scene stands.</summary>
+    void StartToLogin(Func<string, string> script = null)
     {
-        m_Server = new GameServer.GameServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies.txt")));
+        string replies = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies.txt"));
+        m_Server = new GameServer.GameServer(script == null ? replies : script(replies));
         m_Server.Log = s => { lock (m_ServerLog) m_ServerLog.Add(s); };
         m_Server.Start(0);
         m_Update = new GameServer.UpdateServer(Path.Combine(Data, "UpdateServer"));
@@ -78,6 +80,16 @@ public class StartTests : IDisposable
     void Do(string command)
     {
         Assert.Equal("", ConsoleDevice.Execute(command));
+    }
+
+    /// <summary>Logs in with an account (the README's steps) and runs until the community hall stands.</summary>
+    void LogInToTheHall()
+    {
+        Do("click StateLogin/BtnChange");
+        Do("type StateLogin/PanelChange/UserNameLogin alice");
+        Do("type StateLogin/PanelChange/PasswordLogin secret1");
+        Do("click StateLogin/PanelChange/BtnLoginOK");
+        Assert.True(Until(() => Scene("StateCommunityHall") && Singleton<SwitchSceneManager>.instance.IsIdle()), "the hall opens");
     }
 
     string Prompt()
@@ -128,16 +140,14 @@ public class StartTests : IDisposable
     public void AccountLogsInAndTheCommunityHallOpens()
     {
         StartToLogin();
-        Do("click StateLogin/BtnChange");
-        Do("type StateLogin/PanelChange/UserNameLogin alice");
-        Do("type StateLogin/PanelChange/PasswordLogin secret1");
-        Do("click StateLogin/PanelChange/BtnLoginOK");
-        Assert.True(Until(() => Scene("StateCommunityHall") && Singleton<SwitchSceneManager>.instance.IsIdle()), "the hall opens");
+        LogInToTheHall();
         lock (m_ServerLog) Assert.Contains("auth passed", m_ServerLog);
         lock (m_Server.Received)
         {
             Assert.Equal(602, m_Server.Received[0]);
             Assert.Equal(new[] { 602, 700, 606, 608, 4506, 5064 }, m_Server.Received.Intersect(new[] { 602, 700, 606, 608, 4506, 5064 }).ToArray());
+            // An existing role: the hall doesn't start the new-player guide (4400/0 asks for its step).
+            Assert.DoesNotContain(4400, m_Server.Received);
         }
         Assert.Equal(State.StateCommunityHall, Singleton<SwitchSceneManager>.instance.GetCurState());
         Assert.Equal("Dancer", DataShortcut.GetMyDatail().M_NickName);
@@ -156,5 +166,57 @@ public class StartTests : IDisposable
         Do("click StateLogin/PanelLogin/BtnRegisterOK");
         Assert.Equal("The account name needs at least 4 characters.", Prompt());
         Assert.False(Singleton<ClientSocket>.instance.IsConnected());
+    }
+
+    [Fact]
+    public void ChatRepliesReachTheChatThroughTheStartsChatControl()
+    {
+        // Others' speaker and room lines come while the hall opens (with its 700/94 request).
+        StartToLogin(s => s + "\n794 => 738 int:0 string:Ann byte:1 byte:2 byte:0 string:\"hi all\" string:" +
+            "\n794 => 1008 string:Bob byte:0 byte:0 byte:0 string:\"in the room\" string:\n");
+        LogInToTheHall();
+        Assert.True(Until(() => Singleton<ChatInfoManager>.instance.FillData(ChatInfoType.ROOM, null, false).Count > 0), "the room line arrives");
+        ChatInfoManager lines = Singleton<ChatInfoManager>.instance;
+        Assert.Equal("hi all", lines[Assert.Single(lines.FillData(ChatInfoType.SPEAKER, null, false))].content);
+        Assert.Equal("Bob", lines[Assert.Single(lines.FillData(ChatInfoType.ROOM, null, false))].nickname);
+    }
+
+    [Fact]
+    public void RoleFactoryShowsTheRoleWithItsBadges()
+    {
+        StartToLogin();
+        LogInToTheHall();
+        foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby" })
+            Singleton<GlobalManager>.instance.AddInformation(place, new GlobalManager.GlobalData { key = place, value = "0;0;0" });
+        // As the badge, ladder, shop and bag views show a role.
+        RoleGroup group = SingletonBehaviour<RoleFactory>.instance.CreateRole(DataShortcut.M_UserData.GetMyRoleInfo(), true, new GameObject("rule").AddComponent<RoleShowRule>());
+        group.SetMainRoleBadges(new List<int> { 7 });
+        Engine.Frame();
+        PlayerController role = group.GetMainRole1();
+        Assert.Equal("Dancer", role.GetPlayerName());
+        Assert.NotNull(role.GetComponent<AvatarCombine>());
+        Assert.Equal("7_s", group.GetComponentsInChildren<ResourceLoad>().Single(b => b.gameObject.activeSelf).resourceNameDirect);
+    }
+
+    [Fact]
+    public void CasinoShowsTheWaitingPanelWhileARequestWaits()
+    {
+        StartToLogin();
+        LogInToTheHall();
+        GameObject panel = GameObject.FindWithTag("Waiting").transform.GetChild(0).gameObject;
+        Application.LoadLevel("StateCasino");
+        Assert.True(Until(() => !panel.activeSelf), "nothing waits");
+        // A request the server stand-in leaves unanswered (5000/64, the recharge check).
+        Singleton<ClientSocket>.instance.SendMessage(5000, 64, 0);
+        Assert.True(Until(() => panel.activeSelf), "the casino shows the waiting panel");
+    }
+
+    [Fact]
+    public void GuideStartsInTheHallForANewRole()
+    {
+        StartToLogin(s => s.Replace("string:stand-in_guid int:0 int:1 byte:0", "string:stand-in_guid int:0 int:1 byte:1"));
+        LogInToTheHall();
+        Assert.True(ModelLocator.getInstance.isFirstInit);
+        Assert.True(Until(() => { lock (m_Server.Received) return m_Server.Received.Contains(4400); }), "the guide asks for its step");
     }
 }
