@@ -219,4 +219,12 @@ public class StartTests : IDisposable
         Assert.True(ModelLocator.getInstance.isFirstInit);
         Assert.True(Until(() => { lock (m_Server.Received) return m_Server.Received.Contains(4400); }), "the guide asks for its step");
     }
+
+    [Fact]
+    public void SuperGroupInfoOpensUnderTheStartsPopupNode()
+    {
+        StartToLogin();
+        SuperGroupInfoView view = TestGame.View<SuperGroupInfoView>(("m_DataView", TestGame.Child(typeof(UIDataView))));
+        Assert.Same(GameObject.Find("PlatformListener/PopupNode").transform, view.transform.parent);
+    }
 }
