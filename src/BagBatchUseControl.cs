@@ -18,6 +18,7 @@ public class BagBatchUseControl : BaseViewControl<BagBatchUseView>
         AddCustomerEvent(GameEvent.BAGBATCHUSE_VIEW_CREATE, new EventHandler(OnCreateView));
 
         AddSingleViewEvent(GameEvent.BAGBATCHUSE_CURCOUNT_CHANGE, new EventHandler(ChangeCurCount));
+        AddSingleViewEvent(GameEvent.BAGBATCHUSE_USE_CLICK, new EventHandler(OnBtnUseClick));
     }
 
     protected override void OnInitView(params object[] objs)
@@ -72,6 +73,8 @@ public class BagBatchUseControl : BaseViewControl<BagBatchUseView>
 
     private void OnBtnUseClick(params object[] objs)
     {
+        // Uses the item and count stored in the batch-use data, which the picker updates through
+        // BAGBATCHUSE_CURCOUNT_CHANGE.
         BackPackMessage.HODblClickReq(DataShortcut.M_BagBatchUseData.M_CurBatchUseItem, DataShortcut.M_BagBatchUseData.M_UseCount);
     }
 

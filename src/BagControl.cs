@@ -35,7 +35,6 @@ public class BagControl : BaseViewControl<BagView>
 		AddSingleViewEvent(GameEvent.BABY_AVATARCHANGE_ACK, RefreshRole);
 		AddSingleViewEvent(GameEvent.MSG_BABYAVATARINFO_ACK, RefreshRole);
 		AddSingleViewEvent(GameEvent.SHOPFILTER_FILTERFINISH, OnFilterFinish);
-		AddSingleViewEvent(GameEvent.BAGBATCHUSE_USE_CLICK,OnBtnUseClick);
 	}
 
 	protected override void OnInitView(params object[] objs)
@@ -279,12 +278,5 @@ public class BagControl : BaseViewControl<BagView>
 		// The list is refreshed on success and failure alike, so the shown counts follow the
 		// server.
 		RefreshItemList();
-	}
-	
-	private void OnBtnUseClick(params object[] objs)
-	{
-		// Uses the item and count stored in the batch-use data, which the picker updates through
-		// BAGBATCHUSE_CURCOUNT_CHANGE.
-		BackPackMessage.HODblClickReq(DataShortcut.M_BagBatchUseData.M_CurBatchUseItem,DataShortcut.M_BagBatchUseData.M_UseCount);
 	}
 }

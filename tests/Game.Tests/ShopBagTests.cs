@@ -342,10 +342,9 @@ public class ShopBagTests : IDisposable
     [Fact]
     public void BatchUseKeepsTheCountWithinOneAndTheCappedTimes()
     {
+        Online();
         Controls();
         Own(Chest, 2500);
-        List<int> uses = new List<int>();
-        Hub.AddEventHandler(GameEvent.BAGBATCHUSE_USE_CLICK, args => uses.Add(DataShortcut.M_BagBatchUseData.M_UseCount));
         Hub.TriggerEvent(GameEvent.BAGBATCHUSE_VIEW_CREATE, Chest);
         BagBatchUseView view = View<BagBatchUseView>("PanelBagBatchUse");
         Assert.Equal(1000, DataShortcut.M_BagBatchUseData.M_MaxUseCount);
@@ -356,9 +355,10 @@ public class ShopBagTests : IDisposable
         less.onPress(less.gameObject, false);
         Assert.Equal(1, DataShortcut.M_BagBatchUseData.M_UseCount);
         max.onClick(max.gameObject);
-        ok.onClick(ok.gameObject);
-        // The bag (BagControl, while its view is open) sends the use with the count set then.
-        Assert.Equal(1000, Assert.Single(uses));
+        // The panel's own control sends the use with the count set then, with no bag view open.
+        KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => ok.onClick(ok.gameObject)));
+        Assert.Equal(1904, sent.Key);
+        Assert.Equal(Fields(Chest, 1000), sent.Value);
     }
 
     [Fact]
