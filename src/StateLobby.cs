@@ -656,8 +656,8 @@ public partial class StateLobby : EventBehaviour
               {
                   // Sort key is the room number, plus 1000 unless the room is VIP (type 2) and its
                   // level (above 4 read as 3, as SetItemRoomMode shows it) is flagged list-top.
-                  // Because room numbers stay below 256, every list-top room comes first. Example: list-top VIP room 40 has key 40, and normal room 5
-                  // has key 1005.
+                  // Because room numbers stay below 256, every list-top room comes first. Example:
+                  // list-top VIP room 40 has key 40, and normal room 5 has key 1005.
                   return (s1.Value.byRoomNum + ((s1.Value.byRoomType != 2 || !Singleton<VIPManager>.instance.isRoomsListTop[(s1.Value.bVIPRoomLevel > 4) ? 3 : s1.Value.bVIPRoomLevel]) ? 1000 : 0)).CompareTo(s2.Value.byRoomNum + ((s2.Value.byRoomType != 2 || !Singleton<VIPManager>.instance.isRoomsListTop[(s2.Value.bVIPRoomLevel > 4) ? 3 : s2.Value.bVIPRoomLevel]) ? 1000 : 0));
               });
           _DiRoomInfo.Clear();
