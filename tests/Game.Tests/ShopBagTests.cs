@@ -65,6 +65,13 @@ public class ShopBagTests : IDisposable
         return ((GameObject)UnityEngine.Object.Instantiate(template)).GetComponent<T>();
     }
 
+    // The view that its control loaded from its prefab under data/ and opened.
+    static T Opened<T>() where T : Component
+    {
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null));
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
     static ShopData Shop { get { return DataShortcut.M_ShopData; } }
 
     [Fact]
@@ -293,7 +300,7 @@ public class ShopBagTests : IDisposable
         Controls();
         Own(Small, 20);
         SingletonBehaviour<GameMainControl>.instance.GetPanelBuySystem().ShowPanelBuy(Coat, ShopType.Normal);
-        PanelbuySingleView view = View<PanelbuySingleView>("PanelBuy");
+        PanelbuySingleView view = Opened<PanelbuySingleView>();
         Engine.Frame();   // the boxes start
         UILabel price = view.transform.Find("labelPriceOrigin").GetComponent<UILabel>();
         UILabel tickets = view.transform.Find("labelDeductionCount").GetComponent<UILabel>();
@@ -316,7 +323,7 @@ public class ShopBagTests : IDisposable
         Online();
         Controls();
         SingletonBehaviour<GameMainControl>.instance.GetPanelBuySystem().ShowPanelBuy(Coat, ShopType.Normal);
-        View<PanelbuySingleView>("PanelBuy");
+        Opened<PanelbuySingleView>();
         Engine.Frame();
         List<KeyValuePair<int, byte[]>> sent = Sent(() =>
         {
@@ -347,7 +354,7 @@ public class ShopBagTests : IDisposable
         List<int> uses = new List<int>();
         Hub.AddEventHandler(GameEvent.BAGBATCHUSE_USE_CLICK, args => uses.Add(DataShortcut.M_BagBatchUseData.M_UseCount));
         Hub.TriggerEvent(GameEvent.BAGBATCHUSE_VIEW_CREATE, Chest);
-        BagBatchUseView view = View<BagBatchUseView>("PanelBagBatchUse");
+        BagBatchUseView view = Opened<BagBatchUseView>();
         Assert.Equal(1000, DataShortcut.M_BagBatchUseData.M_MaxUseCount);
         UIEventListener max = view.transform.Find("m_BtnMax").GetComponent<UIEventListener>();
         UIEventListener less = view.transform.Find("m_BtnSubtract").GetComponent<UIEventListener>();
@@ -415,10 +422,10 @@ public class ShopBagTests : IDisposable
         Controls();
         Own(ItemHelper.GetRenameCardItemcode(), 2);
         RenameCardView view = null;
-        UILabel name = (UILabel)Child(typeof(UILabel));
-        UIEventListener button = (UIEventListener)Child(typeof(UIEventListener));
-        Assert.Single(Sent(() => view = TestGame.View<RenameCardView>(("m_ReNameLabel", name), ("m_OkCheckBox", Child(typeof(UICheckbox))),
-            ("m_NoCheckBox", Child(typeof(UICheckbox))), ("m_ReNameButton", button.gameObject), ("m_CloseButton", Child(typeof(GameObject))))), r => r.Key == 5086);
+        // The view opens under the prompts, hidden until the server answers the check.
+        Assert.Single(Sent(() => { Hub.TriggerEvent(GameEvent.RENAMECARD_VIEW_CREATE); RunUntil(() => (view = GameObject.FindWithTag("Prompt").GetComponentInChildren<RenameCardView>(true)) != null); }), r => r.Key == 5086);
+        UILabel name = view.transform.Find("m_ReNameLabel").GetComponent<UILabel>();
+        UIEventListener button = view.transform.Find("m_ReNameButton").GetComponent<UIEventListener>();
         Assert.False(view.gameObject.activeSelf);
         Handle(ProtocolConst.RESP_NM_CHECKNAMEISBOOK_ACK, 0, "");   // nothing booked: the input shows
         Assert.True(view.gameObject.activeSelf);
