@@ -7,7 +7,8 @@
 //                                                    file:///DataRoot/ttxw/Data/Prefabs/PanelReward.unity3d
 // A bundle file holds the bundle's one asset: a prefab file for a GameObject or a component (the root's
 // component of the asked type, added when the file names none), the text for a TextAsset; for art its
-// content is not read. A missing prefab file gives null; missing art gives a placeholder.
+// content is not read. A missing prefab file gives null; missing art gives a placeholder, and so does a
+// missing bundle on an art path (ArtFolders): a blank GameObject named after it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,6 +63,16 @@ namespace UnityEngine
     /// <summary>Makes an asset of a type from a file: a prefab, a text or a placeholder.</summary>
     internal static class Asset
     {
+        /// <summary>The game's folders (and bundles) of art that it loads as prefabs: effects, 3D scenes,
+        /// motions, avatar parts, the dance's ready-go effect and note ball.</summary>
+        static readonly string[] ArtFolders = { "EffectPrefab", "Scene3D", "Motion", "AvatarPart", "ReadyGo", "Tradition (Dark_Ball).unity3d" };
+
+        /// <summary>Whether path lies on an art path: one of its folders or its file is in ArtFolders.</summary>
+        public static bool IsArtPath(string path)
+        {
+            return Array.Exists(path.Replace('\\', '/').Split('/'), part => Array.IndexOf(ArtFolders, part) >= 0);
+        }
+
         /// <summary>The asset named name of the type from the file; null for a prefab whose file is missing.</summary>
         public static Object Read(string file, string name, Type type)
         {
