@@ -753,11 +753,12 @@ public class FeaturesTests : IDisposable
         Assert.Equal(gold + 150, DataShortcut.GetMyDatail().M_GoldCash);
     }
 
-    /// <summary>The tip as its prefab (Tips/Tips) makes it, under the "Prompt" root.</summary>
+    /// <summary>The tip that its control loaded from its prefab (Tips/Tips under data/) and opened
+    /// under the "Prompt" root.</summary>
     static TipsView TipView()
     {
-        return View<TipsView>(("m_TipsName", Child(typeof(UILabel))), ("m_TipsText", Child(typeof(UILabel))), ("m_TipsBtnText", Child(typeof(UILabel))),
-            ("m_Btn", Child(typeof(UIEventListener))), ("m_Background", Child(typeof(UISlicedSprite))));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<TipsView>() != null));
+        return UnityEngine.Object.FindObjectOfType<TipsView>();
     }
 
     static string Text(TipsView view, string field)
@@ -771,6 +772,7 @@ public class FeaturesTests : IDisposable
         Start(null);
         new GameObject("PopupMask").AddComponent<PopupMask>();
         new GameObject("Prompt") { tag = "Prompt" };
+        new GameObject("UICamera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
         Singleton<ItemInformationManager>.instance.Clear();
         Singleton<ItemInformationManager>.instance.AddInformation(700, new ItemInformationManager.ItemInformation { itemName = "hat", tips = "warm", useType = 1 });
         TipsSystem tips = SingletonBehaviour<GameMainControl>.instance.GetTipsSystem();

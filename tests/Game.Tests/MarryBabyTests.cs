@@ -333,9 +333,14 @@ public class MarryBabyTests : System.IDisposable
         const int propose = 57000 + SUBCODE._0_MARRY_ALLOWMARRY_REQ;
         Online();
         new GameObject("PopupMask").AddComponent<PopupMask>();
-        new GameObject("CourtShipDialogTrigger").AddComponent<MarryReqDialogView>();
-        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_ALLOWREQUEST, "him")), propose, Fields((byte)2, (byte)0, "him"));
-        Single(Sent(() => Hub.TriggerEvent(GameEvent.MARRIAGE_CANCELREQUEST, "him", 1)), propose, Fields((byte)3, (byte)1, "him"));
+        new GameObject("Prompt").tag = "Prompt";
+        // A proposal opens the request panel of the proposal dialogs (CourtShipDialogTrigger).
+        Handle(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)0, (byte)0, "him");
+        Assert.True(RunUntil(() => Object.FindObjectOfType<MarryReqView>() != null));
+        Transform request = Object.FindObjectOfType<MarryReqView>().transform;
+        Single(Sent(() => request.Find("BtnAllow").SendMessage("OnClick")), propose, Fields((byte)2, (byte)0, "him"));
+        request.Find("checkbox").GetComponent<UICheckbox>().isChecked = true;
+        Single(Sent(() => request.Find("BtnRefuse").SendMessage("OnClick")), propose, Fields((byte)3, (byte)1, "him"));
     }
 
     [Fact]

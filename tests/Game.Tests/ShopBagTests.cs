@@ -293,6 +293,20 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void ShopBuildsItsPanelsAndTheItemDetailFromItsPrefabs()
+    {
+        Controls();
+        ModelLocator.getInstance.ShopType = 2;   // the rift shop
+        StateShop shop = View<StateShop>("StateShop");
+        Assert.True(RunUntil(() => shop.ShopResource.GetComponentInChildren<ShopDetailNormalCtrl>(true) != null));
+        Assert.Equal("OnBuyRiftClick", shop.ShopResource.GetComponentInChildren<ShopDetailNormalCtrl>(true).BuyButton.GetComponent<UIButtonMessage>().functionName);
+        Assert.NotNull(shop.ShopRightParent.transform.Find("ShopRightRift(Clone)"));
+        Assert.NotNull(shop.ShopTopRightParent.transform.Find("ShopTopRightRift(Clone)"));
+        Assert.Equal("ItemNormal", shop.ShopResource.GetComponent<Resource>().resource.name);
+        ModelLocator.getInstance.ShopType = 0;
+    }
+
+    [Fact]
     public void BuyDialogCapsTicketsPricesTheChosenDaysAndSendsTheBuy()
     {
         Product(Coat + 2 * V, Coat, 1, 1500, "7", 300);
