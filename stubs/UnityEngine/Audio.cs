@@ -1,4 +1,5 @@
-// Plain stand-ins for audio: sources, listeners and clips hold what is set on them and play nothing.
+// Plain stand-ins for audio: sources, listeners and clips hold what is set on them and play nothing (a
+// source counts as playing for its clip's length).
 using System;
 
 namespace UnityEngine
@@ -8,10 +9,13 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool isPlaying { get { return false; } }
-        public void Play() { }
-        public void Stop() { }
-        public void Pause() { }
+        float m_Started = -1f;
+        /// <summary>From Play until Stop or Pause, for the clip's length (a blank clip, without samples, or a
+        /// looping source until stopped).</summary>
+        public bool isPlaying { get { return m_Started >= 0f && (loop || clip == null || clip.samples == 0 || Time.time - m_Started < clip.length); } }
+        public void Play() { m_Started = Time.time; }
+        public void Stop() { m_Started = -1f; }
+        public void Pause() { m_Started = -1f; }
     }
     public partial class AudioListener : Behaviour { }
 
