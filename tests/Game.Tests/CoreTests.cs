@@ -77,14 +77,17 @@ public class CoreTests
         global.Clear();
         Assert.Equal((0, 2, 0, true, string.Empty, 0f), (global.CoverDesapperTime, global.M_Version, global.S_Version, global.waitingOpen, global.MotionPriority, global.CacheExpireTime));
         global.streamReader = Table("Global");
-        Assert.Equal((10, 2, 0, true, "0;1;2;3;4", 0f), (global.CoverDesapperTime, global.M_Version, global.S_Version, global.waitingOpen, global.MotionPriority, global.CacheExpireTime));
+        Assert.Equal((10, 2, 0, true, "0;1;2;3;4", 300f), (global.CoverDesapperTime, global.M_Version, global.S_Version, global.waitingOpen, global.MotionPriority, global.CacheExpireTime));
 
         UserMgr.getInstance.DSLanguageStream = Table("Language");
         MessageErrorHandler.Init();
-        // Texts are looked up by the code's name; a code with no text in the table shows its name.
-        Assert.Equal("ERESP_CLIENT_CODE_SystemErrorr", MessageErrorHandler.GetErrorString(100000001));
-        Assert.Equal("E_CHANGE_MODEL_TIME_CD", MessageErrorHandler.GetErrorString(100002508));
+        // Texts are looked up by the code's name; a key with no text in the table shows the key.
+        Assert.Equal("System error, please try again later.", MessageErrorHandler.GetErrorString(100000001));
+        Assert.Equal("Please wait a moment.", MessageErrorHandler.GetErrorString(100002508));
+        Assert.Equal("NO_SUCH_KEY", UserMgr.getInstance.languageReader["NO_SUCH_KEY"]);
         Assert.Null(MessageErrorHandler.GetErrorString(42));
+        // The VIP tiers' description counts are numbers in the shipped texts.
+        Assert.Equal(new[] { 5, 6, 7, 8, 4 }, new VIPDesMananger().nCounts);
         Assert.Equal("Quit the game?", UserMgr.getInstance.languageReader["STATE_LOGIN_QUIT_TIP"]);
     }
 

@@ -460,9 +460,8 @@ public class ShopBagTests : IDisposable
     {
         if (PlatformListener.instance == null)
             new GameObject("listener").AddComponent<PlatformListener>().rechargeTitle = new GameObject("title");
-        // The tiers' description counts the VIP text store reads (the data/ language table has none).
-        UserMgr.getInstance.DSLanguageStream = Table(new byte[] { 0, 0 }, new object[] { "VIP_DES_NUM_1", "1" }, new object[] { "VIP_DES_NUM_2", "1" },
-            new object[] { "VIP_DES_NUM_3", "1" }, new object[] { "VIP_DES_NUM_4", "1" }, new object[] { "VIP_DES_NUM_UC", "1" });
+        // The tiers' description counts the VIP text store reads, from the shipped language table.
+        UserMgr.getInstance.DSLanguageStream = System.IO.File.ReadAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "Data", "Language"));
         Online();
         Controls();
         StoreKitBinding.purchases.Clear();
