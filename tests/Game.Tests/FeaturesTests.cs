@@ -25,23 +25,15 @@ public class FeaturesTests : IDisposable
     }
 
     /// <summary>
-    /// The ladder tables in data/ hold no rows: season 3 (single, running from yesterday for ten
-    /// days, season 4 announced) and levels 1-3 from 0, 100 and 200 points.
+    /// The shipped ladder tables: seasons 1 and 2 over, 3 (single) running, 4 (couple) announced
+    /// while 3 runs; levels from 0, 100, 200 ... points.
     /// </summary>
     static void LadderTables()
     {
-        LadderCSVSeasonStatus seasons = Singleton<LadderCSVSeasonStatus>.instance;
-        seasons.Clear();
-        DateTimeOffset now = DateTimeOffset.Now;
-        seasons.AddInformation(3, new LadderCSVSeasonStatusNode { id = 3, mode = 0, start_date = now.AddDays(-1).ToString("o"), end_date = now.AddDays(9).ToString("o") });
-        seasons.AddInformation(4, new LadderCSVSeasonStatusNode { id = 4, mode = 1, start_date = now.AddDays(9).ToString("o"), end_date = now.AddDays(20).ToString("o"),
-            pre_notice_date = now.AddDays(-1).ToString("o"), end_notice_date = now.AddDays(9).ToString("o"), start_time = "00:00:00", end_time = "23:59:59" });
-        LadderCSVLevel levels = Singleton<LadderCSVLevel>.instance;
-        levels.Clear();
-        for (int level = 1; level <= 3; level++)
-        {
-            levels.AddInformation(level, new LadderCSVLevelNode { level = level, score = (level - 1) * 100 });
-        }
+        Singleton<LadderCSVSeasonStatus>.instance.Clear();
+        Singleton<LadderCSVSeasonStatus>.instance.streamReader = Table("Ladder_SeasonStatus");
+        Singleton<LadderCSVLevel>.instance.Clear();
+        Singleton<LadderCSVLevel>.instance.streamReader = Table("Ladder_level");
     }
 
     [Fact]
@@ -254,22 +246,23 @@ public class FeaturesTests : IDisposable
         // Season 3 runs (single): the countdown is to its end, the next season is announced.
         ladder.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 3);
         Assert.True(info.IsGameStart());
-        Assert.InRange(info.GetLeftStartTime(), 9 * 86400 - 60, 9 * 86400);
+        Assert.Equal(info.GetLeftOverdate(), info.GetLeftStartTime());
         Assert.True(info.IsNeedToForenoticeNextSeason());
         Assert.False(info.CanGetPrize());
-        Assert.False(info.HasPreviewSeason());
+        Assert.True(info.HasPreviewSeason());
         Assert.Equal(LadderData.LadderState.singleGame, info.GetSeasonType());
         // Season 4 (couple) has not begun: the countdown is to its start, the couple score counts.
         ladder.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 4);
         Assert.False(info.IsGameStart());
-        Assert.InRange(info.GetLeftStartTime(), 9 * 86400 - 60, 9 * 86400);
-        Assert.True(info.HasPreviewSeason());
+        Assert.InRange(info.GetLeftStartTime(), 1, info.GetLeftOverdate() - 86400);
+        Assert.False(info.IsNeedToForenoticeNextSeason());
         Assert.Equal(LadderData.LadderState.coupleGame, info.GetSeasonType());
         Assert.Equal(240, ladder.GetMyScore());
         Assert.Equal(3, info.M_levelCSVNode.level);
         // A season the table does not know is not valid.
         ladder.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 9);
         Assert.False(info.IsValide());
+        Assert.False(info.HasPreviewSeason());
     }
 
     [Fact]
@@ -336,14 +329,11 @@ public class FeaturesTests : IDisposable
         {
             new GameObject("NewGuideNetEvent").AddComponent<NewGuideNetEvent>();
         }
-        GuideCsvManager guides = Singleton<GuideCsvManager>.instance;
-        guides.Clear();
-        // Guide 2 starts when task 101 becomes claimable.
-        guides.AddInformation(1, new GuideCsv { guideId = 2, start = 2, startParam1 = 101, startParam2 = 2 });
-        StepCsvManager steps = Singleton<StepCsvManager>.instance;
-        steps.Clear();
-        steps.AddInformation(1, new StepCsv { id = 1, guideId = 2, stepId = 1, instruction = "Click", param3 = "" });
-        steps.AddInformation(2, new StepCsv { id = 2, guideId = 2, stepId = 2, instruction = "Delay", param3 = "" });
+        // Guide 2 starts when task 101 becomes claimable: a click, then a delay.
+        Singleton<GuideCsvManager>.instance.Clear();
+        Singleton<GuideCsvManager>.instance.streamReader = Table("Guide");
+        Singleton<StepCsvManager>.instance.Clear();
+        Singleton<StepCsvManager>.instance.streamReader = Table("Step");
         NewGuideData guide = new NewGuideData();
         int started = 0;
         guide.startCallBack = () => started++;
@@ -471,27 +461,24 @@ public class FeaturesTests : IDisposable
         Start("me");
         BadgeTable();
         List<object[]> acked = Listen(GameEvent.BADGE_MSG_INUSING_ACK);
-        // bob wears 21 and 11 of his three badges: (id, state, worn); kept in head-slot order.
-        Handle(ProtocolConst.RESP_BADGEINUSING_ACK, (byte)0, "bob", (byte)1, 3, 21, (byte)1, (byte)1, 12, (byte)1, (byte)0, 11, (byte)1, (byte)1);
+        // bob wears 201 and 101 of his three badges: (id, state, worn); kept in head-slot order.
+        Handle(ProtocolConst.RESP_BADGEINUSING_ACK, (byte)0, "bob", (byte)1, 3, 201, (byte)1, (byte)1, 102, (byte)1, (byte)0, 101, (byte)1, (byte)1);
         // Operation 2 carries a second name before the list.
-        Handle(ProtocolConst.RESP_BADGEINUSING_ACK, (byte)0, "me", (byte)2, "other", 1, 12, (byte)1, (byte)1);
+        Handle(ProtocolConst.RESP_BADGEINUSING_ACK, (byte)0, "me", (byte)2, "other", 1, 102, (byte)1, (byte)1);
         // A failed look-up leaves an empty detail.
         Handle(ProtocolConst.RESP_BADGEINUSING_ACK, (byte)1, "cat");
         GameUserData users = DataShortcut.M_UserData;
         Assert.Equal(3, acked.Count);
-        Assert.Equal(new List<int> { 11, 21 }, users.GetBadgeDetail("bob").GetBadgesEquiped());
-        Assert.Equal(new List<int> { 12 }, users.GetMyBadgeDetail().GetBadgesEquiped());
+        Assert.Equal(new List<int> { 101, 201 }, users.GetBadgeDetail("bob").GetBadgesEquiped());
+        Assert.Equal(new List<int> { 102 }, users.GetMyBadgeDetail().GetBadgesEquiped());
         Assert.Empty(users.GetBadgeDetail("cat").GetBadgesEquiped());
     }
 
-    /// <summary>Badges 11 (upgrading to 12) and 12 shown on head slot 1, 21 on slot 2.</summary>
+    /// <summary>The shipped badges: 101 (upgrading to 102) and 102 shown on head slot 1, 201 (to 202) and 202 on slot 2.</summary>
     static void BadgeTable()
     {
-        BadgeCSVData badges = Singleton<BadgeCSVData>.instance;
-        badges.Clear();
-        badges.AddInformation(11, new BadgeCSVInfo { BadgeId = 11, updateBadgeId = 12, HeadShowPos = 1 });
-        badges.AddInformation(12, new BadgeCSVInfo { BadgeId = 12, HeadShowPos = 1 });
-        badges.AddInformation(21, new BadgeCSVInfo { BadgeId = 21, HeadShowPos = 2 });
+        Singleton<BadgeCSVData>.instance.Clear();
+        Singleton<BadgeCSVData>.instance.streamReader = Table("Badge_attribute");
     }
 
     [Fact]
@@ -501,18 +488,18 @@ public class FeaturesTests : IDisposable
         BadgeTable();
         BadgeSystemManager manager = Singleton<BadgeSystemManager>.instance;
         manager.Clear();
-        Handle(ProtocolConst.RESP_BADGEGETLOGIN_ACK, 2, 11, 21);
-        Assert.Equal(new Dictionary<int, int> { { 0, 11 }, { 1, 21 } }, manager.adornBadgeTable);
+        Handle(ProtocolConst.RESP_BADGEGETLOGIN_ACK, 2, 101, 201);
+        Assert.Equal(new Dictionary<int, int> { { 0, 101 }, { 1, 201 } }, manager.adornBadgeTable);
         List<object[]> checkedAck = Listen(GameEvent.BADGE_CHECK_ACK);
-        // points and player values; one badge to activate (12); two owned: 11 worn, 21 not.
+        // points and player values; one badge to activate (102); two owned: 101 worn, 201 not.
         Handle(ProtocolConst.RESP_BADGECHECK_ACK, (byte)0, 40, 10, (byte)0, 1, 2, 3, 4,
-            1, 12,
-            2, 11, (byte)1, (byte)1, "", 21, (byte)0, (byte)0, "2030-01-01");
+            1, 102,
+            2, 101, (byte)1, (byte)1, "", 201, (byte)0, (byte)0, "2030-01-01");
         Assert.Single(checkedAck);
         Assert.Equal(40, manager.badgepPoint);
-        Assert.Equal(2, manager[12].badgeState);
-        Assert.Equal("2030-01-01", manager[21].badgeTime);
-        Assert.Equal(new List<int> { 11, 21 }, manager.badgeAdornOwnList);
+        Assert.Equal(2, manager[102].badgeState);
+        Assert.Equal("2030-01-01", manager[201].badgeTime);
+        Assert.Equal(new List<int> { 101, 201 }, manager.badgeAdornOwnList);
     }
 
     [Fact]
@@ -522,32 +509,29 @@ public class FeaturesTests : IDisposable
         BadgeTable();
         BadgeSystemManager manager = Singleton<BadgeSystemManager>.instance;
         manager.Clear();
-        Handle(ProtocolConst.RESP_BADGEGETLOGIN_ACK, 2, 11, 21);
+        Handle(ProtocolConst.RESP_BADGEGETLOGIN_ACK, 2, 101, 201);
         // result, points left, activated, expiry (none).
-        Assert.Equal(20, manager.badgeUpgrateAck(Reply(15005, (byte)0, 35, (byte)1, ""), 11));
+        Assert.Equal(20, manager.badgeUpgrateAck(Reply(15005, (byte)0, 35, (byte)1, ""), 101));
         Assert.Equal(35, manager.badgepPoint);
-        Assert.False(manager.ContainsKey(11));
-        Assert.Equal("-1", manager[12].badgeTime);
-        Assert.Equal(1, manager[12].isUsedBadge);
-        Assert.Contains(12, manager.adornBadgeArray);
-        Assert.DoesNotContain(11, manager.adornBadgeArray);
+        Assert.False(manager.ContainsKey(101));
+        Assert.Equal("-1", manager[102].badgeTime);
+        Assert.Equal(1, manager[102].isUsedBadge);
+        Assert.Contains(102, manager.adornBadgeArray);
+        Assert.DoesNotContain(101, manager.adornBadgeArray);
         // A refusal passes its code back and changes nothing.
-        Assert.Equal(3, manager.badgeUpgrateAck(Reply(15005, (byte)3), 12));
-        Assert.True(manager.ContainsKey(12));
+        Assert.Equal(3, manager.badgeUpgrateAck(Reply(15005, (byte)3), 102));
+        Assert.True(manager.ContainsKey(102));
     }
 
     [Fact]
     public void ActivityListRewardAndNoticeReachTheStoreAndTheMenu()
     {
         Start(null);
-        ActivityInfoTable activities = Singleton<ActivityInfoTable>.instance;
-        activities.Clear();
-        activities.AddInformation(1, new ActivityInformation { ID = 1, activityIds = "11;12" });
-        ActivityTaskTable tasks = Singleton<ActivityTaskTable>.instance;
-        tasks.Clear();
-        tasks.AddInformation(11, new ActivityTaskInformation { ID = 11, content = "{0}" });
-        // Task 12 is for VIP 3 and up.
-        tasks.AddInformation(12, new ActivityTaskInformation { ID = 12, content = "{0}", limitedtype = 1, limitedprep = 3 });
+        // Activity 1 holds tasks 11 and 12; task 12 is for VIP 3 and up.
+        Singleton<ActivityInfoTable>.instance.Clear();
+        Singleton<ActivityInfoTable>.instance.streamReader = Table("Opt_act");
+        Singleton<ActivityTaskTable>.instance.Clear();
+        Singleton<ActivityTaskTable>.instance.streamReader = Table("Opt_act_rule");
         ActivityData data = DataShortcut.M_ActivityData;
         data.InitNewFlags(string.Empty);
         List<object[]> listed = Listen(GameEvent.ACTIVITY_GET_LIST_ACK);
@@ -573,12 +557,9 @@ public class FeaturesTests : IDisposable
     public void DailyTaskListKeepsKnownOpenTasksAndClaimsDropThem()
     {
         Start(null);
-        DailyTaskManager table = Singleton<DailyTaskManager>.instance;
-        table.Clear();
-        foreach (int id in new[] { 5, 6, 7, 8 })
-        {
-            table.AddInformation(id, new DailyTaskManager.DailyTask { ID = id, content = "{0}" });
-        }
+        // The daily tasks 5 to 8.
+        Singleton<DailyTaskManager>.instance.Clear();
+        Singleton<DailyTaskManager>.instance.streamReader = Table("Task_daily");
         DailyTaskListDataContainer list = Singleton<DailyTaskListDataContainer>.instance;
         list.Clear();
         new GameObject("DailyTaskNetEvent").AddComponent<DailyTaskNetEvent>();
@@ -727,25 +708,22 @@ public class FeaturesTests : IDisposable
         Start(null);
         Singleton<ItemInformationManager>.instance.Clear();
         Singleton<ItemInformationManager>.instance.AddInformation(1, new ItemInformationManager.ItemInformation { itemName = "gold" });
-        AchieveInformationManager table = Singleton<AchieveInformationManager>.instance;
-        table.Clear();
-        // Type 3 chains 1 (100 gold) into 2; type 4 holds 5 (50 gold).
-        table.AddInformation(1, new AchieveInformationManager.AchieveInformation { ID = 1, type = 3, rewardKey = 1, rewardValue = 100 });
-        table.AddInformation(2, new AchieveInformationManager.AchieveInformation { ID = 2, type = 3, rewardKey = 8 });
-        table.AddInformation(5, new AchieveInformationManager.AchieveInformation { ID = 5, type = 4, rewardKey = 1, rewardValue = 50 });
+        // Type 1 chains 1001 (100 gold) into 1002; type 2 holds 2001 (50 gold).
+        Singleton<AchieveInformationManager>.instance.Clear();
+        Singleton<AchieveInformationManager>.instance.streamReader = Table("Achievement");
         AchieveManager achievements = Singleton<AchieveManager>.instance;
         byte completed = (byte)AchieveManager.AchieveState.Completed;
         // (id, progress, state): both done, not claimed.
-        achievements.OnAchievementGetInfoAck(Reply(4301, 2, 1, 10, completed, 5, 3, completed));
-        Assert.Equal(1, achievements[3].unreceivedCount);
-        Assert.Equal(new List<int> { 1 }, achievements[3].achievementIDs);
+        achievements.OnAchievementGetInfoAck(Reply(4301, 2, 1001, 10, completed, 2001, 3, completed));
+        Assert.Equal(1, achievements[1].unreceivedCount);
+        Assert.Equal(new List<int> { 1001 }, achievements[1].achievementIDs);
         int gold = DataShortcut.GetMyDatail().M_GoldCash;
-        // Claimed 1, next 2 in progress; claimed 5 with no next step.
-        Assert.Equal(0, achievements.OnAchievementGetRewardAck(Reply(4303, 0, 1, 2, 0, (byte)AchieveManager.AchieveState.InProgress)));
-        Assert.Equal(0, achievements.OnAchievementGetRewardAck(Reply(4303, 0, 5, 0)));
-        Assert.Equal(new List<int> { 2 }, achievements[3].achievementIDs);
-        Assert.Equal(0, achievements[3].unreceivedCount);
-        int claimed = 5;
+        // Claimed 1001, next 1002 in progress; claimed 2001 with no next step.
+        Assert.Equal(0, achievements.OnAchievementGetRewardAck(Reply(4303, 0, 1001, 1002, 0, (byte)AchieveManager.AchieveState.InProgress)));
+        Assert.Equal(0, achievements.OnAchievementGetRewardAck(Reply(4303, 0, 2001, 0)));
+        Assert.Equal(new List<int> { 1002 }, achievements[1].achievementIDs);
+        Assert.Equal(0, achievements[1].unreceivedCount);
+        int claimed = 2001;
         Assert.True(achievements[claimed].received);
         Assert.Equal(gold + 150, DataShortcut.GetMyDatail().M_GoldCash);
         // A refusal changes nothing.
@@ -877,11 +855,9 @@ public class FeaturesTests : IDisposable
         // The in-game controls, as after login.
         SingletonBehaviour<GameMainControl>.instance.InitGameControl();
         OneYearActivityPanelModel model = OneYearActivityPanelModel.instance;
-        model.Clear();
         // Record 0 is the home page; tabs 1 and 2 show their images in atlas slots 0 and 1.
-        model.AddInformation(0, new OneYearActivityPanelInfo { ID = 0, bigImage = "home", website = "https://home" });
-        model.AddInformation(1, new OneYearActivityPanelInfo { ID = 1, bigImage = "one", website = "https://one", altasIndex = 0 });
-        model.AddInformation(2, new OneYearActivityPanelInfo { ID = 2, bigImage = "two", website = "https://two", altasIndex = 1 });
+        model.Clear();
+        model.streamReader = Table("OneYearActivityPanel");
         UISprite[] big = { (UISprite)Child(typeof(UISprite)), (UISprite)Child(typeof(UISprite)) };
         big[1].gameObject.SetActive(false);
         OneYearActivityPanelView view = View<OneYearActivityPanelView>(("m_dataview", Child(typeof(UIDataView))), ("m_defaultURLSP", Child(typeof(UISprite))), ("m_bigGroup", big));
@@ -891,7 +867,7 @@ public class FeaturesTests : IDisposable
         Hub.TriggerEvent(GameEvent.ONE_YEAR_ACTIVITY_PANEL_VIEW_TAB_CLICKED, 1);
         Assert.True(model[2].isSelect);
         Assert.True(big[1].gameObject.activeSelf);
-        Assert.Equal("two", big[1].spriteName);
+        Assert.Equal("Gifts", big[1].spriteName);
         // The big image and the home page open their pages through the native popup.
         Hub.TriggerEvent(GameEvent.ONE_YEAR_ACTIVITY_PANEL_VIEW_BIGIMAGE_CLICKED);
         Hub.TriggerEvent(GameEvent.ONE_YEAR_ACTIVITY_PANEL_VIEW_HOMEPAGE_CLICKED);

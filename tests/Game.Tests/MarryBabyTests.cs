@@ -237,8 +237,8 @@ public class MarryBabyTests : System.IDisposable
     public void ExpeditionStartRunsItsConfiguredTime()
     {
         Singleton<BabyCopyCsvManager>.instance.Clear();
-        Singleton<BabyCopyCsvManager>.instance.streamReader = Table(new byte[] { 5, 0, 5, 5, 5, 5, 5, 5, 0, 0 },
-            new object[] { 1, "forest", 0, 3, 600 });
+        // Expedition 1 runs for an hour.
+        Singleton<BabyCopyCsvManager>.instance.streamReader = TestGame.Table("BabyCopy");
         BabyStageManager stages = Singleton<BabyStageManager>.instance;
         stages.Clear();
         int gk = 1;
@@ -248,7 +248,7 @@ public class MarryBabyTests : System.IDisposable
         stages.gk_code = gk;
         stages.OnBabyStageExpAck(Reply((int)Major.BABY_BASE + (int)BABY_BASE.BB_GK_EXPLORE_ACK, 0), 0);
         stages[gk].StButtonState = -1;
-        Assert.Equal(600, stages[gk].gk_lefttime);
+        Assert.Equal(3600, stages[gk].gk_lefttime);
         Assert.Equal(2, stages[gk].StButtonState);
         Assert.Equal(1, stages.ep_times);
     }

@@ -161,9 +161,17 @@ static class TestGame
         return fields.SelectMany(f => f is object[] nested ? Flatten(nested) : new[] { f });
     }
 
+    /// <summary>A config table as the program ships it in data/Data.</summary>
+    public static byte[] Table(string name)
+    {
+        byte[] bytes = System.IO.File.ReadAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "Data", name));
+        ConfigFileDecoder.decode(bytes);
+        return bytes;
+    }
+
     /// <summary>
-    /// A config table as BytesReader reads it (the data/ tables hold no rows): row count, field
-    /// definitions (5 int, 2 byte, 0 string), then the rows.
+    /// A config table as BytesReader reads it, for a row that the shipped data lacks: row count,
+    /// field definitions (5 int, 2 byte, 0 string), then the rows.
     /// </summary>
     public static byte[] Table(byte[] defs, params object[][] rows)
     {
