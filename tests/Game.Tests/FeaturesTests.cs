@@ -708,21 +708,21 @@ public class FeaturesTests : IDisposable
         Start(null);
         Singleton<ItemInformationManager>.instance.Clear();
         Singleton<ItemInformationManager>.instance.AddInformation(1, new ItemInformationManager.ItemInformation { itemName = "gold" });
-        // Type 1 chains 1001 (100 gold) into 1002; type 2 holds 2001 (50 gold).
+        // Type 0 chains 1001 (100 gold) into 1002; type 1 holds 2001 (50 gold).
         Singleton<AchieveInformationManager>.instance.Clear();
         Singleton<AchieveInformationManager>.instance.streamReader = Table("Achievement");
         AchieveManager achievements = Singleton<AchieveManager>.instance;
         byte completed = (byte)AchieveManager.AchieveState.Completed;
         // (id, progress, state): both done, not claimed.
         achievements.OnAchievementGetInfoAck(Reply(4301, 2, 1001, 10, completed, 2001, 3, completed));
-        Assert.Equal(1, achievements[1].unreceivedCount);
-        Assert.Equal(new List<int> { 1001 }, achievements[1].achievementIDs);
+        Assert.Equal(1, achievements[0].unreceivedCount);
+        Assert.Equal(new List<int> { 1001 }, achievements[0].achievementIDs);
         int gold = DataShortcut.GetMyDatail().M_GoldCash;
         // Claimed 1001, next 1002 in progress; claimed 2001 with no next step.
         Assert.Equal(0, achievements.OnAchievementGetRewardAck(Reply(4303, 0, 1001, 1002, 0, (byte)AchieveManager.AchieveState.InProgress)));
         Assert.Equal(0, achievements.OnAchievementGetRewardAck(Reply(4303, 0, 2001, 0)));
-        Assert.Equal(new List<int> { 1002 }, achievements[1].achievementIDs);
-        Assert.Equal(0, achievements[1].unreceivedCount);
+        Assert.Equal(new List<int> { 1002 }, achievements[0].achievementIDs);
+        Assert.Equal(0, achievements[0].unreceivedCount);
         int claimed = 2001;
         Assert.True(achievements[claimed].received);
         Assert.Equal(gold + 150, DataShortcut.GetMyDatail().M_GoldCash);
