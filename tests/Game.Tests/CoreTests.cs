@@ -11,6 +11,13 @@ using Xunit;
 // the view controls' lifecycle.
 public class CoreTests
 {
+    static byte[] Table(string name)
+    {
+        byte[] bytes = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Data", name));
+        ConfigFileDecoder.decode(bytes);
+        return bytes;
+    }
+
     [Fact]
     public void MessageFramesItsFieldsAndPopsThemBack()
     {

@@ -31,9 +31,9 @@ public class FeaturesTests : IDisposable
     static void LadderTables()
     {
         Singleton<LadderCSVSeasonStatus>.instance.Clear();
-        Singleton<LadderCSVSeasonStatus>.instance.streamReader = Table("Ladder_SeasonStatus");
+        Singleton<LadderCSVSeasonStatus>.instance.streamReader = Shipped("Ladder_SeasonStatus");
         Singleton<LadderCSVLevel>.instance.Clear();
-        Singleton<LadderCSVLevel>.instance.streamReader = Table("Ladder_level");
+        Singleton<LadderCSVLevel>.instance.streamReader = Shipped("Ladder_level");
     }
 
     [Fact]
@@ -331,9 +331,9 @@ public class FeaturesTests : IDisposable
         }
         // Guide 2 starts when task 101 becomes claimable: a click, then a delay.
         Singleton<GuideCsvManager>.instance.Clear();
-        Singleton<GuideCsvManager>.instance.streamReader = Table("Guide");
+        Singleton<GuideCsvManager>.instance.streamReader = Shipped("Guide");
         Singleton<StepCsvManager>.instance.Clear();
-        Singleton<StepCsvManager>.instance.streamReader = Table("Step");
+        Singleton<StepCsvManager>.instance.streamReader = Shipped("Step");
         NewGuideData guide = new NewGuideData();
         int started = 0;
         guide.startCallBack = () => started++;
@@ -478,7 +478,7 @@ public class FeaturesTests : IDisposable
     static void BadgeTable()
     {
         Singleton<BadgeCSVData>.instance.Clear();
-        Singleton<BadgeCSVData>.instance.streamReader = Table("Badge_attribute");
+        Singleton<BadgeCSVData>.instance.streamReader = Shipped("Badge_attribute");
     }
 
     [Fact]
@@ -529,9 +529,9 @@ public class FeaturesTests : IDisposable
         Start(null);
         // Activity 1 holds tasks 11 and 12; task 12 is for VIP 3 and up.
         Singleton<ActivityInfoTable>.instance.Clear();
-        Singleton<ActivityInfoTable>.instance.streamReader = Table("Opt_act");
+        Singleton<ActivityInfoTable>.instance.streamReader = Shipped("Opt_act");
         Singleton<ActivityTaskTable>.instance.Clear();
-        Singleton<ActivityTaskTable>.instance.streamReader = Table("Opt_act_rule");
+        Singleton<ActivityTaskTable>.instance.streamReader = Shipped("Opt_act_rule");
         ActivityData data = DataShortcut.M_ActivityData;
         data.InitNewFlags(string.Empty);
         List<object[]> listed = Listen(GameEvent.ACTIVITY_GET_LIST_ACK);
@@ -559,7 +559,7 @@ public class FeaturesTests : IDisposable
         Start(null);
         // The daily tasks 5 to 8.
         Singleton<DailyTaskManager>.instance.Clear();
-        Singleton<DailyTaskManager>.instance.streamReader = Table("Task_daily");
+        Singleton<DailyTaskManager>.instance.streamReader = Shipped("Task_daily");
         DailyTaskListDataContainer list = Singleton<DailyTaskListDataContainer>.instance;
         list.Clear();
         new GameObject("DailyTaskNetEvent").AddComponent<DailyTaskNetEvent>();
@@ -708,9 +708,10 @@ public class FeaturesTests : IDisposable
         Start(null);
         Singleton<ItemInformationManager>.instance.Clear();
         Singleton<ItemInformationManager>.instance.AddInformation(1, new ItemInformationManager.ItemInformation { itemName = "gold" });
+        AchieveInformationManager table = Singleton<AchieveInformationManager>.instance;
+        table.Clear();
         // Type 0 chains 1001 (100 gold) into 1002; type 1 holds 2001 (50 gold).
-        Singleton<AchieveInformationManager>.instance.Clear();
-        Singleton<AchieveInformationManager>.instance.streamReader = Table("Achievement");
+        table.streamReader = Shipped("Achievement");
         AchieveManager achievements = Singleton<AchieveManager>.instance;
         byte completed = (byte)AchieveManager.AchieveState.Completed;
         // (id, progress, state): both done, not claimed.
@@ -855,9 +856,9 @@ public class FeaturesTests : IDisposable
         // The in-game controls, as after login.
         SingletonBehaviour<GameMainControl>.instance.InitGameControl();
         OneYearActivityPanelModel model = OneYearActivityPanelModel.instance;
-        // Record 0 is the home page; tabs 1 and 2 show their images in atlas slots 0 and 1.
         model.Clear();
-        model.streamReader = Table("OneYearActivityPanel");
+        // Record 0 is the home page; tabs 1 and 2 show their images in atlas slots 0 and 1.
+        model.streamReader = Shipped("OneYearActivityPanel");
         UISprite[] big = { (UISprite)Child(typeof(UISprite)), (UISprite)Child(typeof(UISprite)) };
         big[1].gameObject.SetActive(false);
         OneYearActivityPanelView view = View<OneYearActivityPanelView>(("m_dataview", Child(typeof(UIDataView))), ("m_defaultURLSP", Child(typeof(UISprite))), ("m_bigGroup", big));

@@ -238,7 +238,7 @@ public class MarryBabyTests : System.IDisposable
     {
         Singleton<BabyCopyCsvManager>.instance.Clear();
         // Expedition 1 runs for an hour.
-        Singleton<BabyCopyCsvManager>.instance.streamReader = TestGame.Table("BabyCopy");
+        Singleton<BabyCopyCsvManager>.instance.streamReader = Shipped("BabyCopy");
         BabyStageManager stages = Singleton<BabyStageManager>.instance;
         stages.Clear();
         int gk = 1;

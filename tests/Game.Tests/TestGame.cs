@@ -161,8 +161,8 @@ static class TestGame
         return fields.SelectMany(f => f is object[] nested ? Flatten(nested) : new[] { f });
     }
 
-    /// <summary>A config table as the program ships it in data/Data.</summary>
-    public static byte[] Table(string name)
+    /// <summary>A config table as shipped (data/Data), as ConfigTableDataMgr reads it.</summary>
+    public static byte[] Shipped(string name)
     {
         byte[] bytes = System.IO.File.ReadAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "Data", name));
         ConfigFileDecoder.decode(bytes);
@@ -170,8 +170,27 @@ static class TestGame
     }
 
     /// <summary>
-    /// A config table as BytesReader reads it, for a row that the shipped data lacks: row count,
-    /// field definitions (5 int, 2 byte, 0 string), then the rows.
+    /// The shipped items, products and shops, loaded anew as ConfigTableDataMgr hands them on (items
+    /// first: a shop adds its products to their items).
+    /// </summary>
+    public static void ShopTables()
+    {
+        Singleton<ItemInformationManager>.instance.Clear();
+        Singleton<ShopInformationManager>.instance.Clear();
+        Singleton<ItemInformationManager>.instance.streamReader = Shipped("Item");
+        ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
+        shops.ProductStreamReader = Shipped("Product");
+        shops.NormalStreamReader = Shipped("Shop");
+        shops.VIPStreamReader = Shipped("Vip_shop");
+        shops.RiftStreamReader = Shipped("Rift_shop");
+        shops.MarryStreamReader = Shipped("Marry_shop");
+        shops.DisneyStreamReader = Shipped("Disney_shop");
+        shops.BianShenStreamReader = Shipped("bianshen_shop");
+    }
+
+    /// <summary>
+    /// A config table as BytesReader reads it, for a row that a test needs and the shipped tables
+    /// lack: row count, field definitions (5 int, 2 byte, 0 string), then the rows.
     /// </summary>
     public static byte[] Table(byte[] defs, params object[][] rows)
     {
