@@ -266,6 +266,27 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void SeasonRewardScreenListsTheRunningSeasonsRewards()
+    {
+        Start(null);
+        SingletonBehaviour<GameMainControl>.instance.InitGameControl();
+        LadderTables();
+        Singleton<LadderCSVBonus>.instance.Clear();
+        Singleton<LadderCSVBonus>.instance.streamReader = Shipped("Ladder_Bonus");
+        DataShortcut.M_LadderData.UpdateCurSeasonInfo(0, 0, 1, 150, 4, 2, 0, 0, 240, 0, 3, 0, 0, 3);
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        GameObject title = ((UISprite)Child(typeof(UISprite))).gameObject;
+        View<LadderSeasonRewardView>(("titleSprite", title), ("timeLabel", Child(typeof(UILabel))), ("m_AvatarSprite", Child(typeof(UISprite))),
+            ("m_RewardDataView", Child(typeof(UIDataView))), ("m_RewardTips", Child(typeof(Popup))), ("m_PopupMask", Child(typeof(PopupMask))));
+        // Season 3's three reward rows: rank 1, ranks 2-3, ranks 4-10; the title is season 3's.
+        LadderBonusSeasonData rewards = Singleton<LadderBonusSeasonData>.instance;
+        Assert.Equal(new[] { 1, 2, 4 }, rewards.keys.ConvertAll(k => rewards[k].start_Num).ToArray());
+        Assert.Equal(1, rewards[1].FirstThree);
+        Assert.Equal(1, rewards[3].M_showRankWord);
+        Assert.Equal("LadderTitle3", title.GetComponent<UISprite>().spriteName);
+    }
+
+    [Fact]
     public void TenSpinsChainTheTablesAndPoolTheExtraItems()
     {
         Start(null);
