@@ -20,8 +20,8 @@ public class MarryBabyTests : System.IDisposable
         Offline();
     }
 
-    // A config table as BytesReader reads it (the data/ tables hold no rows): row count, field
-    // definitions (5 int, 2 byte, 0 string), then the rows.
+    // A config table as BytesReader reads it, for a row that a test needs and the shipped tables
+    // lack: row count, field definitions (5 int, 2 byte, 0 string), then the rows.
     static byte[] Table(byte[] defs, params object[][] rows)
     {
         List<byte> bytes = new List<byte>(System.BitConverter.GetBytes(rows.Length));
