@@ -311,6 +311,21 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void RingTipsOpenUnderThePromptAtThePointerOfTheStartsUICamera()
+    {
+        StartToLogin();
+        // As the couple station's ring tips open (MarryView.ShowRingTips).
+        SingletonBehaviour<GameMainControl>.instance.GetTipsSystem().ShowTips("Couple station", "", "Notice");
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<TipsView>() != null), "the tip opens");
+        TipsView tip = UnityEngine.Object.FindObjectOfType<TipsView>();
+        Assert.Same(GameObject.Find("PlatformListener/Prompt").transform, tip.transform.parent);
+        // Its corner sits at the pointer, through the start's UI camera.
+        Assert.Same(GameObject.Find("PlatformListener/Camera").GetComponent<Camera>(), UICamera.currentCamera);
+        Vector3 corner = NGUIMath.CalculateAbsoluteWidgetBounds(tip.transform, false, false).min;
+        Assert.Equal(UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition).x, corner.x, 3);
+    }
+
+    [Fact]
     public void SuperGroupInfoOpensUnderTheStartsPopupNode()
     {
         StartToLogin();
