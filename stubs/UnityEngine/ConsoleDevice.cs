@@ -3,7 +3,7 @@
 //   type PATH TEXT    sets the `text` of the object's UIInput
 //   key NAME          holds a KeyCode (e.g. Escape) for one frame, which it runs
 //   wait SECONDS      runs frames for that much game time
-//   show              prints a line `PATH (Kind) VALUE` for each active UILabel (text), UISprite or subclass
+//   show              prints a line `PATH (Kind) VALUE` for each active UILabel (processedText: the text as shown), UISprite or subclass
 //                     (spriteName), UIInput (text), UICheckbox (isChecked) and UISlider (sliderValue)
 //   quit              ends the run (Engine.QuitRequested)
 // PATH is an object's path as Transform.Find takes it, from a root: its first segment is the root's name
@@ -220,7 +220,7 @@ namespace UnityEngine
         static readonly string[][] s_Shown =
         {
             new[] { "UIInput", "text" }, new[] { "UICheckbox", "isChecked" }, new[] { "UISlider", "sliderValue" },
-            new[] { "UILabel", "text" }, new[] { "UISprite", "spriteName" },
+            new[] { "UILabel", "processedText" }, new[] { "UISprite", "spriteName" },
         };
 
         static string Show()

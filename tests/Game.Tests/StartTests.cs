@@ -134,6 +134,9 @@ public class StartTests : IDisposable
         Assert.Equal(new[] { "StateUpdate", "StatePreLoad", "StateLogin" }, m_Levels.Where(l => l.Length > 0).ToArray());
         Assert.Equal(State.StateLogin, Singleton<SwitchSceneManager>.instance.GetCurState());
         Assert.Equal("Stand-in", GameObject.Find("StateLogin/LoginView/m_WebLabel").GetComponent<UILabel>().text);
+        Assert.Equal("Version " + SingletonBehaviour<AssetUpdate>.instance.versionCode, GameObject.Find("StateLogin/LoginView/Version").GetComponent<UILabel>().processedText);
+        // The login's text assets (Data/Charm, Data/Sensitivefilter) load: Charm's text reaches the title info.
+        Assert.True(Until(() => Singleton<TitleInfoManager>.instance.streamReader != null), "Data/Charm loads");
     }
 
     [Fact]
