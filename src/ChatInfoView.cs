@@ -18,7 +18,7 @@ public class ChatInfoView : MonoBehaviour
     private GameObject lineTemplate;
     [SerializeField]
     private int maxLines = 50;
-
+    [SerializeField]
     private ChatInfoType chatInfoType = ChatInfoType.SPEAKER;
     private string nickname;
     private readonly List<GameObject> lines = new List<GameObject>();
