@@ -228,14 +228,16 @@ namespace UnityEngine
             {
                 foreach (Transform child in go.transform.m_Children.ToArray()) DestroyNow(child.gameObject);
                 bool wasActive = go.activeInHierarchy;
+                // As in Unity, the object and its components stay alive (not == null) through their
+                // own OnDisable and OnDestroy; they are marked destroyed after all of them ran.
                 foreach (Component c in go.m_Components.ToArray())
                 {
                     MonoBehaviour b = c as MonoBehaviour;
                     if (b != null && wasActive && b.m_Awoken && b.enabled) Message(b, "OnDisable");
                     if (b != null && b.m_Awoken) Message(b, "OnDestroy");
                     if (b != null) StopCoroutines(b, x => true);
-                    c.OnDestroyObject();
                 }
+                foreach (Component c in go.m_Components.ToArray()) c.OnDestroyObject();
                 Transform p = go.transform.parent;
                 if (p != null) p.m_Children.Remove(go.transform);
                 s_Roots.Remove(go);

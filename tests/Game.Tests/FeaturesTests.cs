@@ -399,6 +399,20 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void LadderRankScreenStillClosesWhenItsSceneGoesAfterAnotherMaskTookOver()
+    {
+        Start(null);
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        List<object[]> closed = Listen(GameEvent.LADDER_RANK_CLOSE);
+        LadderRankView rank = View<LadderRankView>(("m_RankDataView", Child(typeof(UIDataView))), ("rankPanelRenderShow", Child(typeof(RenderShow))));
+        // A second mask wakes (its Awake empties the count and becomes the instance), then the
+        // scene goes: the screen leaves the empty mask and still says it closed.
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        UnityEngine.Object.DestroyImmediate(rank.gameObject);
+        Assert.Single(closed);
+    }
+
+    [Fact]
     public void SeasonRewardIsClaimedOnceUntilItArrives()
     {
         Start(null);
