@@ -226,20 +226,13 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if (go != null)
             {
-                foreach (Transform child in go.transform.m_Children.ToArray()) DestroyNow(child.gameObject);
-                bool wasActive = go.activeInHierarchy;
-                foreach (Component c in go.m_Components.ToArray())
-                {
-                    MonoBehaviour b = c as MonoBehaviour;
-                    if (b != null && wasActive && b.m_Awoken && b.enabled) Message(b, "OnDisable");
-                    if (b != null && b.m_Awoken) Message(b, "OnDestroy");
-                    if (b != null) StopCoroutines(b, x => true);
-                    c.OnDestroyObject();
-                }
+                // As in Unity, the whole hierarchy gets OnDisable and OnDestroy before any of it is
+                // gone, so a parent's OnDestroy still reaches its children.
+                SendDestroyMessages(go);
                 Transform p = go.transform.parent;
                 if (p != null) p.m_Children.Remove(go.transform);
                 s_Roots.Remove(go);
-                go.OnDestroyObject();
+                MarkDestroyed(go);
                 return;
             }
             Component comp = obj as Component;
@@ -255,6 +248,25 @@ namespace UnityEngine
                 return;
             }
             obj.OnDestroyObject();
+        }
+
+        static void SendDestroyMessages(GameObject go)
+        {
+            bool wasActive = go.activeInHierarchy;
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                MonoBehaviour b = c as MonoBehaviour;
+                if (b != null && wasActive && b.m_Awoken && b.enabled) Message(b, "OnDisable");
+                if (b != null && b.m_Awoken) Message(b, "OnDestroy");
+                if (b != null) StopCoroutines(b, x => true);
+            }
+            foreach (Transform child in go.transform.m_Children.ToArray()) if (child != null) SendDestroyMessages(child.gameObject);
+        }
+        static void MarkDestroyed(GameObject go)
+        {
+            foreach (Transform child in go.transform.m_Children.ToArray()) MarkDestroyed(child.gameObject);
+            foreach (Component c in go.m_Components.ToArray()) c.OnDestroyObject();
+            go.OnDestroyObject();
         }
 
         // ---- coroutines ----

@@ -306,6 +306,17 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void ShopScreenLetsGoOfItsListWhenItCloses()
+    {
+        Controls();
+        ShopMainView shop = View<ShopMainView>("ShopMain");
+        UIResourceGrid list = shop.GetComponentInChildren<UIResourceGrid>();
+        Assert.NotNull(list.ItemSelected);
+        UnityEngine.Object.DestroyImmediate(shop.gameObject);   // the exit's scene change
+        Assert.Null(list.ItemSelected);
+    }
+
+    [Fact]
     public void BuyDialogCapsTicketsPricesTheChosenDaysAndSendsTheBuy()
     {
         Online();   // connecting starts a fresh session: data and panels anew
