@@ -486,6 +486,18 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void TryOnPurchaseBuysTheSelectedItemsDefaultProduct()
+    {
+        Online();
+        GameObject state = new GameObject("StateShop");
+        state.SetActive(false);   // the shop screen itself is not built: its button's job only
+        Singleton<ShopManager>.instance.selectedItemCode = Coat;
+        KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => state.AddComponent<StateShop>().SendMessage("OnExperiencePurchase")));
+        Assert.Equal(Fields(1, Coat + V), sent.Value);
+        Assert.NotNull(Singleton<ShopInformationManager>.instance[Coat + V]);
+    }
+
+    [Fact]
     public void VipTopUpBuysTheChosenTierAndTheStoresAnswerClosesTheWait()
     {
         if (PlatformListener.instance == null)
