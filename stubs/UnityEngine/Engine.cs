@@ -222,13 +222,25 @@ namespace UnityEngine
         }
         internal static void DestroyNow(Object obj)
         {
-            if (obj == null) return;
+            if (obj == null || obj is GameObject && s_Dying.Contains((GameObject)obj)) return;
             GameObject go = obj as GameObject;
             if (go != null)
             {
-                // As in Unity, the whole hierarchy gets OnDisable and OnDestroy before any of it is
-                // gone, so a parent's OnDestroy still reaches its children.
-                SendDestroyMessages(go);
+                // The children get OnDisable and OnDestroy first but stay alive (as in Unity) until the
+                // whole hierarchy is marked destroyed below, so a parent's OnDestroy still reaches them.
+                s_Dying.Add(go);
+                foreach (Transform child in go.transform.m_Children.ToArray()) SendDestroyMessages(child.gameObject);
+                bool wasActive = go.activeInHierarchy;
+                // As in Unity, the object and its components stay alive (not == null) through their
+                // own OnDisable and OnDestroy; they are marked destroyed after all of them ran.
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    MonoBehaviour b = c as MonoBehaviour;
+                    if (b != null && wasActive && b.m_Awoken && b.enabled) Message(b, "OnDisable");
+                    if (b != null && b.m_Awoken) Message(b, "OnDestroy");
+                    if (b != null) StopCoroutines(b, x => true);
+                }
+                foreach (Component c in go.m_Components.ToArray()) c.OnDestroyObject();
                 Transform p = go.transform.parent;
                 if (p != null) p.m_Children.Remove(go.transform);
                 s_Roots.Remove(go);
@@ -250,8 +262,12 @@ namespace UnityEngine
             obj.OnDestroyObject();
         }
 
+        // The objects between their OnDestroy and their mark, which a second Destroy leaves alone.
+        static readonly HashSet<GameObject> s_Dying = new HashSet<GameObject>();
         static void SendDestroyMessages(GameObject go)
         {
+            s_Dying.Add(go);
+            foreach (Transform child in go.transform.m_Children.ToArray()) SendDestroyMessages(child.gameObject);
             bool wasActive = go.activeInHierarchy;
             foreach (Component c in go.m_Components.ToArray())
             {
@@ -260,13 +276,13 @@ namespace UnityEngine
                 if (b != null && b.m_Awoken) Message(b, "OnDestroy");
                 if (b != null) StopCoroutines(b, x => true);
             }
-            foreach (Transform child in go.transform.m_Children.ToArray()) if (child != null) SendDestroyMessages(child.gameObject);
         }
         static void MarkDestroyed(GameObject go)
         {
             foreach (Transform child in go.transform.m_Children.ToArray()) MarkDestroyed(child.gameObject);
             foreach (Component c in go.m_Components.ToArray()) c.OnDestroyObject();
             go.OnDestroyObject();
+            s_Dying.Remove(go);
         }
 
         // ---- coroutines ----
