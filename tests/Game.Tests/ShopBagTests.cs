@@ -306,6 +306,17 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void ShopScreenLetsGoOfItsListWhenItCloses()
+    {
+        Controls();
+        ShopMainView shop = View<ShopMainView>("ShopMain");
+        UIResourceGrid list = shop.GetComponentInChildren<UIResourceGrid>();
+        Assert.NotNull(list.ItemSelected);
+        UnityEngine.Object.DestroyImmediate(shop.gameObject);   // the exit's scene change
+        Assert.Null(list.ItemSelected);
+    }
+
+    [Fact]
     public void BuyDialogCapsTicketsPricesTheChosenDaysAndSendsTheBuy()
     {
         Online();   // connecting starts a fresh session: data and panels anew
@@ -472,6 +483,18 @@ public class ShopBagTests : IDisposable
         KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => state.AddComponent<StateShop>().OnBuyRiftClick()));
         Assert.Equal(12012, sent.Key);
         Assert.Equal(Fields(Rift), sent.Value);
+    }
+
+    [Fact]
+    public void TryOnPurchaseBuysTheSelectedItemsDefaultProduct()
+    {
+        Online();
+        GameObject state = new GameObject("StateShop");
+        state.SetActive(false);   // the shop screen itself is not built: its button's job only
+        Singleton<ShopManager>.instance.selectedItemCode = Coat;
+        KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => state.AddComponent<StateShop>().SendMessage("OnExperiencePurchase")));
+        Assert.Equal(Fields(1, Coat + V), sent.Value);
+        Assert.NotNull(Singleton<ShopInformationManager>.instance[Coat + V]);
     }
 
     [Fact]
