@@ -556,6 +556,8 @@ public class FeaturesTests : IDisposable
         BadgeSystemManager manager = Singleton<BadgeSystemManager>.instance;
         manager.Clear();
         Handle(ProtocolConst.RESP_BADGEGETLOGIN_ACK, 2, 101, 201);
+        // The check, as the badge scene asks before any upgrade, sets up the badge styles' lists.
+        Handle(ProtocolConst.RESP_BADGECHECK_ACK, (byte)0, 40, 10, (byte)0, 1, 2, 3, 4, 1, 102, 2, 101, (byte)1, (byte)1, "", 201, (byte)0, (byte)0, "2030-01-01");
         // result, points left, activated, expiry (none).
         Assert.Equal(20, manager.badgeUpgrateAck(Reply(15005, (byte)0, 35, (byte)1, ""), 101));
         Assert.Equal(35, manager.badgepPoint);
