@@ -226,21 +226,9 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if (go != null)
             {
-                // The children get OnDisable and OnDestroy first but stay alive (as in Unity) until the
-                // whole hierarchy is marked destroyed below, so a parent's OnDestroy still reaches them.
-                s_Dying.Add(go);
-                foreach (Transform child in go.transform.m_Children.ToArray()) SendDestroyMessages(child.gameObject);
-                bool wasActive = go.activeInHierarchy;
-                // As in Unity, the object and its components stay alive (not == null) through their
-                // own OnDisable and OnDestroy; they are marked destroyed after all of them ran.
-                foreach (Component c in go.m_Components.ToArray())
-                {
-                    MonoBehaviour b = c as MonoBehaviour;
-                    if (b != null && wasActive && b.m_Awoken && b.enabled) Message(b, "OnDisable");
-                    if (b != null && b.m_Awoken) Message(b, "OnDestroy");
-                    if (b != null) StopCoroutines(b, x => true);
-                }
-                foreach (Component c in go.m_Components.ToArray()) c.OnDestroyObject();
+                // The whole hierarchy gets OnDisable and OnDestroy first, children first, and stays alive
+                // (not == null, as in Unity) until all of them ran; then it is marked destroyed.
+                SendDestroyMessages(go);
                 Transform p = go.transform.parent;
                 if (p != null) p.m_Children.Remove(go.transform);
                 s_Roots.Remove(go);
