@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,9 +8,7 @@ public class ConfigTableTests
     [Fact]
     public void LoadingTipsParseFromTheirDataFile()
     {
-        byte[] bytes = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Data", "Loading_tips"));
-        ConfigFileDecoder.decode(bytes);
-        new TipsText().importCSVStreamReader(bytes);
+        new TipsText().importCSVStreamReader(TestGame.Shipped("Loading_tips"));
         Assert.NotEmpty(TipsText.tips);
         Assert.All(TipsText.tips, tip => Assert.False(string.IsNullOrEmpty(tip)));
     }

@@ -1,7 +1,6 @@
 using static TestGame;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -11,13 +10,6 @@ using Xunit;
 // the view controls' lifecycle.
 public class CoreTests
 {
-    static byte[] Table(string name)
-    {
-        byte[] bytes = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Data", name));
-        ConfigFileDecoder.decode(bytes);
-        return bytes;
-    }
-
     [Fact]
     public void MessageFramesItsFieldsAndPopsThemBack()
     {
@@ -47,7 +39,7 @@ public class CoreTests
         // Keyed by a field: Global by its key column, from its data file; loaded once.
         GlobalManager global = Singleton<GlobalManager>.instance;
         global.Clear();
-        global.streamReader = Table("Global");
+        global.streamReader = Shipped("Global");
         global.streamReader = new byte[8];
         Assert.Equal(new[] { "M_VERSION", "S_VERSION", "COVER_DISAPPEAR_TIME", "Avatar_motion_priority" }, global.keys.Take(4));
         Assert.Equal("10", global["COVER_DISAPPEAR_TIME"].value);
@@ -76,10 +68,10 @@ public class CoreTests
         GlobalManager global = Singleton<GlobalManager>.instance;
         global.Clear();
         Assert.Equal((0, 2, 0, true, string.Empty, 0f), (global.CoverDesapperTime, global.M_Version, global.S_Version, global.waitingOpen, global.MotionPriority, global.CacheExpireTime));
-        global.streamReader = Table("Global");
+        global.streamReader = Shipped("Global");
         Assert.Equal((10, 2, 0, true, "0;1;2;3;4", 300f), (global.CoverDesapperTime, global.M_Version, global.S_Version, global.waitingOpen, global.MotionPriority, global.CacheExpireTime));
 
-        UserMgr.getInstance.DSLanguageStream = Table("Language");
+        UserMgr.getInstance.DSLanguageStream = Shipped("Language");
         MessageErrorHandler.Init();
         // Texts are looked up by the code's name; a key with no text in the table shows the key.
         Assert.Equal("System error, please try again later.", MessageErrorHandler.GetErrorString(100000001));

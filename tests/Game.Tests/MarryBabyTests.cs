@@ -2,7 +2,6 @@ using static TestGame;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -18,31 +17,6 @@ public class MarryBabyTests : System.IDisposable
     public void Dispose()
     {
         Offline();
-    }
-
-    // A config table as BytesReader reads it, for a row that a test needs and the shipped tables
-    // lack: row count, field definitions (5 int, 2 byte, 0 string), then the rows.
-    static byte[] Table(byte[] defs, params object[][] rows)
-    {
-        List<byte> bytes = new List<byte>(System.BitConverter.GetBytes(rows.Length));
-        bytes.AddRange(System.BitConverter.GetBytes(defs.Length));
-        bytes.AddRange(defs);
-        foreach (object[] row in rows)
-        {
-            for (int i = 0; i < defs.Length; i++)
-            {
-                object value = i < row.Length ? row[i] : null;
-                if (defs[i] == 0)
-                {
-                    byte[] text = Encoding.UTF8.GetBytes((string)value ?? string.Empty);
-                    bytes.AddRange(System.BitConverter.GetBytes(text.Length));
-                    bytes.AddRange(text);
-                }
-                else if (defs[i] == 2) bytes.Add(System.Convert.ToByte(value ?? 0));
-                else bytes.AddRange(System.BitConverter.GetBytes(System.Convert.ToInt32(value ?? 0)));
-            }
-        }
-        return bytes.ToArray();
     }
 
     // ---- jobs ----

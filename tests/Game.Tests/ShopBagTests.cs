@@ -503,7 +503,7 @@ public class ShopBagTests : IDisposable
         if (PlatformListener.instance == null)
             new GameObject("listener").AddComponent<PlatformListener>().rechargeTitle = new GameObject("title");
         // The tiers' description counts the VIP text store reads, from the shipped language table.
-        UserMgr.getInstance.DSLanguageStream = System.IO.File.ReadAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "Data", "Language"));
+        UserMgr.getInstance.DSLanguageStream = Shipped("Language");
         Online();
         Controls();
         StoreKitBinding.purchases.Clear();
