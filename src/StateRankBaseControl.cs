@@ -18,7 +18,7 @@ public abstract class StateRankBaseControl<TView> : BaseViewControl<TView>
     protected override void AddEvent()
     {
         AddSingleViewEvent(GameEvent.STATERANK_RANKTYPE_CLICK, OnRankTypeClick);
-        AddSingleViewEvent(GameEvent.STATERANK_REFRESH_ACK, OnRefreshView);
+        AddSingleViewEvent(GameEvent.STATERANK_REFRESH_ACK, OnRefreshAck);
         AddSingleViewEvent(GameEvent.STATERANK_TOUCH_LIST_CLICK, OnTouchList);
         AddSingleViewEvent(GameEvent.STATERANK_ITEM_READ_CLICK, OnItemRead);
     }
@@ -62,7 +62,7 @@ public abstract class StateRankBaseControl<TView> : BaseViewControl<TView>
         rankData.CurRankType = rankType;
         if (rankData.HasCurPage(GetCurSort(), page))
         {
-            OnRefreshView(page);
+            OnRefreshAck(page);
             return;
         }
         SendReq(page);
@@ -82,6 +82,12 @@ public abstract class StateRankBaseControl<TView> : BaseViewControl<TView>
             kg.HideNoRankPanel();
         }
         rankData.SelfAcceptChange(GetCurSort());
+    }
+
+    /// <summary>A board's rows arrived or are held: the board's own OnRefreshView, then the shown list switches to it.</summary>
+    private void OnRefreshAck(params object[] objs)
+    {
+        OnRefreshView(objs);
         kg.RefreshDataview();
     }
 

@@ -747,6 +747,26 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void SuperTeamRankWeekButtonSwitchesTheShownList()
+    {
+        Start(null);
+        Online();
+        Func<List<UIDataView>> two = () => new List<UIDataView> { (UIDataView)Child(typeof(UIDataView)), (UIDataView)Child(typeof(UIDataView)) };
+        List<UIDataView> lists = two();
+        GameObject week = (GameObject)Child(typeof(GameObject));
+        int[] sent = Protocols(() =>
+        {
+            View<SuperTeamRankView>(("m_DataView", lists), ("m_SelfDataView", two()), ("m_WeekBtn", week),
+                ("m_TotalBtn", Child(typeof(GameObject))), ("m_NoRankPanel", Child(typeof(GameObject))), ("m_NoGroup", Child(typeof(UISprite))));
+            week.SendMessage("OnClick");
+        });
+        Assert.Equal(new[] { ProtocolConst.RESP_SG_RANK_ACK - 1, ProtocolConst.RESP_SG_WEEK_RANK_ACK - 1 }, sent);
+        // Page 0 of 1 (stamp 1), no own row, no rows.
+        Handle(ProtocolConst.RESP_SG_WEEK_RANK_ACK, 0, 0, 1, 1, -1, 0);
+        Assert.Equal(new[] { false, true }, lists.Select(l => l.gameObject.activeSelf).ToArray());
+    }
+
+    [Fact]
     public void AchievementRewardPassesTheTypeToItsNextStep()
     {
         Start(null);
