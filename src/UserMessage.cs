@@ -64,12 +64,20 @@ public static class UserMessage
     }
 
     /// <summary>
-    /// Another player's detail. Raises MSG_USERDETAIL_ACK(0).
+    /// Another player's detail. The selected player's (the profile's) nickname, planet and channel
+    /// go to ChaseRoomData, where the profile shows them and its channel button goes from, room
+    /// unknown (-1). Raises MSG_USERDETAIL_ACK(0).
     /// </summary>
     public static void MSG_XG_USERDETAIL_ACK(Message msg)
     {
         msg.Clear();
-        UserData.AddUserDetail(PopUserDetail(msg));
+        UserDetail detail = PopUserDetail(msg);
+        UserData.AddUserDetail(detail);
+        if (detail.M_NickName == DataShortcut.M_CommonData.GetSelectNickName())
+        {
+            DataShortcut.M_ChaseRoomData.M_playerNickName = detail.M_NickName;
+            DataShortcut.M_ChaseRoomData.UpdateChaseRoomAck(detail.GetChannelID(), detail.GetPlanetID(), -1, false);
+        }
         TriggerEvent(GameEvent.MSG_USERDETAIL_ACK, 0);
     }
 
