@@ -5,10 +5,16 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace GameServer
 {
+	/// <summary>
+	/// Also the file server behind the server list's chat address (data/Data/patchlist, 5th field): photos,
+	/// head icons and voice lines are got by path, and an upload (POST) is stored under SaveDir/ (Store).
+	/// </summary>
 	public class UpdateServer
 	{
 		readonly string m_Root;
@@ -59,6 +65,7 @@ namespace GameServer
 				catch (HttpListenerException) { return; }
 				catch (ObjectDisposedException) { return; }
 				catch (InvalidOperationException) { return; }
+				if (context.Request.HttpMethod == "POST") { Store(context); continue; }
 				string file = Find(context.Request.Url);
 				Log(context.Request.Url.PathAndQuery + (file == null ? " -> 404" : " -> " + file));
 				try
@@ -93,6 +100,39 @@ namespace GameServer
 				if (File.Exists(candidate)) return candidate;
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// The file server's upload (a POST to Default.aspx): a multipart form with one file part, stored
+		/// as SaveDir/FILENAME under the folder, where a GET finds it; answered "Success".
+		/// </summary>
+		void Store(HttpListenerContext context)
+		{
+			try
+			{
+				MemoryStream body = new MemoryStream();
+				context.Request.InputStream.CopyTo(body);
+				byte[] bytes = body.ToArray();
+				string type = context.Request.ContentType ?? "";
+				byte[] closing = Encoding.ASCII.GetBytes("\r\n--" + type.Substring(type.IndexOf("boundary=", StringComparison.Ordinal) + 9));
+				int start = bytes.AsSpan().IndexOf(Encoding.ASCII.GetBytes("\r\n\r\n")) + 4;
+				int end = start < 4 ? -1 : bytes.AsSpan(start).LastIndexOf(closing);
+				Match name = Regex.Match(Encoding.UTF8.GetString(bytes, 0, start), "filename=\"([^\"]+)\"");
+				string path = Path.GetFullPath(Path.Combine(m_Root, "SaveDir", name.Groups[1].Value.TrimStart('/')));
+				bool stored = end >= 0 && name.Success && path.StartsWith(m_Root + Path.DirectorySeparatorChar, StringComparison.Ordinal);
+				if (stored)
+				{
+					Directory.CreateDirectory(Path.GetDirectoryName(path));
+					File.WriteAllBytes(path, bytes.AsSpan(start, end).ToArray());
+				}
+				Log("POST " + context.Request.Url.PathAndQuery + (stored ? " stored " + path : " -> 400"));
+				context.Response.StatusCode = stored ? 200 : 400;
+				byte[] answer = Encoding.ASCII.GetBytes(stored ? "Success" : "Error");
+				context.Response.OutputStream.Write(answer, 0, answer.Length);
+			}
+			catch (HttpListenerException) { }
+			catch (IOException) { }
+			finally { context.Response.Close(); }
 		}
 	}
 }
