@@ -1,5 +1,8 @@
 // The console device (stand-in API): the player's screen and hands, as text commands run between frames.
 //   click PATH        NGUI's click on the object (UICamera.Click), else SendMessage "OnPress" true, "OnPress" false, "OnClick"
+//   hold PATH SECONDS presses the object (NGUI's OnPress true, through UICamera.Notify when NGUI is there), runs
+//                     frames for that much game time, then releases it (OnPress false): a press and hold, such as a
+//                     voice button's (the microphone records for as long as it is held)
 //   type PATH TEXT    sets the `text` of the object's UIInput
 //   key NAME          holds a KeyCode (e.g. Escape) for one frame, which it runs
 //   wait SECONDS      runs frames for that much game time
@@ -104,6 +107,21 @@ namespace UnityEngine
                     go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
                     return "";
                 }
+                case "hold":
+                {
+                    float seconds;
+                    if (words.Count != 3 || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return "error: usage: hold PATH SECONDS";
+                    GameObject go = FindActive(words[1]);
+                    MethodInfo notify = Engine.FindType("UICamera")?.GetMethod("Notify", new[] { typeof(GameObject), typeof(string), typeof(object) });
+                    foreach (bool pressed in new[] { true, false })
+                    {
+                        if (notify != null) notify.Invoke(null, new object[] { go, "OnPress", pressed });
+                        else go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+                        float end = Time.time + seconds;
+                        while (pressed && Time.time < end && !Engine.QuitRequested) PacedFrame();
+                    }
+                    return "";
+                }
                 case "type":
                 {
                     if (words.Count < 2) return "error: usage: type PATH TEXT";
@@ -135,7 +153,7 @@ namespace UnityEngine
                     Engine.QuitRequested = true;
                     return "";
                 default:
-                    return "error: unknown command " + words[0] + " (click, type, key, wait, show, quit)";
+                    return "error: unknown command " + words[0] + " (click, hold, type, key, wait, show, quit)";
             }
         }
 
