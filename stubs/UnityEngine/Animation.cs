@@ -1,7 +1,7 @@
 // Plain stand-ins for animation: an Animation holds its clips and their states by name; Play succeeds and
 // nothing moves. A played state counts as playing while its wrap mode loops or until its clip's length
-// (0 for a placeholder clip) has passed in game time, so code that waits for a one-shot animation goes
-// on. Animator holds its parameters; AnimationCurve evaluates its keys.
+// (a loaded clip's, Assets.cs; 0 for a clip only named to Play) has passed in game time, so code that
+// waits for a one-shot animation goes on. Animator holds its parameters; AnimationCurve evaluates its keys.
 using System;
 using System.Collections.Generic;
 

@@ -8,7 +8,8 @@
 // A bundle file holds the bundle's one asset: a prefab file for a GameObject or a component (the root's
 // component of the asked type, added when the file names none), the text for a TextAsset; for art its
 // content is not read. A missing prefab file gives null; missing art gives a placeholder, and so does a
-// missing bundle on an art path (ArtFolders): a blank GameObject named after it.
+// missing bundle on an art path (ArtFolders): a blank GameObject named after it. A loaded animation clip
+// (a motion) lasts one second, as a real clip plays for its length.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,10 +99,14 @@ namespace UnityEngine
             return c;
         }
 
+        /// <summary>Seconds a loaded animation clip (a motion) lasts: its keys are art, not read.</summary>
+        public const float ClipLength = 1f;
+
         public static Object Placeholder(string name, Type type)
         {
             Object o = type.IsAbstract ? new Object() : (Object)Activator.CreateInstance(type, true);
             o.name = name;
+            if (o is AnimationClip clip) clip.length = ClipLength;
             return o;
         }
     }
