@@ -125,6 +125,25 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void LadderTeamsTwoWomenIdleEachMotionForItsLength()
+    {
+        Start(null);
+        // Each woman's role idles as PlayerController.PlayMotionByParts starts it (no item motion).
+        Animation[] roles = new[] { "amy", "me" }.Select(nick =>
+        {
+            GameObject role = new GameObject(nick);
+            Animation animation = role.AddComponent<Animation>();
+            role.AddComponent<FixedMotionControl>().Init(MotionConfig.GetIdleAnimNames(Gender.Female, false), null, null, "Motion/", true);
+            return animation;
+        }).ToArray();
+        Engine.RunUntil(null, 0.2f);
+        string[] idle = roles.Select(a => a.clip.name).ToArray();
+        Engine.RunUntil(null, 0.5f);
+        Assert.Equal(idle, roles.Select(a => a.clip.name));
+        Assert.All(roles, a => Assert.True(a.IsPlaying(a.clip.name)));
+    }
+
+    [Fact]
     public void LadderInvitationKeepsTheInvitingTeamForTheAnswer()
     {
         Start(null);

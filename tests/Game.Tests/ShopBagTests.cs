@@ -103,6 +103,20 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void CartFriendListFillsWhileTheShopsAvatarIdles()
+    {
+        // The preview avatar idles as PlayerController.PlayMotionByParts starts it, one motion after another.
+        GameObject avatar = new GameObject("avatar");
+        avatar.AddComponent<Animation>();
+        avatar.AddComponent<FixedMotionControl>().Init(MotionConfig.GetIdleAnimNames(Gender.Female, false), null, null, "Motion/", true);
+        Singleton<SocialDataCollection>.instance.Clear();
+        Singleton<SocialDataCollection>.instance.Add("ann", new SocialInformation { nickName = "ann" });
+        Transform rows = View<ShopFriendListView>("ShopFriendList").transform.Find("dataViewFriendList");
+        Assert.True(RunUntil(() => rows.Find("FriendCell:0") != null));
+        Singleton<SocialDataCollection>.instance.Clear();
+    }
+
+    [Fact]
     public void GiftAndFriendPaysEmptyTheCartOnlyWhenAccepted()
     {
         Shop.AddToCart(Coat + V);
