@@ -265,6 +265,7 @@ public class StartTests : IDisposable
         {
             LogIn();
             Assert.True(Until(() => GameObject.Find("StateLogin/PanelNotice") != null), "the notice shows");
+            Assert.True(Until(() => GameObject.Find("StateLogin/PanelNotice/Label").GetComponent<UILabel>().text == "The server cannot be reached. Please try again later."), "its text is 2003's");
             Do("click StateLogin/PanelNotice/ButtonOK");
             Assert.Null(GameObject.Find("StateLogin/PanelNotice"));
         }
