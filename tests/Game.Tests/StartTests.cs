@@ -38,7 +38,7 @@ public class StartTests : IDisposable
 
     /// <summary>Starts the servers (the reply script changed by script, when given) and the game, and runs
     /// until the login scene stands.</summary>
-    void StartToLogin(Func<string, string> script = null)
+    void StartToLogin(Func<string, string> script = null, Func<bool> until = null)
     {
         string replies = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies.txt"));
         m_Server = new GameServer.GameServer(script == null ? replies : script(replies));
@@ -57,7 +57,7 @@ public class StartTests : IDisposable
         File.Delete(VersionConfig.GetBasePath() + "MySer.txt"); // nor the server it picked
         if (!Singleton<SwitchSceneManager>.instance.IsIdle()) Singleton<SwitchSceneManager>.instance.EndLoadScene();
         Host.Start();
-        Assert.True(Until(() => Scene("StateLogin") && Singleton<SwitchSceneManager>.instance.IsIdle()), "the login scene opens");
+        Assert.True(Until(until ?? (() => Scene("StateLogin") && Singleton<SwitchSceneManager>.instance.IsIdle())), "the login scene opens");
         Msg.port = m_Server.Port;
     }
 
@@ -125,6 +125,18 @@ public class StartTests : IDisposable
         lock (m_UpdateLog) Assert.Contains(m_UpdateLog, s => s.StartsWith("/c/v32?platform=Android"));
         Assert.Equal("Please enter your account and password.", UserMgr.getInstance.languageReader[LanguageKey.STATE_LOGIN_LOGIN_OK_TIP]);
         Assert.True(new GameObject("Tables").AddComponent<ConfigTableDataMgr>().LoadConfigTableData());
+    }
+
+    [Fact]
+    public void UpdateErrorNoticeQuitsOnOK()
+    {
+        string version = Path.Combine(Data, "UpdateServer", "c", "v32", "index");
+        File.Move(version, version + ".off");
+        try { StartToLogin(null, () => GameObject.Find("StateUpdate/PanelNotice") != null); }
+        finally { File.Move(version + ".off", version); }
+        Do("click StateUpdate/PanelNotice/ButtonOK");
+        Assert.True(Engine.QuitRequested);
+        Assert.Null(StateUpdate.instance.PanelNotice.TempPanel);
     }
 
     [Fact]
