@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The lobby's room list (StateLobby.Grid): StateLobby sends it the room count before it looks the
 /// rows up by name, so the rows ItemRoom_0.. are made up to the count, each new one a copy of
-/// ItemRoom_0; rows past the count stay as they are.
+/// ItemRoom_0; rows past the count are hidden.
 /// </summary>
 public class GridSort : MonoBehaviour
 {
@@ -23,6 +23,10 @@ public class GridSort : MonoBehaviour
                 row.transform.localScale = first.localScale;
             }
         }
+        for (int i = 0; transform.Find("ItemRoom_" + i) != null; i++)
+        {
+            transform.Find("ItemRoom_" + i).gameObject.SetActive(i < count);
+        }
         UIGrid grid = GetComponent<UIGrid>();
         if (grid != null)
         {
@@ -38,6 +42,6 @@ public class GridSort : MonoBehaviour
 
     void RemoveGridSort(int count)
     {
-        m_Count = count;
+        SetGridSort(count);
     }
 }
