@@ -107,14 +107,18 @@ public class StateCommunityHall : EventBehaviour
         int result = 0;
         string invitemsg = string.Empty;
         byte roomnum = 0;
-        byte isprivateRoom = 0;
+        byte roomType = 0;
         string pwd = string.Empty;
         msg.Pop<int>(ref result);
         if(result == 0)
         {
-            // The fields are popped in server order: text, room number, private flag, password.
-            // The private flag is read only so the password can be reached.
-            msg.Pop<string>(ref invitemsg).Pop<byte>(ref roomnum).Pop<byte>(ref isprivateRoom).Pop<string>(ref pwd);
+            // The fields are popped in server order: text, room number, room type, password.
+            // A wedding room's invitation is the marriage invitation (RoomMessage.XG_INVITE_ACK).
+            msg.Pop<string>(ref invitemsg).Pop<byte>(ref roomnum).Pop<byte>(ref roomType).Pop<string>(ref pwd);
+            if (roomType == (byte)ROOM_TYPE.WEDDING)
+            {
+                return;
+            }
             byInviteRoomNum = roomnum;
             strInviteRoomPwd = pwd;
             SetGameObjectActive(Panelinvite, true, string.Empty);

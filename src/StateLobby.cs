@@ -1251,8 +1251,9 @@ public partial class StateLobby : EventBehaviour
     }
 
     /// <summary>
-    /// Invites are dropped during forced guide and when the invite mode is 1. The first string is
-    /// shown before the room number in the invite text.
+    /// Invites are dropped during forced guide, when the invite mode is 1 and for a wedding room
+    /// (the marriage invitation's, RoomMessage.XG_INVITE_ACK). The first string is shown before the
+    /// room number in the invite text.
     /// </summary>
     private void MSG_XG_INVITE_ACK(Message msg)
     {
@@ -1273,7 +1274,7 @@ public partial class StateLobby : EventBehaviour
             msg.Pop(ref pwd).Pop(ref byInviteRoomNum).Pop(ref byRoomType)
                 .Pop(ref strInviteRoomPwd)
                 .Pop(ref byMode);
-            if (byMode == 1)
+            if (byMode == 1 || byRoomType == (byte)ROOM_TYPE.WEDDING)
             {
                 return;
             }
