@@ -52,13 +52,10 @@ public static class FamilyMessage
 		Send(FAMILY_BASE.FAMILY_INVITE_REQ, nickname);
 	}
 
-	/// <summary>[int: err_code]</summary>
+	/// <summary>[int: err_code]: nothing is kept from it; the lobby's own handler
+	/// (StateLobby.MSG_FAMILY_INVITE_ACK) shows its prompt.</summary>
 	public static void FAMILY_INVITE_ACK(Message msg)
 	{
-		msg.Clear();
-		int result = 0;
-		msg.Pop(ref result);
-		PromptDlg.getInstance.initSimple(result == 0 ? LanguageKey.STATE_LOBBY_FAMILY_INVITE_ACK_TIP1 : LanguageKey.STATE_LOBBY_FAMILY_INVITE_ACK_TIP10, -250f);
 	}
 
 	/// <summary>An invitation came [int: family_id]: the invite popup opens for it.</summary>
