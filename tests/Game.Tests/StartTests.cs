@@ -194,6 +194,19 @@ public class StartTests : IDisposable
         Assert.False(Singleton<ClientSocket>.instance.IsConnected());
     }
 
+    [Fact]
+    public void RefusedRegisterNameIsPrompted()
+    {
+        StartToLogin(replies => replies + "600 => 601 int:2\n");
+        Do("click StateLogin/BtnChange");
+        Do("click StateLogin/PanelChange/BtnRegister");
+        Assert.True(Until(() => GameObject.Find("StateLogin/PanelLogin") != null && GameObject.Find("StateLogin/PanelLogin").activeInHierarchy));
+        Do("type StateLogin/PanelLogin/UserName alice2");
+        Do("type StateLogin/PanelLogin/Password secret1");
+        Do("click StateLogin/PanelLogin/BtnRegisterOK");
+        Assert.Equal("This account name is not allowed.", Prompt());
+    }
+
     /// <summary>The login reply with this role count and new-role flag, and no 612 with it.</summary>
     static Func<string, string> Login(int roleCount, int isNewRole, string instead)
     {
