@@ -132,7 +132,7 @@ public class StartTests : IDisposable
     {
         string version = Path.Combine(Data, "UpdateServer", "c", "v32", "index");
         File.Move(version, version + ".off");
-        try { StartToLogin(null, () => GameObject.Find("StateUpdate/PanelNotice") != null); }
+        try { StartToLogin(null, () => GameObject.Find("StateUpdate/PanelNotice/Label")?.GetComponent<UILabel>().text.EndsWith("The network is not available. Please check your connection and try again.") == true); }
         finally { File.Move(version + ".off", version); }
         Do("click StateUpdate/PanelNotice/ButtonOK");
         Assert.True(Engine.QuitRequested);
