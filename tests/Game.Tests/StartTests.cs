@@ -38,7 +38,7 @@ public class StartTests : IDisposable
 
     /// <summary>Starts the servers (the reply script changed by script, when given) and the game, and runs
     /// until the login scene stands.</summary>
-    void StartToLogin(Func<string, string> script = null)
+    void StartToLogin(Func<string, string> script = null, Func<bool> until = null)
     {
         string replies = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies.txt"));
         m_Server = new GameServer.GameServer(script == null ? replies : script(replies));
@@ -57,7 +57,7 @@ public class StartTests : IDisposable
         File.Delete(VersionConfig.GetBasePath() + "MySer.txt"); // nor the server it picked
         if (!Singleton<SwitchSceneManager>.instance.IsIdle()) Singleton<SwitchSceneManager>.instance.EndLoadScene();
         Host.Start();
-        Assert.True(Until(() => Scene("StateLogin") && Singleton<SwitchSceneManager>.instance.IsIdle()), "the login scene opens");
+        Assert.True(Until(until ?? (() => Scene("StateLogin") && Singleton<SwitchSceneManager>.instance.IsIdle())), "the login scene opens");
         Msg.port = m_Server.Port;
     }
 
@@ -128,6 +128,18 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void UpdateErrorNoticeQuitsOnOK()
+    {
+        string version = Path.Combine(Data, "UpdateServer", "c", "v32", "index");
+        File.Move(version, version + ".off");
+        try { StartToLogin(null, () => GameObject.Find("StateUpdate/PanelNotice/Label")?.GetComponent<UILabel>().text.EndsWith("The network is not available. Please check your connection and try again.") == true); }
+        finally { File.Move(version + ".off", version); }
+        Do("click StateUpdate/PanelNotice/ButtonOK");
+        Assert.True(Engine.QuitRequested);
+        Assert.Null(StateUpdate.instance.PanelNotice.TempPanel);
+    }
+
+    [Fact]
     public void UpdateGoesThroughTheLoadingSceneToTheLogin()
     {
         StartToLogin();
@@ -180,6 +192,19 @@ public class StartTests : IDisposable
         Do("click StateLogin/PanelLogin/BtnRegisterOK");
         Assert.Equal("The account name needs at least 4 characters.", Prompt());
         Assert.False(Singleton<ClientSocket>.instance.IsConnected());
+    }
+
+    [Fact]
+    public void RefusedRegisterNameIsPrompted()
+    {
+        StartToLogin(replies => replies + "600 => 601 int:2\n");
+        Do("click StateLogin/BtnChange");
+        Do("click StateLogin/PanelChange/BtnRegister");
+        Assert.True(Until(() => GameObject.Find("StateLogin/PanelLogin") != null && GameObject.Find("StateLogin/PanelLogin").activeInHierarchy));
+        Do("type StateLogin/PanelLogin/UserName alice2");
+        Do("type StateLogin/PanelLogin/Password secret1");
+        Do("click StateLogin/PanelLogin/BtnRegisterOK");
+        Assert.Equal("This account name is not allowed.", Prompt());
     }
 
     /// <summary>The login reply with this role count and new-role flag, and no 612 with it.</summary>
@@ -265,6 +290,7 @@ public class StartTests : IDisposable
         {
             LogIn();
             Assert.True(Until(() => GameObject.Find("StateLogin/PanelNotice") != null), "the notice shows");
+            Assert.True(Until(() => GameObject.Find("StateLogin/PanelNotice/Label").GetComponent<UILabel>().text == "The server cannot be reached. Please try again later."), "its text is 2003's");
             Do("click StateLogin/PanelNotice/ButtonOK");
             Assert.Null(GameObject.Find("StateLogin/PanelNotice"));
         }
