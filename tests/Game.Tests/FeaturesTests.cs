@@ -627,6 +627,25 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void DailyTaskClaimNamesTheShippedExpAndBadgePointItems()
+    {
+        Start(null);
+        ShopTables();
+        Singleton<DailyTaskManager>.instance.Clear();
+        Singleton<DailyTaskManager>.instance.streamReader = Shipped("Task_daily");
+        Singleton<VIPNewManager>.instance.streamReader = Shipped("VIP2");   // no member bonus
+        new GameObject("DailyTaskNetEvent").AddComponent<DailyTaskNetEvent>();
+        new GameObject("Prompt") { tag = "Prompt" };
+        Func<GameObject> list = () => ((UIDataView)Child(typeof(UIDataView))).gameObject;
+        View<PanelTaskDlg>(("panelTaskList", list()), ("panelDailyTaskList", list()));
+        // Task 6 gives 50 exp (item 5), task 7 10 badge points (item 10).
+        HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.DAILY_TASK_GET_REWARD_ACK, 0, 6, 0);
+        Assert.Equal("Expx50\n", PromptDlg.getInstance.text);
+        HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.DAILY_TASK_GET_REWARD_ACK, 0, 7, 0);
+        Assert.Equal("Badge pointsx10", PromptDlg.getInstance.text);
+    }
+
+    [Fact]
     public void EnergyIsBoughtByTierUntilTheTiersRunOut()
     {
         Start(null);
