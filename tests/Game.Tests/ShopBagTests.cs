@@ -239,6 +239,15 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void TransfigurationListsTheShippedCardsUnderTheirTitle()
+    {
+        TransfigurationData cards = DataShortcut.M_TransfigurationData;
+        Assert.Equal(new List<int> { 1 }, cards.GetTypeTitles());
+        Assert.Equal("Cards", cards.GetTypeTitleName(1));
+        Assert.Equal(new List<int> { Card, 700002 }, cards.GetItemsByType(1));
+    }
+
+    [Fact]
     public void ChangeModelReplySpendsOneCardOnlyOnSuccess()
     {
         Own(Card, 2);
