@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// The wire encoding of the primitives that Message pushes and pops. A value takes the width of its
@@ -6,12 +7,19 @@ using System;
 /// and double 8 (an enum takes the width of its underlying type). The byte order is little-endian,
 /// the order BitConverter gives on every target the game runs on and the one the config buffers
 /// (BytesReader) are read in; on a big-endian host the bytes are reversed so the wire stays the same.
+/// A List&lt;int&gt; goes flat, each element as an int (its callers push the count before it).
 /// </summary>
 public static class BinaryDigit
 {
 	public static byte[] GetBytes(object value)
 	{
 		byte[] bytes;
+		if (value is List<int>)
+		{
+			List<byte> flat = new List<byte>();
+			foreach (int i in (List<int>)value) flat.AddRange(GetBytes(i));
+			return flat.ToArray();
+		}
 		switch (Type.GetTypeCode(value.GetType()))
 		{
 		case TypeCode.Boolean: return new byte[] { (byte)(Convert.ToBoolean(value) ? 1 : 0) };

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Shop requests (SH_BASE) and the replies GameMessageControl hands over. Wire layouts follow the
-/// legacy shop (StateShop): a purchase line is productID, byte stone goods (0 none, 7 small, 8 big)
-/// and int stone count. A successful purchase, gift or bill sets the balances, takes the used
+/// legacy shop (StateShop): a purchase is productID, byte stone goods (0 none, 7 small, 8 big)
+/// and int stone count; a batch line (as the legacy cart's) is productID, int stone goods, int stone count. A successful purchase, gift or bill sets the balances, takes the used
 /// stones from the bag and removes the products sent from the cart before the event is raised.
 /// </summary>
 public static class ShopMessage
@@ -32,7 +32,7 @@ public static class ShopMessage
 			ShopInformationManager.ShopInformation info = Singleton<ShopInformationManager>.instance[id];
 			int value = info == null ? 0 : info.canDeductionValue;
 			string kind = info == null ? "" : info.deductionType;
-			byte type = 0;
+			int type = 0;
 			int stones = 0;
 			if (kind == "7" && ten > 0 && value / 10 > 0)
 			{
