@@ -61,7 +61,7 @@ public class ShopInformationManager : CollectionSingleton<ShopInformationManager
 
     private Dictionary<ShopType, List<int>> _shopItemCodes = new Dictionary<ShopType, List<int>>();
     /// <summary>
-    /// Normal shop item codes by bigType, smallType, quality and permissions.
+    /// Normal shop item codes by bigType, smallType, quality (0: any) and permissions.
     /// </summary>
     private Dictionary<int, List<int>> _normalItemCodes = new Dictionary<int, List<int>>();
     /// <summary>
@@ -93,9 +93,12 @@ public class ShopInformationManager : CollectionSingleton<ShopInformationManager
             if (type == ShopType.Rift) _saleInformationsRiftPID[info.itemCode] = info.productID;
             if (type == ShopType.Normal && item != null)
             {
-                int key = NormalKey(item.bigType, item.smallType, item.quality, item.permissions);
-                if (!_normalItemCodes.ContainsKey(key)) _normalItemCodes[key] = new List<int>();
-                if (!_normalItemCodes[key].Contains(info.itemCode)) _normalItemCodes[key].Add(info.itemCode);
+                // Listed under its quality and under quality 0 (any quality).
+                foreach (int key in new int[] { NormalKey(item.bigType, item.smallType, item.quality, item.permissions), NormalKey(item.bigType, item.smallType, 0, item.permissions) })
+                {
+                    if (!_normalItemCodes.ContainsKey(key)) _normalItemCodes[key] = new List<int>();
+                    if (!_normalItemCodes[key].Contains(info.itemCode)) _normalItemCodes[key].Add(info.itemCode);
+                }
             }
         }
     }
@@ -106,7 +109,7 @@ public class ShopInformationManager : CollectionSingleton<ShopInformationManager
     }
 
     /// <summary>
-    /// Item codes of the normal shop with these types, quality and permissions, or null.
+    /// Item codes of the normal shop with these types, quality (0: any) and permissions, or null.
     /// </summary>
     public List<int> this[byte bigType, byte smallType, byte quality, byte permissions]
     {
@@ -119,7 +122,7 @@ public class ShopInformationManager : CollectionSingleton<ShopInformationManager
 
     /// <summary>
     /// Normal shop items of one sex (key 2000 plus the sex offset 0 or 100 added to smallType) and
-    /// quality whose product is (notForSale) or is not marked not for sale (criticalFlag 2).
+    /// quality (0: any) whose product is (notForSale) or is not marked not for sale (criticalFlag 2).
     /// </summary>
     public List<int> this[int key, bool notForSale, byte quality]
     {
@@ -131,7 +134,7 @@ public class ShopInformationManager : CollectionSingleton<ShopInformationManager
             {
                 ItemInformationManager.ItemInformation item = Singleton<ItemInformationManager>.instance[itemCode];
                 ShopInformation info = item == null ? null : this[item.GetDefaultProductId(ShopType.Normal)];
-                if (info != null && item.quality == quality && (item.smallType >= 100) == female && (info.criticalFlag == 2) == notForSale)
+                if (info != null && (quality == 0 || item.quality == quality) && (item.smallType >= 100) == female && (info.criticalFlag == 2) == notForSale)
                     itemCodes.Add(itemCode);
             }
             return itemCodes;
