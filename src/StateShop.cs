@@ -1055,16 +1055,8 @@ public class StateShop : EventBehaviour
 				DataShortcut.GetMyDatail().SetDiamondCash(diamond);
 				DataShortcut.GetMyDatail().SetGoldCash(gold);
 
-				// Goods ID 7 is the small ticket and 8 is the large one. The count is negated so
-				// the used tickets are subtracted.
-				if(deduction_goodsId == 7)
-				{	
-					DataShortcut.M_BagData.AddSmallDeduction(-deductionSurplus);
-				}
-				else if(deduction_goodsId == 8)
-				{
-					DataShortcut.M_BagData.AddBigDeduction(-deductionSurplus);
-				}
+				// The used tickets were taken off by ShopMessage.OnSHBuyItemAck, which gets this
+				// reply first.
 				int itemCode = Singleton<ShopInformationManager>.instance[itemCurCode].itemCode;
 				Singleton<ShoppingCartManager>.instance.RemoveSelectedByKey(itemCode);
 				Singleton<ShoppingCartManager>.instance.ClearDeductionInfo();
