@@ -367,7 +367,47 @@ public class ShopBagTests : IDisposable
         // lines, then each line's product, stone type and stones.
         KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => ShopMessage.SHBatchBuyReq(new List<int> { Coat + V, Shoes + V, Hat + V }, 15, 5)));
         Assert.Equal(1508, sent.Key);
-        Assert.Equal(Fields(3, Coat + V, (byte)7, 10, Shoes + V, (byte)8, 2, Hat + V, (byte)0, 0), sent.Value);
+        Assert.Equal(Fields(3, Coat + V, 7, 10, Shoes + V, 8, 2, Hat + V, 0, 0), sent.Value);
+    }
+
+    [Fact]
+    public void LegacyCartBuysTheSelectedLinesInTheBatchLayout()
+    {
+        Online();
+        Singleton<ShoppingCartManager>.instance.RemoveAll();
+        Singleton<ShoppingCartManager>.instance.AddProduct(Coat, -1, 7);
+        Singleton<ShoppingCartManager>.instance.AddProduct(Shoes, -1, 7);
+        GameObject state = new GameObject("StateShop");
+        state.SetActive(false);   // the shop screen itself is not built: its button's job only
+        // The count, then each line's product, stone kind and stones, as ints.
+        KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => state.AddComponent<StateShop>().SendMessage("OnCartPurchaseSelected")));
+        Assert.Equal(1508, sent.Key);
+        Assert.Equal(Fields(2, Coat + V, 0, 0, Shoes + V, 0, 0), sent.Value);
+        Singleton<ShoppingCartManager>.instance.RemoveAll();
+    }
+
+    [Fact]
+    public void LegacyShopTabListsEveryQualityUntilAQualityIsChecked()
+    {
+        Controls();
+        StateShop shop = View<StateShop>("StateShop");
+        Singleton<ShopManager>.instance.sex = 1;   // the men's clothes
+        shop.OnActivate6(true);   // the coats
+        Assert.Contains(Coat, shop.mallContents.intContents);
+        shop.OnActivateQuality1(true);   // the coat is of quality 3
+        Assert.DoesNotContain(Coat, shop.mallContents.intContents);
+    }
+
+    [Fact]
+    public void ShopSceneTakesTheStonesOfOneBuyOnce()
+    {
+        Controls();
+        View<StateShop>("StateShop");
+        Own(Small, 20);
+        Message ack = Reply(ProtocolConst.RESP_SH_BUY_ITEM_ACK, 0, Coat + V, 1400, 300, (byte)7, 10);
+        Handle(ack);   // as GameMainControl hands it on: routed, then to the scene's handler by name
+        HandleByName(ack);
+        Assert.Equal(10, DataShortcut.M_BagData.GetSmallDeductionCount());
     }
 
     [Fact]
