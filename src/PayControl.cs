@@ -19,6 +19,7 @@ public class PayControl : BaseViewControl<PayView>
 		AddSingleViewEvent(GameEvent.PAY_FP_GETINFO,OnFpGetInfo);
 		AddSingleViewEvent(GameEvent.PAY_FP_GETINFO_ACK,FP_GETINFO_ACK);
 		AddSingleViewEvent(GameEvent.PAY_FP_GETREWARD_ACK, OnRewardAck);
+		AddSingleViewEvent(GameEvent.PAY_ONCLICK_PAY, OnClickFirstPay);
 	}
 
 	public override void Reset ()
@@ -76,6 +77,12 @@ public class PayControl : BaseViewControl<PayView>
 			PayMessage.FP_GETREWARD_REQ();
 			PayMessage.FP_GETINFO_REQ();
 		}
+	}
+
+	// The first charge's pay button opens the recharge.
+	private void OnClickFirstPay(params object[] objs)
+	{
+		kg.ShowRecharge();
 	}
 
 	private void XG_CHECK_FIRST_PAY_ACK(params object[] objs)

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The first-charge and paid-gift buttons: the first-charge button opens m_PanelFirstPay (whose
-/// PayFirstView binds itself to PayControl), the paid-gift buttons open m_PanelProple.
+/// PayFirstView binds itself to PayControl), the paid-gift buttons open m_PanelProple. The first
+/// charge's pay button opens m_PanelRecharge, the scene's recharge (top-up).
 /// </summary>
 public class PayView : BaseView
 {
@@ -16,6 +17,8 @@ public class PayView : BaseView
 	private GameObject m_PanelFirstPay;
 	[SerializeField]
 	private GameObject m_PanelProple;
+	[SerializeField]
+	private GameObject m_PanelRecharge;
 
 	private void Awake()
 	{
@@ -40,6 +43,11 @@ public class PayView : BaseView
 			m_BtnProplePay.SetActive(pay);
 		if (m_BtnPropleReward != null)
 			m_BtnPropleReward.SetActive(reward);
+	}
+
+	public void ShowRecharge()
+	{
+		SetGameObjectActive(m_PanelRecharge, true);
 	}
 
 	private void OnFirstPayClick()
