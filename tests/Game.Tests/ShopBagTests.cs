@@ -464,6 +464,18 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void FirstChargesPayButtonOpensTheRecharge()
+    {
+        Controls();
+        GameObject recharge = new GameObject("recharge");
+        recharge.SetActive(false);
+        TestGame.View<PayView>(("m_PanelRecharge", recharge));
+        PayFirstView first = View<PayFirstView>("PayFirstView");
+        first.SendMessage("OnPayClick");
+        Assert.True(recharge.activeSelf);
+    }
+
+    [Fact]
     public void VipRewardReplyStoresTheRewardsAndCountsOnlyThoseUpToTheLevel()
     {
         List<object[]> refresh = Listen(GameEvent.MENU_VIP_DATA_REFRESH);
@@ -487,7 +499,7 @@ public class ShopBagTests : IDisposable
         RenameCardView view = null;
         // The view opens under the prompts, hidden until the server answers the check.
         Assert.Single(Sent(() => { Hub.TriggerEvent(GameEvent.RENAMECARD_VIEW_CREATE); RunUntil(() => (view = GameObject.FindWithTag("Prompt").GetComponentInChildren<RenameCardView>(true)) != null); }), r => r.Key == 5086);
-        UILabel name = view.transform.Find("m_ReNameLabel").GetComponent<UILabel>();
+        UIInput name = view.transform.Find("m_ReNameLabel").GetComponent<UIInput>();   // the new name is typed
         UIEventListener button = view.transform.Find("m_ReNameButton").GetComponent<UIEventListener>();
         Assert.False(view.gameObject.activeSelf);
         Handle(ProtocolConst.RESP_NM_CHECKNAMEISBOOK_ACK, 0, "");   // nothing booked: the input shows
