@@ -47,7 +47,8 @@ public static class UserMessage
     }
 
     /// <summary>
-    /// The own role: byte hasRole, and when 1 the user detail. Raises MSG_CHARINFO_ACK(hasRole).
+    /// The own role: byte hasRole, and when 1 the user detail, whose family FamilyManager takes.
+    /// Raises MSG_CHARINFO_ACK(hasRole).
     /// </summary>
     public static void MSG_CHARINFO_ACK(Message msg)
     {
@@ -58,6 +59,8 @@ public static class UserMessage
         {
             UserDetail detail = PopUserDetail(msg);
             UserData.InitMyDetail(detail);
+            Singleton<FamilyManager>.instance.hasFamily = detail.GetFamilyState();
+            Singleton<FamilyManager>.instance.myFamily = detail.GetFamilyID();
             UserData.AddUserDetail(detail);
         }
         TriggerEvent(GameEvent.MSG_CHARINFO_ACK, hasRole);
