@@ -1248,8 +1248,8 @@ public class StateShop : EventBehaviour
 	}
 	
 	/// <summary>
-	/// Reply to a batch purchase. On success the whole cart is emptied and each used ticket type is
-	/// subtracted.
+	/// Reply to a batch purchase. On success the whole cart is emptied (the used tickets are taken off
+	/// by ShopMessage.OnBatchBuyAck).
 	/// </summary>
 	void OnShBatchBuyAck(Message message)
 	{
@@ -1286,15 +1286,7 @@ public class StateShop : EventBehaviour
 					message.Pop(ref goodId).Pop(ref count);
 					goods.Add(goodId);
 					goodsCount.Add(count);
-					
-					if(goodId == 7)
-					{					
-						DataShortcut.M_BagData.AddSmallDeduction(-count);
-					}
-					else if(goodId == 8)
-					{						
-						DataShortcut.M_BagData.AddBigDeduction(-count);
-					}
+					// ShopMessage.OnBatchBuyAck, which gets this reply first, took the used tickets off.
 				}
 				/// dalaba不能试装，所以应该自动清空nTryOnItem
 				nTryOnItem = 0;

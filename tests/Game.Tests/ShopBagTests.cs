@@ -399,7 +399,7 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
-    public void ShopSceneTakesTheStonesOfOneBuyOnce()
+    public void ShopSceneTakesTheStonesOfOneBuyReplyOnce()
     {
         Controls();
         View<StateShop>("StateShop");
@@ -408,6 +408,10 @@ public class ShopBagTests : IDisposable
         Handle(ack);   // as GameMainControl hands it on: routed, then to the scene's handler by name
         HandleByName(ack);
         Assert.Equal(10, DataShortcut.M_BagData.GetSmallDeductionCount());
+        ack = Reply(ProtocolConst.RESP_SH_BATCHBUY_ACK, 0, 900, 50, 1, (byte)7, 4);   // a batch buy's reply too
+        Handle(ack);
+        HandleByName(ack);
+        Assert.Equal(6, DataShortcut.M_BagData.GetSmallDeductionCount());
     }
 
     [Fact]
