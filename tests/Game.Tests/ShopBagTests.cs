@@ -390,7 +390,51 @@ public class ShopBagTests : IDisposable
         // lines, then each line's product, stone type and stones.
         KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => ShopMessage.SHBatchBuyReq(new List<int> { Coat + V, Shoes + V, Hat + V }, 15, 5)));
         Assert.Equal(1508, sent.Key);
-        Assert.Equal(Fields(3, Coat + V, (byte)7, 10, Shoes + V, (byte)8, 2, Hat + V, (byte)0, 0), sent.Value);
+        Assert.Equal(Fields(3, Coat + V, 7, 10, Shoes + V, 8, 2, Hat + V, 0, 0), sent.Value);
+    }
+
+    [Fact]
+    public void LegacyCartBuysTheSelectedLinesInTheBatchLayout()
+    {
+        Online();
+        Singleton<ShoppingCartManager>.instance.RemoveAll();
+        Singleton<ShoppingCartManager>.instance.AddProduct(Coat, -1, 7);
+        Singleton<ShoppingCartManager>.instance.AddProduct(Shoes, -1, 7);
+        GameObject state = new GameObject("StateShop");
+        state.SetActive(false);   // the shop screen itself is not built: its button's job only
+        // The count, then each line's product, stone kind and stones, as ints.
+        KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => state.AddComponent<StateShop>().SendMessage("OnCartPurchaseSelected")));
+        Assert.Equal(1508, sent.Key);
+        Assert.Equal(Fields(2, Coat + V, 0, 0, Shoes + V, 0, 0), sent.Value);
+        Singleton<ShoppingCartManager>.instance.RemoveAll();
+    }
+
+    [Fact]
+    public void LegacyShopTabListsEveryQualityUntilAQualityIsChecked()
+    {
+        Controls();
+        StateShop shop = View<StateShop>("StateShop");
+        Singleton<ShopManager>.instance.sex = 1;   // the men's clothes
+        shop.OnActivate6(true);   // the coats
+        Assert.Contains(Coat, shop.mallContents.intContents);
+        shop.OnActivateQuality1(true);   // the coat is of quality 3
+        Assert.DoesNotContain(Coat, shop.mallContents.intContents);
+    }
+
+    [Fact]
+    public void ShopSceneTakesTheStonesOfOneBuyReplyOnce()
+    {
+        Controls();
+        View<StateShop>("StateShop");
+        Own(Small, 20);
+        Message ack = Reply(ProtocolConst.RESP_SH_BUY_ITEM_ACK, 0, Coat + V, 1400, 300, (byte)7, 10);
+        Handle(ack);   // as GameMainControl hands it on: routed, then to the scene's handler by name
+        HandleByName(ack);
+        Assert.Equal(10, DataShortcut.M_BagData.GetSmallDeductionCount());
+        ack = Reply(ProtocolConst.RESP_SH_BATCHBUY_ACK, 0, 900, 50, 1, (byte)7, 4);   // a batch buy's reply too
+        Handle(ack);
+        HandleByName(ack);
+        Assert.Equal(6, DataShortcut.M_BagData.GetSmallDeductionCount());
     }
 
     [Fact]
@@ -447,6 +491,18 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void FirstChargesPayButtonOpensTheRecharge()
+    {
+        Controls();
+        GameObject recharge = new GameObject("recharge");
+        recharge.SetActive(false);
+        TestGame.View<PayView>(("m_PanelRecharge", recharge));
+        PayFirstView first = View<PayFirstView>("PayFirstView");
+        first.SendMessage("OnPayClick");
+        Assert.True(recharge.activeSelf);
+    }
+
+    [Fact]
     public void VipRewardReplyStoresTheRewardsAndCountsOnlyThoseUpToTheLevel()
     {
         List<object[]> refresh = Listen(GameEvent.MENU_VIP_DATA_REFRESH);
@@ -470,7 +526,7 @@ public class ShopBagTests : IDisposable
         RenameCardView view = null;
         // The view opens under the prompts, hidden until the server answers the check.
         Assert.Single(Sent(() => { Hub.TriggerEvent(GameEvent.RENAMECARD_VIEW_CREATE); RunUntil(() => (view = GameObject.FindWithTag("Prompt").GetComponentInChildren<RenameCardView>(true)) != null); }), r => r.Key == 5086);
-        UILabel name = view.transform.Find("m_ReNameLabel").GetComponent<UILabel>();
+        UIInput name = view.transform.Find("m_ReNameLabel").GetComponent<UIInput>();   // the new name is typed
         UIEventListener button = view.transform.Find("m_ReNameButton").GetComponent<UIEventListener>();
         Assert.False(view.gameObject.activeSelf);
         Handle(ProtocolConst.RESP_NM_CHECKNAMEISBOOK_ACK, 0, "");   // nothing booked: the input shows
