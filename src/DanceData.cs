@@ -13,6 +13,35 @@ public class DanceData : BaseData
     }
 
     /// <summary>
+    /// The song of the next dance, as the start reply brings it (the room's GX_START_ACK, the
+    /// rift's TUITU_START_ACK) before the dance scene loads: int songID, float songBPM,
+    /// float songStartTime, float songEndTime (seconds from the start), byte songDifficulty,
+    /// int songNotes.
+    /// </summary>
+    public int songID;
+    private float m_SongBPM, m_SongStartTime, m_SongEndTime;
+    private byte m_SongDifficulty;
+    private int m_SongNotes;
+
+    public void PopSong(Message msg)
+    {
+        msg.Pop(ref songID).Pop(ref m_SongBPM).Pop(ref m_SongStartTime).Pop(ref m_SongEndTime).Pop(ref m_SongDifficulty).Pop(ref m_SongNotes);
+    }
+
+    /// <summary>
+    /// Puts the song into the dance scene's data as it loads, for the scene's first frame.
+    /// </summary>
+    public void SetSong(DanceControl dance)
+    {
+        dance.SetDanceData("songTitle", Singleton<MusicInfoManager>.instance.GetSongTitleByID(songID));
+        dance.SetDanceData("songBPM", m_SongBPM);
+        dance.SetDanceData("songStartTime", m_SongStartTime);
+        dance.SetDanceData("songEndTime", m_SongEndTime);
+        dance.SetDanceData("songDifficulty", m_SongDifficulty);
+        dance.SetDanceData("songNotes", m_SongNotes);
+    }
+
+    /// <summary>
     /// 还原模式难度（0表示无还原模式）
     /// </summary>
     private byte m_RevertModeDiff; //0至2级表示one_key_level

@@ -8,9 +8,9 @@ using LitJson;
 /// the song and the dance's sounds. Dance slots are the room's seats (0-3); anyone else watches.
 ///
 /// Replies (GX_BASE, or BATTLE_NODE_BASE in battle mode):
-/// FINISHLOADING_ACK: int result, then on 0 int songID, float songBPM, float songStartTime,
-/// float songEndTime (seconds from the start), byte songDifficulty, int songNotes,
-/// int sequenceSeed. DANCE_START_ACK: nothing. PLAYING_ACK: cstring nickName, byte grade,
+/// The song came with the room's start reply (DanceData.PopSong) and is in danceData from the
+/// scene's load (DanceMode). FINISHLOADING_ACK: int result, then on 0 int sequenceSeed.
+/// DANCE_START_ACK: nothing. PLAYING_ACK: cstring nickName, byte grade,
 /// int combo, int notesLevel, int baseScore, int unitScore, cstring pasName, int score (total).
 /// EXPRESSION_ACK: cstring nickName, cstring expression. END_ACK: int innings, int energy,
 /// int heart, int earnExp, int extraExp, int vipExtraExp, int baseExp, int earnGold, int extraGold,
@@ -63,7 +63,7 @@ public class DanceNetwork : EventBehaviour
         // The room's song loads first; the server is told the scene has loaded once it is in
         // (PreloadFinish, then InitDance).
         Dance.preloading = 1;
-        m_SongName = DataShortcut.M_RoomData.M_SongTitle.ToString();
+        m_SongName = DataShortcut.M_DanceData.songID.ToString();
         Singleton<AssetManager<AudioClip>>.instance.folder = "Music";
         Singleton<AssetManager<AudioClip>>.instance.LoadAsset(this, m_SongName, OnSongLoadFinish);
     }
@@ -233,11 +233,8 @@ public class DanceNetwork : EventBehaviour
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_OUTOF, State.StateLobby);
             return;
         }
-        int songID = 0, songNotes = 0, sequenceSeed = 0;
-        float songBPM = 0, songStartTime = 0, songEndTime = 0;
-        byte songDifficulty = 0;
-        msg.Pop(ref songID).Pop(ref songBPM).Pop(ref songStartTime).Pop(ref songEndTime).Pop(ref songDifficulty)
-           .Pop(ref songNotes).Pop(ref sequenceSeed);
+        int sequenceSeed = 0;
+        msg.Pop(ref sequenceSeed);
 
         RoomData roomData = DataShortcut.M_RoomData;
         JsonData danceData = JsonMapper.ToObject(Dance.danceData);
@@ -287,12 +284,6 @@ public class DanceNetwork : EventBehaviour
         }
         danceData["greenhand"] = fakeRoleDataSource != null ? 1 : 0;
         danceData["ban"] = 0;
-        danceData["songTitle"] = Singleton<MusicInfoManager>.instance.GetSongTitleByID(songID);
-        danceData["songBPM"] = (double)songBPM;
-        danceData["songStartTime"] = (double)songStartTime;
-        danceData["songEndTime"] = (double)songEndTime;
-        danceData["songDifficulty"] = (int)songDifficulty;
-        danceData["songNotes"] = songNotes;
         Dance.danceData = danceData.ToJson();
 
         JsonData data = new JsonData();

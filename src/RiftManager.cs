@@ -129,11 +129,16 @@ public class RiftManager : Singleton<RiftManager>
         return result;
     }
 
+    /// <summary>result; on 0 the round's song (DanceData.PopSong).</summary>
     public int OnTuiTuStartAck(Message message)
     {
         message.Clear();
         int result = 0;
         message.Pop(ref result);
+        if (result == 0)
+        {
+            DataShortcut.M_DanceData.PopSong(message);
+        }
         return result;
     }
 

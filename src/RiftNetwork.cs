@@ -21,13 +21,31 @@ public class RiftNetwork : EventBehaviour
         EventControl<DanceControl, int>.instance.AddEventHanlder(DanceEvent.CheckStartTime, CheckStartTime);
         EventControl<DanceControl, int>.instance.AddEventHanlder(DanceEvent.JudgeResult, JudgeResult);
         EventControl<DanceControl, int>.instance.AddEventHanlder(DanceEvent.EndDance, EndDance);
+        EventControl<DanceControl, int>.instance.AddEventHanlder(DanceEvent.StartDance, StartDance);
         // Marks the round as offline, so the dance layer does not wait on other online players.
         EventControl<DanceControl, int>.instance.onlineGame = false;
+        // The round's song loads first; the server is told the scene has loaded once it is in
+        // (PreloadFinish, then InitDance), as in the room's dance.
+        EventControl<DanceControl, int>.instance.preloading = 1;
+        Singleton<AssetManager<AudioClip>>.instance.folder = "Music";
+        Singleton<AssetManager<AudioClip>>.instance.LoadAsset(this, DataShortcut.M_DanceData.songID.ToString(), OnSongLoadFinish);
     }
 
     void OnDestroy()
     {
         Singleton<RewardsManager>.instance.Clear();
+        Singleton<AssetManager<AudioClip>>.instance.Unload(DataShortcut.M_DanceData.songID.ToString(), OnSongLoadFinish);
+    }
+
+    private void OnSongLoadFinish(AudioClip clip, params object[] args)
+    {
+        gameObject.AddComponent<AudioSource>().clip = clip;
+        EventControl<DanceControl, int>.instance.preloading = 0;
+    }
+
+    private void StartDance(object[] args)
+    {
+        GetComponent<AudioSource>().Play();
     }
 
     private void InitDance(object[] args)

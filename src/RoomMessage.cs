@@ -413,7 +413,7 @@ public static class RoomMessage
     }
 
     /// <summary>
-    /// int result: 0 starts the dance for everyone in the room.
+    /// int result: 0 starts the dance for everyone in the room, then the song (DanceData.PopSong).
     /// </summary>
     public static void MSG_GX_START_ACK(Message msg)
     {
@@ -422,6 +422,7 @@ public static class RoomMessage
         msg.Pop(ref result);
         if (result == 0)
         {
+            DataShortcut.M_DanceData.PopSong(msg);
             DataShortcut.M_RoomData.StartGame();
         }
         TriggerEvent(GameEvent.ROOM_X_START_ACK, result);

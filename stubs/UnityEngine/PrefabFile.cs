@@ -13,7 +13,8 @@
 //                           false, an enum's name, `x,y[,z[,w]]` for a vector or color; for a field of a
 //                           GameObject or Component type, `@PATH` refers to the object at PATH in the
 //                           file (`@.` the root), taking its component of the field's type; `null`
-//                           leaves it null.
+//                           leaves it null. For a field of an art type (an Animation's clip), a name
+//                           gives a blank one of that name (`HeartBeat.clip = heartbeat`).
 //                           The object's own settings: `PATH.active = false`, `PATH.tag = T`, `PATH.layer = N`.
 // The root is named after the asset. Object names in a file can't contain '.', ':', '=' or '/'.
 // Each serialized field (public or [SerializeField], not static) of a GameObject or Component type that
@@ -200,6 +201,7 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type))
             {
                 if (value == "null") return null;
+                if (!value.StartsWith("@") && Resources.IsArt(type)) return Asset.Placeholder(value, type);
                 if (!value.StartsWith("@")) throw new FormatException("a reference is written @PATH");
                 string path = value.Substring(1).Trim();
                 Transform t = path == "." || path.Length == 0 ? root.transform : root.transform.Find(path);
