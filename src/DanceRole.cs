@@ -150,7 +150,6 @@ public class DanceRole : MonoBehaviour
 		}
 
 		JsonData role = roles[_slot.ToString()];
-		JsonData curState = role["curState"];
 
 		string name = role["name"].ToString(); //获取角色名字
 

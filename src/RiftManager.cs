@@ -129,7 +129,10 @@ public class RiftManager : Singleton<RiftManager>
         return result;
     }
 
-    /// <summary>result; on 0 the round's song (DanceData.PopSong).</summary>
+    /// <summary>
+    /// result; on 0 the round's song (DanceData.PopSong). The round is danced as a general room's
+    /// free dance (the dance reads the room's type and mode), as the ladder's start sets its own.
+    /// </summary>
     public int OnTuiTuStartAck(Message message)
     {
         message.Clear();
@@ -138,6 +141,7 @@ public class RiftManager : Singleton<RiftManager>
         if (result == 0)
         {
             DataShortcut.M_DanceData.PopSong(message);
+            DataShortcut.M_RoomData.SetRoomBaseInfo((byte)ROOM_TYPE.GENERAL, 0, string.Empty, (byte)DANCE_MODE.DANCEMODE_FREE);
         }
         return result;
     }
