@@ -234,6 +234,44 @@ static class TestGame
         return view;
     }
 
+    /// <summary>
+    /// A scene's view as the engine applies it on the scene's load: the prefab file of
+    /// tests/Game.Tests/Prefabs with more lines, made as the root named after the scene (Awake, OnEnable).
+    /// </summary>
+    public static GameObject Scene(string scene, string file, string more, [System.Runtime.CompilerServices.CallerFilePath] string source = "")
+    {
+        string text = System.IO.File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(source), "Prefabs", file)) + "\n" + more;
+        System.Reflection.MethodInfo parse = typeof(GameObject).Assembly.GetType("UnityEngine.PrefabFile").GetMethod("Parse");
+        GameObject view = (GameObject)UnityEngine.Object.Instantiate((GameObject)parse.Invoke(null, new object[] { text, scene, file }));
+        view.name = scene;
+        return view;
+    }
+
+    /// <summary>What a dance takes from the first scene: the role factory, and the shipped songs, dance
+    /// moves and move paths (loaded once, as ConfigTableDataMgr hands them on).</summary>
+    public static void DanceTables()
+    {
+        UnityEngine.Object.Instantiate(Resources.LoadAssetAtPath<GameObject>("Assets/Scenes/RoleFactory.prefab"));
+        foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby" })
+            Singleton<GlobalManager>.instance.AddInformation(place, new GlobalManager.GlobalData { key = place, value = "0;0;0" });
+        if (Singleton<DancePathManager>.instance.count > 0) return;
+        Singleton<MusicInfoManager>.instance.streamReader = Shipped("SongInfo");
+        Singleton<DanceListManager>.instance.streamReader = Shipped("Dance");
+        Singleton<DancePathManager>.instance.streamReader = Shipped("Game_path");
+        Singleton<DanceListManager>.instance.processData();
+        Singleton<DancePathManager>.instance.processData();
+    }
+
+    /// <summary>Presses the dance keys of the note row on screen (clicks, as the player's hands give them),
+    /// then the space key.</summary>
+    public static void DanceKeys(string scene)
+    {
+        string[] names = { "up", "left", "down" };
+        foreach (UISprite ball in GameObject.Find(scene).transform.Find("Notes/Panel/NoteGroup").GetComponentsInChildren<UISprite>())
+            if (ball.name == "Ball") ConsoleDevice.Execute("click " + scene + "/Keyboard/" + Array.IndexOf(names, ball.spriteName));
+        ConsoleDevice.Execute("click " + scene + "/Keyboard/Space");
+    }
+
     /// <summary>A child object holding a component of the given type (a GameObject for GameObject).</summary>
     public static object Child(Type type)
     {
