@@ -248,6 +248,50 @@ public class FeaturesTests : IDisposable
         Assert.Equal(new[] { 300, 40, 5 }, new[] { rift.passingScore, rift.score, rift.bonus });
     }
 
+    // The rift's round from the fight reply to the result and back to the map: the song comes with the
+    // fight reply, the round joins through the song's preload, the keys are judged, the song ends.
+    [Fact]
+    public void RiftRoundFromTheFightToTheResultAndBack()
+    {
+        Start("Dancer");
+        DanceTables();
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        Online("Dancer");
+        try
+        {
+            RiftManager rift = Singleton<RiftManager>.instance;
+            int total;
+            rift.OnTuiTuNPCDetailAck(Reply(12011, 0, 0, "npc0", (byte)0, "h0", 1, 100, 0, 0), out total);
+            // As the rift map takes the fight reply.
+            Assert.Equal(0, rift.OnTuiTuStartAck(Reply(12001, 0, 101, 120f, 8f, 40f, (byte)1, 100)));
+            Singleton<SwitchSceneManager>.instance.GotoNextScene(State.StateRiftGame);
+            Assert.True(RunUntil(() => Singleton<SwitchSceneManager>.instance.IsIdle() && GameObject.Find("StateRiftGame") != null));
+            GameObject scene = Scene("Rift", "Dance.prefab", "Network: RiftNetwork\nStatis: RiftStatis\nStatis/Success: UILabel\nStatis/Success.active = false\n" +
+                "Statis/Failure: UILabel\nStatis/Again: UILabel\nStatis.items[0] = @Statis/Success\nStatis.items[1] = @Statis/Failure\nStatis.items[2] = @Statis/Again");
+            DanceControl dance = scene.GetComponent<DanceControl>();
+            Assert.Contains(Sent(() => RunUntil(() => dance.preloading == 0)), r => r.Key == 12002);
+            HandleByName(12003, 0, (byte)1, 2, 0, 0, 2, 0, 0, 5, 0, 0, 0, 0, 0);
+            Assert.True(dance.startDance);
+
+            dance.startGameTime = dance.realTime - 8.1f;
+            RunUntil(() => scene.transform.Find("Notes/Panel/NoteGroup").childCount > 0);
+            dance.startGameTime = dance.realTime - 9.55f;
+            Assert.Contains(Sent(() => DanceKeys("Rift")), r => r.Key == (int)Major.XG_BASE + 154);
+            Assert.NotEqual("0", scene.transform.Find("UI/Rank0/Score").GetComponent<UILabel>().text);
+
+            dance.startGameTime = dance.realTime - 41f;
+            Assert.Contains(Sent(() => { Engine.Frame(); Engine.Frame(); }), r => r.Key == 12004);
+            HandleByName(12005, 0, 100, 50, 1, 1001, 2, -1);
+            Assert.True(scene.transform.Find("Statis/Success").gameObject.activeSelf);
+            scene.transform.Find("Statis").SendMessage("OnBackClick");
+            Assert.Equal(State.StateRift, Singleton<SwitchSceneManager>.instance.GetCurState());
+        }
+        finally
+        {
+            Offline();
+        }
+    }
+
     [Fact]
     public void LadderSeasonStatesFollowTheDatesAndTheMode()
     {
