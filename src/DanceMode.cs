@@ -117,7 +117,6 @@ public class DanceMode : MonoBehaviour {
         EventControl<DanceControl, int>.instance.SetDanceData("danceType", (byte)roomData.M_RoomType);
         EventControl<DanceControl, int>.instance.SetDanceData("danceMode", (byte)roomData.M_DanceMode);
         EventControl<DanceControl, int>.instance.SetDanceData("mega_flag", isMega ? (byte)1 : (byte)0);
-        DataShortcut.M_DanceData.SetSong(EventControl<DanceControl, int>.instance);
 
         // Anti-plug data is cleared here so key presses from earlier rounds are not counted.
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ANTIPLUG_CLEAR_DATA);

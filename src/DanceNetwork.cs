@@ -8,8 +8,8 @@ using LitJson;
 /// the song and the dance's sounds. Dance slots are the room's seats (0-3); anyone else watches.
 ///
 /// Replies (GX_BASE, or BATTLE_NODE_BASE in battle mode):
-/// The song came with the room's start reply (DanceData.PopSong) and is in danceData from the
-/// scene's load (DanceMode). FINISHLOADING_ACK: int result, then on 0 int sequenceSeed.
+/// The song came with the room's start reply (DanceData.PopSong) and is put into danceData as the
+/// scene loads, for its first frame. FINISHLOADING_ACK: int result, then on 0 int sequenceSeed.
 /// DANCE_START_ACK: nothing. PLAYING_ACK: cstring nickName, byte grade,
 /// int combo, int notesLevel, int baseScore, int unitScore, cstring pasName, int score (total).
 /// EXPRESSION_ACK: cstring nickName, cstring expression. END_ACK: int innings, int energy,
@@ -58,6 +58,7 @@ public class DanceNetwork : EventBehaviour
         Dance.AddEventHanlder(DanceEvent.PlaySound, PlaySound);
         Dance.AddEventHanlder(DanceEvent.PlayStep, PlayStep);
         Dance.onlineGame = true;
+        DataShortcut.M_DanceData.SetSong(Dance);
         m_Song = gameObject.AddComponent<AudioSource>();
         m_Sound = gameObject.AddComponent<AudioSource>();
         // The room's song loads first; the server is told the scene has loaded once it is in

@@ -24,6 +24,8 @@ public class RiftNetwork : EventBehaviour
         EventControl<DanceControl, int>.instance.AddEventHanlder(DanceEvent.StartDance, StartDance);
         // Marks the round as offline, so the dance layer does not wait on other online players.
         EventControl<DanceControl, int>.instance.onlineGame = false;
+        // The song came with the fight reply; it is in danceData for the scene's first frame.
+        DataShortcut.M_DanceData.SetSong(EventControl<DanceControl, int>.instance);
         // The round's song loads first; the server is told the scene has loaded once it is in
         // (PreloadFinish, then InitDance), as in the room's dance.
         EventControl<DanceControl, int>.instance.preloading = 1;
