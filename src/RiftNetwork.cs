@@ -30,13 +30,14 @@ public class RiftNetwork : EventBehaviour
         // (PreloadFinish, then InitDance), as in the room's dance.
         EventControl<DanceControl, int>.instance.preloading = 1;
         Singleton<AssetManager<AudioClip>>.instance.folder = "Music";
-        Singleton<AssetManager<AudioClip>>.instance.LoadAsset(this, DataShortcut.M_DanceData.songID.ToString(), OnSongLoadFinish);
+        _networkData.songName = DataShortcut.M_DanceData.songID.ToString();
+        Singleton<AssetManager<AudioClip>>.instance.LoadAsset(this, _networkData.songName, OnSongLoadFinish);
     }
 
     void OnDestroy()
     {
         Singleton<RewardsManager>.instance.Clear();
-        Singleton<AssetManager<AudioClip>>.instance.Unload(DataShortcut.M_DanceData.songID.ToString(), OnSongLoadFinish);
+        Singleton<AssetManager<AudioClip>>.instance.Unload(_networkData.songName, OnSongLoadFinish);
     }
 
     private void OnSongLoadFinish(AudioClip clip, params object[] args)
@@ -253,5 +254,8 @@ public class RiftNetwork : EventBehaviour
         Singleton<RiftManager>.instance.roleLevel = newValue;
     }
 
-    class NetworkData { }
+    class NetworkData
+    {
+        public string songName;
+    }
 }
