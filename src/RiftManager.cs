@@ -129,11 +129,20 @@ public class RiftManager : Singleton<RiftManager>
         return result;
     }
 
+    /// <summary>
+    /// result; on 0 the round's song (DanceData.PopSong). The round is danced as a general room's
+    /// free dance (the dance reads the room's type and mode), as the ladder's start sets its own.
+    /// </summary>
     public int OnTuiTuStartAck(Message message)
     {
         message.Clear();
         int result = 0;
         message.Pop(ref result);
+        if (result == 0)
+        {
+            DataShortcut.M_DanceData.PopSong(message);
+            DataShortcut.M_RoomData.SetRoomBaseInfo((byte)ROOM_TYPE.GENERAL, 0, string.Empty, (byte)DANCE_MODE.DANCEMODE_FREE);
+        }
         return result;
     }
 
