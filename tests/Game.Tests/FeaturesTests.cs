@@ -128,6 +128,7 @@ public class FeaturesTests : IDisposable
     public void LadderTeamsTwoWomenIdleEachMotionForItsLength()
     {
         Start(null);
+        AssetManager<AnimationClip>.instance.UnloadAll(); // no motion left loading by an earlier test's frames
         // Each woman's role idles as PlayerController.PlayMotionByParts starts it (no item motion).
         Animation[] roles = new[] { "amy", "me" }.Select(nick =>
         {
@@ -136,7 +137,7 @@ public class FeaturesTests : IDisposable
             role.AddComponent<FixedMotionControl>().Init(MotionConfig.GetIdleAnimNames(Gender.Female, false), null, null, "Motion/", true);
             return animation;
         }).ToArray();
-        Engine.RunUntil(null, 0.2f);
+        Assert.True(RunUntil(() => roles.All(a => a.clip != null))); // the idle motions load
         string[] idle = roles.Select(a => a.clip.name).ToArray();
         Engine.RunUntil(null, 0.5f);
         Assert.Equal(idle, roles.Select(a => a.clip.name));

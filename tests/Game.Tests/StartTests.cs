@@ -51,6 +51,9 @@ public class StartTests : IDisposable
             "serverlist.example:8082 = 127.0.0.1:" + m_Update.Port + "\n192.168.1.190 = 127.0.0.1\n");
         URLConvert.ClearIPDic();
         TestGame.Reset();
+        // The start loads Global and Item from their tables, as in a new process, not the rows earlier tests left.
+        Singleton<GlobalManager>.instance.Clear();
+        Singleton<ItemInformationManager>.instance.Clear();
         Application.DataRoot = Data;
         ForgetPaths();
         File.Delete(VersionConfig.GetBasePath() + "UserInfo.txt"); // no account saved by an earlier login
@@ -236,7 +239,7 @@ public class StartTests : IDisposable
         Do("type StateNewPlayer/NickName Dancer");
         Do("click StateNewPlayer/BtnOK");
         Assert.True(InHall(), "the hall opens");
-        lock (m_Server.Requests) Assert.Contains(m_Server.Requests, r => r.Key == 604 && r.Value.SequenceEqual(TestGame.Fields("Dancer", 0)));
+        lock (m_Server.Received) Assert.Contains(m_Server.Requests, r => r.Key == 604 && r.Value.SequenceEqual(TestGame.Fields("Dancer", 0)));
         Assert.Equal("Dancer", DataShortcut.GetMyDatail().M_NickName);
         // The new role's hall starts the guide: it asks for its step.
         Assert.True(Until(() => { lock (m_Server.Received) return m_Server.Received.Contains(4400); }), "the guide asks for its step");
@@ -251,7 +254,7 @@ public class StartTests : IDisposable
         Assert.False(GameObject.Find("StateLogin/PanelStateAccount").transform.Find("Role2").gameObject.activeSelf);
         Do("click StateLogin/PanelStateAccount/Role1");
         Assert.True(InHall(), "the hall opens");
-        lock (m_Server.Requests) Assert.Contains(m_Server.Requests, r => r.Key == 632 && r.Value.SequenceEqual(TestGame.Fields("stand-in-user2")));
+        lock (m_Server.Received) Assert.Contains(m_Server.Requests, r => r.Key == 632 && r.Value.SequenceEqual(TestGame.Fields("stand-in-user2")));
     }
 
     [Fact]
