@@ -3,7 +3,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Shop requests (SH_BASE) and the replies GameMessageControl hands over. Wire layouts follow the
 /// legacy shop (StateShop): a purchase is productID, byte stone goods (0 none, 7 small, 8 big)
-/// and int stone count; a batch line (as the legacy cart's) is productID, int stone goods, int stone count. A successful purchase, gift or bill sets the balances, takes the used
+/// and int stone count; a batch line (as the legacy cart's) is productID, int stone goods, int
+/// stone count. A successful purchase, gift or bill sets the balances, takes the used
 /// stones from the bag and removes the products sent from the cart before the event is raised.
 /// </summary>
 public static class ShopMessage

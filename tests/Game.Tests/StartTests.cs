@@ -183,16 +183,22 @@ public class StartTests : IDisposable
         Assert.Equal(2, UserMgr.getInstance.ShieldState);
     }
 
+    /// <summary>The login's register panel: NAME with password secret1, then OK.</summary>
+    void Register(string name)
+    {
+        Do("click StateLogin/BtnChange");
+        Do("click StateLogin/PanelChange/BtnRegister");
+        Assert.True(Until(() => GameObject.Find("StateLogin/PanelLogin") != null && GameObject.Find("StateLogin/PanelLogin").activeInHierarchy));
+        Do("type StateLogin/PanelLogin/UserName " + name);
+        Do("type StateLogin/PanelLogin/Password secret1");
+        Do("click StateLogin/PanelLogin/BtnRegisterOK");
+    }
+
     [Fact]
     public void ShortRegisterNameIsRefused()
     {
         StartToLogin();
-        Do("click StateLogin/BtnChange");
-        Do("click StateLogin/PanelChange/BtnRegister");
-        Assert.True(Until(() => GameObject.Find("StateLogin/PanelLogin") != null && GameObject.Find("StateLogin/PanelLogin").activeInHierarchy));
-        Do("type StateLogin/PanelLogin/UserName abc");
-        Do("type StateLogin/PanelLogin/Password secret1");
-        Do("click StateLogin/PanelLogin/BtnRegisterOK");
+        Register("abc");
         Assert.Equal("The account name needs at least 4 characters.", Prompt());
         Assert.False(Singleton<ClientSocket>.instance.IsConnected());
     }
@@ -201,12 +207,7 @@ public class StartTests : IDisposable
     public void RefusedRegisterNameIsPrompted()
     {
         StartToLogin(replies => replies + "600 => 601 int:2\n");
-        Do("click StateLogin/BtnChange");
-        Do("click StateLogin/PanelChange/BtnRegister");
-        Assert.True(Until(() => GameObject.Find("StateLogin/PanelLogin") != null && GameObject.Find("StateLogin/PanelLogin").activeInHierarchy));
-        Do("type StateLogin/PanelLogin/UserName alice2");
-        Do("type StateLogin/PanelLogin/Password secret1");
-        Do("click StateLogin/PanelLogin/BtnRegisterOK");
+        Register("alice2");
         Assert.Equal("This account name is not allowed.", Prompt());
     }
 
