@@ -8,8 +8,8 @@
 // A bundle file holds the bundle's one asset: a prefab file for a GameObject or a component (the root's
 // component of the asked type, added when the file names none), the text for a TextAsset; for art its
 // content is not read. A missing prefab file gives null; missing art gives a placeholder, and so does a
-// missing bundle on an art path (ArtFolders): a blank GameObject named after it. A loaded animation clip
-// (a motion) lasts one second, as a real clip plays for its length.
+// missing bundle on an art path (ArtFolders): a blank GameObject named after it (a sound: a blank clip).
+// A loaded animation clip (a motion) lasts one second, as a real clip plays for its length.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,8 +65,8 @@ namespace UnityEngine
     internal static class Asset
     {
         /// <summary>The game's folders (and bundles) of art that it loads as prefabs: effects, 3D scenes,
-        /// motions, avatar parts, the dance's ready-go effect and note ball.</summary>
-        static readonly string[] ArtFolders = { "EffectPrefab", "Scene3D", "Motion", "AvatarPart", "ReadyGo", "Tradition (Dark_Ball).unity3d" };
+        /// motions, avatar parts, the dance's ready-go effect and note ball; and its sound effects (clips).</summary>
+        static readonly string[] ArtFolders = { "EffectPrefab", "Scene3D", "Motion", "AvatarPart", "ReadyGo", "Tradition (Dark_Ball).unity3d", "SoundEffect" };
 
         /// <summary>Whether path lies on an art path: one of its folders or its file is in ArtFolders.</summary>
         public static bool IsArtPath(string path)
