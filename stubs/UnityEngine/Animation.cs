@@ -1,7 +1,8 @@
-// Plain stand-ins for animation: an Animation holds its clips and their states by name; Play succeeds and
-// nothing moves. A played state counts as playing while its wrap mode loops or until its clip's length
-// (a loaded clip's, Assets.cs; 0 for a clip only named to Play) has passed in game time, so code that
-// waits for a one-shot animation goes on. Animator holds its parameters; AnimationCurve evaluates its keys.
+// Plain stand-ins for animation: an Animation holds its clips (clip and a prefab's list, m_Animations) and
+// their states by name; Play succeeds and nothing moves. A played state counts as playing while its wrap
+// mode loops or until its clip's length (a loaded clip's, Assets.cs; 0 for a clip only named to Play) has
+// passed in game time, so code that waits for a one-shot animation goes on. Animator holds its parameters;
+// AnimationCurve evaluates its keys.
 using System;
 using System.Collections.Generic;
 
@@ -48,6 +49,8 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         public AnimationClip clip;
+        /// <summary>The clips it holds besides clip: Unity's Animations list, set in a prefab.</summary>
+        [SerializeField] AnimationClip[] m_Animations = new AnimationClip[0];
         public WrapMode wrapMode { get; set; }
 
         public AnimationState this[string name]
@@ -56,7 +59,8 @@ namespace UnityEngine
             {
                 AnimationState s;
                 if (name != null && m_States.TryGetValue(name, out s)) return s;
-                if (clip != null && clip.name == name) { s = new AnimationState(clip, name); m_States[name] = s; return s; }
+                AnimationClip held = clip != null && clip.name == name ? clip : Array.Find(m_Animations, c => c != null && c.name == name);
+                if (held != null) { s = new AnimationState(held, name); m_States[name] = s; return s; }
                 return null;
             }
         }
