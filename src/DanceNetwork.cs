@@ -265,6 +265,7 @@ public class DanceNetwork : EventBehaviour
             score["score"] = 0;
             score["curState"] = (int)member.M_RoomUserState;
             score["badgeArray"] = roles[key]["badgeArray"];
+            score["head"] = member.m_UserDatails.strHeadTime;
             scores[key] = score;
             if (member.m_Team == 0) redTeam.Add(member.m_Slot);
             if (member.m_Team == 1) blueTeam.Add(member.m_Slot);
@@ -494,6 +495,7 @@ public class DanceNetwork : EventBehaviour
             role["score"] = score;
             role["grade"] = (int)grade;
             role["head"] = head;
+            role["team"] = DataShortcut.M_RoomData.GetTeam(DataShortcut.M_RoomData.GetSlotByNickName(nickName));
             roles.Add(role);
         }
 
@@ -525,10 +527,7 @@ public class DanceNetwork : EventBehaviour
         {
             Dance.TriggerEvent(ClubStatisEvent.StatisDance, statis.ToJson());
         }
-        else
-        {
-            Dance.TriggerEvent(DanceEvent.StatisDance, statis.ToJson());
-        }
+        Dance.TriggerEvent(DanceEvent.StatisDance, statis.ToJson());
     }
 
     void DW_NODE_GX_END_ACK(Message msg)
