@@ -248,7 +248,7 @@ static class TestGame
     }
 
     /// <summary>What a dance takes from the first scene: the role factory, and the shipped songs, dance
-    /// moves and move paths (loaded once, as ConfigTableDataMgr hands them on).</summary>
+    /// moves, move paths and battle rows (loaded once, as ConfigTableDataMgr hands them on).</summary>
     public static void DanceTables()
     {
         UnityEngine.Object.Instantiate(Resources.LoadAssetAtPath<GameObject>("Assets/Scenes/RoleFactory.prefab"));
@@ -258,6 +258,7 @@ static class TestGame
         Singleton<MusicInfoManager>.instance.streamReader = Shipped("SongInfo");
         Singleton<DanceListManager>.instance.streamReader = Shipped("Dance");
         Singleton<DancePathManager>.instance.streamReader = Shipped("Game_path");
+        Singleton<DanceBattleCSVManager>.instance.streamReader = Shipped("DanceBattle_action");
         Singleton<DanceListManager>.instance.processData();
         Singleton<DancePathManager>.instance.processData();
     }
