@@ -518,6 +518,14 @@ public class DanceNetwork : EventBehaviour
         info["extraGoldInfo"] = extraGoldInfo;
 
         JsonData statis = new JsonData();
+        // In battle mode the player's side's result follows the roles: byte winFlag (0 win, 1 loss,
+        // 2 draw, 3 winning streak), which the ladder's result shows.
+        if (isMega)
+        {
+            byte winFlag = 0;
+            msg.Pop(ref winFlag);
+            statis["win_flag"] = (int)winFlag;
+        }
         statis["info"] = info;
         statis["rewards"] = rewards;
         statis["roles"] = roles;

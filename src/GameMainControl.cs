@@ -607,6 +607,9 @@ public class GameMessageControl
             case ProtocolConst.RESP_LM_BATTLE_START_ACK:
                 LadderMessage.OnLMBattleStartACK(msg);
                 break;
+            case ProtocolConst.RESP_LM_BATTLE_END_NTF_ACK:
+                LadderMessage.LM_BATTLE_END_NTF_ACK(msg);
+                break;
             case ProtocolConst.RESP_MSG_BB_RM_AVATAR_CHANGE_ACK:
                 RoomMessage.MSG_BB_RM_AVATAR_CHANGER_ACK(msg);
                 break;

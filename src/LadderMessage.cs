@@ -481,13 +481,19 @@ public class LadderMessage
             // coupleFriendly is read before songDif, though it is declared after it. The order
             // must match the server.
             msg.Pop(ref ip).Pop(ref port).Pop(ref roomID).Pop(ref gameType).Pop(ref coupleFriendly).Pop(ref songDif).Pop(ref mapId);
+            // The round's song, as the room's and the rift's start replies bring it.
+            DataShortcut.M_DanceData.PopSong(msg);
 
             //开始游戏
+            // A fresh room of the battle's own: its dancers come in from the battle server as a
+            // room's members do (RM_INTO_BROADCAST_ACK) before it answers FINISHLOADING.
             RoomData roomData = DataShortcut.M_RoomData;
+            roomData.Reset();
             roomData.SetSongInfo(roomID, gameType, songDif);
             roomData.SetMapInfo(mapId, 1);
             // The last argument, 3, is passed through unchanged to SetRoomBaseInfo.
             roomData.SetRoomBaseInfo(0, 0, string.Empty, 3);
+            roomData.InitMyRoomCreateLimit();
             roomData.SetMegaServerData(ip, port);
 
             LadderData ladderData = DataShortcut.M_LadderData;
@@ -512,5 +518,23 @@ public class LadderMessage
         // The event always fires with the result code, on failure too, so listeners must check
         // nRet.
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDER_START_ACK, nRet);
+    }
+    // 20000 系统消息
+    public static void LM_BATTLE_END_NTF_ACK(Message msg)
+    {
+        msg.Clear();
+        int lastScore = 0;
+        int lastRank = 0;
+        int curScore = 0;
+        int curRank = 0;
+        // The ladder's side of the battle's end, after the round's own END: the player's score and
+        // rank before and after, for the ladder result (LadderStatis).
+        msg.Pop(ref lastScore).Pop(ref lastRank).Pop(ref curScore).Pop(ref curRank);
+        LitJson.JsonData data = new LitJson.JsonData();
+        data["last_score"] = lastScore;
+        data["last_rank"] = lastRank;
+        data["cur_score"] = curScore;
+        data["cur_rank"] = curRank;
+        EventControl<DanceControl, int>.instance.TriggerEvent(Ladder.LadderStatisEvent.StatisDance, data.ToJson());
     }
 }

@@ -52,6 +52,8 @@ public class LadderStatis : MonoBehaviour
 	private void OnBackClick()
 	{
 		m_OnBackClick = true;
+		// The battle's room (its dancers, as OnLMBattleStartACK set it up) ends with the round.
+		DataShortcut.M_RoomData.Reset();
 		Singleton<SwitchSceneManager>.instance.GotoNextScene(State.StateLadder);
 	}
 

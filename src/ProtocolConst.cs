@@ -72,6 +72,7 @@ public class ProtocolConst
 	public const int RESP_RM_ONEYEAR_REWARD_ACK = (int)Major.RM_BASE + (int)RM_BASE.RM_ONEYEAR_REWARD_ACK;
 	public const int RESP_RM_ONEYEAR_GET_REWARD_ACK = (int)Major.RM_BASE + (int)RM_BASE.RM_ONEYEAR_GET_REWARD_ACK;
 	public const int RESP_LM_BATTLE_START_ACK = (int)Major.LM_BASE + (int)LM_BASE.LM_BATTLE_START_ACK;
+	public const int RESP_LM_BATTLE_END_NTF_ACK = (int)Major.LM_BASE + (int)LM_BASE.LM_BATTLE_END_NTF_ACK;
 	public const int RESP_MSG_BB_RM_AVATAR_CHANGE_ACK = (int)Major.BABY_BASE + (int)BABY_BASE.BB_RM_BABY_AVATAR_CHANGER_ACK;
 	public const int RESP_MSG_BB_RM_AVATAR_INFO_ACK = (int)Major.BABY_BASE + (int)BABY_BASE.BB_RM_BABY_AVATARINFO_ACK;
 	public const int RESP_MSG_BB_RM_AVATAR_INFO_ACK_S = (int)Major.BABY_BASE + (int)BABY_BASE.BB_RM_BABY_AVATARINFO_S_ACK;

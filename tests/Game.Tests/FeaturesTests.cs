@@ -159,10 +159,10 @@ public class FeaturesTests : IDisposable
     {
         Start(null);
         List<object[]> started = Listen(GameEvent.LADDER_START_ACK);
-        // side, mega server, port, song, game type, couple flag, difficulty, map, then 2 players
+        // side, mega server, port, song, game type, couple flag, difficulty, map, the song, then 2 players
         // (name, rank, score, old score, server code).
         Handle(ProtocolConst.RESP_LM_BATTLE_START_ACK, 0, (byte)0, "bs1", 9000, 12, (byte)1, (byte)0, (byte)2, 5,
-            2, "amy", 3, 250, 240, 11, "bob", 9, 120, 130, 12);
+            12, 120f, 8f, 40f, (byte)2, 100, 2, "amy", 3, 250, 240, 11, "bob", 9, 120, 130, 12);
         int score, rank, gsCode;
         DataShortcut.M_LadderData.GetBattleMatchInfo(1, out score, out rank, out gsCode);
         Assert.Equal(0, (int)Assert.Single(started)[0]);
