@@ -312,6 +312,63 @@ public class FeaturesTests : IDisposable
         }
     }
 
+    // The ladder's round from the battle start to the ladder result and back to the team: the song comes
+    // with the start, the dancers come from the battle server as a room's members, the keys are judged,
+    // the round's end brings the win flag and the ladder's end the score and rank change.
+    [Fact]
+    public void LadderRoundFromTheBattleStartToTheResultAndBack()
+    {
+        Start("Dancer");
+        DanceTables();
+        LadderTables();
+        Online("Dancer");
+        // The battle dances Game_path 4; where the shipped table has none, path 1's notes.
+        DancePathManager paths = Singleton<DancePathManager>.instance;
+        if (paths.GetNotesSeq(4) == null)
+        {
+            paths.AddInformation(4, new DancePathManager.DancePathModel { id = 4, loopPoint = paths[1].loopPoint, seq = paths[1].seq });
+            paths.processData();
+        }
+        try
+        {
+            int node = (int)Major.BATTLE_NODE_BASE;
+            Hub.TriggerEvent(GameEvent.LADDER_HUD_OPEN, new object[] { null });
+            Handle(ProtocolConst.RESP_LM_BATTLE_START_ACK, 0, (byte)0, "127.0.0.1", 16010, 101, (byte)0, (byte)0, (byte)1, 3,
+                101, 120f, 8f, 40f, (byte)1, 100, 2, "Dancer", 7, 150, 140, 0, "amy", 3, 250, 240, 0);
+            Assert.True(RunUntil(() => Singleton<SwitchSceneManager>.instance.IsIdle() && GameObject.Find("StateLadderGame") != null));
+            GameObject scene = Scene("Ladder", "Dance.prefab", "Network: DanceNetwork\nLStatis: LadderStatis\nLStatis/Panel: UILabel\n" +
+                "LStatis/Panel.active = false\nLStatis/Panel/WinStar: LadderLevelStatis\nLStatis.m_LadderLevelStatis[0] = @LStatis/Panel/WinStar");
+            DanceControl dance = scene.GetComponent<DanceControl>();
+            Assert.Contains(Sent(() => RunUntil(() => dance.preloading == 0)), r => r.Key == node + (int)BATTLE_NODE_BASE.DW_NODE_GX_FINISHLOADING_REQ);
+            Handle(ProtocolConst.RESP_RM_INTO_BROADCAST_ACK, (byte)0, LobbyRoomDanceTests.Member("Dancer", team: 0));
+            Handle(ProtocolConst.RESP_RM_INTO_BROADCAST_ACK, (byte)1, LobbyRoomDanceTests.Member("amy", team: 1));
+            Assert.Contains(Sent(() => HandleByName(node + (int)BATTLE_NODE_BASE.DW_NODE_GX_FINISHLOADING_ACK, 0, 7)), r => r.Key == node + (int)BATTLE_NODE_BASE.DW_NODE_GX_DANCE_START_REQ);
+            HandleByName(node + (int)BATTLE_NODE_BASE.DW_NODE_GX_DANCE_START_ACK);
+
+            dance.startGameTime = dance.realTime - 8.1f;
+            RunUntil(() => scene.transform.Find("Notes/Panel/NoteGroup").childCount > 0);
+            dance.startGameTime = dance.realTime - 9.55f;
+            Assert.Contains(Sent(() => DanceKeys("Ladder")), r => r.Key == node + (int)BATTLE_NODE_BASE.DW_NODE_GX_PLAYING_REQ);
+            Assert.NotEqual("0", scene.transform.Find("UI/Rank0/Score").GetComponent<UILabel>().text);
+            Assert.Equal("amy", scene.transform.Find("UI/Rank1/Name").GetComponent<UILabel>().text);
+
+            dance.startGameTime = dance.realTime - 41f;
+            Assert.Contains(Sent(() => { Engine.Frame(); Engine.Frame(); }), r => r.Key == node + (int)BATTLE_NODE_BASE.DW_NODE_GX_END_REQ);
+            HandleByName(node + (int)BATTLE_NODE_BASE.DW_NODE_GX_END_ACK, 1, -5, 2, 30, 10, 0, 20, 100, 0, 0, 100, (byte)2, 0, 9, (byte)0, "", "",
+                (byte)0, (byte)2, "Dancer", (byte)0, 4, 400, (byte)0, "head", "amy", (byte)1, 0, 100, (byte)3, "head", (byte)0);
+            Handle(ProtocolConst.RESP_LM_BATTLE_END_NTF_ACK, 150, 7, 160, 6);
+            Assert.True(scene.transform.Find("LStatis/Panel/WinStar").gameObject.activeInHierarchy);
+            Assert.Equal("Shenli", scene.transform.Find("LStatis/Panel/WinStar/m_WinFlag").GetComponent<UISprite>().spriteName);
+            scene.transform.Find("LStatis").SendMessage("OnBackClick");
+            Assert.Equal(State.StateLadder, Singleton<SwitchSceneManager>.instance.GetCurState());
+            Assert.False(DataShortcut.M_RoomData.M_HasRoom);
+        }
+        finally
+        {
+            Offline();
+        }
+    }
+
     [Fact]
     public void LadderSeasonStatesFollowTheDatesAndTheMode()
     {
