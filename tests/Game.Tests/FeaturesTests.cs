@@ -322,13 +322,6 @@ public class FeaturesTests : IDisposable
         DanceTables();
         LadderTables();
         Online("Dancer");
-        // The battle dances Game_path 4; where the shipped table has none, path 1's notes.
-        DancePathManager paths = Singleton<DancePathManager>.instance;
-        if (paths.GetNotesSeq(4) == null)
-        {
-            paths.AddInformation(4, new DancePathManager.DancePathModel { id = 4, loopPoint = paths[1].loopPoint, seq = paths[1].seq });
-            paths.processData();
-        }
         try
         {
             int node = (int)Major.BATTLE_NODE_BASE;
