@@ -771,8 +771,8 @@ public class FeaturesTests : IDisposable
         // (id, progress, state): 5 (100 gold) done, 7 (10 badge points) in progress.
         HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.DAILY_TASK_GET_LIST_ACK, 0, 2, 5, 4, (byte)2, 7, 3, (byte)1);
         ListDailyTask dance = list.GetDataValueAt(0), chat = list.GetDataValueAt(1);
-        Assert.Equal(("Dance 4 songs", "1", "100", 0f), (dance.condition, dance.rewardItemCode, dance.rewardCount, dance.isShowBadgeReward));
-        Assert.Equal(("Chat 3 times", "10", "10", 1f), (chat.condition, chat.rewardItemCode, chat.rewardCount, chat.isShowBadgeReward));
+        Assert.Equal(("Songs danced today: 4", "1", "100", 0f), (dance.condition, dance.rewardItemCode, dance.rewardCount, dance.isShowBadgeReward));
+        Assert.Equal(("Chat lines today: 3", "10", "10", 1f), (chat.condition, chat.rewardItemCode, chat.rewardCount, chat.isShowBadgeReward));
         Assert.Equal(DailyTaskManager.TaskState.Completed, Singleton<DailyTaskManager>.instance[5].state);
     }
 
