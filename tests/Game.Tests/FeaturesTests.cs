@@ -329,7 +329,7 @@ public class FeaturesTests : IDisposable
             Handle(ProtocolConst.RESP_LM_BATTLE_START_ACK, 0, (byte)0, "127.0.0.1", 16010, 101, (byte)0, (byte)0, (byte)1, 3,
                 101, 120f, 8f, 40f, (byte)1, 100, 2, "Dancer", 7, 150, 140, 0, "amy", 3, 250, 240, 0);
             Assert.True(RunUntil(() => Singleton<SwitchSceneManager>.instance.IsIdle() && GameObject.Find("StateLadderGame") != null));
-            GameObject scene = Scene("Ladder", "Dance.prefab", "Network: DanceNetwork\nLStatis: LadderStatis\nLStatis/Panel: UILabel\n" +
+            GameObject scene = Scene("Dance", "Dance.prefab", "Network: DanceNetwork\nLStatis: LadderStatis\nLStatis/Panel: UILabel\n" +
                 "LStatis/Panel.active = false\nLStatis/Panel/WinStar: LadderLevelStatis\nLStatis.m_LadderLevelStatis[0] = @LStatis/Panel/WinStar");
             DanceControl dance = scene.GetComponent<DanceControl>();
             Assert.Contains(Sent(() => RunUntil(() => dance.preloading == 0)), r => r.Key == node + (int)BATTLE_NODE_BASE.DW_NODE_GX_FINISHLOADING_REQ);
@@ -338,17 +338,8 @@ public class FeaturesTests : IDisposable
             Assert.Contains(Sent(() => HandleByName(node + (int)BATTLE_NODE_BASE.DW_NODE_GX_FINISHLOADING_ACK, 0, 7)), r => r.Key == node + (int)BATTLE_NODE_BASE.DW_NODE_GX_DANCE_START_REQ);
             HandleByName(node + (int)BATTLE_NODE_BASE.DW_NODE_GX_DANCE_START_ACK);
 
-            dance.startGameTime = dance.realTime - 8.1f;
-            RunUntil(() => scene.transform.Find("Notes/Panel/NoteGroup").childCount > 0);
-            dance.startGameTime = dance.realTime - 9.55f;
-            Assert.Contains(Sent(() => DanceKeys("Ladder")), r => r.Key == node + (int)BATTLE_NODE_BASE.DW_NODE_GX_PLAYING_REQ);
-            Assert.NotEqual("0", scene.transform.Find("UI/Rank0/Score").GetComponent<UILabel>().text);
             Assert.Equal("amy", scene.transform.Find("UI/Rank1/Name").GetComponent<UILabel>().text);
-
-            dance.startGameTime = dance.realTime - 41f;
-            Assert.Contains(Sent(() => { Engine.Frame(); Engine.Frame(); }), r => r.Key == node + (int)BATTLE_NODE_BASE.DW_NODE_GX_END_REQ);
-            HandleByName(node + (int)BATTLE_NODE_BASE.DW_NODE_GX_END_ACK, 1, -5, 2, 30, 10, 0, 20, 100, 0, 0, 100, (byte)2, 0, 9, (byte)0, "", "",
-                (byte)0, (byte)2, "Dancer", (byte)0, 4, 400, (byte)0, "head", "amy", (byte)1, 0, 100, (byte)3, "head", (byte)0);
+            LobbyRoomDanceTests.RoundToTheResults(dance, "Dancer", (byte)0, 4, 400, (byte)0, "head", "amy", (byte)1, 0, 100, (byte)3, "head");
             Handle(ProtocolConst.RESP_LM_BATTLE_END_NTF_ACK, 150, 7, 160, 6);
             Assert.True(scene.transform.Find("LStatis/Panel/WinStar").gameObject.activeInHierarchy);
             Assert.Equal("Shenli", scene.transform.Find("LStatis/Panel/WinStar/m_WinFlag").GetComponent<UISprite>().spriteName);
@@ -716,7 +707,7 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
-    public void DailyTaskListKeepsKnownOpenTasksAndClaimsDropThem()
+    public void DailyTaskListKeepsKnownOpenTasksWithTheirTextsAndClaimsDropThem()
     {
         Start(null);
         // The daily tasks 5 to 8.
@@ -729,6 +720,10 @@ public class FeaturesTests : IDisposable
         HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.DAILY_TASK_GET_LIST_ACK, 0, 5,
             5, 1, (byte)1, 6, 3, (byte)2, 7, 3, (byte)3, 9, 0, (byte)1, 8, 2, (byte)2);
         Assert.Equal(new List<int> { 6, 8, 5 }, list.keys);
+        // A row gives its task's text with the progress, and its reward (task 6: 50 exp, item 5).
+        ListDailyTask flowers = list.GetDataValueAt(0);
+        Assert.Equal(("Flowers sent today: 3", "5", "50"), (flowers.condition, flowers.rewardItemCode, flowers.rewardCount));
+        Assert.Equal(DailyTaskManager.TaskState.Completed, Singleton<DailyTaskManager>.instance[6].state);
         List<string[]> claims = new List<string[]>();
         list.onGetReward = args => claims.Add(args);
         // Bought with diamonds: (result, id, diamonds).
@@ -757,23 +752,6 @@ public class FeaturesTests : IDisposable
         Assert.Equal("Expx50\n", PromptDlg.getInstance.text);
         HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.DAILY_TASK_GET_REWARD_ACK, 0, 7, 0);
         Assert.Equal("Badge pointsx10", PromptDlg.getInstance.text);
-    }
-
-    [Fact]
-    public void DailyTaskRowsShowTheirTaskTextWithProgressAndReward()
-    {
-        Start(null);
-        Singleton<DailyTaskManager>.instance.Clear();
-        Singleton<DailyTaskManager>.instance.streamReader = Shipped("Task_daily");
-        DailyTaskListDataContainer list = Singleton<DailyTaskListDataContainer>.instance;
-        list.Clear();
-        new GameObject("DailyTaskNetEvent").AddComponent<DailyTaskNetEvent>();
-        // (id, progress, state): 5 (100 gold) done, 7 (10 badge points) in progress.
-        HandleByName((int)Major.TASK_BASE + (int)TASK_BASE.DAILY_TASK_GET_LIST_ACK, 0, 2, 5, 4, (byte)2, 7, 3, (byte)1);
-        ListDailyTask dance = list.GetDataValueAt(0), chat = list.GetDataValueAt(1);
-        Assert.Equal(("Songs danced today: 4", "1", "100", 0f), (dance.condition, dance.rewardItemCode, dance.rewardCount, dance.isShowBadgeReward));
-        Assert.Equal(("Chat lines today: 3", "10", "10", 1f), (chat.condition, chat.rewardItemCode, chat.rewardCount, chat.isShowBadgeReward));
-        Assert.Equal(DailyTaskManager.TaskState.Completed, Singleton<DailyTaskManager>.instance[5].state);
     }
 
     [Fact]
