@@ -17,7 +17,7 @@ using LitJson;
 /// int vipExtraGold, int baseGold, byte nowStars, int earnDiamond, int diamond, byte marriageState,
 /// cstring extraExpInfo, cstring extraGoldInfo, byte rewardCount times (int rewardID, int times,
 /// int days), byte roleCount times (cstring nickname, byte rank, int combo, int score, byte grade,
-/// cstring head).
+/// cstring head), then in battle mode byte winFlag.
 /// </summary>
 public class DanceNetwork : EventBehaviour
 {
