@@ -519,7 +519,8 @@ public class LadderMessage
         // nRet.
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDER_START_ACK, nRet);
     }
-    // 20000 系统消息
+    // The ladder's side of the battle's end, after the round's own END: the player's score and rank
+    // before and after, for the ladder result (LadderStatis).
     public static void LM_BATTLE_END_NTF_ACK(Message msg)
     {
         msg.Clear();
@@ -527,8 +528,6 @@ public class LadderMessage
         int lastRank = 0;
         int curScore = 0;
         int curRank = 0;
-        // The ladder's side of the battle's end, after the round's own END: the player's score and
-        // rank before and after, for the ladder result (LadderStatis).
         msg.Pop(ref lastScore).Pop(ref lastRank).Pop(ref curScore).Pop(ref curRank);
         LitJson.JsonData data = new LitJson.JsonData();
         data["last_score"] = lastScore;
