@@ -21,6 +21,10 @@ static class TestGame
         UserDetail me = new UserDetail();
         if (nick != null) me.Init(1, nick);
         DataShortcut.M_UserData.InitMyDetail(me);
+        // Server 1 picked, as at login, before anything shows a head picture: PictureChatManager reads its chat address once.
+        Singleton<ServerManager>.instance.SetServerStatusData(LitJson.JsonMapper.ToObject("[{\"per\":0,\"status\":2,\"isNew\":0,\"id\":1}]"));
+        Msg.serverID = 1;
+        Singleton<ServerManager>.instance.ReadServerInfoByID(1).charaddress = "http://" + Msg.address;
     }
 
     /// <summary>
