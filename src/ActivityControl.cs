@@ -84,6 +84,7 @@ public class ActivityControl : BaseViewControl<ActivityView>
             m_ActivityID = actInfo.ID;
             // Opening an activity marks it seen, which lowers the unseen count once.
             ad.AddNewFlags(actInfo.ID);
+            File.WriteAllText(VersionConfig.GetActivityFileName(), ad.FileNewFlags());
             ad.InfoChangeAccept();
             kg.ShowTask(actInfo.title, actInfo.timeWord, ad.GetTaskIDs(m_ActivityID), actInfo.description);
         }
