@@ -27,6 +27,7 @@ public class ActivityData : BaseData
         {
             m_NewFlags.Clear();
         }
+        m_NewFlagsCount = 0;
         m_ActivityTaskInfo.Clear();
         m_ActivityInfoData.Clear();
     }
