@@ -26,7 +26,7 @@ public class AnnounceManager : StateManager<AnnounceManager>, ICollectionSinglet
 	private Dictionary<int, AnnounceDetail> _AnnounceInfo = new Dictionary<int, AnnounceDetail>();
 
     /// <summary>
-    /// Creates the slot when missing and overwrites its fields. GoToState is not set here.
+    /// Creates the slot when missing and overwrites its fields.
     /// </summary>
     public void AddChannelInfo(int bySlot, int AnnounceIndex,string picName,int GoToState, int order, bool Show)
     {
@@ -37,6 +37,7 @@ public class AnnounceManager : StateManager<AnnounceManager>, ICollectionSinglet
 
         _AnnounceInfo[bySlot].AnnounceIndex = AnnounceIndex;
         _AnnounceInfo[bySlot].picName = picName;
+        _AnnounceInfo[bySlot].GoToState = GoToState;
         _AnnounceInfo[bySlot].order = order;
         _AnnounceInfo[bySlot].Show = Show;
     }
@@ -134,9 +135,11 @@ public class AnnounceManager : StateManager<AnnounceManager>, ICollectionSinglet
                 _AnnounceInfo.Add(kvp.Key, kvp.Value);
             }
 
-            // Loading starts at the current _curLoadPicIndex. With no shown rows the lookup
-            // throws.
-            StateUpdate.instance.StartCoroutine(loadBundleAnnouncePic());
+            // Loading starts at the first banner. With no shown rows nothing is loaded.
+            _curLoadPicIndex = 0;
+            isLoadFinish = _AnnounceInfo.Count == 0;
+            if (!isLoadFinish)
+                StateUpdate.instance.StartCoroutine(loadBundleAnnouncePic());
 		}
     }
 
@@ -182,6 +185,7 @@ public class AnnounceManager : StateManager<AnnounceManager>, ICollectionSinglet
                 AssetBundleRequest request = www.assetBundle.LoadAsync(_AnnounceInfo[_curLoadPicIndex].picName, typeof(UIAtlas));
 
                 _AnnounceInfo[_curLoadPicIndex].atlas = request.asset as UIAtlas;
+                www.assetBundle.Unload(false);
             }
             else
             {
@@ -215,7 +219,8 @@ public class AnnounceManager : StateManager<AnnounceManager>, ICollectionSinglet
         if (_curLoadPicIndex >= _AnnounceInfo.Count)
         {
             _curLoadPicIndex = 0;
-            StateUpdate.instance.StartCoroutine(loadBundleAnnouncePic());
+            if (_AnnounceInfo.Count > 0)
+                StateUpdate.instance.StartCoroutine(loadBundleAnnouncePic());
             return true;
         }
         else
