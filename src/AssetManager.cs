@@ -68,6 +68,7 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
                         // other type is unloaded together with its loaded objects.
                         bool isWithAsset = !(asset is UIFont);
                         assetBundle.Unload(isWithAsset);
+                        assetBundle = null;
                     }
                     else if (SingletonBehaviour<AssetUpdate>.instance != null && SingletonBehaviour<AssetUpdate>.instance.gameObject.activeInHierarchy)
                     {
@@ -91,9 +92,14 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
                 yield return 1;
             }
 
-            if (Singleton<AssetManager<T>>.instance._assets.ContainsKey(name))
+            if (Singleton<AssetManager<T>>.instance._assets.ContainsKey(name) && Singleton<AssetManager<T>>.instance._assets[name] == this)
             {
                 Singleton<AssetManager<T>>.instance._assets[name].Unload();
+            }
+            else if (assetBundle != null)
+            {
+                assetBundle.Unload(!(asset is UIFont));
+                assetBundle = null;
             }
         }
 
@@ -247,6 +253,7 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
     IEnumerator LoadAsync(string bundleName, string assetName)
     {
         string name = bundleName + "+" + assetName;
+        Asset entry = _assets[name];
 
         string activityPath = VersionConfig.GetDataPath();
 
@@ -282,19 +289,25 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
                             www.assetBundle.LoadAll();
                         }
 
-                        _assets[name].asset = www.assetBundle.Load(assetName, typeof(T)) as T;
-                        _assets[name].assetBundle = www.assetBundle;
+                        entry.asset = www.assetBundle.Load(assetName, typeof(T)) as T;
+                        entry.assetBundle = www.assetBundle;
                     }
                 }
             }
         }
 
         // isDone is set even on error, so waiters are released and receive a null asset.
-        _assets[name].isDone = true;
+        entry.isDone = true;
 
         if (SingletonBehaviour<AssetUpdate>.instance != null)
         {
             SingletonBehaviour<AssetUpdate>.instance.waitingLoad--;
+        }
+
+        if (entry.assetBundle != null && !(_assets.ContainsKey(name) && _assets[name] == entry))
+        {
+            entry.assetBundle.Unload(!(entry.asset is UIFont));
+            entry.assetBundle = null;
         }
     }
 
