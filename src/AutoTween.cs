@@ -50,6 +50,11 @@ public class AutoTween : MonoBehaviour {
 				if(lableBound.size.x < panel.clipRange.z){
 					transform.localPosition = new Vector3(0,0,-1);
 					tween.enabled = false;
+				}else{
+					// New text that is still too wide restarts the scrolling with its own width on the next check.
+					transform.localPosition = new Vector3(0,0,-1);
+					tween.enabled = false;
+					return;
 				}
 			}
 			labelContent = str;
