@@ -34,6 +34,9 @@ public class AvatarCombine : MonoBehaviour
     private Transform m_VIPTran;
     private Transform m_FootHaloTran;
     private SkinnedMeshRenderer m_SkinnedMeshRenderer;
+    private Mesh m_CombinedMesh;
+    // Number of bone-bound effect children found when each appendent item was spawned.
+    private Dictionary<int, int> m_AppendEftCount = new Dictionary<int, int>();
     private List<string> m_RemoveResList = new List<string>();
     //当前需要加载的资源数量
     private int m_nCurLoadCount = 0;
@@ -96,11 +99,35 @@ public class AvatarCombine : MonoBehaviour
         foreach (KeyValuePair<int, List<Transform>> kvp in m_AppendTrans)
         {
             List<Transform> list = kvp.Value;
-            // Only lists that already hold an instance besides the holder get the new layer
-            // through their holder.
-            if (list.Count > 1)
+            // Every entry, the holder as well as each instance or effect, gets the new layer.
+            for (int i = 0; i < list.Count; i++)
             {
-                CommonUtil.ChangeLayer(list[0], value);
+                if (list[i] != null)
+                {
+                    CommonUtil.ChangeLayer(list[i], value);
+                }
+            }
+        }
+        if (m_FootTrans != null)
+        {
+            CommonUtil.ChangeLayer(m_FootTrans, value);
+        }
+        if (m_VIPTran != null)
+        {
+            CommonUtil.ChangeLayer(m_VIPTran, value);
+        }
+        for (int i = 0; i < m_HandBandTrans.Count; i++)
+        {
+            if (m_HandBandTrans[i] != null)
+            {
+                CommonUtil.ChangeLayer(m_HandBandTrans[i], value);
+            }
+        }
+        for (int i = 0; i < m_PartAppendentObjs.Count; i++)
+        {
+            if (m_PartAppendentObjs[i] != null)
+            {
+                CommonUtil.ChangeLayer(m_PartAppendentObjs[i].transform, value);
             }
         }
         m_Layer = value;
@@ -753,12 +780,12 @@ public class AvatarCombine : MonoBehaviour
                 List<Transform> list;
                 int count = 0;
                 // An item that is already spawned is reused. Entry [1] is its main instance, and
-                // count is the number of entries after it.
+                // count is the number of effect children found when it was spawned.
                 if (m_AppendTrans.ContainsKey(key))
                 {
                     list = m_AppendTrans[key];
                     trans = list[1];
-                    count = list.Count - 2;
+                    count = m_AppendEftCount.ContainsKey(key) ? m_AppendEftCount[key] : 0;
                 }
                 else
                 {
@@ -771,6 +798,7 @@ public class AvatarCombine : MonoBehaviour
                     list.Add(trans);
                     m_AppendTrans.Add(m_Parts[idx], list);
                     count = ParseAppendPartEffect(trans, list);
+                    m_AppendEftCount[key] = count;
                 }
 				// Prefabs that carry their own bone-bound effect children are not placed again.
 				// Only prefabs without them are placed on the parents or on dependent bones.
@@ -818,6 +846,10 @@ public class AvatarCombine : MonoBehaviour
 								trans = (GameObject.Instantiate(prefab) as GameObject).transform;
                                 SetObjVisible(trans.gameObject, m_IsVisible);
 								list.Add(trans);
+							}
+							else
+							{
+								trans = list[i + 1];
 							}
 							trans.parent = GetBoneByName(bonenamed[i]);//"Bip01", "Bip01 Head"
 							trans.localPosition = prefab.transform.localPosition;
@@ -898,7 +930,12 @@ public class AvatarCombine : MonoBehaviour
             }
         }
 
-        m_SkinnedMeshRenderer.sharedMesh = new Mesh();
+        if (m_CombinedMesh != null)
+        {
+            GameObject.Destroy(m_CombinedMesh);
+        }
+        m_CombinedMesh = new Mesh();
+        m_SkinnedMeshRenderer.sharedMesh = m_CombinedMesh;
         // Submeshes are kept separate so that each lines up with one entry of matList, and the
         // part transforms are not applied.
         m_SkinnedMeshRenderer.sharedMesh.CombineMeshes(combineList.ToArray(), false, false);
