@@ -169,9 +169,9 @@ public class AvatarUtil
     {
         if (isBaby)
         {
-            // The female baby normal texture uses the 400001 prefix, unlike the 400002 prefix of
-            // the girl material and happy texture.
-            return gender == Gender.Female ? "400001_girl_face_01" : "400001_boy_face_01";
+            // The female baby normal texture uses the 400002 prefix, like the girl material and
+            // happy texture.
+            return gender == Gender.Female ? "400002_girl_face_01" : "400001_boy_face_01";
         }
         else
         {
