@@ -4,7 +4,7 @@ using System;
 
 /// <summary>
 /// Owns one music object that holds both the AudioSource and the AudioListener; both stay null
-/// until the first track has loaded, so Pause, Stop and Mute assume a track has played at least
+/// until the first track has loaded, so Pause and Mute assume a track has played at least
 /// once.
 /// </summary>
 public class BGMusicControl : BaseControl
@@ -77,13 +77,13 @@ public class BGMusicControl : BaseControl
     public void Play(string musicName)
     {
         // Asking for the track already loaded only resumes it from a pause; it never restarts it.
-        if (m_MusicID != musicName)
+        string musicID = Singleton<MusicInfoManager>.instance.GetSongIdByName(musicName).ToString();
+        if (m_MusicID != musicID)
         {
             if (!string.IsNullOrEmpty(m_MusicID))
             {
                 Stop();
             }
-            string musicID = Singleton<MusicInfoManager>.instance.GetSongIdByName(musicName).ToString();
             SingletonBehaviour<AssetUpdate>.instance.StartCoroutine(LoadMusic(musicID, PlayWhenLoadFinish));
         }
         else if (m_MusicState == BGMusicState.Pause)
@@ -103,8 +103,11 @@ public class BGMusicControl : BaseControl
     {
         if (m_MusicState != BGMusicState.Stop)
         {
-            m_AudioSource.Stop();
-            m_AudioListener.enabled = false;
+            if (m_AudioSource != null)
+            {
+                m_AudioSource.Stop();
+                m_AudioListener.enabled = false;
+            }
             UnLoadMusic(PlayWhenLoadFinish);
             m_MusicState = BGMusicState.Stop;
         }
