@@ -48,8 +48,12 @@ public class BabyEntryView : BaseView
         {
             roleinfo.M_BabyAvatar.ChangeName(UserMgr.getInstance.languageReader[LanguageKey.BABYNAME_ORIGINAL]);
         }
-        // The old figure group is deleted first so rebuilding does not stack figures.
+        // The old figure groups are deleted first so rebuilding does not stack figures.
         SingletonBehaviour<RoleFactory>.instance.DeleteRole(roleGroupMain);
+        SingletonBehaviour<RoleFactory>.instance.DeleteRole(roleGroupBoy);
+        SingletonBehaviour<RoleFactory>.instance.DeleteRole(roleGroupGirl);
+        roleGroupBoy = null;
+        roleGroupGirl = null;
         roleGroupMain = SingletonBehaviour<RoleFactory>.instance.CreateRoles(roleinfo, null, roleShowRule, true);
 
         // Without a baby, boy and girl sample figures are built for choosing, with sexes 1 and 0
