@@ -224,9 +224,11 @@ public class BabyPackageMangager : CollectionSingleton<BabyPackageMangager, Baby
         {
             _typeInformations[comType] = new List<int>();
         }
-        // Refreshing an item already in the bag adds its code to the list again, so the same code
-        // can appear more than once in a tab.
-        _typeInformations[comType].Add(dwitemcode);
+        // Refreshing an item already in the bag keeps its code listed once in its tab.
+        if (!_typeInformations[comType].Contains(dwitemcode))
+        {
+            _typeInformations[comType].Add(dwitemcode);
+        }
     }
 
     public void OnBabyPackageReq()
