@@ -122,7 +122,7 @@ public class BadgeCSVData : CollectionSingleton<BadgeCSVData, BadgeCSVInfo, int>
     public int badgenum {
         get { return selectedBadgeIds.Count; }
         set {
-            badgenum = value;
+            // The count follows the selected list, so an assigned value is not stored.
         }
     }
     #endregion
@@ -187,17 +187,18 @@ public class BadgeCSVData : CollectionSingleton<BadgeCSVData, BadgeCSVInfo, int>
 
                 //更新属性值
                 int typeIndex = this[id1].badgeAttributeType;
+                int oldTypeIndex = this[id0].badgeAttributeType;
                 // Types 1 and 2 map to slots 0 and 1, type 5 to slot 2 and type 4 to slot 3; star
                 // fashion always goes to slot 4.
-                if (typeIndex < 3 && typeIndex > 0)
+                if (oldTypeIndex < 3 && oldTypeIndex > 0)
                 {
-                    badgeLandList[selectTypeID][typeIndex - 1] -= this[id0].changeValue;
+                    badgeLandList[selectTypeID][oldTypeIndex - 1] -= this[id0].changeValue;
                 }
-                else if (typeIndex == 5)
+                else if (oldTypeIndex == 5)
                 {
                     badgeLandList[selectTypeID][2] -= this[id0].changeValue;
                 }
-                else if (typeIndex == 4)
+                else if (oldTypeIndex == 4)
                 {
                     badgeLandList[selectTypeID][3] -= this[id0].changeValue;
                 }
@@ -257,9 +258,9 @@ public class BadgeCSVData : CollectionSingleton<BadgeCSVData, BadgeCSVInfo, int>
                     refreshBadgeUpgrate(id, i);
                 }
             } else {
-                // Replaces the whole server type map, not just the missing style, so styles
-                // handled earlier lose their lists.
-                Singleton<BadgeSystemManager>.instance.BadgeTypes = new Dictionary<int, List<int>>();
+                // Stores an empty list for the missing style only, so the lists of the other
+                // styles are kept.
+                Singleton<BadgeSystemManager>.instance.BadgeTypes[i] = new List<int>();
                 badgeLandList[i] = new List<int>();
                 for (int j = 0; j < 5; j++) {
                     badgeLandList[i].Add(0);
@@ -355,7 +356,7 @@ public class BadgeCSVData : CollectionSingleton<BadgeCSVData, BadgeCSVInfo, int>
        
 
         List<int> MoveListInterator = new List<int>();
-        foreach (int id1 in types[selectIndex]) {
+        foreach (int id1 in new List<int>(types[selectIndex])) {
            foreach (int index in orderList)
            {
                Singleton<LogManager>.instance.DebugLog("index:_" + index + "_" + this[index].headShowPos + "_" + this[id1].headShowPos);
