@@ -126,9 +126,12 @@ public class BadgeSystemManager : CollectionSingleton<BadgeSystemManager, BadgeI
                 BadgeInfo badgeInfo_temp = new BadgeInfo();
                 message.Pop<int>(ref badgeID_temp);
                 badgeInfo_temp.BadgeId = badgeID_temp;
-                // Later entries with the same id overwrite earlier ones, so a badge worn by
-                // several players keeps only the last record read.
-                _informations[badgeID_temp] = badgeInfo_temp;
+                // An id already in the cache keeps its existing record; only unknown ids get a
+                // blank one.
+                if (!ContainKey(badgeID_temp))
+                {
+                    _informations[badgeID_temp] = badgeInfo_temp;
+                }
                 badgeIdArray.Add(badgeID_temp);
             }
             // Sorting happens before the ids are copied into JSON, so each player's badgeArray is
@@ -263,6 +266,8 @@ public class BadgeSystemManager : CollectionSingleton<BadgeSystemManager, BadgeI
             {
                 int upIndex = adornBadgeArray.IndexOf(upgradeId);
                 adornBadgeArray[upIndex] = updataId;
+                adornBadgeTable.Remove(Singleton<BadgeCSVData>.instance[upgradeId].headShowPos - 1);
+                adornBadgeTable[Singleton<BadgeCSVData>.instance[updataId].headShowPos - 1] = updataId;
                 badgeInfo.isUsedBadge = 1;
             }
 
