@@ -72,7 +72,7 @@ public class BattleRoleControl : MonoBehaviour
 	{
 		get
 		{
-			// Rebuilds the array only when the dancer count changes; SortedDictionary keeps it in
+			// Rebuilds the array when a dancer registers or the dancer count changes; SortedDictionary keeps it in
 			// slot order, so an array index matches a slot only while slots run from 0 without
 			// gaps.
 			if (_danceRoles == null || _danceRoles.Length != m_DanceRoleGroup.Count)
@@ -128,6 +128,7 @@ public class BattleRoleControl : MonoBehaviour
 
 		// A dancer that signs up again for the same slot replaces the old one.
 		m_DanceRoleGroup[slot] = role;
+		_danceRoles = null;
 	}
 
 	//初始化位置
