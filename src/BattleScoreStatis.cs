@@ -20,6 +20,7 @@ public class BattleScoreStatis : MonoBehaviour
 	private UISprite[] m_Grades;
 	[SerializeField]
 	private UIButton[] m_AddFriendBtns;
+	private string[] m_FriendNames;
 
 	[SerializeField]
 	private GameObject[] m_FirstObjs;
@@ -131,15 +132,25 @@ public class BattleScoreStatis : MonoBehaviour
 				// Only the local player, matched by nickname, gets a disabled add-friend button.
 				bool isFriend = nickname != DataShortcut.GetMyDatail().M_NickName;
 				m_AddFriendBtns[index].isEnabled = isFriend;
+				if (m_FriendNames == null)
+				{
+					m_FriendNames = new string[m_AddFriendBtns.Length];
+				}
+				bool bound = m_FriendNames[index] != null;
 				if (isFriend)
+				{
+					m_FriendNames[index] = nickname;
+				}
+				if (isFriend && !bound)
 				{
 					((UIButtonMessage)m_AddFriendBtns[index].GetComponent("UIButtonMessage")).onSubmit
 						+= delegate(UIButtonMessage arg)
 						{
-							Singleton<ClientSocket>.instance.SendMessage(700, 23, nickname);
+							string friendName = m_FriendNames[index];
+							Singleton<ClientSocket>.instance.SendMessage(700, 23, friendName);
 
 							string add2 = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_286]
-								+ nickname + UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_287];
+								+ friendName + UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_287];
 							PromptDlg.getInstance.initSimple(add2, -250);
 						};
 				}
