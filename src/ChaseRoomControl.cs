@@ -77,7 +77,7 @@ public class ChaseRoomControl : BaseControl
                 else
                 {
                     // If the friend is in a room the state is 1, which leads to the lobby;
-                    // otherwise it is 2. Both are above 0, so both lead to the lobby.
+                    // otherwise it is 2, which leads to the community hall.
                     data.M_iChaseRoomState = (data.M_playerRoomID >= 0) ? 1 : 2;
                     if(DataShortcut.M_RoomData.IsRoomNumState()){
                         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_OUTOF, State.StateLobby);
@@ -102,7 +102,7 @@ public class ChaseRoomControl : BaseControl
         if (result == 0)
         {
             ChaseRoomData data = DataShortcut.M_ChaseRoomData;
-            if (data.M_iChaseRoomState > 0)
+            if (data.M_iChaseRoomState == 1)
             {
                 Singleton<SwitchSceneManager>.instance.GotoNextScene(State.StateLobby);
             }
