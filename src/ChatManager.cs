@@ -1435,9 +1435,14 @@ public class ChatManager : Singleton<ChatManager>
         // A non-positive interval disables throttling and every send is allowed.
         if (send_chat_interval > 0)
         {
-            // When realTime wraps past 100000 the difference is negative, so sending stays blocked
-            // until realTime exceeds sendTime again.
-            if (realTime - sendTime > send_chat_interval)
+            // When realTime wraps past 100000 the difference is negative, so one full cycle is
+            // added back to get the elapsed seconds.
+            var elapsed = realTime - sendTime;
+            if (elapsed < 0f)
+            {
+                elapsed += 100000f;
+            }
+            if (elapsed > send_chat_interval)
             {
                 sendTime = realTime;
                 return true;
