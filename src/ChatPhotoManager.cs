@@ -33,6 +33,11 @@ public class ChatPhotoManager : Singleton<ChatPhotoManager>
                 {
                     LoadSuccessed(chatPhoto.photo, photoName);
                 }
+                else if (chatPhoto.isDone)
+                {
+                    chatPhoto.isDone = false;
+                    LoadPhoto(photoName, LoadSuccessed);
+                }
                 else
                 {
                     chatPhoto.LoadSuccessed += LoadSuccessed;
