@@ -45,6 +45,7 @@ public class ChatPlayerListManager<T> : CollectionSingleton<T, ChatPlayerNode, s
     {
         string nickname = chatPlayerNode.nickname;
         AddInformation(nickname, chatPlayerNode);
+        hasChange = true;
         if (!nicknames.Contains(nickname))
         {
             nicknames.Add(nickname);
