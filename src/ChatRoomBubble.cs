@@ -114,10 +114,10 @@ public class ChatRoomBubble : MonoBehaviour
         UserDetail userDetail = (UserDetail)objs[1];
         if (slot == f_slot)
         {
-            if (userDetail != null && isHandleRoomUserCreated) { return; }
+            if (userDetail == null || isHandleRoomUserCreated) { return; }
             isHandleRoomUserCreated = true;
 
-            // A null userDetail passes the guard above and throws here.
+            // The guard above ensures userDetail is not null here.
             nickname = userDetail.M_NickName;
 
             Singleton<ChatInfoManager>.instance.DataEnqueued += HandleChatInfoEnqueued;
@@ -177,6 +177,10 @@ public class ChatRoomBubble : MonoBehaviour
             // The collider is added only for voice messages, so a click can play them; text
             // bubbles get no click.
             NGUITools.AddWidgetCollider(gameObject);
+            if (collider != null)
+            {
+                collider.enabled = true;
+            }
         }
         else if (collider != null)
         {
