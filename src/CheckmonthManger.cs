@@ -264,6 +264,10 @@ public class CheckmonthManger : StateManager<CheckmonthManger>, ICollectionSingl
         set
         {
             _nCurMonth = value;
+            if (!_dtSign_info_All.ContainsKey(nCurMonth))
+            {
+                return;
+            }
             foreach (int k in _dtSign_info_All[nCurMonth].Keys)
             {
                 _dtSign_info_All[nCurMonth][k].byState = 0;
