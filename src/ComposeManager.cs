@@ -356,9 +356,8 @@ public class ComposeManager : CollectionSingleton<ComposeManager, ComposeManager
 		ParseMessage(message);
 		
 		// Pads the list to three entries with blank records keyed 0, 1, 2 so the view always has
-		// three slots. If more than three records arrive, i starts above 3 and the loop never
-		// ends.
-		for (var i = this._informations.Count; i != 3; ++i) {
+		// three slots. If three or more records arrive, no blank record is added.
+		for (var i = this._informations.Count; i < 3; ++i) {
 			this._informations[i] = new ComposeData();
 		}
 
