@@ -231,8 +231,8 @@ public class DailyTaskListDataContainer : CollectionSingleton<DailyTaskListDataC
         return result;
     }
     /// <summary>
-    /// This adds entry 1 with Add, so a second nonzero reply while entry 1 exists throws on the
-    /// duplicate key. The sweep amount comes from the player's current VIP level.
+    /// This assigns entry 1, so a second nonzero reply while entry 1 exists replaces it. The
+    /// sweep amount comes from the player's current VIP level.
     /// </summary>
     public int OnVipGetCleanInfoAck(Message message)
     {
@@ -253,7 +253,7 @@ public class DailyTaskListDataContainer : CollectionSingleton<DailyTaskListDataC
             var info = new ListDailyTask();
             info.ID = 1;
             info.stateFlag = 2;
-            _informations.Add(1, info);
+            _informations[1] = info;
             AcceptChanges();
         }
         return 0;
