@@ -114,7 +114,7 @@ public class DanceCamera : MonoBehaviour
             string jsonAction = (string)args[0];
             JsonData action = JsonMapper.ToObject(jsonAction);
             int toCamera = action["toCamera"].ToInt();
-            SwapCamera(toCamera);
+            CameraSwap(toCamera);
         }
     }
 
