@@ -18,7 +18,7 @@ public class DanceEffect : MonoBehaviour
 
     EffectData _effectData = new EffectData();
 
-    void Awake()
+    void OnEnable()
     {
         EventControl<DanceControl, int>.instance.AddEventHanlder(DanceEvent.PlayEffect, PlayEffect);
     }
@@ -88,9 +88,9 @@ public class DanceEffect : MonoBehaviour
             AssetManager<GameObject>.OnLoadFinish onFinish = (AssetManager<GameObject>.OnLoadFinish)args[args.Length - 1];
             JsonData jdata = JsonMapper.ToObject(json);
             // parent_index and call_back index the caller's original args; the JSON string is
-            // index 0. The effect is parented to this object in every case.
+            // index 0. The effect is parented to the indexed object, or to this object when none is given.
             GameObject parent = jdata.ContainsKey("parent_index") ? (GameObject)args[jdata["parent_index"].ToInt()] : this.gameObject;
-            GameObject effect = jdata.ContainsKey("layer") ? LoadEffect(asset, this.gameObject, jdata["layer"].ToInt()) : LoadEffect(asset, this.gameObject);
+            GameObject effect = jdata.ContainsKey("layer") ? LoadEffect(asset, parent, jdata["layer"].ToInt()) : LoadEffect(asset, parent);
             if (jdata.ContainsKey("parent_index"))
             {
                 if (jdata.ContainsKey("offset"))
@@ -232,6 +232,14 @@ public class DanceEffect : MonoBehaviour
         DestroyImmediate(effect);
         _effectData.effects.Remove(effect);
         string assetName = effectName.Substring(effectName.LastIndexOf("/") + 1);//获取资源名称
+        if (_effectData.assets.ContainsKey(effectName))
+        {
+            _effectData.assets[effectName] -= onEffectLoadFinish;
+            if (_effectData.assets[effectName] == null)
+            {
+                _effectData.assets.Remove(effectName);
+            }
+        }
         AssetManager<GameObject>.instance.Unload(effectName, assetName, onEffectLoadFinish);
     }
 }
