@@ -37,18 +37,6 @@ public class DancePodium : MonoBehaviour
         get { return podiumData.danceRoleGroup; }
     }
 
-    /// <summary>
-    /// Built fresh on each access in ascending slot order. Indexing it by slot number only matches
-    /// when the slots run from 0 without gaps.
-    /// </summary>
-    DanceRole[] danceRoles
-    {
-        get
-        {
-            return new List<DanceRole>(podiumData.danceRoleGroup.Values).ToArray();
-        }
-    }
-
     void Awake()
     {
         EventControl<DanceControl, int>.instance.AddEventHanlder(RoleEvent.SignUp, RegisterRole);
@@ -94,6 +82,7 @@ public class DancePodium : MonoBehaviour
         rankList.Sort((x, y) => { return Math.Sign(y.Key - x.Key); });
 
         int index = 0;
+        SortedDictionary<int, DanceRole> danceRoles = danceRoleGroup;
 
         foreach (var item in rankList)
         {
