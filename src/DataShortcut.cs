@@ -79,6 +79,7 @@ public class DataShortcut
 		m_StateRankData = null;
         m_PanelTransfigurationData = null;
         m_ServerListData = null;
+        m_SevenGiftRewardData = null;
 	}
 	
 	public static string M_UserID 
