@@ -38,7 +38,7 @@ public class DisneyShopView : ShopBaseView
     }
 
     /// <summary>
-    /// Handlers are added on every enable but only removed on destroy.
+    /// Handlers are added on every enable and removed on every disable.
     /// </summary>
     private void OnEnable()
     {
@@ -48,7 +48,7 @@ public class DisneyShopView : ShopBaseView
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.DISNEYSHOP_VIEW_OPEN, this);
     }
 
-    private void OnDestroy()
+    private void OnDisable()
     {
         m_BtnBuyAll.onClick -= OnBtnBuyAllClick;
         m_BtnExit.onClick -= OnBtnExitClick;

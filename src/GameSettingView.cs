@@ -17,8 +17,7 @@ public class GameSettingView : BaseView
     private UIEventListener m_BtnMusicBar;
 
     /// <summary>
-    /// Handlers are added on every enable but removed only in OnDestroy, so disabling and
-    /// re-enabling the view adds a second handler to each button.
+    /// Handlers are added on every enable and removed on every disable.
     /// </summary>
     void OnEnable()
     {
@@ -29,7 +28,7 @@ public class GameSettingView : BaseView
         UIEventListener.Get(m_TipOff.gameObject).onClick += OnTipOff;
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.GAMESETTING_VIEW_CLOSE);
         UIEventListener.Get(m_InviteOff.gameObject).onClick -= OnInviteOff;
