@@ -2,8 +2,11 @@ using UnityEngine;
 
 public class EftOffset : MonoBehaviour {
 
+	private Vector3 offset;
+
 	// Use this for initialization
 	void Start () {
+		offset = transform.localPosition;
 	
 	}
 	
@@ -12,7 +15,7 @@ public class EftOffset : MonoBehaviour {
 
         // This puts the world position at the parent position plus the local offset, leaving out
         // the parent's rotation and scale.
-        transform.position = transform.parent.position + transform.localPosition;
+        transform.position = transform.parent.position + offset;
 	
 	}
 }
