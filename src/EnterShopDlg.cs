@@ -52,7 +52,11 @@ public class EnterShopDlg : MonoBehaviour
     void OnGotoRiftShop()
     {
         leaveRoom();
-        ModelLocator.getInstance.ShopType = 2;
+        if (ModelLocator.getInstance.ShopType != 2)
+        {
+            ModelLocator.getInstance.ShopType = 2;
+            Singleton<ShoppingCartManager>.instance.RemoveAll();
+        }
         Singleton<ClientSocket>.instance.SendMessage(5000, 72, 1);
         Singleton<SwitchSceneManager>.instance.GotoNextScene(State.StateShop);
     }
