@@ -317,7 +317,7 @@ public class FamilyInformationManager : Singleton<FamilyInformationManager>, ICo
 
         FamilyCost = allCount;
 
-        // Page 0 starts a new list; later pages add on, so a repeat family id makes Add throw.
+        // Page 0 starts a new list; later pages add on, and a repeat family id replaces its entry.
         if (m_CurPage == 0)
         {
             _familyInformations.Clear();
@@ -343,8 +343,9 @@ public class FamilyInformationManager : Singleton<FamilyInformationManager>, ICo
             info.memberMax = maxexp;
             info.apply = isapplyon;
             info.announcement = string.Empty;
-            _familyInformations.Add(familyid, info);
-            _rankFamilies.Add(familyid);
+            _familyInformations[familyid] = info;
+            if (!_rankFamilies.Contains(familyid))
+                _rankFamilies.Add(familyid);
         }
 
     }
