@@ -102,6 +102,7 @@ public class FashionShow : MonoBehaviour
 		localScale.x = 1 / transform.lossyScale.x;
 		localScale.y = 1 / transform.lossyScale.y;
 		localScale.z = 1 / transform.lossyScale.z;
+		transform.localScale = localScale;
 	}
 
 	void OnDestroy()
@@ -157,7 +158,8 @@ public class FashionShow : MonoBehaviour
 	private void CreateRider()
 	{
 		int itemCode = this.playerParts[(int)PlayerPart.Rider];
-		// The old roleGroup is not deleted first on this path.
+		// The old roleGroup is deleted first on this path too.
+		SingletonBehaviour<RoleFactory>.instance.DeleteRole(roleGroup);
 		roleGroup = SingletonBehaviour<RoleFactory>.instance.CreateHost(itemCode);
 		roleGroup.transform.parent = renderShow.transform;
 		RoleShowHelper.Link(roleGroup, renderShow, null);
