@@ -101,13 +101,15 @@ public class FindTextInAssets : MonoBehaviour
     {
         if (String.IsNullOrEmpty(file) || String.IsNullOrEmpty(keyWord))
             return false;
-        StreamReader sr = File.OpenText(file);
-        string nextLine;
-        while ((nextLine = sr.ReadLine()) != null)
+        using (StreamReader sr = File.OpenText(file))
         {
-            if (nextLine.Contains(keyWord))
+            string nextLine;
+            while ((nextLine = sr.ReadLine()) != null)
             {
-                return true;
+                if (nextLine.Contains(keyWord))
+                {
+                    return true;
+                }
             }
         }
         return false;
