@@ -124,6 +124,7 @@ public class FixedMotionControl : MonoBehaviour
         // The folder is shared state on the singleton, so it is set right before every load.
         Singleton<AssetManager<AnimationClip>>.instance.folder = m_ResourcePath;
         // motionName and isLoop come back as args[0] and args[1] in OnMotionLoadFinish.
+        m_LoadList.Add(motionName);
         Singleton<AssetManager<AnimationClip>>.instance.LoadAsset(this, motionName, OnMotionLoadFinish, motionName, isLoop);
     }
 
@@ -186,6 +187,7 @@ public class FixedMotionControl : MonoBehaviour
         }
         // Unloaded with the same callback that was passed when it was loaded.
         Singleton<AssetManager<AnimationClip>>.instance.Unload(clipName, OnMotionLoadFinish);
+        m_LoadList.Remove(clipName);
         if (m_PlayState == 0)
         {
             if (m_PlayFinished != null)
@@ -212,16 +214,16 @@ public class FixedMotionControl : MonoBehaviour
         if (m_nCurIndex >= m_MotionNameList.Length)
         {
             m_nCurIndex = m_nLoopIndex;
-            if (m_PlayState == 3)
+            if (m_PlayState == 3 || m_nLoopIndex >= m_MotionNameList.Length)
             {
                 if (m_PlayFinished != null)
                     m_PlayFinished();
                 return;
             }
         }
-        // The clip loops only when the restart index is the last entry. It then plays on, and the
+        // In mode 2 the clip loops only when the restart index is the last entry. It then plays on, and the
         // sequence takes no further steps.
-        if (m_nCurIndex == m_nLoopIndex && m_nCurIndex == (m_MotionNameList.Length - 1))
+        if (m_PlayState == 2 && m_nCurIndex == m_nLoopIndex && m_nCurIndex == (m_MotionNameList.Length - 1))
             PlayMotion(m_MotionNameList[m_nCurIndex], true);
         else
             PlayMotion(m_MotionNameList[m_nCurIndex], false);
