@@ -259,7 +259,7 @@ public class ForwardValue : MonoBehaviour
 	/// <param name="conversionType">Conversion type.</param>
 	private bool ChangeType(ref object value, Type conversionType)
 	{
-		if (value == null || value.GetType() == conversionType)
+		if (value == null || value.GetType() == conversionType || conversionType.IsInstanceOfType(value))
 			return true;
 		try
 		{
