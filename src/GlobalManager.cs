@@ -194,15 +194,14 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
 
     public float preLoadDurationTimes
     {
-        // The stored value is parsed as an int, so "0.5" on the server throws a FormatException.
-        // Only the missing-key default can be fractional.
-        get { return _informations.ContainsKey("preLoad_duration_times") ? int.Parse (_informations["preLoad_duration_times"].value) : 0.5f; }
+        // The stored value is parsed as a float, so a fractional value such as "0.5" is accepted.
+        get { return _informations.ContainsKey("preLoad_duration_times") ? float.Parse (_informations["preLoad_duration_times"].value) : 0.5f; }
     }
 
     public float preLoadForwaitTimes
     {
-        // Same as above: a stored value must be a whole number, and only the default is 0.5.
-        get { return _informations.ContainsKey("preLoad_forwait_times") ? int.Parse (_informations["preLoad_forwait_times"].value) : 0.5f; }
+        // Same as above: a stored value may be fractional, like the 0.5 default.
+        get { return _informations.ContainsKey("preLoad_forwait_times") ? float.Parse (_informations["preLoad_forwait_times"].value) : 0.5f; }
     }
 
     public bool alwaysFrameUpdateBadge
