@@ -356,7 +356,8 @@ public class HtmlWord
         }
 
         // str already holds the name header, so every text piece, the first included, is checked
-        // for an image code. Unmatched pieces are appended without the '/' the split removed.
+        // for an image code. Unmatched pieces after the first get back the '/' the split removed.
+        bool head = true;
         foreach (string subText in text.Replace(" ", HtmlWord.blankSpace).Replace("<", "&lt;").Replace(">", "&gt;").Replace("\n", "<br>").Split('/'))
         {
             if (string.IsNullOrEmpty(str))
@@ -376,7 +377,8 @@ public class HtmlWord
                     return "<p><font color=#" + num.ToString("x6") + ">" + text.Replace(" ", HtmlWord.blankSpace).Replace("<", "&lt;").Replace(">", "&gt;").Replace("\n", "<br>") + "</font></p>";
                 }
 
-                str = str + (string.IsNullOrEmpty(imageName) ? (subText) : ("<img src='" + imageName + "' fps=4 id='anim'>" + subText.Substring(imageName.Split('/')[1].Length)));
+                str = str + (string.IsNullOrEmpty(imageName) ? ((head ? string.Empty : "/") + subText) : ("<img src='" + imageName + "' fps=4 id='anim'>" + subText.Substring(imageName.Split('/')[1].Length)));
+                head = false;
             }
         }
 
