@@ -38,6 +38,7 @@ public class ItemResourceCell : ResourceCell
 	protected virtual void RefreshWidgetsByItemID(int itemId)
 	{
 		ItemInformationManager.ItemInformation itemInfo = Singleton<ItemInformationManager>.instance[itemId];
+		_itemId = itemId;
 
 		AvatarResource.resourceName = itemId.ToString();
 		QualitySprite.spriteName = itemInfo.strquality;
