@@ -30,6 +30,7 @@ public class LadderIntroView : BaseView
     private int _ini_Time;
     private int _curUI_activityTime;
     private bool m_isStart;
+    private Coroutine m_countdownRoutine;
 
     void Awake()
     {
@@ -109,8 +110,8 @@ public class LadderIntroView : BaseView
     }
 
     /// <summary>
-    /// Stores the start of the countdown; every call starts one more coroutine, and none are
-    /// stopped here.
+    /// Stores the start of the countdown; every call stops the previous countdown coroutine and
+    /// starts a new one.
     /// </summary>
     public void SetBeginTimeTip(bool isStart, string tip)
     {
@@ -120,7 +121,11 @@ public class LadderIntroView : BaseView
         // kept between ticks.
         _ini_Time = Mathf.CeilToInt(Time.time);
         _curUI_activityTime = DataShortcut.M_LadderData.M_CurSeasonInfo.GetLeftStartTime();
-        StartCoroutine(FormatActivityTime());
+        if (m_countdownRoutine != null)
+        {
+            StopCoroutine(m_countdownRoutine);
+        }
+        m_countdownRoutine = StartCoroutine(FormatActivityTime());
 
     }
     IEnumerator FormatActivityTime()
