@@ -112,7 +112,7 @@ public class LadderRankControl : BaseViewControl<LadderRankView>
     }
     void OnSwitchAvatar(params object[] objs)
     {
-        // The first argument is the cell index the view sends; it is used as a data index.
+        // The first argument is the data index of the clicked row.
         int cellIndex = (int)objs[0];
         m_SelectedRankCellData = Singleton<LadderRankModel>.instance.GetDataValueAt(cellIndex);
         RequestSelectedRankViewCellAvatar();

@@ -98,7 +98,7 @@ public class LadderRankView : BaseView
         }
         else
         {
-            checkBoxDown.isChecked = isUp;
+            checkBoxDown.isChecked = !isUp;
         }
     }
 
@@ -109,8 +109,8 @@ public class LadderRankView : BaseView
 
     void OnRankDataViewCellClicked(int cellIndex, int dataIndex, string message)
     {
-        // Only the cell index is passed on, and the control reads it as a data index.
-        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDER_RANK_DATAVIEW_CELL_CLICKED, cellIndex);
+        // Only the data index is passed on, and the control reads it as a data index.
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDER_RANK_DATAVIEW_CELL_CLICKED, dataIndex);
     }
 
     public void ShowAvatar(RoleInfo roleInfo, RoleInfo roleInfoCouple)
