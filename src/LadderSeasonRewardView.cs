@@ -88,7 +88,7 @@ public class LadderSeasonRewardView : BaseView
 				// The cell message must be a decimal integer string; anything else makes int.Parse
 				// throw.
 				int index = int.Parse (message);
-				Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent (GameEvent.LADDER_REWARD_CELL_CLICKED,cellIndex,index);
+				Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent (GameEvent.LADDER_REWARD_CELL_CLICKED,dataIndex,index);
 		}
 
 		public void ShowTips(string title, string tips)
