@@ -20,7 +20,12 @@ public static class LitJsonExtensions
 
     public static float ToFloat(this JsonData jsonData)
     {
-        return (float) (double) jsonData;
+        if (jsonData.GetJsonType() == JsonType.Int)
+            return (int) jsonData;
+        else if (jsonData.GetJsonType() == JsonType.Long)
+            return (long) jsonData;
+        else
+            return (float) (double) jsonData;
     }
 
     public static int ToInt(this JsonData jsonData)
