@@ -181,7 +181,14 @@ public class MarryControl : BaseViewControl<MarryReqDialogView>
     //邀请被取消
     public void CancelMarry(params object[] obj)
     {
-        RefreshView(ShowViewType.Cancel);
+        if (kg != null)
+        {
+            RefreshView(ShowViewType.Cancel);
+        }
+        else
+        {
+            LoadNoticeDlg(ShowViewType.Cancel);
+        }
     }
 
     // 先加载对话UI再开始启动对应面板
