@@ -58,7 +58,7 @@ public class NewGuideClick : InstructionHandller
                 {
                     string[] tmpStrs = oldVerInfos[i].Split(new char[] { '/' });
                     string lastStrs = tmpStrs[tmpStrs.Length-1];
-                    if(guideObjPath.Contains(lastStrs))
+                    if(!string.IsNullOrEmpty(lastStrs) && guideObjPath.Contains(lastStrs))
                     {
                         guideObjPath = guideObjPath.Replace(lastStrs, lastStrs+Resource.strPadResEndWith);
                     }
@@ -134,7 +134,8 @@ public class NewGuideClick : InstructionHandller
             // Climbs to the nearest ancestor with a Collider, since that is what receives the
             // click; may be null.
             targetObj = ColliderObj(objCreated);
-            AttachFocus(targetObj, isForceGuide, guideDir, StepOverCallBack);
+            if (targetObj != null)
+                AttachFocus(targetObj, isForceGuide, guideDir, StepOverCallBack);
         }
     }
 
