@@ -50,6 +50,14 @@ public class NewGuideData : Singleton<NewGuideData>
         currentGuideId = -1;
         currentStepId = -1;
         inviteOnId = 0;
+        for (int i = 1; i <= GuideCsvManager.instance.count; i++)
+        {
+            if (0 != GuideCsvManager.instance[i].inviteOn)
+            {
+                inviteOnId = GuideCsvManager.instance[i].guideId;
+                break;
+            }
+        }
         guideIds.Clear();
         finishedGuideIds.Clear();
         guideSteps.Clear();
@@ -179,7 +187,7 @@ public class NewGuideData : Singleton<NewGuideData>
                 if (finishGuideIds[i] == inviteOnId)
                 {
                     SingletonBehaviour<NewPlayerGuideManager>.instance.isInviteOn = true;
-                    Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.GAMESETTING_FORBIT_INVITE_STATE_CHANGE, new object[1] { 1 });
+                    Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.GAMESETTING_FORBIT_INVITE_STATE_CHANGE, new object[1] { 0 });
                 }
             }
         }
