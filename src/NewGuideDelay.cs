@@ -25,11 +25,11 @@ public class NewGuideDelay : InstructionHandller
             guideCamera = NGUITools.FindCameraForLayer(LayerMask.NameToLayer("GUIDE"));
         }
 
-        // objs[1] is read too, so two params are required even though the check is for one.
+        // objs[1] is optional; when present it names the scene the timer waits for.
         if (objs.Length >= 1)
         {
             mSecond = int.Parse(objs[0]);
-            targetSceneName = objs[1];
+            targetSceneName = objs.Length >= 2 ? objs[1] : null;
             this.stepOverDel = stepOverDel;
             if (string.IsNullOrEmpty(targetSceneName))
             {
