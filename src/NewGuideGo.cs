@@ -118,6 +118,7 @@ public class NewGuideGo : InstructionHandller
     public void Stop()
     {
         Singleton<EventControlSingleton<GlobleEventController, int>>.instance.RemoveEventHandler(GlobleEvent.EnterScene, OnSceneChange);
+        Singleton<EventControlSingleton<GlobleEventController, int>>.instance.RemoveEventHandler(GlobleEvent.AllPopUpClosed, OnAllPopUpClose);
         if (instructionClick != null)
         {
             instructionClick.Stop();
