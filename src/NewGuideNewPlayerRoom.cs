@@ -12,13 +12,14 @@ public class NewGuideNewPlayerRoom : IFakeRoleDataSource, InstructionHandller
         playerField = new PlayerField[param.Length];
         playerFieldBaby = new PlayerField[param.Length];
         newPlayerRoomState = 0;
+        fakeRoleCount = 0;
         // Only param[0] and param[1] are read, so param must have at least two entries.
         for (int i = 0; i < 2; i++)
         {
             string[] strs = param[i].Split(';');
             if (strs.Length >= 7)
             {
-                // fakeRoleCount is never reset, so reuse of this handler keeps adding to it.
+                // fakeRoleCount is reset for each instruction and counts the parsed roles.
                 ++fakeRoleCount;
                 playerField[i] = new PlayerField();
                 playerField[i].Gender = int.Parse(strs[0]);
