@@ -34,6 +34,7 @@ public class NewGuidePopupClose : InstructionHandller
     }
 	public void Stop ()
 	{
+        Singleton<EventControlSingleton<GlobleEventController, int>>.instance.RemoveEventHandler(GlobleEvent.UIWidgetStart, OnUIStart);
 	}
     
     #region 处理引导关闭的逻辑
