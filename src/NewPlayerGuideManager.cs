@@ -154,6 +154,9 @@ public class NewPlayerGuideManager : SingletonBehaviour<NewPlayerGuideManager> {
 				// scene just entered.
 				while(string.IsNullOrEmpty(Singleton<NewGuideData>.instance.GetCurrentInstruction()[4]) || Singleton<NewGuideData>.instance.GetCurrentInstruction()[4].Equals(sceneName)) {
 					result = Singleton<NewGuideData>.instance.StepOn();	
+					if (!result) {
+						break;
+					}
 				}
 				
 				if (result) {
