@@ -185,6 +185,7 @@ public class NoticeDlg : MonoBehaviour
                 }
                 if (child.name == "ButtonOK")
                 {
+                    child.gameObject.SetActive(true);
                     child.gameObject.transform.localPosition = new Vector3(88f, -86f, child.gameObject.transform.localPosition.z);
                 }
             }
@@ -199,6 +200,7 @@ public class NoticeDlg : MonoBehaviour
                 }
                 if (child.name == "ButtonOK")
                 {
+                    child.gameObject.SetActive(true);
                     child.gameObject.transform.localPosition = new Vector3(2.74f, -86f, child.gameObject.transform.localPosition.z);
                 }
             }
