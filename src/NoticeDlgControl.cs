@@ -176,17 +176,19 @@ public class NoticeDlgControl : BaseViewControl<NoticeDlgView>
         UnloadPanelRes();
         if(m_ConfirmClick != null)
         {
-            m_ConfirmClick();
+            NoticeBtnClick confirmClick = m_ConfirmClick;
             m_ConfirmClick = null;
+            confirmClick();
         }
-
-        if(m_ConfirmClickWithParam != null)
+        else if(m_ConfirmClickWithParam != null)
         {
-            // The parameter is cleared only after a parameterised callback runs; with plain
+            // The parameter is cleared only when a parameterised callback runs; with plain
             // callbacks a value set by SetCallBackParam carries over to the next dialog.
-            m_ConfirmClickWithParam(m_CallBackParam);
+            NoticeBtnClickWithParam confirmClickWithParam = m_ConfirmClickWithParam;
+            string callBackParam = m_CallBackParam;
             m_ConfirmClickWithParam = null;
             m_CallBackParam = string.Empty;
+            confirmClickWithParam(callBackParam);
         }
     }
 
