@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class OneYearActivityPanelControl : BaseViewControl<OneYearActivityPanelView>
 {
-    int m_currenttabIndex = 1;
+    int m_currenttabIndex = 0;
     protected override void OnInit()
     {
      
@@ -24,7 +24,7 @@ public class OneYearActivityPanelControl : BaseViewControl<OneYearActivityPanelV
     {
         // Closing the panel tells the community hall that the activity has closed.
         GameEventControl.instance.TriggerEvent(GameEvent.COMMUNITYHALL_CLOSE_ACTIVITY);
-        m_currenttabIndex = 1;
+        m_currenttabIndex = 0;
     }
 
     protected override void OnInitView(params object[] objs)
@@ -52,9 +52,8 @@ public class OneYearActivityPanelControl : BaseViewControl<OneYearActivityPanelV
     }
     protected void OnBigImageClicked(params object[] objs)
     {
-        // Reads by m_currenttabIndex as a position, while tab clicks resolve it through keys; the
-        // two agree only if GetDataValueAt's order matches keys.
-        OneYearActivityPanelInfo defaultInfo = OneYearActivityPanelModel.instance.GetDataValueAt(m_currenttabIndex);
+        // Resolves m_currenttabIndex through keys, the same way tab clicks do.
+        OneYearActivityPanelInfo defaultInfo = OneYearActivityPanelModel.instance[OneYearActivityPanelModel.instance.keys[m_currenttabIndex]];
         ImportExternalDll.PopupBox0(defaultInfo.website);
     }
     protected void OnHomePageClicked(params object[] objs)
