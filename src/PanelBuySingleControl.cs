@@ -41,7 +41,7 @@ public class PanelBuySingleControl : BaseViewControl<PanelbuySingleView>
         AddSingleViewEvent(GameEvent.SHOP_SINGLEBUYCONFIRM_CLICK, Confirm);                                     //确定
         AddSingleViewEvent(GameEvent.SHOP_FRIENDLISTCONFIRM_CLICK, ConfirmFriendList);                        //确定好友名称
         AddSingleViewEvent(GameEvent.SHOP_FRIENDLISTCLOSE_CLICK, CancleFriendList);                           //取消按钮（取消输入名称）                    
-        AddSingleViewEvent(GameEvent.SHOP_SINGLEBUYCLOSE_CLICK, DestroyView);                                 //关闭
+        AddSingleViewEvent(GameEvent.SHOP_SINGLEBUYCLOSE_CLICK, CloseView);                                   //关闭
 
     }
 
@@ -402,6 +402,20 @@ public class PanelBuySingleControl : BaseViewControl<PanelbuySingleView>
     {
         // kg stays null after destruction, which lets the next ShowPanelBuy call succeed.
         GameObject.DestroyImmediate(kg.gameObject);
+    }
+
+    /// <summary>
+    /// 关闭按钮：通知取消后销毁
+    /// </summary>
+    private void CloseView(params object[] objs)
+    {
+        OnBuyCancle onBuyCancle = m_OnBuyCancle;
+        m_OnBuyCancle = null;
+        DestroyView(objs);
+        if (onBuyCancle != null)
+        {
+            onBuyCancle();
+        }
     }
     
 }
