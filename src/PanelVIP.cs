@@ -466,7 +466,7 @@ public class PanelVIP : EventBehaviour
 
     /// <summary>
     /// Authorization entries are copied first, so the fixed keys below overwrite any entry with the
-    /// same name.
+    /// same name, except a passed accessToken, which is kept.
     /// </summary>
     void Recharge(Dictionary<string, object> authorization)
     {
@@ -517,7 +517,10 @@ public class PanelVIP : EventBehaviour
         parameters["serverName"] = Msg.name;
         parameters["level"] = DataShortcut.GetMyDatail().M_Level;
         parameters["openId"] = ModelLocator.getInstance.openappid;
-        parameters["accessToken"] = ModelLocator.getInstance.refreshToken;
+        if (!parameters.ContainsKey("accessToken"))
+        {
+            parameters["accessToken"] = ModelLocator.getInstance.refreshToken;
+        }
         parameters["notify_ip"] = Singleton<ServerManager>.instance.GetNotifyAddress();
 
         UserMgr.getInstance.rechargeMoney = nVIPPrice[VIPSelect - 1];
