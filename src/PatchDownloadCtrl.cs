@@ -666,6 +666,8 @@ public class PatchDownloadCtrl : MonoBehaviour
 	private void OnDownloadOBBFailure(params object[] objs)
 	{
 		Singleton<LogManager>.instance.DebugLog("OnDownloadOBBFailure");
+		string ex = (string)objs[1];
+		StateUpdate.instance.CheckException(ex);
 	}
 
 	private void EmptyDirectory(string source, string fileNotDel)
