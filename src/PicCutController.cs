@@ -394,6 +394,7 @@ public class PicCutController : MonoBehaviour
 	public void IosFileOpen(int type)
 	{
 		ImagePicker.ImagePickerOpen (type);
+		m_bIsOpenImagePick = true;
 	}
 	
 
