@@ -406,7 +406,10 @@ public class PlayerController : MonoBehaviour {
     public void PlayDirectIDMotionByItemcode(int itemcode)
     {
         int avatarMotionId = GetDirectIDByItemcode(itemcode);
-        PlayDirectIDMotion(avatarMotionId);
+        if (avatarMotionId != 0)
+        {
+            PlayDirectIDMotion(avatarMotionId);
+        }
     }
 
     /// <summary>
