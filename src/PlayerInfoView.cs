@@ -554,9 +554,8 @@ public class PlayerInfoView : BaseView {
 				m_baseCoupleSlider.sliderValue = nextExp/totalExp;			
 			}
 			UserDetail coupleUserDetail = DataShortcut.M_UserData.GetUserDetail(m_userDetail.coupleName);
-			// Unlike ShowCouplePanelInfo, this does not check coupleUserDetail for null. The
-			// partner's detail must already be loaded for states 1 and 2.
-			switch (coupleUserDetail.GetUCVip())
+			// The partner's detail may not be loaded yet. The partner badge is then hidden.
+			switch (coupleUserDetail == null ? 0 : coupleUserDetail.GetUCVip())
 			{
 				case 1:
 					m_coupleUCVip.alpha = 1f;
@@ -663,10 +662,16 @@ public class PlayerInfoView : BaseView {
 		m_baseCoupleShow.SetActive(true);
 		m_baseCoupleNickName.text = m_userDetail.coupleName;
 		UserDetail coupleUserDetail = DataShortcut.M_UserData.GetUserDetail(m_userDetail.coupleName);
-		m_baseCouplePhoto.textureName = coupleUserDetail.strHeadTime;
-		
-		m_baseCoupleNumberVip.spriteName = CONST_MEMBER + coupleUserDetail.GetAvatarInfo().Membership;
-		m_baseCoupleVip.spriteName = CONST_VIP + coupleUserDetail.GetAvatarInfo().VIPLevel;
+		if (coupleUserDetail == null) {
+			m_baseCouplePhoto.textureName = string.Empty;
+			m_baseCoupleNumberVip.spriteName = CONST_MEMBER + 0;
+			m_baseCoupleVip.spriteName = CONST_VIP + 0;
+		} else {
+			m_baseCouplePhoto.textureName = coupleUserDetail.strHeadTime;
+			
+			m_baseCoupleNumberVip.spriteName = CONST_MEMBER + coupleUserDetail.GetAvatarInfo().Membership;
+			m_baseCoupleVip.spriteName = CONST_VIP + coupleUserDetail.GetAvatarInfo().VIPLevel;
+		}
 		m_baseCoupleLv.text = CONST_LV + m_userDetail.GetCoupleLevel();
 		m_baseCoupleNo.alpha = 0f;
 	}
