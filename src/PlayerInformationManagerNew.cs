@@ -650,9 +650,12 @@ public class PlayerInformationManagerNew : Singleton<PlayerInformationManagerNew
 
             // curPage 1 means more pages follow; the next page is requested with curNum + 1.
             message.Pop(ref curPage).Pop(ref curNum).Pop(ref friendCount);
-            // Each page clears the Friend list before adding, so only the latest page's friends
-            // remain.
+            // Adding a page clears the Friend list, so friends from earlier pages are put back in
+            // front of the new ones.
+            List<string> earlierFriends = this[PlayerType.Friend] == null ? new List<string>() : new List<string>(this[PlayerType.Friend]);
             AddPlayerInformationFriend(message, (byte)PlayerType.Friend, friendCount);
+            earlierFriends.RemoveAll(_typeInformations[(byte)PlayerType.Friend].Contains);
+            _typeInformations[(byte)PlayerType.Friend].InsertRange(0, earlierFriends);
 
             if (curPage == 1)
             {
@@ -660,10 +663,10 @@ public class PlayerInformationManagerNew : Singleton<PlayerInformationManagerNew
             }
         }
 
-        // Sorts the list for the current playerType, not Friend; if that list does not exist this
-        // throws. The key is sex 2 (+1000), then online (+100), then VIP, highest first; e.g. an
-        // online VIP 3 scores 103.
-        _typeInformations[(byte)playerType].Sort(
+        // Sorts the Friend list when it exists. The key is sex 2 (+1000), then online (+100), then
+        // VIP, highest first; e.g. an online VIP 3 scores 103.
+        if (_typeInformations.ContainsKey((byte)PlayerType.Friend))
+        _typeInformations[(byte)PlayerType.Friend].Sort(
         (string s1, string s2) =>
         {
             int down = _playerInformations[s2].byVIP + (_playerInformations[s2].state == State.Online ? 100 : 0) +
@@ -691,9 +694,8 @@ public class PlayerInformationManagerNew : Singleton<PlayerInformationManagerNew
 
         AddPlayerInformations(message, (byte)PlayerType.Near, nCount);
 
-        // Sorts the current playerType list by VIP, highest first, which is Near only while
-        // playerType is Near.
-        _typeInformations[(byte)playerType].Sort(
+        // Sorts the Near list by VIP, highest first.
+        _typeInformations[(byte)PlayerType.Near].Sort(
             (string s1, string s2) =>
             {
                 return _playerInformations[s2].byVIP.CompareTo(_playerInformations[s1].byVIP);
