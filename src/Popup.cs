@@ -146,7 +146,10 @@ public class Popup : ResourceHandler
                 // A load already in progress was started by an earlier call, so this one stops
                 // here rather than waiting on it.
                 if (this.resource.isLoading)
+                {
+                    mIntervalTime = -1;
                     yield break;
+                }
 
                 while (!this.resource.bundle.isDone)
                 {
@@ -161,7 +164,10 @@ public class Popup : ResourceHandler
             }
 
             if (asset == null)
+            {
+                mIntervalTime = -1;
                 yield break;
+            }
 
             // Parent lookup order: a node tagged PopupNode, then the enclosing UIPanel, then the
             // transform's parent, then this object.
