@@ -24,6 +24,7 @@ public class PopupMask : ResourceHandler
     public float m_LastPopupMaskDepth;
     public int m_LastLayer;
     GameObject _popupMask;
+    GameObject _closingMask;
     UISprite _maskSprite;
     float _localDepth;
     protected static int _popupCount;
@@ -198,11 +199,12 @@ public class PopupMask : ResourceHandler
     void ClosePopup()
     {
         autoCheckUp = true;
-        if (_popupMask == null)
+        if (_popupMask == null || _popupMask == _closingMask)
             return;
 
         if (animated)
         {
+            _closingMask = _popupMask;
             StartCoroutine(CloseAnimation());
         }
         else
@@ -223,6 +225,7 @@ public class PopupMask : ResourceHandler
         if (_popupMask == null)
             yield break;
 
+        GameObject mask = _popupMask;
         float duration = 0;
         foreach (UITweener tween in _popupMask.GetComponentsInChildren<UITweener>())
         {
@@ -234,11 +237,11 @@ public class PopupMask : ResourceHandler
         }
         UpdateManager.AddDestroy(_popupMask, duration);
         _maskSprite = null;
-        while (_popupMask != null)
+        while (mask != null)
         {
             yield return 1;
         }
-        if (resource.dynamicLoading)
+        if (resource.dynamicLoading && _popupMask == null)
         {
             resource.UnloadBundle();
         }
