@@ -172,7 +172,7 @@ public class RechargeDialog : EventBehaviour {
 		values["serverName"] = Msg.name;   //wogame新增参数
 		values["level"] = me.M_Level.ToString();   //wogame新增参数
 		values["openId"] = ModelLocator.getInstance.openappid;
-		values["accessToken"] = ModelLocator.getInstance.refreshToken;
+		values["accessToken"] = values.ContainsKey("accessToken") ? values["accessToken"] : ModelLocator.getInstance.refreshToken;
 		values["notify_ip"] = Singleton<ServerManager>.instance.GetNotifyAddress();
 
 		UserMgr.getInstance.rechargeMoney = int.Parse(Regex.Replace((string)costs.selectedItem, "[^\\d.\\d]", string.Empty));
