@@ -50,6 +50,7 @@ public class RenderShow : MonoBehaviour
                 }
                 else
                 {
+                    _uiTexture.enabled = true;
                     _renderCamera.enabled = true;
                 }
             }
