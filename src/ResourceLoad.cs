@@ -176,7 +176,7 @@ public class ResourceLoad : MonoBehaviour
 			{
 				// Restores the scale shrunk for the previous portrait before the next one shrinks
 				// it again. Names ending in "_s" are never scaled, neither here nor on load.
-				if( basePath == "Avatar2D/" && ! assetName.EndsWith("_s") )
+				if( basePath == "Avatar2D/" && ! _resourceName.EndsWith("_s") )
 				{
 					Vector3 tmpVector3 = transform.localScale ;
 					tmpVector3 *= 1.2075472f;
@@ -220,6 +220,7 @@ public class ResourceLoad : MonoBehaviour
 		else
 		{
 			_child = Resource.LoadGameObject( basePath + assetName, gameObject, adjustDepth );
+			data.loadFinish = true;
 		}
 	}
 }
