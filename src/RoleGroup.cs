@@ -1197,11 +1197,11 @@ public class RoleGroup : MonoBehaviour
         PlayerController pCon = GetPlayerControllerByType(playType);
         if (pCon != null)
         {
-            // Only the first main role is filtered, and the filter runs on its current info before
-            // the new info replaces it.
+            // Only the first main role is filtered, and the filter runs on the new info before
+            // it replaces the current one.
             if (playType == PLAYER_TYPE.MAIN_ROLE_1)
             {
-                MotifyAvatarInfo(pCon.GetCurAvatarInfo());
+                MotifyAvatarInfo(aInfo);
             }
 
             pCon.ChangeCurAvatarInfo(aInfo);      
