@@ -524,9 +524,11 @@ public class RoomControl : BaseViewControl<RoomView>
 					list = list.FindAll ((int o) => Singleton<MusicInfoManager>.instance.GetSongNewHotByID (o).Contains ("new"));
 				}
 			}
-			// If the filters leave the list empty, Range(0, 0) returns 0 and indexing the empty
-			// list throws.
-			songId = list [UnityEngine.Random.Range (0, list.Count)];
+			// If the filters leave the list empty, no song is picked and the id stays 0, so
+			// nothing is sent.
+			if (list.Count > 0) {
+				songId = list [UnityEngine.Random.Range (0, list.Count)];
+			}
 		}
 		RoomData roomData = DataShortcut.M_RoomData;
 		// A song id of 0 is never sent. When it differs from the current title or random type, a
