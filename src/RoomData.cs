@@ -726,9 +726,13 @@ public class RoomData : BaseData
 			state = RoomUserState.IsReady;
 		}
 		roomUserDetail.SetUserState(state);
-		// Dictionary.Add throws if the nickname is already a key. That includes a placeholder
-		// entry created earlier by SetRevertData.
-		m_RoomUserDetails.Add(mK_NickName, roomUserDetail);
+		// An entry already under this nickname, such as a placeholder created earlier by
+		// SetRevertData, is replaced here and its revert data is kept.
+		if (m_RoomUserDetails.ContainsKey(mK_NickName))
+		{
+			roomUserDetail.m_RevertData = m_RoomUserDetails[mK_NickName].m_RevertData;
+		}
+		m_RoomUserDetails[mK_NickName] = roomUserDetail;
 		// SetRoomLimit must have sized m_RoomSlotDetail beyond this slot, or the index throws.
 		if (m_RoomSlotDetail[(int)slot] == null)
 		{
@@ -755,8 +759,8 @@ public class RoomData : BaseData
 	public void ChangeSlot(byte oldSlot, byte newSlot)
 	{
 		RoomUserDetail roomUserDetail = m_RoomSlotDetail[(int)oldSlot].m_RoomUserDetail;
-		// The early return happens only when both slots are occupied.
-		if (roomUserDetail != null && m_RoomSlotDetail[(int)newSlot].m_RoomUserDetail != null)
+		// The early return happens when the old slot is empty or the new slot is occupied.
+		if (roomUserDetail == null || m_RoomSlotDetail[(int)newSlot].m_RoomUserDetail != null)
 		{
 			Singleton<LogManager>.instance.DebugLogError("m_RoomSlotDetail[" + newSlot + "].m_RoomUserDetail != null");
 			return;
