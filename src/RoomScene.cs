@@ -63,9 +63,9 @@ public class RoomScene : MonoBehaviour
         }
         else
         {
-            // Assumes a scene instance exists; a call before the first load finishes, or after a
-            // failed load, leaves m_SceneObj null here.
-            if (loadObj != null)
+            // A call before the first load finishes, or after a failed load, finds m_SceneObj
+            // null here and skips the callback.
+            if (loadObj != null && m_SceneObj != null)
                 loadObj(m_SceneObj.transform);
         }
     }
