@@ -37,6 +37,7 @@ public class RoomSettingView : BaseView
     private SONG_TYPE m_songTabType;
     private int m_songKey;
     private SONG_TYPE m_songTabTypeSelect;      //选择的界签类型
+    private string[] m_rewardBtnText;           //领取按钮初始文字
 
     /// <summary>
     /// Grid child i stands for dance mode ModeIndex[i]. OnInitMode uses IndexOf to go from a mode
@@ -52,6 +53,9 @@ public class RoomSettingView : BaseView
     private void Awake()
     {
         m_roomData = DataShortcut.M_RoomData;
+        m_rewardBtnText = new string[m_rewardGetBtnGroup.Length];
+        for (int i = 0; i != m_rewardGetBtnGroup.Length; i++)
+            m_rewardBtnText[i] = m_rewardGetBtnGroup[i].transform.GetComponentInChildren<UILabel>().text;
         OnInitTab();
         OnInitScene();
         OnInitMode();
@@ -171,6 +175,11 @@ public class RoomSettingView : BaseView
             {
                 lab.text = UserMgr.getInstance.languageReader[LanguageKey.STATE_ROOM_PARSE_GET_BUTTON_TIP1];
                 btn.isEnabled = false;
+            }
+            else
+            {
+                lab.text = m_rewardBtnText[i];
+                btn.isEnabled = true;
             }
         }
     }
