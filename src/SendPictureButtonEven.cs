@@ -40,7 +40,7 @@ public class SendPictureButtonEven : Singleton<SendPictureButtonEven>
 	{
 
 		// Every call overwrites this same file before loading it back.
-		string praPath = Application.dataPath + "/Resources/icon/picIco.dat";
+		string praPath = Application.persistentDataPath + "/picIco.dat";
 		savePictureByteToFile(imageBtye, praPath);
 		Texture2D texture = showPictureWithFile(praPath);
 		spawnObject.renderer.material.mainTexture = texture;
