@@ -25,7 +25,8 @@ public class Server : MonoBehaviour
 
         SocketAsyncEventArgs args = new SocketAsyncEventArgs();
         args.Completed += new System.EventHandler<SocketAsyncEventArgs>(Accept);
-        _server.AcceptAsync(args);
+        if (!_server.AcceptAsync(args))
+            Accept(_server, args);
 
     }
 
@@ -41,6 +42,8 @@ public class Server : MonoBehaviour
     /// </summary>
     void Accept(object sender, SocketAsyncEventArgs e)
     {
+        if (e.SocketError != SocketError.Success)
+            return;
 
         // Only the most recent client is kept; every reply in Recieve goes to this socket,
         // whichever client sent the data.
@@ -50,13 +53,16 @@ public class Server : MonoBehaviour
         byte[] buffer = new byte[1024*2];
         args.SetBuffer(buffer,0,buffer.Length);
         args.Completed += new System.EventHandler<SocketAsyncEventArgs>(Recieve);
-        e.AcceptSocket.ReceiveAsync(args);
+        args.UserToken = e.AcceptSocket;
+        if (!e.AcceptSocket.ReceiveAsync(args))
+            Recieve(e.AcceptSocket, args);
 
         //!! 注意 必须置null之后才能继续接受新的连接请求 因为发给已经接入的客户端也是通过-socket- 会导致清空
         e.AcceptSocket = null;
         // The same args object is reused for the next accept, which is why AcceptSocket must be
         // cleared first.
-        _server.AcceptAsync(e);
+        if (!_server.AcceptAsync(e))
+            Accept(_server, e);
     }
 
     void Recieve(object sender,SocketAsyncEventArgs e)
@@ -79,6 +85,9 @@ public class Server : MonoBehaviour
         // are queued.
         _acceptSocket.SendAsync(SendAsyncEventArgs(45554));
         _acceptSocket.SendAsync(SendAsyncEventArgs(4555434));
+
+        if (!((Socket)e.UserToken).ReceiveAsync(e))
+            Recieve(e.UserToken, e);
     }
 
     void Send(object sender,SocketAsyncEventArgs e)
