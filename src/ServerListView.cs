@@ -52,8 +52,7 @@ public class ServerListView : BaseView
             // highlighting the new one.
             if (this.m_preSelect >= 0)
             {
-                // The previous selection is stored as a data index but read back here as a cell
-                // index, so the two must agree for the old highlight to clear.
+                // The previous selection is stored and read back as a cell index.
                 info = (ServerInfoEx)this.m_ServerListDataView.GetViewDataAt(this.m_preSelect);
                 info.alphaValue = 0f;
                 info.alphaValue2 = 0f;
@@ -67,7 +66,7 @@ public class ServerListView : BaseView
             {
                 info.alphaValue = 1f;
             }
-            this.m_preSelect = dataIndex;
+            this.m_preSelect = cellIndex;
             this.m_preIsServer2 = isServer2;
             Singleton<ServerManager>.instance.SetMyServerID(isServer2 ? info.serverID2 : info.serverID);
             // Commits the alpha changes so the list redraws the highlight.
