@@ -17,8 +17,8 @@ public class SetAvatarEftPos : MonoBehaviour {
 	void Update () {
         if (boneRoot != null && go != null)
         {
-            // The transformed point is computed and discarded; no position is assigned.
-            go.transform.TransformPoint(boneRoot.transform.InverseTransformPoint(boneRoot.transform.GetChild(0).localPosition));
+            // Place this object at the transformed point.
+            transform.position = go.transform.TransformPoint(boneRoot.transform.InverseTransformPoint(boneRoot.transform.GetChild(0).localPosition));
         }
 	}
 }
