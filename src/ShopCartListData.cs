@@ -97,9 +97,6 @@ public class ShopCartListData : IDataCollection, IDataCollection<ShopItemInfo>
             if (this.cartProductIDs[i].isSelected)
             {
                 productIDs.Add(this.cartProductIDs[i].productId);
-                // Fires the count-change event once for each selected entry, so the
-                // IsNothingSelected and IsAllThingSelected checks fire it as well.
-                GameEventControl.instance.TriggerEvent(GameEvent.BUTTONCART_ITEMCOUNTCHANGE);
             }
         }
         return productIDs;
