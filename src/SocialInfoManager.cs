@@ -278,6 +278,7 @@ public class SocialInfoManager : Singleton<SocialInfoManager>, ICollectionSingle
         // stopped when RecordEnd runs.
         _recording = Microphone.Start(null, false, lengthSec, _frequency);
         _loudness = 0;
+        _lastPosition = 0;
         _lengthSec = lengthSec;
         _position = lengthSec * _frequency;
     }
