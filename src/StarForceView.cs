@@ -269,9 +269,10 @@ public class StarForceView : BaseView
     /// </summary>
     public void ResetMatPanel()
     {
-        // Hides every cost row and disables the button, but leaves the title's alpha as it is.
+        // Hides every cost row and disables the button, and shows the title again.
         m_ObjStarFashion.SetActive(false);
         m_LabelNoForce.alpha = 0;
+        m_LabelForceTitle.alpha = 1;
         SetForceGoldCost(0);
         SetMat1Cost(string.Empty, 0, 0);
         SetMat2Cost(string.Empty, 0, 0);
