@@ -148,6 +148,8 @@ public class StateCasino : BaseView
 
     private int _ini_Time;
 
+    private int _ini_ActivityTime;
+
     private bool _isTurnOneParticle = true;
 
     private GameObject PanelWaitting
@@ -378,6 +380,7 @@ public class StateCasino : BaseView
     public void RefreshActiveRemindTime(params object[] objs)
     {
         _curUI_activityTime = GetCasinoData().activeRemindTime;
+        _ini_ActivityTime = Mathf.CeilToInt(Time.time);
         StartCoroutine(FormatActivityTime());
     }
 
@@ -454,7 +457,7 @@ public class StateCasino : BaseView
     }
 
     /// <summary>
-    /// Event-end countdown, using the same arithmetic and baseline as the free-spin timer. Once it
+    /// Event-end countdown, using the same arithmetic as the free-spin timer but its own baseline. Once it
     /// reaches zero, the end notice is raised once and the loop ends.
     /// </summary>
     private IEnumerator FormatActivityTime()
@@ -465,7 +468,7 @@ public class StateCasino : BaseView
             if (_curUI_activityTime > 0)
             {
                 int currentTime = Mathf.CeilToInt(Time.time);
-                _curUI_activityTime = GetCasinoData().activeRemindTime - currentTime + _ini_Time;
+                _curUI_activityTime = GetCasinoData().activeRemindTime - currentTime + _ini_ActivityTime;
 
                 int hour = _curUI_activityTime / 3600;
                 int minute = _curUI_activityTime / 60 % 60;
@@ -528,8 +531,8 @@ public class StateCasino : BaseView
             if (_curUI_remainTime > 0)
             {
                 int currentTime = Mathf.CeilToInt(Time.time);
-                // _ini_Time is captured in RefreshTurnTableTime and is shared with the activity
-                // countdown, so both are measured from that same moment.
+                // _ini_Time is captured in RefreshTurnTableTime, so this countdown is measured from
+                // that moment.
                 _curUI_remainTime = GetCasinoData().updateTime - currentTime + _ini_Time;
 
                 int hour = _curUI_remainTime / 3600;
@@ -962,6 +965,9 @@ public class StateCasino : BaseView
         // match the method names exactly. Renaming a method silently breaks the chain.
         CancelInvoke("LocateTenLight");
         CancelInvoke("lightCartoonOver");
+
+        foreach (GameObject rankLight in Rank2LightArray) rankLight.SetActive(false);
+        foreach (GameObject rankLight in Rank3LightArray) rankLight.SetActive(false);
 
         particleStar.SetActive(false);
         starLight.SetActive(false);
