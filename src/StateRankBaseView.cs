@@ -127,8 +127,8 @@ public class StateRankBaseView : BaseView
 		int rankType = (int)DataShortcut.M_StateRankData.CurRankType;
 		for (int i = 0; i < m_DataView.Count; i++)
 		{
-			m_DataView[i].gameObject.SetActive(rankType == i);
-			m_SelfDataView[i].gameObject.SetActive(rankType == i);
+			if (m_DataView[i]) m_DataView[i].gameObject.SetActive(rankType == i);
+			if (m_SelfDataView[i]) m_SelfDataView[i].gameObject.SetActive(rankType == i);
 		}
 	}
 	/// <summary>
