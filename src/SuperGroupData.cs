@@ -227,12 +227,14 @@ public class SuperGroupData : BaseData
 
     public int GetSelectSuperGroupID()
     {
-        return m_SelectGroupInfo.GetUserInfo().GetSuperGroupID();
+        GroupUserInfo info = m_SelectGroupInfo.GetUserInfo();
+        return info != null ? info.GetSuperGroupID() : -1;
     }
 
     public string GetSelectAppellation()
     {
-        return m_SelectGroupInfo.GetUserInfo().GetAppellation();
+        GroupUserInfo info = m_SelectGroupInfo.GetUserInfo();
+        return info != null ? info.GetAppellation() : string.Empty;
     }
 
     public bool HasSelectSuperGroup()
@@ -252,7 +254,8 @@ public class SuperGroupData : BaseData
 
     public int GetSelectPraiseCount()
     {
-        return m_SelectGroupInfo.GetUserInfo().GetPraiseCount();
+        GroupUserInfo info = m_SelectGroupInfo.GetUserInfo();
+        return info != null ? info.GetPraiseCount() : 0;
     }
 
     public string GetNickname(int userIndex)
@@ -291,9 +294,8 @@ public class SuperGroupData : BaseData
         {
             return UserMgr.getInstance.languageReader[LanguageKey.SCENE_BABYTREE_OTHERDAYSOUT];
         }
-        // Both parts are checked, so a span with whole days but a zero hour part skips this branch
-        // and is tested against the hour branches below.
-        if (ts.Days >= 1 && ts.Hours > 0)
+        // Any span of one day or more takes this branch, whatever its hour part.
+        if (ts.Days >= 1)
         {
             return UserMgr.getInstance.languageReader[LanguageKey.SCENE_BABYTREE_ONEDAYSOUT];
         }
@@ -1050,6 +1052,10 @@ public class SuperGroupInfo
 
     public void RemoveUser(int userIndex)
     {
+        if (!m_DicUserInfo.ContainsKey(userIndex))
+        {
+            return;
+        }
         // The slot is read before the dictionary entry is removed, because GetSlot looks the user
         // up in the dictionary.
         byte slot = GetSlot(userIndex);
@@ -1147,8 +1153,7 @@ public class SuperGroupInfo
     }
 
     /// <summary>
-    /// Returns null when nothing is selected or the selection was removed; the praise getters in
-    /// SuperGroupData call through this without a check.
+    /// Returns null when nothing is selected or the selection was removed.
     /// </summary>
     public GroupUserInfo GetUserInfo()
     {
