@@ -99,7 +99,7 @@ public class UIDataElement : MonoBehaviour
         {
             // Convert is only needed when the source and target types differ, for example an int
             // shown in a string field.
-            needConvert = !(elementType == targetType);
+            needConvert = !targetType.IsAssignableFrom(elementType);
         }
     }
 
@@ -110,6 +110,26 @@ public class UIDataElement : MonoBehaviour
         if (OnElementInited(data))
         {
             object element = elementFieldInfo != null ? elementFieldInfo.GetValue(data) : elementPropertyInfo.GetValue(data, null);
+            if (element == null)
+            {
+                if (groupBy)
+                {
+                    transform.localScale = Vector3.one;
+                }
+                if (this.element != null)
+                {
+                    object empty = targetType.IsValueType ? Activator.CreateInstance(targetType) : null;
+                    if (targetFieldInfo != null)
+                    {
+                        targetFieldInfo.SetValue(target, empty);
+                    }
+                    else
+                    {
+                        targetPropertyInfo.SetValue(target, empty, null);
+                    }
+                    this.element = null;
+                }
+            }
             if (element != null)
             {
                 // A grouped element that repeats the previous row is hidden, and its target is
