@@ -309,7 +309,7 @@ public class UIDataView : MonoBehaviour
 		}
 		else
 		{
-			range = new Rect(0, viewCount, 1, viewCount);
+			range = new Rect(0, viewCount, 1, 0);
 		}
 		ResetPoolPosition();
 
