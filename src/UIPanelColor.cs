@@ -70,13 +70,23 @@ public class UIPanelColor : MonoBehaviour
 		{
 			if(colorMode != value)
 			{
+				bool wasMiddle = colorMode == ColorMode.Middle;
 				colorMode = value;
+				if(wasMiddle && isGreyCollider && mColliders != null && mLevel == ColorLevel.Full)
+				{
+					for (int i = 0, imax = mColliders.Length; i < imax; ++i)
+					{
+						mColliders[i].enabled = true;
+					}
+				}
 				if(colorMode == ColorMode.Middle)
 				{
 					color = Color.grey;
 					if(isGreyCollider)
 					{
-						// mColliders is filled in Start, so setting Middle before then throws.
+						// mColliders is normally filled in Start; gather them here if Middle is set before then.
+						if (mColliders == null)
+							mColliders = GetComponentsInChildren<Collider>(true);
 						for (int i = 0, imax = mColliders.Length; i < imax; ++i)
 						{
 							mColliders[i].enabled = false;
