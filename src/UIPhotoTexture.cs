@@ -44,7 +44,7 @@ public class UIPhotoTexture : UIDynamicTexture {
 
 	private void HandlePhotoLoadSuccessed(Texture2D texture2D, string texureName)
 	{
-		if(mTextureName == texureName)
+		if(mTextureName == texureName || (string.IsNullOrEmpty(mTextureName) && texureName == PictureModel.DEFINE_FILENAME))
 		{
 			mainTexture = texture2D;
 			if(texureName == PictureModel.DEFINE_FILENAME)
