@@ -106,9 +106,9 @@ public class UIResourceGrid : ResourceHandler
 				_cells.Keys.CopyTo(idx, 0);
 
 				foreach (int i in idx) {
-					// With a pool the cells are only dropped from the map here; pooled instances
-					// are not despawned.
+					// With a pool the cells are despawned back to it and dropped from the map.
 					if(curPool == null) DestroyImmediate(_cells[i]);
+					else DespawnCellAndRemove(i);
 
 					_cells[i] = null;
 				}
@@ -437,8 +437,9 @@ public class UIResourceGrid : ResourceHandler
 		{
 			if (_touchIndex != value && _cells.Count > 0)
 			{
-				// Clamped against the number of live cells, not the item count.
-				value = Mathf.Clamp(value, 0, (_cells.Count - 1));
+				// An index with no live cell is clamped against the number of live cells, not the item count.
+				if (!_cells.ContainsKey(value)) value = Mathf.Clamp(value, 0, (_cells.Count - 1));
+				if (!_cells.ContainsKey(value)) return;
 
 				_currentTouch = this[value].GetComponentInChildren<ResourceGridTouch>();
 
@@ -522,6 +523,7 @@ public class UIResourceGrid : ResourceHandler
 				curPool.Despawn(_cells[index].transform);
 				ResetCellLocalPosition(index);
 			}
+			_cells.Clear();
 			_touchIndex = -1;
 		}
 
