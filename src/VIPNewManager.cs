@@ -134,17 +134,18 @@ public class VIPNewManager :StateManager<VIPNewManager>,ICollectionSingleton
 
     public int GetVIPLevle(int expvalue)
     {
-        // Walks from the highest key down and returns the first level whose cost expvalue reaches.
-        // This assumes levels are keyed 0..Count-1 with rising cost. Level 0 is never tested and
+        // Returns the highest level key whose cost expvalue reaches.
+        // This assumes cost rises with the level. Level 0 is never tested and
         // is the fallback. For example, with costs 0/100/300, expvalue 250 gives 1.
-        for (int i = _VIPNewInfos.Count - 1; i > 0; i--)
+        int level = 0;
+        foreach (KeyValuePair<int, VIPNewInfo> kv in _VIPNewInfos)
         {
-            if (expvalue>=_VIPNewInfos[i].cost)
+            if (kv.Key > level && expvalue >= kv.Value.cost)
             {
-                return i;
+                level = kv.Key;
             }
         }
-        return 0;
+        return level;
     }
 
  
