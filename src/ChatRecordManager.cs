@@ -107,6 +107,7 @@ public class ChatRecordManager : CollectionSingleton<ChatRecordManager, ChatReco
 
         _recording = Microphone.Start(null, false, lengthSec, _frequency);
         _loudness = 0;
+        _lastPosition = 0;
         _lengthSec = lengthSec;
         _position = lengthSec * _frequency;
     }

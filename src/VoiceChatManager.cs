@@ -48,10 +48,10 @@ public class VoiceChatManager : Singleton<VoiceChatManager>, ICollectionSingleto
 
     public Record this[int index]
     {
-        get { return _records.ContainsKey(index) ? _records[index] : null; }
+        get { lock (_records) return _records.ContainsKey(index) ? _records[index] : null; }
         // The setter only removes a record, and only when given null. Any non-null value is
         // ignored.
-        set { if (value == null) _records.Remove(index); }
+        set { if (value == null) lock (_records) _records.Remove(index); }
     }
 
     /// <summary>
@@ -97,13 +97,14 @@ public class VoiceChatManager : Singleton<VoiceChatManager>, ICollectionSingleto
 
     public void Clear()
     {
-        _records.Clear();
+        lock (_records) _records.Clear();
     }
 
     public void RecordStart(int lengthSec)
     {
         _recording = Microphone.Start(null, false, lengthSec, _frequency);
         _loudness = 0;
+        _lastPosition = 0;
         _lengthSec = lengthSec;
         // Defaults to the full clip length, so RecordEnd still has a sample count if recording
         // stopped on its own when the time ran out.
@@ -138,19 +139,22 @@ public class VoiceChatManager : Singleton<VoiceChatManager>, ICollectionSingleto
         // A new key is one above the current largest. SortedDictionary iterates in ascending
         // order, so the last key seen is the maximum.
         int index = 0;
-        if (_records.Count == 0)
-            index = 1;
-        else
+        lock (_records)
         {
-            int maxIndex = 0;
-            foreach (var kv in _records)
-                maxIndex = kv.Key;
-            index = maxIndex + 1;
-        }
+            if (_records.Count == 0)
+                index = 1;
+            else
+            {
+                int maxIndex = 0;
+                foreach (var kv in _records)
+                    maxIndex = kv.Key;
+                index = maxIndex + 1;
+            }
 
-        // The record is created before the thread starts, so a caller can poll its state through
-        // the returned index straight away.
-        _records[index] = new Record();
+            // The record is created before the thread starts, so a caller can poll its state through
+            // the returned index straight away.
+            _records[index] = new Record();
+        }
         string savaName = path + "/" + filename;
         new Thread(
             () =>
@@ -224,11 +228,11 @@ public class VoiceChatManager : Singleton<VoiceChatManager>, ICollectionSingleto
                         DownloadFile(index, savaName);
                     }
                     else
-                        _records[index].state = RecordState.Error;
+                        lock (_records) _records[index].state = RecordState.Error;
                 }
                 catch (Exception ex)
                 {
-                    _records[index].state = RecordState.Error;
+                    lock (_records) _records[index].state = RecordState.Error;
                     Singleton<LogManager>.instance.DebugLogException(ex);
                 } 
 
@@ -244,17 +248,20 @@ public class VoiceChatManager : Singleton<VoiceChatManager>, ICollectionSingleto
     public int DownloadFile(string filename)
     {
         int index = 0;
-        if (_records.Count == 0)
-            index = 1;
-        else
+        lock (_records)
         {
-            int maxIndex = 0;
-            foreach (var kv in _records)
-                maxIndex = kv.Key;
-            index = maxIndex + 1;
-        }
+            if (_records.Count == 0)
+                index = 1;
+            else
+            {
+                int maxIndex = 0;
+                foreach (var kv in _records)
+                    maxIndex = kv.Key;
+                index = maxIndex + 1;
+            }
 
-        _records[index] = new Record();
+            _records[index] = new Record();
+        }
         DownloadFile(index, filename);
         return index;
     }
@@ -289,6 +296,7 @@ public class VoiceChatManager : Singleton<VoiceChatManager>, ICollectionSingleto
 
                     // The record may have been removed through the indexer while the download ran,
                     // so it is only updated if still present.
+                    lock (_records)
                     if (_records.ContainsKey(index))
                     {
                         _records[index].data = ret.ToArray();
@@ -299,6 +307,7 @@ public class VoiceChatManager : Singleton<VoiceChatManager>, ICollectionSingleto
                 }
                 catch (Exception ex)
                 {
+                    lock (_records)
                     if (_records.ContainsKey(index))
                         _records[index].state = RecordState.Error;
                     Singleton<LogManager>.instance.DebugLogException(ex);
