@@ -217,6 +217,8 @@ public class WebFileDownload : MonoBehaviour
 				delegate(object[] arg) {
 					StepInterrupt(ErrorCode.Invaild,arg);
 				}, 3, 1.0f));
+		} else {
+			StepInterrupt(ErrorCode.Invaild, url, string.Empty);
 		}
 	}
 	
