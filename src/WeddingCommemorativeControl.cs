@@ -81,6 +81,9 @@ public class WeddingCommemorativeControl : BaseViewControl<WeddingCommemorativeV
         }
         else {
             PromptDlg.getInstance.initSimple(LanguageKey.LANGUUAGE_KEY_36, -250f);
+            if (kg != null) {
+                kg.OnDataRequestFailed();
+            }
         }
     }
 }
