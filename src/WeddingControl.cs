@@ -691,7 +691,7 @@ public class WeddingControl : BaseViewControl<StateWedding> {
             Singleton<LogManager>.instance.DebugLogError(" show all");
         } else {
             if (nickname == DataShortcut.GetMyDatail().M_NickName) {
-                effectList.Clear();
+                CleanAllEffect();
                 float keytime = Time.fixedTime;
                 EffectAssetInfo eai = new EffectAssetInfo();
                 effectList.Add(eai);
