@@ -200,10 +200,11 @@ public class WeddingShopListResCell : ResourceCell {
                 m_ObjSelectionBuyMark.SetActive(false);
                 labelItemName.alpha = 1f;
             }
-            // When not owned and undiscounted, m_ObjDiscount is left as the previous use of the
-            // cell set it.
+            // When not owned, m_ObjDiscount shows only for discounted items.
             if (shopInfo.discount != 100) {
                 m_ObjDiscount.SetActive(true);
+            } else {
+                m_ObjDiscount.SetActive(false);
             }
         }
         // Details show only for the selected item, and only when it is of big type 1.
