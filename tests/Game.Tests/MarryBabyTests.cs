@@ -341,6 +341,19 @@ public class MarryBabyTests : System.IDisposable
     }
 
     [Fact]
+    public void CancelledProposalLoadsTheDialogsAndShowsTheCancelTip()
+    {
+        Online();
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        new GameObject("Prompt").tag = "Prompt";
+        // Another player's cancel arrives before any proposal dialog was loaded.
+        Handle(ProtocolConst.RESP_MARRY_REQUESTER_GET_ACK, (byte)1, (byte)0, "him");
+        Assert.True(RunUntil(() => PromptDlg.getInstance.gameObjects.Any()));
+        Engine.Frame();
+        Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.MARRY_CANCEL], Assert.Single(PromptDlg.getInstance.gameObjects).GetComponentInChildren<UILabel>().text);
+    }
+
+    [Fact]
     public void LoveBookIsBoughtAndTheProposalSentAgain()
     {
         Online();
