@@ -458,6 +458,22 @@ public class MarryBabyTests : System.IDisposable
     }
 
     [Fact]
+    public void CommemorativesAskForTheNextPageOnceUntilItsReply()
+    {
+        Online();
+        const int record = 57000 + 20;
+        WeddingCommemorativeView view = null;
+        Single(Sent(() => view = View<WeddingCommemorativeView>("WeddingCommemorativeView")), record, Fields(0));
+        Engine.Frame();
+        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 2, 1, "2015-02-14", "hall", 4, "a", 0, "b", 1, "c", 0, "d", 1);
+        UIDataView rows = view.transform.Find("m_dataview").GetComponent<UIDataView>();
+        // A second touch before the reply asks for nothing; a failed reply lets the next touch ask again.
+        Single(Sent(() => { rows.ItemTouched(0, 3, string.Empty); rows.ItemTouched(0, 3, string.Empty); }), record, Fields(2));
+        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 1);
+        Single(Sent(() => rows.ItemTouched(0, 3, string.Empty)), record, Fields(2));
+    }
+
+    [Fact]
     public void BabyShopExchangeSendsTheProductAndItsCount()
     {
         Online();
