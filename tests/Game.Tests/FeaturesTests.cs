@@ -677,6 +677,21 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void AnUpgradedWornBadgeStaysWornWhenAnotherIsTakenOff()
+    {
+        Start(null);
+        BadgeTable();
+        BadgeSystemManager manager = Singleton<BadgeSystemManager>.instance;
+        manager.Clear();
+        Handle(ProtocolConst.RESP_BADGEGETLOGIN_ACK, 2, 101, 201);
+        Handle(ProtocolConst.RESP_BADGECHECK_ACK, (byte)0, 40, 10, (byte)0, 1, 2, 3, 4, 1, 102, 2, 101, (byte)1, (byte)1, "", 201, (byte)0, (byte)0, "2030-01-01");
+        manager.badgeUpgrateAck(Reply(15005, (byte)0, 35, (byte)1, ""), 101);
+        // Taking off 201 rebuilds the worn list from the slots.
+        Assert.Equal(0, manager.badgeNoUseAck(Reply(15009, (byte)0, 201)));
+        Assert.Equal(new List<int> { 102 }, manager.adornBadgeArray);
+    }
+
+    [Fact]
     public void ActivityListRewardAndNoticeReachTheStoreAndTheMenu()
     {
         Start(null);
@@ -1107,6 +1122,16 @@ public class FeaturesTests : IDisposable
         // The volume is held between 0 and 100.
         music.SetVolume(-3f);
         Assert.Equal(0f, music.GetVolume());
+    }
+
+    [Fact]
+    public void MusicStoppedBeforeTheFirstTrackHasLoadedStaysStopped()
+    {
+        Start(null);
+        BGMusicSystem music = SingletonBehaviour<GameMainControl>.instance.GetBGMusicSystem();
+        music.Play();
+        music.Stop();
+        Assert.Equal(BGMusicState.Stop, music.GetPlayingState());
     }
 
     [Fact]
