@@ -163,4 +163,38 @@ public class CoreTests
         hub.TriggerEvent(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
         Assert.Equal(1, confirmed);
     }
+
+    [Fact]
+    public void NoticeDialogOpenedByAConfirmKeepsItsOwnConfirm()
+    {
+        Engine.Reset();
+        GameEventControl.instance.Clear();
+        new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        new GameObject("Prompt").tag = "Prompt";
+        NoticeDlgControl control = new NoticeDlgControl();
+        control.Init();
+        // The dialog as its prefab makes it; returns its OK button.
+        Func<UIEventListener> open = () =>
+        {
+            GameObject dialog = new GameObject("PanelNoticeDlg");
+            dialog.SetActive(false);
+            NoticeDlgView view = dialog.AddComponent<NoticeDlgView>();
+            foreach (string field in new[] { "m_BtnOK", "m_BtnCancle", "m_LabelContent", "m_PinkButton", "m_YellowButton" })
+            {
+                FieldInfo info = typeof(NoticeDlgView).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+                GameObject child = new GameObject(field);
+                child.transform.parent = dialog.transform;
+                info.SetValue(view, info.FieldType == typeof(GameObject) ? child : (object)child.AddComponent(info.FieldType));
+            }
+            dialog.SetActive(true);
+            return dialog.transform.Find("m_BtnOK").GetComponent<UIEventListener>();
+        };
+        int confirmed = 0;
+        // The first dialog's confirm asks a second question; the second's confirm must run.
+        control.ShowNoticeDlg("Title", "Body", () => control.ShowNoticeDlg("Title", "Next", () => confirmed++));
+        UICamera.Notify(open().gameObject, "OnClick", null);
+        UICamera.Notify(open().gameObject, "OnClick", null);
+        Assert.Equal(1, confirmed);
+    }
 }
