@@ -751,6 +751,25 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void VipCleanInfoAnsweredAgainRefreshesTheDailyTaskList()
+    {
+        Start(null);
+        Singleton<DailyTaskManager>.instance.Clear();
+        Singleton<DailyTaskManager>.instance.streamReader = Shipped("Task_daily");
+        Singleton<VIPNewManager>.instance.streamReader = Shipped("VIP2");
+        DailyTaskListDataContainer list = Singleton<DailyTaskListDataContainer>.instance;
+        list.Clear();
+        new GameObject("DailyTaskNetEvent").AddComponent<DailyTaskNetEvent>();
+        int refreshed = 0;
+        list.DataChanged = () => refreshed++;
+        // The clean can be claimed, asked on opening the dialog and again on reopening it.
+        HandleByName(ProtocolConst.RESP_VIP_GET_CLEAN_INFO_ACK, (byte)1);
+        HandleByName(ProtocolConst.RESP_VIP_GET_CLEAN_INFO_ACK, (byte)1);
+        Assert.Equal(2, refreshed);
+        Assert.Equal(new List<int> { 1 }, list.keys);
+    }
+
+    [Fact]
     public void DailyTaskClaimNamesTheShippedExpAndBadgePointItems()
     {
         Start(null);
