@@ -145,6 +145,19 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void ItemMotionWithItsRestartPastTheListEndsAfterTheLastClip()
+    {
+        Start(null);
+        AssetManager<AnimationClip>.instance.UnloadAll();
+        GameObject role = new GameObject("amy");
+        role.AddComponent<Animation>();
+        bool ended = false;
+        // Two clips with loop 254: the restart index lies past the list.
+        role.AddComponent<FixedMotionControl>().Init("woman_daiji_00;woman_daiji_01", 254, null, "Motion/", () => ended = true);
+        Assert.True(RunUntil(() => ended));
+    }
+
+    [Fact]
     public void LadderInvitationKeepsTheInvitingTeamForTheAnswer()
     {
         Start(null);
