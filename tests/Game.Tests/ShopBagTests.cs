@@ -410,6 +410,19 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void RiftShopOpensWithAnEmptyCartAfterTheNormalShop()
+    {
+        Online();
+        ModelLocator.getInstance.ShopType = 0;
+        Singleton<ShoppingCartManager>.instance.RemoveAll();
+        Singleton<ShoppingCartManager>.instance.AddProduct(Coat, -1, 7);
+        GameObject dialog = new GameObject("EnterShopDlg");
+        dialog.SetActive(false);   // the dialog's button's job only
+        dialog.AddComponent<EnterShopDlg>().SendMessage("OnGotoRiftShop");
+        Assert.Equal(0, Singleton<ShoppingCartManager>.instance.productCount);
+    }
+
+    [Fact]
     public void LegacyShopTabListsEveryQualityUntilAQualityIsChecked()
     {
         Controls();
