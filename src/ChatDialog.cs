@@ -320,7 +320,7 @@ public class ChatDialog : ForwardDataBehaviour
 	/// </summary>
 	public override void ForwardData(string what)
 	{
-		MyJSON.JsonData data = MyJSON.JsonMapper.ToObject(what);
+		LitJson.JsonData data = LitJson.JsonMapper.ToObject(what);
 		int tabFlag = data["tab_flag"].ToInt();
 		Tab tab = (Tab)tabFlag;
 
@@ -1152,7 +1152,7 @@ public class ChatDialog : ForwardDataBehaviour
 				return;
 			}
 
-			MyJSON.JsonData what = new MyJSON.JsonData();
+			LitJson.JsonData what = new LitJson.JsonData();
             what["itemCode"] = itemCode;
 			what["nickname"] = currentData.nickname;
 			what["count"] = count;

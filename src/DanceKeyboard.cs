@@ -42,7 +42,7 @@ public class DanceKeyboard : MonoBehaviour {
 
     void OnKeyDown(GameObject key, DanceEvent danceEvent)
     {
-        MyJSON.JsonData jd = new MyJSON.JsonData();
+        LitJson.JsonData jd = new LitJson.JsonData();
         // Position of the pressed key in the keys array; -1 when the object is not one of them.
         int key_num = System.Array.IndexOf(keys, key);
         jd["key_down"] = key_num;
@@ -59,7 +59,7 @@ public class DanceKeyboard : MonoBehaviour {
     void SwitchKeyboard(object[] args)
     {
         string argsStr = (string)args[0];
-        MyJSON.JsonData jd = MyJSON.JsonMapper.ToObject(argsStr);
+        LitJson.JsonData jd = LitJson.JsonMapper.ToObject(argsStr);
         bool show = jd["show"].ToBoolean();
         bool layer = jd.ContainsKey("layer") ? jd["layer"].ToBoolean() : false;
         // With layer set, the keys stay active and only their render layer changes; otherwise they

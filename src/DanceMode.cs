@@ -133,7 +133,7 @@ public class DanceMode : MonoBehaviour {
         if (songDifficulty >= 2)
             m_finishMoveLevel = 9;
         // 向底层PushData
-        MyJSON.JsonData jd = new MyJSON.JsonData();
+        LitJson.JsonData jd = new LitJson.JsonData();
         jd["OneBeatTime"] = _oneBeatTime;
         jd["StartNotesTime"] = _startNotesTime;
         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.PushData, jd.ToJson());
@@ -183,7 +183,7 @@ public class DanceMode : MonoBehaviour {
                         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.OnlookerSet);
                     } else {
                         // 开始出音符
-                        MyJSON.JsonData jd = new MyJSON.JsonData();
+                        LitJson.JsonData jd = new LitJson.JsonData();
                         jd["oneBeatTime"] = _oneBeatTime;
                         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.StartNotes, jd.ToJson());
                         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.PlayStep);
@@ -273,7 +273,7 @@ public class DanceMode : MonoBehaviour {
 	private void OnBuildNotesDone(object[] args)
 	{
 		string argsStr = (string)args[0];
-		MyJSON.JsonData jd = MyJSON.JsonMapper.ToObject(argsStr);
+		LitJson.JsonData jd = LitJson.JsonMapper.ToObject(argsStr);
         m_curLevel = jd["level"].ToInt();
         m_curPasName = jd["pasName"].ToString();
         m_punishmentCount = jd["punishmentCount"].ToInt();
@@ -300,7 +300,7 @@ public class DanceMode : MonoBehaviour {
         if ((deltaTime/_oneBeatTime) >= 0.75 && !m_hasBeat) {
             m_curNotesLen--;
             if (m_curNotesLen <= 0) {
-                MyJSON.JsonData jd = new MyJSON.JsonData();
+                LitJson.JsonData jd = new LitJson.JsonData();
                 jd["index"] = m_npcNoteIndex;
                 EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.GetNotesReq, jd.ToJson());
             }
@@ -376,14 +376,14 @@ public class DanceMode : MonoBehaviour {
 
     protected void SwitchNotes(bool show)
     {
-        MyJSON.JsonData jd = new MyJSON.JsonData();
+        LitJson.JsonData jd = new LitJson.JsonData();
         jd["show"] = show;
         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.SwitchNotes, jd.ToJson());
     }
 
     protected void KeyboardSwitch(bool show, bool layer = false)
     {
-        MyJSON.JsonData jd = new MyJSON.JsonData();
+        LitJson.JsonData jd = new LitJson.JsonData();
         jd["show"] = show;
         jd["layer"] = layer;
         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.SwitchKeyboard, jd.ToJson());
@@ -391,14 +391,14 @@ public class DanceMode : MonoBehaviour {
 
     private void SwapCamera(int toCamera)
     {
-        MyJSON.JsonData jd = new MyJSON.JsonData();
+        LitJson.JsonData jd = new LitJson.JsonData();
         jd["toCamera"] = toCamera;
         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.CameraSwap, jd.ToJson());
     }
 
     private void EffectPlay(string effectFolder, string effectName)
     {
-        MyJSON.JsonData jd = new MyJSON.JsonData();
+        LitJson.JsonData jd = new LitJson.JsonData();
         jd["effectFolder"] = effectFolder;
         jd["effectName"] = effectName;
         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.PlayEffect, jd.ToJson());
@@ -406,7 +406,7 @@ public class DanceMode : MonoBehaviour {
 
     private void SoundPlay(string soundName)
     {
-        MyJSON.JsonData jd = new MyJSON.JsonData();
+        LitJson.JsonData jd = new LitJson.JsonData();
         jd["soundName"] = soundName;
         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.PlaySound, jd.ToJson());
     }
@@ -420,7 +420,7 @@ public class DanceMode : MonoBehaviour {
     {
         SwapCamera(1);
         // Slot
-        MyJSON.JsonData dance_data = MyJSON.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
+        LitJson.JsonData dance_data = LitJson.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
         // Players who are not in the slot list watch as spectators.
         if (dance_data["slots"].ContainsKey(DataShortcut.GetMyDatail().M_NickName))
         {
@@ -458,14 +458,14 @@ public class DanceMode : MonoBehaviour {
 
         string argsStr = (string)args[0];
         GameObject key = (GameObject)args[1];
-        MyJSON.JsonData jd = MyJSON.JsonMapper.ToObject(argsStr);
+        LitJson.JsonData jd = LitJson.JsonMapper.ToObject(argsStr);
         int key_down = jd["key_down"].ToInt();
         if (key != null)
         {
-            MyJSON.JsonData note_eft_jd = new MyJSON.JsonData();
+            LitJson.JsonData note_eft_jd = new LitJson.JsonData();
             note_eft_jd["effectFolder"] = "Data";
             note_eft_jd["effectName"] = keyEffects[key_down];
-            MyJSON.JsonData pos_jd = new MyJSON.JsonData();
+            LitJson.JsonData pos_jd = new LitJson.JsonData();
             pos_jd["x"] = key.transform.position.x;
             pos_jd["y"] = key.transform.position.y;
             pos_jd["z"] = key.transform.position.z;
@@ -483,7 +483,7 @@ public class DanceMode : MonoBehaviour {
     {
         string argsStr = (string)args[0];
 
-        MyJSON.JsonData jd = MyJSON.JsonMapper.ToObject(argsStr);
+        LitJson.JsonData jd = LitJson.JsonMapper.ToObject(argsStr);
 
         int notesHit = jd["notesHit"].ToInt();
         int notesLevel = jd["notesLevel"].ToInt();
@@ -609,7 +609,7 @@ public class DanceMode : MonoBehaviour {
                 break;
         }
         
-        MyJSON.JsonData judgeData = new MyJSON.JsonData();
+        LitJson.JsonData judgeData = new LitJson.JsonData();
         judgeData["grade"] = grade;
         judgeData["combo"] = _combo;
         judgeData["notesLevel"] = jd["notesLevel"].ToInt();
@@ -645,11 +645,11 @@ public class DanceMode : MonoBehaviour {
     void RoleState(object[] args)
     {
         string argsStr = (string)args[0];
-        MyJSON.JsonData jd = MyJSON.JsonMapper.ToObject(argsStr);
+        LitJson.JsonData jd = LitJson.JsonMapper.ToObject(argsStr);
         string username = jd["UserName"].ToString();
 
         // 如果是npc过滤掉
-        MyJSON.JsonData _dance_data = MyJSON.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
+        LitJson.JsonData _dance_data = LitJson.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
         // NPC roles show no grade or combo effects.
         if (_dance_data.ContainsKey("npc") && _dance_data["npc"].Contains(username)) return;
 
@@ -700,11 +700,11 @@ public class DanceMode : MonoBehaviour {
     
     private void PlayRoleEffect(string roleName, string effectFolder, string effectName, Vector3 offset, EventCallBack eventCallBack = null, bool unload = true)
     {
-        MyJSON.JsonData eff_jd = new MyJSON.JsonData();
+        LitJson.JsonData eff_jd = new LitJson.JsonData();
         eff_jd["roleName"] = roleName;
         eff_jd["effectFolder"] = effectFolder;
         eff_jd["effectName"] = effectName;
-        MyJSON.JsonData offset_jd = new MyJSON.JsonData();
+        LitJson.JsonData offset_jd = new LitJson.JsonData();
         offset_jd["x"] = offset.x;
         offset_jd["y"] = offset.y;
         offset_jd["z"] = offset.z;
@@ -720,12 +720,12 @@ public class DanceMode : MonoBehaviour {
 
     void OnGetNoteAck(object[] args) {
         // 查看是否有npc数据
-        MyJSON.JsonData danceData = MyJSON.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
+        LitJson.JsonData danceData = LitJson.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
         // This does nothing unless the dance has NPCs.
         if (!danceData.ContainsKey("npc")) return;
 
         string argsStr = (string)args[0];
-        MyJSON.JsonData jd = MyJSON.JsonMapper.ToObject(argsStr);
+        LitJson.JsonData jd = LitJson.JsonMapper.ToObject(argsStr);
 
         m_npcNoteIndex = jd["index"].ToInt();
         int pasLvl = jd["pasLvl"].ToInt();
@@ -740,10 +740,10 @@ public class DanceMode : MonoBehaviour {
             m_curNotesLen = 2;
         }
 
-        MyJSON.JsonData nameList = danceData["npc"];
+        LitJson.JsonData nameList = danceData["npc"];
         // Every NPC gets the same note with zero grade and score, sent through RoleState.
         for (int i=0; i!=nameList.Count; ++i) {
-            MyJSON.JsonData role = new MyJSON.JsonData();
+            LitJson.JsonData role = new LitJson.JsonData();
             role["grade"] = 0;
             role["combo"] = 0;
             role["notesLevel"] = pasLvl;

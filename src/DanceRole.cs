@@ -210,7 +210,7 @@ public class DanceRole : MonoBehaviour
 
 	private void CreateBadge(params object[] args)
 	{
-		var data = MyJSON.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
+		var data = LitJson.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
 		var ba_returns = data["roles"][_slot.ToString()]["badgeArray"];
 		var ret = new List<int>();
 		for(int ii = 0; ii != ba_returns.Count; ++ ii)
@@ -439,7 +439,7 @@ public class DanceRole : MonoBehaviour
 	private void PlayWinnerMotion(params object[] obj)
 	{
 
-		var jd = MyJSON.JsonMapper.ToObject (EventControl<DanceControl, int>.instance.danceData);
+		var jd = LitJson.JsonMapper.ToObject (EventControl<DanceControl, int>.instance.danceData);
 		if (jd.ContainsKey ("npc_scores")) 
 		{
 			// Only used when npc_scores exists: the player in slot "0" plays the victory motion if

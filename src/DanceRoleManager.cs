@@ -110,9 +110,9 @@ public class DanceRoleManager : MonoBehaviour
 		
 		for(int i= 0;i < 4; i++)
 		{
-			if(MyJSON.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData)["roles"].ContainsKey(i.ToString()))
+			if(LitJson.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData)["roles"].ContainsKey(i.ToString()))
 			{
-				scores[i] = MyJSON.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData)["roles"][i.ToString()]["score"].ToInt();
+				scores[i] = LitJson.JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData)["roles"][i.ToString()]["score"].ToInt();
 			}
 		}
 		

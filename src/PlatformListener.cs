@@ -75,7 +75,7 @@ public class PlatformListener : SingletonBehaviour<PlatformListener>
         // current value.
         if (!string.IsNullOrEmpty(json))
         {
-            MyJSON.JsonData jsondata = MyJSON.JsonMapper.ToObject(json);
+            LitJson.JsonData jsondata = LitJson.JsonMapper.ToObject(json);
             if (jsondata.ContainsKey("quit"))
                 Singleton<Platform>.instance.isBackDown = jsondata["quit"].ToBoolean();
         }
@@ -168,7 +168,7 @@ public class PlatformListener : SingletonBehaviour<PlatformListener>
                 bool isLogout = false;
                 if (!string.IsNullOrEmpty(json))
                 {
-                    MyJSON.JsonData jsondata = MyJSON.JsonMapper.ToObject(json);
+                    LitJson.JsonData jsondata = LitJson.JsonMapper.ToObject(json);
                     // Missing keys or an empty payload count as false. With neither flag set, the
                     // platform state is left unchanged.
                     isSwitchAccount = (jsondata.ContainsKey("isSwitchAccount")) ? jsondata["isSwitchAccount"].ToBoolean() : false;

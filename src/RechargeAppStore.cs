@@ -54,11 +54,11 @@ public class RechargeAppStore : EventBehaviour
 			}
 			
 			string str = StoreKitBinding.requestProductData (pis);
-			MyJSON.JsonData jsonObj = MyJSON.JsonMapper.ToObject (str);
+			LitJson.JsonData jsonObj = LitJson.JsonMapper.ToObject (str);
 			
 			List<StoreKitProduct> skp = new List<StoreKitProduct> ();
 			for (int i = 0; i < jsonObj.Count; i++) {
-				MyJSON.JsonData item = jsonObj [i];
+				LitJson.JsonData item = jsonObj [i];
 				
 				StoreKitProduct product = new StoreKitProduct ();
 				product.productIdentifier = (string)item ["productIdentifier"];

@@ -115,7 +115,7 @@ public class RiftStatis : MonoBehaviour
     private void StatisDance(object[] args)
     {
         string strArgs = (string)args[0];
-        MyJSON.JsonData data = MyJSON.JsonMapper.ToObject(strArgs);
+        LitJson.JsonData data = LitJson.JsonMapper.ToObject(strArgs);
         int result = data["result"].ToInt();
 
         if (result == 0)

@@ -28,12 +28,12 @@ public class ServerManager : Singleton<ServerManager>
 		return string.Empty;
 	}
 
-	public void SetServerStatusData(MyJSON.JsonData data)
+	public void SetServerStatusData(LitJson.JsonData data)
 	{
 		m_ServerList.Clear();
 		for (int i = 0; i < data.Count; i++)
 		{
-			MyJSON.JsonData sData = data[i];
+			LitJson.JsonData sData = data[i];
 			ServerInfo sInfo = new ServerInfo();
 			sInfo.per = sData["per"].ToByte();
 			sInfo.status = sData["status"].ToByte();

@@ -1,2 +1,0 @@
-// MyJSON is LitJson under another name: its callers use LitJson's API and LitJsonExtensions.
-global using MyJSON = LitJson;
