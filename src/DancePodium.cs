@@ -82,14 +82,13 @@ public class DancePodium : MonoBehaviour
         rankList.Sort((x, y) => { return Math.Sign(y.Key - x.Key); });
 
         int index = 0;
-        SortedDictionary<int, DanceRole> danceRoles = danceRoleGroup;
 
         foreach (var item in rankList)
         {
             int slot = item.Value;
 
             // Disabled roles take no rank, so the next enabled dancer moves up into their place.
-            if (danceRoles[slot].enabled)
+            if (danceRoleGroup[slot].enabled)
             {
 
                 // The top three stand at positions[0..2], and only the winner plays the
@@ -98,16 +97,16 @@ public class DancePodium : MonoBehaviour
                 {
                     if (index == 0)
                     {
-                        string[] data_motions = (danceRoles[slot].M_Gender == Gender.Male) ? maleMotions : femaleMotions;
-                        danceRoles[slot].PlayDanceMotion("Motion", data_motions[(int)MotionFlag.WinnerMotion], 0, 0);
+                        string[] data_motions = (danceRoleGroup[slot].M_Gender == Gender.Male) ? maleMotions : femaleMotions;
+                        danceRoleGroup[slot].PlayDanceMotion("Motion", data_motions[(int)MotionFlag.WinnerMotion], 0, 0);
                     }
 
-                    danceRoles[slot].transform.position = positions[index];
-                    danceRoles[slot].transform.localEulerAngles = Vector3.zero;
+                    danceRoleGroup[slot].transform.position = positions[index];
+                    danceRoleGroup[slot].transform.localEulerAngles = Vector3.zero;
                 }
                 else
                 {
-                    danceRoles[slot].gameObject.SetActive(false);
+                    danceRoleGroup[slot].gameObject.SetActive(false);
                 }
                 index++;
             }
