@@ -49,7 +49,6 @@ public class ChatPlayerListManager<T> : CollectionSingleton<T, ChatPlayerNode, s
         if (!nicknames.Contains(nickname))
         {
             nicknames.Add(nickname);
-            hasChange = true;
         }
     }
 }
