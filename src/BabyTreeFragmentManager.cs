@@ -23,10 +23,9 @@ public class BabyTreeFragmentManager : CollectionSingleton<BabyTreeFragmentManag
             get { return Singleton<ItemInformationManager>.instance[itemCode].itemName; }
         }
 
-        public bool locked
+        public bool unlocked
         {
-            // True once the tree level reaches unlockLv, so despite its name it marks an unlocked
-            // fragment.
+            // True once the tree level reaches unlockLv.
             get { return Singleton<BabyTreeManager>.instance.wishTree.level >= unlockLv; }
         }
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// A wish tree fragment cell. A fragment whose locked flag is true shows its portrait, price and
+/// A wish tree fragment cell. A fragment whose unlocked flag is true shows its portrait, price and
 /// pray button; otherwise it shows the lock cover with the unlock level.
 /// </summary>
 public class BabyTreeFragmentResourceCell : ResourceCell
@@ -69,12 +69,12 @@ public class BabyTreeFragmentResourceCell : ResourceCell
 
 
     /// <summary>
-    /// The pray label and price color are updated only when the fragment's locked flag is true;
+    /// The pray label and price color are updated only when the fragment's unlocked flag is true;
     /// otherwise the hidden widgets keep their old values.
     /// </summary>
     private void isPray(int itemCode)
     {
-        if (fragmentInfo.locked)
+        if (fragmentInfo.unlocked)
         {
             //判断祈福状态，用itemCode与祈福的碎片作比较
             if (Singleton<BabyTreeManager>.instance.wishTree.itemCode == itemCode)
@@ -101,7 +101,7 @@ public class BabyTreeFragmentResourceCell : ResourceCell
     //显示碎片祈福部分（正常状态或祈福状态）
     private void UpdateUI()
     {
-        if (fragmentInfo.locked)
+        if (fragmentInfo.unlocked)
        {
             avatar2D.resourceName = itemId.ToString();//立绘显示
 

@@ -164,7 +164,7 @@ public class RoomData : BaseData
 	public void SetMasterSlot(byte masterSlot)
 	{
 		m_RoomMasterSlot = masterSlot;
-		if (IsSlotUserDataEmpty(masterSlot))
+		if (HasSlotUserData(masterSlot))
 		{
 			m_RoomSlotDetail[masterSlot].m_RoomUserDetail.SetUserState(RoomUserState.IsMaster);
 		}
@@ -252,7 +252,7 @@ public class RoomData : BaseData
 
 	public void SetUserReadyState(byte slot, byte isReady)
 	{
-		if (IsSlotUserDataEmpty(slot))
+		if (HasSlotUserData(slot))
 		{
 			m_RoomSlotDetail[slot].m_RoomUserDetail.SetUserState((isReady != 0) ? RoomUserState.IsReady : RoomUserState.IsCancel);
 		}
@@ -330,7 +330,7 @@ public class RoomData : BaseData
 	public bool CanStartWedding()
 	{
 		bool result = false;
-		if (IsSlotUserDataEmpty(0) && IsSlotUserDataEmpty(1))
+		if (HasSlotUserData(0) && HasSlotUserData(1))
 		{
 			result = true;
 		}
@@ -342,10 +342,9 @@ public class RoomData : BaseData
 	}
 
 	/// <summary>
-	/// Despite its name, this returns true when the slot holds a user detail. All callers rely on
-	/// that meaning.
+	/// True when the slot holds a user detail.
 	/// </summary>
-	private bool IsSlotUserDataEmpty(int slot)
+	private bool HasSlotUserData(int slot)
 	{
 		if (m_RoomSlotDetail[slot] != null && m_RoomSlotDetail[slot].m_RoomUserDetail != null)
 		{
@@ -378,7 +377,7 @@ public class RoomData : BaseData
 		return false;
 	}
 
-	public bool SlotIsEmpty(int slot)
+	public bool SlotHasUser(int slot)
 	{
 		return GetRoomSlotState(slot) == SLOT_STATE.SLOT_USER;
 	}
@@ -395,7 +394,7 @@ public class RoomData : BaseData
 
 	public RoomUserState GetRoomUserStateBySlot(int slot)
 	{
-		if (IsSlotUserDataEmpty(slot))
+		if (HasSlotUserData(slot))
 		{
 			return m_RoomSlotDetail[slot].m_RoomUserDetail.M_RoomUserState;
 		}
@@ -484,7 +483,7 @@ public class RoomData : BaseData
 
 	public UserDetail GetUserDetailBySlot(int slot)
 	{
-		if (IsSlotUserDataEmpty(slot))
+		if (HasSlotUserData(slot))
 		{
 			return m_RoomSlotDetail[slot].m_RoomUserDetail.m_UserDatails;
 		}
@@ -507,7 +506,7 @@ public class RoomData : BaseData
 
 	public string GetNickName(int slot)
 	{
-		if (IsSlotUserDataEmpty(slot))
+		if (HasSlotUserData(slot))
 		{
 			return m_RoomSlotDetail[slot].m_RoomUserDetail.m_UserDatails.M_NickName;
 		}
@@ -526,7 +525,7 @@ public class RoomData : BaseData
 	public RoleInfo CreateRoleInfoBySlot(int slot)
 	{
 		RoleInfo roleInfo = null;
-		if (IsSlotUserDataEmpty(slot))
+		if (HasSlotUserData(slot))
 		{
 			roleInfo = m_RoomSlotDetail[slot].m_RoomUserDetail.CreateRoleInfo();
 		}
@@ -569,7 +568,7 @@ public class RoomData : BaseData
 	public void RemoveRole(int slot)
 	{
 		string text = string.Empty;
-		if (IsSlotUserDataEmpty(slot))
+		if (HasSlotUserData(slot))
 		{
 			text = m_RoomSlotDetail[slot].m_RoomUserDetail.m_UserDatails.M_NickName;
 			m_RoomSlotDetail[slot].m_SlotState = SLOT_STATE.SLOT_OPEN;
@@ -584,7 +583,7 @@ public class RoomData : BaseData
 
 	public void AddBadgeDetail(int slot, BadgeDetail badgeDetail)
 	{
-		if (IsSlotUserDataEmpty(slot))
+		if (HasSlotUserData(slot))
 		{
 			m_RoomSlotDetail[slot].m_RoomUserDetail.UpdateBadgeDetail(badgeDetail);
 		}
@@ -902,7 +901,7 @@ public class RoomData : BaseData
 
 	public int GetRevertDiff(int slot)
 	{
-		if (IsSlotUserDataEmpty(slot))
+		if (HasSlotUserData(slot))
 		{
 			return m_RoomSlotDetail[slot].m_RoomUserDetail.m_RevertData.slotRevert;
 		}
@@ -1036,7 +1035,7 @@ public class RoomData : BaseData
 		for (int i = 0; i < 4; i++)
 		{
 			int team = (!isTeam) ? (-1) : (i % 2);
-			if (IsSlotUserDataEmpty(i))
+			if (HasSlotUserData(i))
 			{
 				m_RoomSlotDetail[i].m_RoomUserDetail.m_Team = team;
 			}
@@ -1071,7 +1070,7 @@ public class RoomData : BaseData
 
 	public int GetMyTeam()
 	{
-		if (IsSlotUserDataEmpty(m_iMySlot))
+		if (HasSlotUserData(m_iMySlot))
 		{
 			return m_RoomSlotDetail[m_iMySlot].m_RoomUserDetail.m_Team;
 		}
@@ -1080,7 +1079,7 @@ public class RoomData : BaseData
 
 	public bool SelfHasTeam()
 	{
-		if (IsSlotUserDataEmpty(m_iMySlot))
+		if (HasSlotUserData(m_iMySlot))
 		{
 			return m_RoomSlotDetail[m_iMySlot].m_RoomUserDetail.m_Team != -1;
 		}
@@ -1089,7 +1088,7 @@ public class RoomData : BaseData
 
 	public int GetTeam(int slot)
 	{
-		if (IsSlotUserDataEmpty(slot))
+		if (HasSlotUserData(slot))
 		{
 			return m_RoomSlotDetail[slot].m_RoomUserDetail.m_Team;
 		}

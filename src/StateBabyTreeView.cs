@@ -633,10 +633,10 @@ public class StateBabyTreeView : EventBehaviour {
 
     void OnClickFragment()
     {
-        // A fragment is prayed for only while it is locked and no water or harvest animation is
+        // A fragment is prayed for only while it is unlocked and no water or harvest animation is
         // running. Only one prayer may be active at a time, and the gold check here runs on the
         // client before the request is sent.
-        if (fragmentInfo.locked && !m_bDoingUIAnim)
+        if (fragmentInfo.unlocked && !m_bDoingUIAnim)
         {
             if (!Singleton<BabyTreeManager>.instance.IsPray)
             {

@@ -217,8 +217,8 @@ public class WeddingControl : BaseViewControl<StateWedding> {
     private void RefreshSlotInviteButton() {
         RoomData roomdata = DataShortcut.M_RoomData;
         if (roomdata.SelfIsRoomMaster()) {
-            kg.RefreshIRghtSlotInviteButton(!roomdata.SlotIsEmpty(2));
-            kg.RefreshLeftSlotInviteButton(!roomdata.SlotIsEmpty(3));
+            kg.RefreshIRghtSlotInviteButton(!roomdata.SlotHasUser(2));
+            kg.RefreshLeftSlotInviteButton(!roomdata.SlotHasUser(3));
         } else {
             kg.HideSlotInviteButton();
         }

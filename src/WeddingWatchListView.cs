@@ -35,14 +35,14 @@ public class WeddingWatchListView : BaseView {
 
         if(msg == "join")
         {
-            // With no slot chosen, slot 2 is tried first, then 3; a slot counts only when it is
-            // not empty. If both are empty nothing happens and the view stays open.
+            // With no slot chosen, slot 2 is tried first, then 3; a slot counts only when it holds
+            // no user. If both hold users nothing happens and the view stays open.
             if(weddata.GetCurrentJoinSlot() == -1 )
             {
                 int joinSlot = 0;
-                if (!roomdata.SlotIsEmpty(2)) {
+                if (!roomdata.SlotHasUser(2)) {
                     joinSlot = 2;
-                } else if (!roomdata.SlotIsEmpty(3)) {
+                } else if (!roomdata.SlotHasUser(3)) {
                     joinSlot = 3;
                 } else {
                     return;
