@@ -64,11 +64,7 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
 
                     if (assetBundle != null)
                     {
-                        // Fonts are unloaded with false so their loaded objects stay alive; every
-                        // other type is unloaded together with its loaded objects.
-                        bool isWithAsset = !(asset is UIFont);
-                        assetBundle.Unload(isWithAsset);
-                        assetBundle = null;
+                        UnloadBundle();
                     }
                     else if (SingletonBehaviour<AssetUpdate>.instance != null && SingletonBehaviour<AssetUpdate>.instance.gameObject.activeInHierarchy)
                     {
@@ -98,9 +94,17 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
             }
             else if (assetBundle != null)
             {
-                assetBundle.Unload(!(asset is UIFont));
-                assetBundle = null;
+                UnloadBundle();
             }
+        }
+
+        public void UnloadBundle()
+        {
+            // Fonts are unloaded with false so their loaded objects stay alive; every
+            // other type is unloaded together with its loaded objects.
+            bool isWithAsset = !(asset is UIFont);
+            assetBundle.Unload(isWithAsset);
+            assetBundle = null;
         }
 
         /// <summary>
@@ -306,8 +310,7 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
 
         if (entry.assetBundle != null && !(_assets.ContainsKey(name) && _assets[name] == entry))
         {
-            entry.assetBundle.Unload(!(entry.asset is UIFont));
-            entry.assetBundle = null;
+            entry.UnloadBundle();
         }
     }
 
