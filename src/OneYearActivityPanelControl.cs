@@ -53,7 +53,7 @@ public class OneYearActivityPanelControl : BaseViewControl<OneYearActivityPanelV
     protected void OnBigImageClicked(params object[] objs)
     {
         // Resolves m_currenttabIndex through keys, the same way tab clicks do.
-        OneYearActivityPanelInfo defaultInfo = OneYearActivityPanelModel.instance[OneYearActivityPanelModel.instance.keys[m_currenttabIndex]];
+        OneYearActivityPanelInfo defaultInfo = OneYearActivityPanelModel.instance.GetDataValueAt(m_currenttabIndex);
         ImportExternalDll.PopupBox0(defaultInfo.website);
     }
     protected void OnHomePageClicked(params object[] objs)
