@@ -687,19 +687,7 @@ public class FeaturesTests : IDisposable
         // A refusal passes its code back and changes nothing.
         Assert.Equal(3, manager.badgeUpgrateAck(Reply(15005, (byte)3), 102));
         Assert.True(manager.ContainsKey(102));
-    }
-
-    [Fact]
-    public void AnUpgradedWornBadgeStaysWornWhenAnotherIsTakenOff()
-    {
-        Start(null);
-        BadgeTable();
-        BadgeSystemManager manager = Singleton<BadgeSystemManager>.instance;
-        manager.Clear();
-        Handle(ProtocolConst.RESP_BADGEGETLOGIN_ACK, 2, 101, 201);
-        Handle(ProtocolConst.RESP_BADGECHECK_ACK, (byte)0, 40, 10, (byte)0, 1, 2, 3, 4, 1, 102, 2, 101, (byte)1, (byte)1, "", 201, (byte)0, (byte)0, "2030-01-01");
-        manager.badgeUpgrateAck(Reply(15005, (byte)0, 35, (byte)1, ""), 101);
-        // Taking off 201 rebuilds the worn list from the slots.
+        // Taking off 201 rebuilds the worn list from the slots; the successor stays worn.
         Assert.Equal(0, manager.badgeNoUseAck(Reply(15009, (byte)0, 201)));
         Assert.Equal(new List<int> { 102 }, manager.adornBadgeArray);
     }

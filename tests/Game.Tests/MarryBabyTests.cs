@@ -452,25 +452,12 @@ public class MarryBabyTests : System.IDisposable
         UIDataView rows = view.transform.Find("m_dataview").GetComponent<UIDataView>();
         // Page 1 of 2, 4 a page: rows past 1*4/2 ask for page 2; the last page asks for none.
         Assert.Empty(Sent(() => rows.ItemTouched(0, 2, string.Empty)));
-        Single(Sent(() => rows.ItemTouched(0, 3, string.Empty)), record, Fields(2));
-        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 2, 2, "2015-02-14", "hall", 0);
-        Assert.Empty(Sent(() => rows.ItemTouched(0, 7, string.Empty)));
-    }
-
-    [Fact]
-    public void CommemorativesAskForTheNextPageOnceUntilItsReply()
-    {
-        Online();
-        const int record = 57000 + 20;
-        WeddingCommemorativeView view = null;
-        Single(Sent(() => view = View<WeddingCommemorativeView>("WeddingCommemorativeView")), record, Fields(0));
-        Engine.Frame();
-        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 2, 1, "2015-02-14", "hall", 4, "a", 0, "b", 1, "c", 0, "d", 1);
-        UIDataView rows = view.transform.Find("m_dataview").GetComponent<UIDataView>();
         // A second touch before the reply asks for nothing; a failed reply lets the next touch ask again.
         Single(Sent(() => { rows.ItemTouched(0, 3, string.Empty); rows.ItemTouched(0, 3, string.Empty); }), record, Fields(2));
         Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 1);
         Single(Sent(() => rows.ItemTouched(0, 3, string.Empty)), record, Fields(2));
+        Handle(ProtocolConst.RESP_MR_CHECK_RECORD_ACK, 0, 2, 2, "2015-02-14", "hall", 0);
+        Assert.Empty(Sent(() => rows.ItemTouched(0, 7, string.Empty)));
     }
 
     [Fact]
