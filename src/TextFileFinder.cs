@@ -21,6 +21,7 @@ public class TextFileFinder : MonoBehaviour
 
 	void Start()
 	{
+		m_fileBrowser = FileBrowser.GetInstance();
 		m_fileBrowser.SelectionPattern = "*.ogg";
 		m_fileBrowser.DirectoryImage = m_directoryImage;
 		m_fileBrowser.FileImage = m_fileImage;
@@ -72,6 +73,7 @@ public class TextFileFinder : MonoBehaviour
 		GUILayout.Label(m_textPath ?? "none selected", GUILayout.Width(150), GUILayout.Height(100));
 		if (GUILayout.Button("...", GUILayout.ExpandWidth(false), GUILayout.Width(200), GUILayout.Height(100)))
 		{
+			m_fileBrowser = FileBrowser.GetInstance();
 			m_fileBrowser.SelectionPattern = "*.ogg";
 			m_fileBrowser.DirectoryImage = m_directoryImage;
 			m_fileBrowser.FileImage = m_fileImage;
