@@ -197,4 +197,14 @@ public class CoreTests
         UICamera.Notify(open().gameObject, "OnClick", null);
         Assert.Equal(1, confirmed);
     }
+
+    [Fact]
+    public void TextFileFinderSetsUpTheBrowserWhenItStarts()
+    {
+        Engine.Reset();
+        FileBrowser.GetInstance().SelectionPattern = null;
+        new GameObject("TextFileFinder").AddComponent<TextFileFinder>();
+        Engine.Frame();
+        Assert.Equal("*.ogg", FileBrowser.GetInstance().SelectionPattern);
+    }
 }
