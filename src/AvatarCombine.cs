@@ -229,9 +229,8 @@ public class AvatarCombine : MonoBehaviour
 		m_bIsShowDefaultMemberShip = showDefaultMemberShip;
 		m_nVIP = vip;
 		m_bShouldRotate = shouldRotate;
-        // The callback is added, not replaced, so every caller stays subscribed and is invoked
-        // after each later combine.
-        m_CombineFinish += cFinish;
+        // The callback replaces the previous one, so it runs once, after this combine.
+        m_CombineFinish = cFinish;
         m_EftNames = eftNames;
         List<int> changedParts = new List<int>();
         for (int i = 0; i < parts.Length; ++i)
