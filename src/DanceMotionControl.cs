@@ -161,7 +161,7 @@ public class DanceMotionControl : MonoBehaviour
             else//等待音频也就是dt时间播放
             {
                 // A negative dt means wait first. Example: dt -1.5 starts the clip after 1.5 s.
-                StartCoroutine(delayPlayMotion(clipName, -dt, state.wrapMode == WrapMode.Once));
+                StartCoroutine(delayPlayMotion(clipName, -dt, state.wrapMode == WrapMode.Loop));
             }
 
             _danceStep = clipName;
