@@ -91,8 +91,8 @@ public class RoomUserDetail
 	}
 
 	/// <summary>
-	/// Unequips every changed part before clearing; quality list is not cleared, so later indexing
-	/// pairs by position only while both lists stay in step.
+	/// Unequips every changed part before clearing; the quality list is cleared with the item codes,
+	/// so both lists stay in step.
 	/// </summary>
 	public void ClearChangeModelData()
 	{
