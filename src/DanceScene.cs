@@ -62,6 +62,7 @@ public class DanceScene : MonoBehaviour
 
 	void OnDestroy()
 	{
+		EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.SwitchScene, SwitchScene);
 		DestroyScene();
 		DataShortcut.M_GetGameSettingData.SetHideSceneFlag(_showScene == true ? 0 : 1);
 	}
