@@ -117,6 +117,22 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void AnAvatarDressedAgainCallsItsFinishOncePerCombine()
+    {
+        // As PlayerController dresses its avatar again on each try-on, with the same callback.
+        AvatarCombine avatar = new GameObject("avatar").AddComponent<AvatarCombine>();
+        avatar.BoneRoot = avatar.transform;
+        int finished = 0;
+        AvatarCombine.CombineFinish count = () => finished++;
+        avatar.Create(new int[23], new string[0], 0, 0, count);
+        Assert.True(RunUntil(() => finished == 1));
+        avatar.Create(new int[23], new string[0], 0, 0, count);
+        Assert.True(RunUntil(() => finished >= 2));
+        Engine.Frame();
+        Assert.Equal(2, finished);
+    }
+
+    [Fact]
     public void GiftAndFriendPaysEmptyTheCartOnlyWhenAccepted()
     {
         Shop.AddToCart(Coat + V);
