@@ -113,8 +113,7 @@ public class UserDetail : BaseData
     }
 
     /// <summary>
-    /// Only this instance raises USER_PROPERTY_CHANGE for diamonds, R cash and level; gold ignores
-    /// the flag and always raises it on change.
+    /// Only this instance raises USER_PROPERTY_CHANGE for gold, diamonds, R cash and level.
     /// </summary>
     public void SetMyFlag()
     {
@@ -457,9 +456,10 @@ public class UserDetail : BaseData
         if (goldCash != value)
         {
             goldCash = value;
-            // Unlike diamonds and R cash, this event is raised for every UserDetail, not only the
-            // local player's.
-            EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)userProperty.GCash, value });
+            if (isMy)
+            {
+                EventControlSingleton<GameEventControl, GameEvent>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE, new object[] { (int)userProperty.GCash, value });
+            }
         }
     }
 
