@@ -198,8 +198,8 @@ public class StateGarden : EventBehaviour
         UpdateTime1 = Time.time;
         UpdateTime2 = Time.time;
         SendUpdateGarden = true;
-        // 1 marks the next flower-info reply as the first page, which rebuilds the slot lists.
-        byHasMore = 1;
+        // 0 marks the next flower-info reply as the first page, which rebuilds the slot lists.
+        byHasMore = 0;
         //花盆查详情
         Singleton<ClientSocket>.instance.SendMessage(700, (ushort)XG_BASE.XG_GARDEN_INFO_REQ);
         // 等待连接
@@ -544,7 +544,7 @@ public class StateGarden : EventBehaviour
     //花盆查详情
     private void FlowerInfoReq()
     {
-        byHasMore = 1;
+        byHasMore = 0;
         Singleton<ClientSocket>.instance.SendMessage(700, (ushort)XG_BASE.XG_GARDEN_FLOWER_INFO_REQ);
     }
 
@@ -562,12 +562,14 @@ public class StateGarden : EventBehaviour
 
         msg.Pop<int>(ref nFlowerNum);
 
-        this.m_nFlowerNum = nFlowerNum;
-        // Pots minus flowers; the flower count comes from this page alone.
+        // A later page adds its flowers to those of the pages before it.
+        this.m_nFlowerNum = byHasMore == 0 ? nFlowerNum : m_nFlowerNum + nFlowerNum;
+        // Pots minus flowers.
         this.m_nEmptyNum = (int)(m_wNowSlotNum - m_nFlowerNum);
 
-        // The first page resets every slot to empty; later pages only fill slots.
-        if (byHasMore == 1)
+        // The first page (no more pages were due) resets every slot to empty; later pages only
+        // fill slots.
+        if (byHasMore == 0)
         {
             flowerinfos.Clear();
 
