@@ -169,7 +169,7 @@ public class ShoppingCartManager : Singleton<ShoppingCartManager>, ICollectionSi
 					if (smallDeductionCount == 0 && bigDeductionCount == 0) {
 						this.itemValue.Add (UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP2]);
 						this._isHaveDeduction = false;
-					} else if ((Singleton<ShoppingCartManager>.instance._deductionCurUse.ContainsKey (smallDeductionItemCode) && Singleton<ShoppingCartManager>.instance._deductionCurUse [smallDeductionItemCode] == 0) || Singleton<ShoppingCartManager>.instance._deductionCurUse.ContainsKey (bigDeductionItemCode) && Singleton<ShoppingCartManager>.instance._deductionCurUse [bigDeductionItemCode] == 0) {
+					} else if (((!Singleton<ShoppingCartManager>.instance._deductionCurUse.ContainsKey (smallDeductionItemCode)) || Singleton<ShoppingCartManager>.instance._deductionCurUse [smallDeductionItemCode] == 0) && ((!Singleton<ShoppingCartManager>.instance._deductionCurUse.ContainsKey (bigDeductionItemCode)) || Singleton<ShoppingCartManager>.instance._deductionCurUse [bigDeductionItemCode] == 0)) {
 						this.itemValue.Add (UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP5]);
 						this._isHaveDeduction = false;
 					} else {
