@@ -56,9 +56,13 @@ public class BagBatchUseView : BaseView
 
 	void OnBtnConfirmClick(GameObject obj)
 	{
-		// The input text is parsed as-is, so a non-numeric or empty field throws here; the count
-		// is re-published before the use event so listeners read the final value.
-		int count = int.Parse(m_NumInput.text);
+		// A cleared or non-numeric field uses one, the least a batch use takes; the count is
+		// re-published before the use event so listeners read the final value.
+		int count;
+		if (!int.TryParse(m_NumInput.text, out count))
+		{
+			count = 1;
+		}
 		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BAGBATCHUSE_CURCOUNT_CHANGE, count);
 		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BAGBATCHUSE_USE_CLICK);
 		// Destroys immediately, so OnDestroy fires and sends BAGBATCHUSE_VIEW_CLOSE right away.
@@ -158,7 +162,9 @@ public class BagBatchUseView : BaseView
 
 	private void AddCount()
 	{
-		int curCount = int.Parse(m_NumInput.text);
+		// A cleared or non-numeric field counts as 0.
+		int curCount;
+		int.TryParse(m_NumInput.text, out curCount);
 		curCount++;
 		if(curCount > m_MaxCount)
 		{
@@ -169,7 +175,8 @@ public class BagBatchUseView : BaseView
 
 	private void SubstractCount()
 	{
-		int curCount = int.Parse(m_NumInput.text);
+		int curCount;
+		int.TryParse(m_NumInput.text, out curCount);
 		curCount--;
 		// The count never drops below 1, so a batch use always consumes at least one item.
 		if(curCount < 1)
@@ -181,7 +188,8 @@ public class BagBatchUseView : BaseView
 	
 	private void SetCurCountToMax()
 	{
-		int curCount = int.Parse(m_NumInput.text);
+		int curCount;
+		int.TryParse(m_NumInput.text, out curCount);
 		curCount = m_MaxCount;
 		UseCountChange(curCount);
 	}
