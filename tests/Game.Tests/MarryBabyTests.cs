@@ -290,6 +290,18 @@ public class MarryBabyTests : System.IDisposable
         Assert.Equal(0, garden.m_nFlowerNum);
     }
 
+    [Fact]
+    public void GardenFlowersOfEveryPageStayInTheirPots()
+    {
+        StateGarden garden = NewGarden();
+        int xg = (int)Major.XG_BASE;
+        HandleByName(xg + (int)XG_BASE.XG_GARDEN_INFO_ACK, 0, (ushort)2);
+        HandleByName(xg + (int)XG_BASE.XG_GARDEN_FLOWER_INFO_ACK, 1, (ushort)0, 810001, 1, (byte)1);
+        HandleByName(xg + (int)XG_BASE.XG_GARDEN_FLOWER_INFO_ACK, 1, (ushort)1, 810002, 1, (byte)0);
+        Assert.Equal(new List<int> { 810001, 810002, 800000 }, garden.backpackContents.intContents);
+        Assert.Equal(0, garden.m_nEmptyNum);
+    }
+
     static StateGarden NewGarden()
     {
         GameObject go = new GameObject("StateGarden");
