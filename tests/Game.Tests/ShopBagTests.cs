@@ -426,6 +426,22 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void LegacyCartOffersSmallStonesWhenTheShoesTookAllTheBigOnes()
+    {
+        Own(Small, 20);
+        Own(Big, 2);
+        ShoppingCartManager cart = Singleton<ShoppingCartManager>.instance;
+        cart.RemoveAll();
+        cart.AddProduct(Shoes, -1, 7);
+        cart.AddProduct(Coat, -1, 7);
+        cart.initCart();
+        Assert.Equal(2, cart[Shoes].selectedDeductions.Count);   // 2 big stones, or none
+        Assert.Equal(2, cart[Coat].selectedDeductions.Count);   // 10 small stones, or none
+        Assert.Equal(new List<int> { Small, 0 }, cart[Coat].selectedDeductionType);
+        cart.RemoveAll();
+    }
+
+    [Fact]
     public void RiftShopOpensWithAnEmptyCartAfterTheNormalShop()
     {
         Online();
