@@ -505,6 +505,20 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void BatchUseOfAClearedCountUsesOne()
+    {
+        Online();
+        Controls();
+        Own(Chest, 5);
+        Hub.TriggerEvent(GameEvent.BAGBATCHUSE_VIEW_CREATE, Chest);
+        BagBatchUseView view = Opened<BagBatchUseView>();
+        view.transform.Find("m_NumInput").SendMessage("OnInput", "\b");
+        UIEventListener ok = view.transform.Find("m_BtnOK").GetComponent<UIEventListener>();
+        KeyValuePair<int, byte[]> sent = Assert.Single(Sent(() => ok.onClick(ok.gameObject)));
+        Assert.Equal(Fields(Chest, 1), sent.Value);
+    }
+
+    [Fact]
     public void RedeemCodeGoesOutAsTyped()
     {
         Online();
