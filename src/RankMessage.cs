@@ -2,6 +2,12 @@ using UnityEngine;
 
 public class RankMessage
 {
+    /// <summary>
+    /// Rows per page of the wedding blessing board: page 0's row count, as page 0 is full whenever
+    /// a later page follows it.
+    /// </summary>
+    private static int m_PageSize;
+
     #region 接口
 
     /// <summary>
@@ -41,17 +47,21 @@ public class RankMessage
         message.Pop(ref nTatal);
         message.Pop(ref nCount);
 
-        // Only the first page resets the list; later pages are merged on top of earlier ones.
-        if (nStart == 0) DataShortcut.M_RankData.ClearWeddingRank();
+        // Only the first page resets the list and sets the page size; later pages are merged on
+        // top of earlier ones.
+        if (nStart == 0)
+        {
+            DataShortcut.M_RankData.ClearWeddingRank();
+            m_PageSize = nCount;
+        }
 
         for (int i = 0; i < nCount; ++i)
         {
             message.Pop(ref sNickName).Pop(ref sNickCoupleName).Pop(ref blessing).Pop(ref weddingTime);
 
-            // The global rank assumes every page holds nCount rows; for example page 2 with 10
-            // rows gives rows 20 to 29. A short page would shift nothing, but a full page after a
-            // short one would.
-            DataShortcut.M_RankData.AddWeddingRankInfo(sNickName, sNickCoupleName, blessing, weddingTime, i + nStart * nCount);
+            // The global rank counts the full pages before this one; for example page 2 of a board
+            // with 10 rows a page starts at row 20, however few rows it holds.
+            DataShortcut.M_RankData.AddWeddingRankInfo(sNickName, sNickCoupleName, blessing, weddingTime, i + nStart * m_PageSize);
         }
 
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RK_MERRY_BLESS_ACK,nStart,nTatal);
