@@ -548,6 +548,16 @@ public class MarryBabyTests : System.IDisposable
         Assert.Empty(Sent(() => rank.RequestNextPage()));
     }
 
+    [Fact]
+    public void WeddingRankShortLastPageNumbersAfterTheFullPageBeforeIt()
+    {
+        Online();
+        const int ack = (int)Major.RK_BASE + (int)RK_BASE.RK_MERRY_BLESS_ACK;
+        RankMessage.OnRKMerryBlessAck(Reply(ack, 0, 2, 2, "ann", "bob", 99, "2015-02-14", "cat", "dan", 80, "2015-02-15"));
+        RankMessage.OnRKMerryBlessAck(Reply(ack, 1, 2, 1, "eve", "fay", 50, "2015-02-16"));
+        Assert.Equal(2, DataShortcut.M_RankData.M_WeddingRankDataCollection["eve"].m_Index);
+    }
+
     // ---- rules ----
 
     [Fact]
