@@ -211,16 +211,12 @@ public class AnnounceManager : StateManager<AnnounceManager>, ICollectionSinglet
     }
 
     /// <summary>
-    /// When all banners are loaded, this resets the index and starts a fresh load pass before
-    /// returning true.
+    /// True once every banner has been loaded; the loaded banners stay as they are.
     /// </summary>
     public bool isLoadDownFinish()
     {
         if (_curLoadPicIndex >= _AnnounceInfo.Count)
         {
-            _curLoadPicIndex = 0;
-            if (_AnnounceInfo.Count > 0)
-                StateUpdate.instance.StartCoroutine(loadBundleAnnouncePic());
             return true;
         }
         else
