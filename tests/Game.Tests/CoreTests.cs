@@ -63,6 +63,27 @@ public class CoreTests
     }
 
     [Fact]
+    public void AnnounceBannersOnceLoadedStayLoadedWhenPolled()
+    {
+        Engine.Reset();
+        string root = Application.DataRoot;
+        Application.DataRoot = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "announce-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            new GameObject("StateUpdate").AddComponent<StateUpdate>();
+            AnnounceManager banners = Singleton<AnnounceManager>.instance;
+            banners.streamReader = "slot,pic,state,show\n0,bannerA,1,0,1\n";
+            Assert.True(Engine.RunUntil(() => banners.isLoadFinish, 2f));
+            Assert.True(banners.isLoadDownFinish());
+            Assert.True(banners.isLoadDownFinish());
+        }
+        finally
+        {
+            Application.DataRoot = root;
+        }
+    }
+
+    [Fact]
     public void GlobalSettingsFallBackToDefaultsAndErrorCodesHaveTexts()
     {
         GlobalManager global = Singleton<GlobalManager>.instance;
