@@ -151,8 +151,8 @@ public class StateBadgeSystem : EventBehaviour
 		int stateId = (int)badgecsv [id].badgestate;
 		int usedStateId = (int)badgecsv [id].badgeusedState;
 		int activeUseIndex = 0;
-		// States 0 and 1 show the activate label (index 1 of badgeStateAssets), and states 2 and
-		// up show the upgrade label. The activate/upgrade flag is lit only for states 0 and 2.
+		// States 0 and 1 (owned) show the upgrade label (index 1 of badgeStateAssets), and states 2
+		// and up show the activate label. The activate/upgrade flag is lit only for states 0 and 2.
 		if (stateId < 2) {//未激活
 			activeUseIndex = 1;
 			if(stateId == 0)
@@ -214,7 +214,7 @@ public class StateBadgeSystem : EventBehaviour
 		{
 			clickClosebtn();
 		}
-		// State 0 sends protocol 4 (activate) and state 2 sends protocol 2 (upgrade). Any other
+		// State 0 sends protocol 4 (upgrade) and state 2 sends protocol 2 (activate). Any other
 		// state sends nothing.
 		if (badgeSystem [badgeinfoId].badgeState == 0) {
 			BadgeOperatorReq (4, badgeinfoId);
