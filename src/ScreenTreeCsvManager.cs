@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Rows indexed by field 1, the screen name.
+/// Rows indexed by field 1, the screen id.
 /// </summary>
 public class ScreenTreeCsvManager : CollectionSingleton<ScreenTreeCsvManager, ScreenTreeCsv, int> {
 	protected override int indexerFieldID {
