@@ -10,7 +10,7 @@ public class Family_boxCSV
 }
 
 /// <summary>
-/// Chest rows keyed by their second field, actparam, not chestID.
+/// Chest rows keyed by their first field, chestID.
 /// </summary>
 public class Family_boxCSVModel : CollectionSingleton<Family_boxCSVModel, Family_boxCSV, int>
 {
