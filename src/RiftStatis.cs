@@ -86,6 +86,7 @@ public class RiftStatis : MonoBehaviour
 
     void OnDestroy()
     {
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.StatisDance, StatisDance);
         Singleton<RewardsManager>.instance.Clear();
     }
 
