@@ -188,9 +188,7 @@ public class BagBatchUseView : BaseView
 	
 	private void SetCurCountToMax()
 	{
-		int curCount;
-		int.TryParse(m_NumInput.text, out curCount);
-		curCount = m_MaxCount;
+		int curCount = m_MaxCount;
 		UseCountChange(curCount);
 	}
 }
