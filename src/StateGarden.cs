@@ -459,8 +459,8 @@ public class StateGarden : EventBehaviour
             StudyMaterial1.Add(tempMaterial);
 
             BagInformation bagTest3 = DataShortcut.M_BagData.GetBagInfoByItemcode(Singleton<FlowerInfo>.instance[i].nMaterialIDC);
-            // Material C is optional; when the item lookup fails, no C line is added, so that list
-            // can be shorter than the others.
+            // Material C is optional; when the item lookup fails, an empty C line is added, so the
+            // lines stay at their seeds' indexes.
             if (Singleton<ItemInformationManager>.instance[Singleton<FlowerInfo>.instance[i].nMaterialIDC] != null)
             {
                 Szone = Singleton<ItemInformationManager>.instance[Singleton<FlowerInfo>.instance[i].nMaterialIDC].itemName;
@@ -474,6 +474,10 @@ public class StateGarden : EventBehaviour
 
                 }
                 StudyMaterial2.Add(tempMaterial);
+            }
+            else
+            {
+                StudyMaterial2.Add(string.Empty);
             }
             tempMaterial = "";
             // Enough of A and B is required; C is checked only when it exists. Any shortfall adds

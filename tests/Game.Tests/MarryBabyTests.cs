@@ -302,6 +302,30 @@ public class MarryBabyTests : System.IDisposable
         Assert.Equal(0, garden.m_nEmptyNum);
     }
 
+    [Fact]
+    public void GardenSeedPanelShowsTheThirdMaterialOnItsOwnSeed()
+    {
+        ShopTables();
+        StateGarden garden = NewGarden();
+        new GameObject("PopupMask").AddComponent<PopupMask>();
+        garden.PanelStudy = new GameObject("PanelStudy");
+        GameObject study = new GameObject("Study");
+        study.AddComponent<UIResourceGrid>();
+        garden.backpackContentsStudy = study.AddComponent<GridIntContents>();
+        garden.backpackContentsMaterial0 = (GridIntContents)Child(typeof(GridIntContents));
+        garden.backpackContentsMaterial1 = (GridIntContents)Child(typeof(GridIntContents));
+        garden.backpackContentsMaterial2 = (GridIntContents)Child(typeof(GridIntContents));
+        garden.StudyMaterial0 = (GridStringContents)Child(typeof(GridStringContents));
+        garden.StudyMaterial1 = (GridStringContents)Child(typeof(GridStringContents));
+        garden.StudyMaterial2 = (GridStringContents)Child(typeof(GridStringContents));
+        garden.SendMessage("OpenPanelStudy");
+        // 800001 takes no gem; 800004 takes one (none in the bag).
+        List<int> seeds = garden.backpackContentsStudy.intContents;
+        Assert.Equal(seeds.Count, garden.StudyMaterial2.stringContents.Count);
+        Assert.Equal(string.Empty, garden.StudyMaterial2.stringContents[seeds.IndexOf(800001)]);
+        Assert.Equal(Singleton<ItemInformationManager>.instance[ItemHelper.ITEMCODE_GARDEN_MATERIAL_BAOSHI].itemName + " 0/1", garden.StudyMaterial2.stringContents[seeds.IndexOf(800004)]);
+    }
+
     static StateGarden NewGarden()
     {
         GameObject go = new GameObject("StateGarden");
