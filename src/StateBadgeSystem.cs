@@ -390,7 +390,12 @@ public class StateBadgeSystem : EventBehaviour
 	{
 		int result = badgeSystem.badgeNoUseAck (message);
 		if (result == 0) {
-			badgecsv[badgeinfoId].badgeTickShow = BadgeTickEquip.RemoveShow;
+			// The ack names the removed badge, which is not the selected one when a badge is
+			// replaced.
+			byte ok = 0;
+			int noUseId = 0;
+			message.Clear ().Pop<byte> (ref ok).Pop<int> (ref noUseId);
+			badgecsv[noUseId].badgeTickShow = BadgeTickEquip.RemoveShow;
 		}
 		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BADGE_REMOVEUSE_ACK, result);
 	}

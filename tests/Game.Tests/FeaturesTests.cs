@@ -693,6 +693,26 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void ReplacingAWornBadgeTakesTheTickOffTheOldOne()
+    {
+        Start(null);
+        BadgeTable();
+        BadgeSystemManager manager = Singleton<BadgeSystemManager>.instance;
+        manager.Clear();
+        Handle(ProtocolConst.RESP_BADGECHECK_ACK, (byte)0, 40, 10, (byte)0, 1, 2, 3, 4, 1, 102, 2, 101, (byte)1, (byte)1, "", 201, (byte)0, (byte)0, "2030-01-01");
+        GridIntContents ids = (GridIntContents)Child(typeof(GridIntContents));
+        View<StateBadgeSystem>(("intbadgeIds", ids));
+        // 101 is worn on head slot 1; then 102, selected, takes that slot: 101's removal is acked, then 102's wearing.
+        ids.intContents = new List<int> { 101 };
+        HandleByName(15007, (byte)0, 101);
+        ids.intContents = new List<int> { 102 };
+        HandleByName(15009, (byte)0, 101);
+        HandleByName(15007, (byte)0, 102);
+        Assert.Equal(BadgeTickEquip.RemoveShow, Singleton<BadgeCSVData>.instance[101].badgeTickShow);
+        Assert.Equal(BadgeTickEquip.TickShow, Singleton<BadgeCSVData>.instance[102].badgeTickShow);
+    }
+
+    [Fact]
     public void ActivityListRewardAndNoticeReachTheStoreAndTheMenu()
     {
         Start(null);
