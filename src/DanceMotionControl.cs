@@ -154,7 +154,7 @@ public class DanceMotionControl : MonoBehaviour
             if (dt >= 0)//播放动作
             {
                 m_Animation.CrossFade(clipName, 0.2f);
-                m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.ReadyMotion], 0.2f, QueueMode.PlayNow);
+                m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.ReadyMotion], 0.2f, QueueMode.CompleteOthers);
                 if (state.wrapMode == WrapMode.Once)
                     StartCoroutine(UnloadWhenPlayFinish(clipName));
             }
@@ -175,7 +175,7 @@ public class DanceMotionControl : MonoBehaviour
     {
         yield return new WaitForSeconds(dt);
         m_Animation.CrossFade(name, 0.2f);
-        m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.ReadyMotion], 0.2f, QueueMode.PlayNow);
+        m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.ReadyMotion], 0.2f, QueueMode.CompleteOthers);
         if (!loop)
             StartCoroutine(UnloadWhenPlayFinish(name));
     }
