@@ -118,6 +118,8 @@ public class NiuDanView : BaseView {
     private void OnEnable()
     {
 		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.NIUDAN_VIEW_OPEN, this);
+		// Closing the screen stops the countdown, so it starts again each time the screen opens.
+		StartCoroutine (CountDownTimes ());
     }
 
     private void OnDisable()
@@ -139,8 +141,6 @@ public class NiuDanView : BaseView {
 		{
 			item.m_FormatItemName = SelectContent;
 		}
-
-		StartCoroutine (CountDownTimes ());
     }
 
     #region 游戏流程中的点击事件

@@ -598,6 +598,25 @@ public class FeaturesTests : IDisposable
     }
 
     [Fact]
+    public void CapsuleCountdownGoesOnWhenTheScreenOpensAgain()
+    {
+        Start(null);
+        NiuDanData data = DataShortcut.M_NiuDanData;
+        UILabel[] labels = Enumerable.Range(0, 15).Select(i => (UILabel)Child(typeof(UILabel))).ToArray();
+        NiuDanView view = View<NiuDanView>(("M_UILabel", labels), ("m_ItemConStarOne", Child(typeof(ItemContrainStar))),
+            ("m_ItemConStarSpecial", Child(typeof(ItemContrainStar))), ("m_ItemConStarTen", new ItemContrainStar[0]));
+        // The free coin draw comes in 3725 s, then, after the screen is closed and opened, in 7325 s.
+        data.M_EndGTime = Time.time + 3725f;
+        for (int i = 0; i < 15; i++) Engine.Frame();
+        Assert.StartsWith("01:02:0", labels[4].text);
+        view.gameObject.SetActive(false);
+        view.gameObject.SetActive(true);
+        data.M_EndGTime = Time.time + 7325f;
+        for (int i = 0; i < 15; i++) Engine.Frame();
+        Assert.StartsWith("02:02:0", labels[4].text);
+    }
+
+    [Fact]
     public void SavedSettingsReplyStoresThemAndSetsTheMusicVolume()
     {
         Start(null);
