@@ -39,11 +39,11 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 	/// </summary>
 	public  Record this[int index] {
 		get {
-			return _records.ContainsKey(index) ? _records[index] : null;
+			lock(_records) return _records.ContainsKey(index) ? _records[index] : null;
 		}
 		set {
 			if(value == null) {
-				_records.Remove(index);
+				lock(_records) _records.Remove(index);
 			}
 		}
 	}
@@ -86,16 +86,18 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 		// SortedDictionary iterates keys in ascending order, so the last key seen is the largest.
 		// Keys {1,2,5} give 6; no records gives 1.
 		int index = 0;
-		if(_records.Count == 0) {
-			index = 1;
-		} else {
-			int maxIndex = 0;
-			foreach(KeyValuePair<int, Record> pair in _records) {
-				maxIndex = pair.Key;
+		lock(_records) {
+			if(_records.Count == 0) {
+				index = 1;
+			} else {
+				int maxIndex = 0;
+				foreach(KeyValuePair<int, Record> pair in _records) {
+					maxIndex = pair.Key;
+				}
+				index = maxIndex + 1;
 			}
-			index = maxIndex + 1;
+			_records[index] = new Record();
 		}
-		_records[index] = new Record();
 		string savaName = null;
 
 		//实时录音相关代码，savaName作用为为服务端指定文件名
@@ -181,21 +183,21 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 					
 					// The state is reset before the download so the loop below spins until the
 					// download thread sets Success or Error.
-					_records[index].state = RecordState.InProgress;
+					lock(_records) _records[index].state = RecordState.InProgress;
 					DownloadFile(index, filename);
 					// 等待下载
-					while(_records[index].state == RecordState.InProgress) { }
-					if (_records[index].state == RecordState.Success)
+					while(this[index].state == RecordState.InProgress) { }
+					if (this[index].state == RecordState.Success)
 					{// 玩家上传头像成功回调
 						Singleton<ClientSocket>.instance.SendMessage(ClientCmd.file, 32, filename);                      // 通知服务器客户端再次设置缓存是否为0
 						File.Delete(Singleton<Config>.instance.photoTempPath);//清除temp路径的头像png
 						PictureModel.singlen().imageStreaming = null; //清除缓存的头像图片
 					}
 				} else {
-					_records[index].state = RecordState.Error;
+					lock(_records) _records[index].state = RecordState.Error;
 				}
 			} catch(Exception err) {
-				_records[index].state = RecordState.Error;
+				lock(_records) _records[index].state = RecordState.Error;
 				Singleton<LogManager>.instance.DebugLogException(err);
 			}
 
@@ -304,14 +306,14 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 				} while(length > 0);
 				// The record may already have been removed through the indexer. In that case only
 				// the file is saved.
-				if(_records.ContainsKey(index)) {
+				lock(_records) if(_records.ContainsKey(index)) {
 					_records[index].data = data.ToArray();
 					_records[index].state = RecordState.Success;
 				}
 				Singleton<IOImageFile>.instance.savePictureByteToFile(data.ToArray(), filename);
 				returnData.Close();				// 关流再解fileByte锁              
 			} catch(Exception err) {
-				if(_records.ContainsKey(index)) {
+				lock(_records) if(_records.ContainsKey(index)) {
 					_records[index].state = RecordState.Error;
 				}
 				Singleton<LogManager>.instance.DebugLogException(err);
@@ -326,6 +328,6 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 	/// Throws for an unknown index. The result is null unless the download succeeded.
 	/// </summary>
 	public byte[] getRecords(int index) {
-		return _records[index].data;
+		lock(_records) return _records[index].data;
 	}
 }
