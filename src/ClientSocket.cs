@@ -653,9 +653,9 @@ public class ClientSocket : Singleton<ClientSocket> {
 			}
 
 			canLogin = false;
-			
-			bytesTransferred = 0;
 		}
+		// Also after a receive error left the socket unconnected: the next stream is framed afresh.
+		bytesTransferred = 0;
 	}
 
 	public bool IsConnected()

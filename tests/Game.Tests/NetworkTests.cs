@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -88,6 +90,40 @@ public class NetworkTests : IDisposable
         finally
         {
             burst.Stop();
+        }
+    }
+
+    [Fact]
+    public void AReconnectAfterAConnectionResetMidMessageFramesTheNewStreamFromItsStart()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        try
+        {
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            byte[] frame = GameServer.GameServer.Encode(9, new List<object> { 1, 2, 3 });
+            // The first connection gets a length prefix and 6 bytes of the message, then is reset.
+            Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, port);
+            using (Socket first = listener.AcceptSocket())
+            {
+                first.Send(frame, 0, 10, SocketFlags.None);
+                Thread.Sleep(300);
+                first.LingerState = new LingerOption(true, 0);
+            }
+            Assert.True(SpinWait.SpinUntil(() => !Singleton<ClientSocket>.instance.IsConnected(), 20000));
+            // The next connection's first message arrives whole.
+            Singleton<ClientSocket>.instance.ConnectAsyncUntilSuccess(Msg.address, port);
+            using (Socket second = listener.AcceptSocket())
+            {
+                second.Send(frame);
+                Message msg = null;
+                Assert.True(SpinWait.SpinUntil(() => (msg = Singleton<ClientSocket>.instance.message) != null, 5000));
+                Assert.Equal(9, msg.protocol);
+            }
+        }
+        finally
+        {
+            listener.Stop();
         }
     }
 
