@@ -33,6 +33,7 @@ public class TipsControl : BaseViewControl<TipsView>
     private TipsStyle m_TipsStyle;
     private float m_depth;
     private bool m_OnClick;
+    private bool m_Loading;
 
     public TipsControl()
         : base()
@@ -81,12 +82,12 @@ public class TipsControl : BaseViewControl<TipsView>
     }
 
     /// <summary>
-    /// Only one tooltip can exist at a time; a second call while a view is open is logged and
-    /// dropped. The arguments are kept until SetContent runs after the load finishes.
+    /// Only one tooltip can exist at a time; a second call while a view is loading or open is logged
+    /// and dropped. The arguments are kept until SetContent runs after the load finishes.
     /// </summary>
     public void ShowTips(string name, string content, string layerName, string btnText, TipsStyle tipsStyle, TipsBtnClick tipsCallBack, int itemCode, float depth)
     {
-        if (null == kg)
+        if (null == kg && !m_Loading)
         {
             m_Name = name;
             m_Tips = content;
@@ -108,6 +109,7 @@ public class TipsControl : BaseViewControl<TipsView>
                 AssetName = AssetNameNormal;
             }
 
+            m_Loading = true;
             LoadAsset();
         }
         else
@@ -156,6 +158,7 @@ public class TipsControl : BaseViewControl<TipsView>
 
     private void OnLoadFinish(GameObject asset, params object[] objs)
     {
+        m_Loading = false;
         GameObject.Instantiate(asset);
     }
 

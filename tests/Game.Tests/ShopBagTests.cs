@@ -505,6 +505,21 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void APropTipAskedForAgainWhileItLoadsOpensOnceWithTheFirstContent()
+    {
+        Controls();
+        new GameObject("UICamera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+        TipsSystem tips = SingletonBehaviour<GameMainControl>.instance.GetTipsSystem();
+        tips.ShowPackageTips(Chest, 1, code => { });
+        tips.ShowTips("other", "text");
+        TipsView view = Opened<TipsView>();
+        Engine.Frame();
+        Engine.Frame();
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<TipsView>());
+        Assert.Equal("Chest", view.transform.Find("m_TipsName").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
     public void BatchUseOfAClearedCountUsesOne()
     {
         Online();
