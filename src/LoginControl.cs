@@ -1,5 +1,5 @@
 /// <summary>
-/// Login runs a chain of requests, each reply accepted only in the stage that sent it: Idle,
+/// Login runs a chain of requests, each reply accepted only in the stage that sent it: Inactive,
 /// Prepare, Loading, RequestChannel, RequestVersionShiled, then Finish.
 /// </summary>
 public class LoginControl : BaseViewControl<LoginView>
