@@ -232,11 +232,11 @@ public class ShoppingCartManager : Singleton<ShoppingCartManager>, ICollectionSi
 									if (!isForceEnterFlag) {
 										// Integer division: canDeductionValue 2500 gives 2 big
 										// stones (2000 units); anything under 1000 gives 0 stones.
-										if (curNeedDeductionValue / 1000 > bigDeductionCount) {
-											this.itemValue.Add (UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP3] + bigDeductionCount + UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP4] + itemInformation4.itemName);
-											this.selectedDeductionValue.Add (1000 * bigDeductionCount);
+										if (curNeedDeductionValue / 1000 > Singleton<ShoppingCartManager>.instance._deductionCurUse [itemCode2]) {
+											this.itemValue.Add (UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP3] + Singleton<ShoppingCartManager>.instance._deductionCurUse [itemCode2] + UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP4] + itemInformation4.itemName);
+											this.selectedDeductionValue.Add (1000 * Singleton<ShoppingCartManager>.instance._deductionCurUse [itemCode2]);
 											cartDeduction.deductionType = itemCode2;
-											cartDeduction.deductionValue = bigDeductionCount;
+											cartDeduction.deductionValue = Singleton<ShoppingCartManager>.instance._deductionCurUse [itemCode2];
 											Singleton<ShoppingCartManager>.instance._deductionCurUse [itemCode2] = 0;
 										} else {
 											this.itemValue.Add (UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP3] + (curNeedDeductionValue / 1000) + UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP4] + itemInformation4.itemName);
@@ -247,9 +247,9 @@ public class ShoppingCartManager : Singleton<ShoppingCartManager>, ICollectionSi
 											Singleton<ShoppingCartManager>.instance._deductionCurUse [itemCode2] -= curNeedDeductionValue / 1000;
 										}
 									} else {
-										if (curNeedDeductionValue / 1000 > bigDeductionCount) {
-											this.itemValue.Add (UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP3] + bigDeductionCount + UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP4] + itemInformation4.itemName);
-											this.selectedDeductionValue.Add (1000 * bigDeductionCount);
+										if (curNeedDeductionValue / 1000 > Singleton<ShoppingCartManager>.instance._deductionCurUse [itemCode2]) {
+											this.itemValue.Add (UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP3] + Singleton<ShoppingCartManager>.instance._deductionCurUse [itemCode2] + UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP4] + itemInformation4.itemName);
+											this.selectedDeductionValue.Add (1000 * Singleton<ShoppingCartManager>.instance._deductionCurUse [itemCode2]);
 
 										} else {
 											this.itemValue.Add (UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP3] + (curNeedDeductionValue / 1000) + UserMgr.getInstance.languageReader [LanguageKey.SHOP_MANAGER_DEDUCTIONS_TIP4] + itemInformation4.itemName);

@@ -442,6 +442,23 @@ public class ShopBagTests : IDisposable
     }
 
     [Fact]
+    public void LegacyCartOffersTheHeelsOnlyTheBigStoneTheShoesLeft()
+    {
+        const int Heels = 110401;   // big stones for up to 2500, as the shoes
+        Own(Big, 3);
+        ShoppingCartManager cart = Singleton<ShoppingCartManager>.instance;
+        cart.RemoveAll();
+        cart.AddProduct(Shoes, -1, 7);
+        cart.AddProduct(Heels, -1, 7);
+        cart.initCart();
+        Assert.Equal(2, cart[Shoes].selectedDeductions.Count);
+        Assert.Equal(2, cart[Heels].selectedDeductions.Count);
+        // Each line's product, stone kind and stones: the 3 stones owned, not 4.
+        Assert.Equal(new List<int> { Shoes + V, 8, 2, Heels + V, 8, 1 }, cart.selectedProductIDsWithDeduction);
+        cart.RemoveAll();
+    }
+
+    [Fact]
     public void RiftShopOpensWithAnEmptyCartAfterTheNormalShop()
     {
         Online();
